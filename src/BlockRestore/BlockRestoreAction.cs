@@ -1,0 +1,20 @@
+using CaretUp;
+using ExpertEditor;
+using TELLAVEL.EditorX.Controller;
+
+namespace BlockRestore
+{
+  internal class BlockRestoreAction : CaretUpAction
+  {
+    /// <summary>
+    /// Selects from the caret before the base up move to the caret after.
+    /// </summary>
+    public override void HandleKeyPress(ExpertEditorControl editor)
+    {
+      WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+      base.HandleKeyPress(editor);
+      editor.SetIsScrollLocked(false);
+      editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+    }
+  }
+}

@@ -1,0 +1,23 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+
+internal class CaretHomeAction : App.Editor.Actions.CaretLeftAction
+{
+    public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
+    {
+        editor.GetTextBuffer().GetPosition();
+        // At column 0 this acts as a plain left move. Otherwise it jumps back over whitespace
+        // before the caret.
+        if (editor.GetTextBuffer().GetColumn() == 0)
+        {
+            base.HandleKeyPress(editor);
+            return;
+        }
+
+        editor.Context.GetSection(editor.GetTextBuffer().GetPosition().Y);
+        var offset = EditorLibrary.ExpertTextParser.SkipWhitespaceBackward(editor.Context, editor.GetTextBuffer().GetOffset());
+        var location = editor.Context.OffsetToLocation(offset);
+        editor.GetTextBuffer().SetPosition(location);
+        editor.MoveCursorRight();
+    }
+}

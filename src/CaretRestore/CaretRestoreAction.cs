@@ -1,0 +1,20 @@
+using CaretRight;
+using ExpertEditor;
+using TELLAVEL.EditorX.Controller;
+
+namespace CaretRestore
+{
+  internal class CaretRestoreAction : CaretRightAction
+  {
+    /// <summary>
+    /// Selects from the caret before the base right move to the caret after it.
+    /// </summary>
+    public override void HandleKeyPress(ExpertEditorControl editor)
+    {
+      WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+      base.HandleKeyPress(editor);
+      editor.SetIsScrollLocked(false);
+      editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+    }
+  }
+}

@@ -1,0 +1,20 @@
+using CaretEnd;
+using ExpertEditor;
+using TELLAVEL.EditorX.Controller;
+
+namespace ClipboardRestore
+{
+  internal class ClipboardRestoreAction : CaretEndAction
+  {
+    /// <summary>
+    /// Selects from the caret before the base end move to the caret after it.
+    /// </summary>
+    public override void HandleKeyPress(ExpertEditorControl editor)
+    {
+      WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+      base.HandleKeyPress(editor);
+      editor.SetIsScrollLocked(false);
+      editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+    }
+  }
+}

@@ -1,0 +1,20 @@
+using CaretHome;
+using ExpertEditor;
+using TELLAVEL.EditorX.Controller;
+
+namespace CommentRestore
+{
+  internal class CommentRestoreAction : CaretHomeAction
+  {
+    /// <summary>
+    /// The selection spans from the caret before the base home move to the new caret.
+    /// </summary>
+    public override void HandleKeyPress(ExpertEditorControl editor)
+    {
+      WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+      base.HandleKeyPress(editor);
+      editor.SetIsScrollLocked(false);
+      editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+    }
+  }
+}

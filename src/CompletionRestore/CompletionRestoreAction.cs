@@ -1,0 +1,20 @@
+using CaretDown;
+using ExpertEditor;
+using TELLAVEL.EditorX.Controller;
+
+namespace CompletionRestore
+{
+  internal class CompletionRestoreAction : CaretDownAction
+  {
+    /// <summary>
+    /// The selection runs from the caret before the base down move to where it lands.
+    /// </summary>
+    public override void HandleKeyPress(ExpertEditorControl editor)
+    {
+      WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+      base.HandleKeyPress(editor);
+      editor.SetIsScrollLocked(false);
+      editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+    }
+  }
+}

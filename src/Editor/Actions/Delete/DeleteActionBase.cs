@@ -1,0 +1,91 @@
+using System.ComponentModel;
+using ExpertAreaUpdates;
+using ExpertEditor;
+using LicenseProviders;
+using ShortcutHandlers;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
+
+namespace Editor.Actions.Delete
+{
+    /// <summary>
+    /// Every handler carries this licence attribute and validates in its static constructor, so the
+    /// check runs once per type before first use; a failed check surfaces as a type initialization
+    /// failure.
+    /// </summary>
+    [LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class DeleteActionBase : ShortcutHandlerBase
+    {
+        static DeleteActionBase()
+        {
+            LicenseManager.Validate(typeof(DeleteActionBase));
+        }
+
+        /// <summary>
+        /// Removes the selection by moving the buffer position to the first selected word and
+        /// clearing the input state. It does nothing when the input state is empty.
+        /// </summary>
+        internal static void DeleteSelection(ExpertEditorControl controller)
+        {
+            if (controller.GetInputState().IsEmpty())
+            {
+                return;
+            }
+
+            controller.BeginBatchUpdate();
+            // A selection ending exactly one line below the caret line marks the last key as a
+            // delete.
+            if (controller.GetInputState().GetSelectionRange().Line - controller.GetTextBuffer().GetLine() == 1)
+            {
+                controller.GetExpertView().IsLastKeyDel = true;
+            }
+
+            controller.GetTextBuffer().SetPosition(controller.GetInputState().GetSelectionWords()[0].StartPosition);
+            controller.GetInputState().Clear();
+            controller.FocusEditor();
+            controller.EndBatchUpdate();
+        }
+
+        public override void HandleKeyPress(ExpertEditorControl controller)
+        {
+            if (controller.GetInputState().HaveSelection())
+            {
+                DeleteSelection(controller);
+                return;
+            }
+
+            // A marker on the caret's line blocks the delete.
+            if (controller.HasMarkerOnLine(controller.GetTextBuffer().GetPosition()))
+            {
+                return;
+            }
+
+            // At the end of the text there is nothing ahead to delete.
+            if (controller.GetTextBuffer().GetPosition() < controller.Context.GetLength())
+            {
+                controller.BeginBatchUpdate();
+                int index = controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition());
+                var line = controller.Context.GetLine(index);
+                // At a line end the gap up to the next line's offset is removed, which joins the
+                // two lines. For example, line end 10 and next offset 12 removes 2 characters. On
+                // the last line nothing is removed.
+                if (line.GetOffset() + line.GetLength() == controller.GetTextBuffer().GetPosition())
+                {
+                    if (index + 1 < controller.Context.GetLinesCount())
+                    {
+                        var nextLine = controller.Context.GetLine(index + 1);
+                        controller.GetExpertView().IsLastKeyDel = true;
+                        controller.Context.Delete(controller.GetTextBuffer().GetPosition(), nextLine.GetOffset() - controller.GetTextBuffer().GetPosition());
+                        controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, index)));
+                    }
+                }
+                else
+                {
+                    controller.Context.Delete(controller.GetTextBuffer().GetPosition(), 1);
+                }
+
+                controller.EndBatchUpdate();
+            }
+        }
+    }
+}

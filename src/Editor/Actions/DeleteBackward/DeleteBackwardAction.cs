@@ -1,0 +1,79 @@
+using System.ComponentModel;
+using Editor.Actions.Delete;
+using EditorLibrary;
+using ExpertAreaUpdates;
+using ExpertEditor;
+using LicenseProviders;
+using ShortcutHandlers;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
+
+namespace Editor.Actions.DeleteBackward
+{
+    [LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class DeleteBackwardAction : ShortcutHandlerBase
+    {
+        static DeleteBackwardAction()
+        {
+            LicenseManager.Validate(typeof(DeleteBackwardAction));
+        }
+
+        /// <summary>
+        /// Removes the whitespace run before the caret within the line, or at the line start the
+        /// break joining it to the previous line.
+        /// </summary>
+        public override void HandleKeyPress(ExpertEditorControl controller)
+        {
+            if (controller.GetInputState().HaveSelection())
+            {
+                DeleteActionBase.DeleteSelection(controller);
+                return;
+            }
+
+            controller.BeginBatchUpdate();
+            var curLine = controller.Context.GetLineAtPosition(controller.GetTextBuffer().GetPosition());
+            // Only applies when the caret is past the line start; SkipWhitespaceBackward gives the
+            // start of the run to remove.
+            if (controller.GetTextBuffer().GetPosition() > curLine.GetOffset())
+            {
+                var StartPosition = ExpertTextParser.SkipWhitespaceBackward(controller.Context, controller.GetTextBuffer().GetPosition());
+                if (StartPosition < controller.GetTextBuffer().GetPosition())
+                {
+                    // A range holding a marker is never deleted.
+                    if (!controller.HasMarkerInRange(StartPosition, controller.GetTextBuffer().GetPosition() - StartPosition))
+                    {
+                        controller.Context.Delete(StartPosition, controller.GetTextBuffer().GetPosition() - StartPosition);
+                        controller.GetTextBuffer().SetPosition(controller.Context.GetWordLocationByPosition(StartPosition));
+                    }
+                }
+            }
+
+            // curLine was read before the first deletion, so if that deletion reached the line
+            // start, the join below runs in the same key press.
+            if (controller.GetTextBuffer().GetPosition() == curLine.GetOffset())
+            {
+                var index = controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition());
+                // The first line has nothing above to join.
+                if (index > 0)
+                {
+                    var newline = controller.Context.GetLine(index - 1);
+                    // The end of the previous line; count covers the line break. For example, end
+                    // 20 and position 22 removes 2.
+                    var startWord = newline.GetOffset() + newline.GetLength();
+                    var count = controller.GetTextBuffer().GetPosition() - startWord;
+                    if (!controller.HasMarkerInRange(startWord, count))
+                    {
+                        controller.Context.Delete(startWord, count);
+                        controller.GetTextBuffer().SetPosition(controller.Context.GetWordLocationByPosition(startWord));
+                    }
+                }
+            }
+
+            controller.MoveCursorRight();
+            controller.EndBatchUpdate();
+            // Raised after EndBatchUpdate, from the caret's current line to the end.
+            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition()))));
+            controller.Context.UpdateOverIndNone();
+        }
+    }
+}

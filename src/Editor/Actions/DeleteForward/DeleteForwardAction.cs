@@ -1,0 +1,52 @@
+using System.ComponentModel;
+using Editor.Actions.Delete;
+using EditorLibrary;
+using ExpertAreaUpdates;
+using ExpertEditor;
+using LicenseProviders;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
+
+namespace Editor.Actions.DeleteForward
+{
+    [LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class DeleteForwardAction : DeleteActionBase
+    {
+        static DeleteForwardAction()
+        {
+            LicenseManager.Validate(typeof(DeleteForwardAction));
+        }
+
+        public override void HandleKeyPress(ExpertEditorControl controller)
+        {
+            if (controller.GetInputState().HaveSelection())
+            {
+                DeleteSelection(controller);
+                return;
+            }
+
+            controller.BeginBatchUpdate();
+            var curLine = controller.Context.GetLineAtPosition(controller.GetTextBuffer().GetPosition());
+            // At a line end the base handler joins the next line, opening its own batch update
+            // inside this one.
+            if (controller.GetTextBuffer().GetPosition() == curLine.GetOffset() + curLine.GetLength())
+            {
+                base.HandleKeyPress(controller);
+            }
+            else
+            {
+                // Otherwise the run of same-category characters from the caret is removed, unless
+                // a marker lies in it.
+                var endPosition = ExpertTextParser.SkipSameCategoryRun(controller.Context, controller.GetTextBuffer().GetPosition());
+                if (endPosition > controller.GetTextBuffer().GetPosition() && !controller.HasMarkerInRange(controller.GetTextBuffer().GetPosition(), endPosition - controller.GetTextBuffer().GetPosition()))
+                {
+                    controller.Context.Delete(controller.GetTextBuffer().GetPosition(), endPosition - controller.GetTextBuffer().GetPosition());
+                }
+            }
+
+            controller.EndBatchUpdate();
+            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition()))));
+            controller.Context.UpdateOverIndNone();
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.ComponentModel;
+using ExpertAreaUpdates;
+using ExpertEditor;
+using LicenseProviders;
+using ShortcutHandlers;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
+
+namespace Editor.Actions.DeleteLine
+{
+    [LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class DeleteLineAction : ShortcutHandlerBase
+    {
+        static DeleteLineAction()
+        {
+            LicenseManager.Validate(typeof(DeleteLineAction));
+        }
+
+        public override void HandleKeyPress(ExpertEditorControl controller)
+        {
+            var lineIndex = controller.GetTextBuffer().GetLine();
+            var curLine = controller.Context.GetLine(lineIndex);
+            // A marker anywhere in the line cancels the delete.
+            if (controller.HasMarkerInRange(curLine.GetOffset(), curLine.GetLength()))
+            {
+                return;
+            }
+
+            controller.Context.Delete(curLine.GetOffset(), curLine.SpanEnd);
+            // The caret moves to where the line began, and lines from lineIndex on are refreshed
+            // because the following lines shift up.
+            controller.GetTextBuffer().SetPosition(controller.Context.GetWordLocationByPosition(curLine.GetOffset()));
+            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, lineIndex)));
+            controller.Context.UpdateOverIndNone();
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.ComponentModel;
+using ExpertAreaUpdates;
+using ExpertEditor;
+using LicenseProviders;
+using ShortcutHandlers;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
+
+namespace Editor.Actions.InsertNewLine
+{
+    [LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class InsertNewLineAction : ShortcutHandlerBase
+    {
+        static InsertNewLineAction()
+        {
+            LicenseManager.Validate(typeof(InsertNewLineAction));
+        }
+
+        public override void HandleKeyPress(ExpertEditorControl controller)
+        {
+            // Typing a newline is ignored while dragging.
+            if (controller.Context.IsDragMode())
+            {
+                return;
+            }
+
+            controller.BeginBatchUpdate();
+            // Both updates are closed in the finally block, so the early return below and any
+            // exception still end them.
+            controller.Context.GetLinesColor().BeginUpdateLinesColor();
+            try
+            {
+                // If the controller consumes the key itself, no newline is inserted.
+                if (controller.HandleKeyPress('\n'))
+                {
+                    return;
+                }
+
+                controller.InsertText(Environment.NewLine);
+                var curLine = controller.GetTextBuffer().GetLine();
+                controller.Context.GetOverIns().InsertChar(controller, curLine, controller.GetTextBuffer().GetPosition(), '\n');
+                controller.MoveCursorRight();
+                controller.Context.GetExtendedElements().Clear();
+                // The refresh starts one line above the caret, at the line that was split, because
+                // every later line has shifted.
+                controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, curLine - 1)));
+            }
+            finally
+            {
+                controller.Context.GetLinesColor().EndUpdateLinesColor();
+                controller.EndBatchUpdate();
+            }
+        }
+    }
+}

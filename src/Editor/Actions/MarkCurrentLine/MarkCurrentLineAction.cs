@@ -1,0 +1,33 @@
+using System.ComponentModel;
+using Automation.Core.Shared.Enums;
+using ExpertEditor;
+using LicenseProviders;
+using ShortcutHandlers;
+
+namespace Editor.Actions.MarkCurrentLine
+{
+    [LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class MarkCurrentLineAction : ShortcutHandlerBase
+    {
+        /// <summary>
+        /// Fixed object-type value passed to ShowSuggestions for every word this handler marks.
+        /// </summary>
+        private const BaseObjectsTypes SuggestionObjectType = (BaseObjectsTypes)20;
+
+        static MarkCurrentLineAction()
+        {
+            LicenseManager.Validate(typeof(MarkCurrentLineAction));
+        }
+
+        public override void HandleKeyPress(ExpertEditorControl controller)
+        {
+            controller.EditorContext.MarkWordOnLine(controller.GetCurrentWord(), controller.GetTextBuffer().GetLine());
+            // The word is always marked on the caret line, but suggestions show only when it has a
+            // parameter.
+            if (controller.HasExpertWordParameter())
+            {
+                controller.ShowSuggestions(controller.GetCurrentWord(), SuggestionObjectType);
+            }
+        }
+    }
+}

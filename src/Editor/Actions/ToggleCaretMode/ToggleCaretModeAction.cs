@@ -1,0 +1,39 @@
+using System.ComponentModel;
+using ExpertEditor;
+using LicenseProviders;
+using ShortcutHandlers;
+using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
+
+namespace Editor.Actions.ToggleCaretMode
+{
+    [LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class ToggleCaretModeAction : ShortcutHandlerBase
+    {
+        static ToggleCaretModeAction()
+        {
+            LicenseManager.Validate(typeof(ToggleCaretModeAction));
+        }
+
+        /// <summary>
+        /// Switches between insert and overwrite; any other mode is left unchanged, and nothing
+        /// happens during a drag.
+        /// </summary>
+        public override void HandleKeyPress(ExpertEditorControl controller)
+        {
+            if (controller.Context.IsDragMode())
+            {
+                return;
+            }
+
+            switch (controller.GetTextBuffer().GetEditorMode())
+            {
+                case CaretMode.InsertMode:
+                    controller.GetTextBuffer().SetEditorMode(CaretMode.OverwriteMode);
+                    break;
+                case CaretMode.OverwriteMode:
+                    controller.GetTextBuffer().SetEditorMode(CaretMode.InsertMode);
+                    break;
+            }
+        }
+    }
+}

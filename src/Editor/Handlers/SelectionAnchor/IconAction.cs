@@ -1,0 +1,161 @@
+using System.Windows.Forms;
+using AAAvatarAccessibilityBridge;
+using Automation.Common;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.UI;
+using ExpertEditor;
+using ShortcutHandlers;
+using Editor.Commands.Toggle;
+using Editor.Commands.LineEnd;
+using Editor.Commands.Reset;
+using Editor.Commands.Normalize;
+using Editor.Actions.SelectPageUp;
+using etPJnLR5viXRo3Y0uka;
+
+namespace Editor.Handlers.SelectionAnchor
+{
+    /// <summary>
+    /// The caret position before the base command becomes the anchor and the position after it
+    /// becomes the other end. The five classes below follow the same pattern over different base
+    /// commands.
+    /// </summary>
+    internal class SelectionAnchorKeeper : ToggleColumnCommand
+    {
+        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        {
+            // Must be read before base.HandleKeyPress; read afterwards it would already be the
+            // moved position and the selection would be empty.
+            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(eXManager);
+            // Scroll lock is cleared on every key press, whatever the base command did.
+            eXManager.SetIsScrollLocked(false);
+            // If the base command did not move the caret, both ends are the same location.
+            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+        }
+    }
+}
+
+namespace Editor.Handlers.SelectionRange
+{
+
+    internal class SelectionRangeKeeper : MoveToLineEndCommand
+    {
+        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        {
+            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(eXManager);
+            eXManager.SetIsScrollLocked(false);
+            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+        }
+    }
+}
+
+namespace Editor.Handlers.WordAnchor
+{
+
+    internal class WordAnchorSelector : ResetCursorCommand
+    {
+        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        {
+            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(eXManager);
+            eXManager.SetIsScrollLocked(false);
+            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+        }
+    }
+}
+
+namespace Editor.Handlers.WordRange
+{
+
+    internal class WordRangeSelector : SelectPageUpAction
+    {
+        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        {
+            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(eXManager);
+            eXManager.SetIsScrollLocked(false);
+            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+        }
+    }
+}
+
+namespace Editor.Handlers.WordTracker
+{
+
+    internal class WordSelectionTracker : NormalizeCursorCommand
+    {
+        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        {
+            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(eXManager);
+            eXManager.SetIsScrollLocked(false);
+            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+        }
+    }
+}
+
+namespace Editor.Handlers.WordGuard
+{
+
+    internal class WordSelectionGuard : SelectWordCommand
+    {
+        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        {
+            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(eXManager);
+            eXManager.SetIsScrollLocked(false);
+            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+        }
+    }
+}
+
+namespace Editor.Handlers.LineExtender
+{
+
+    /// <summary>
+    /// Selects from location (0,0) to the location at word index GetTotalWordCount(). The local
+    /// names are swapped: endLocation holds the start and startLocation the far end.
+    /// </summary>
+    internal class SelectionLineExtender : ShortcutHandlerBase
+    {
+        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        {
+            // Done before the early return, so scroll lock is cleared even when the selection is
+            // left as it is.
+            eXManager.SetIsScrollLocked(false);
+
+            WordLocation endLocation = new WordLocation(0, 0);
+            WordLocation startLocation = eXManager.Context.GetWordLocation(eXManager.Context.GetTotalWordCount());
+
+            if (eXManager.GetInputState().IsWordSelected())
+            {
+                // Only the first selection range is compared. If it already spans exactly these
+                // two locations, nothing further is changed.
+                if (eXManager.GetInputState().WordSelectionCollection()[0].StartPosition == endLocation && eXManager.GetInputState().WordSelectionCollection()[0].EndPosition == startLocation)
+                {
+                    return;
+                }
+
+            }
+
+            // The row is taken from the far end, so the selected line is the last one covered.
+            eXManager.GetTextBuffer().SetSelectedLine(eXManager.GetInputState().GetRowPos(startLocation.Y));
+            eXManager.GetInputState().SetSelection(endLocation, startLocation);
+            eXManager.MoveCursorRight();
+        }
+    }
+}
+
+namespace Editor.Handlers.SelectionClear
+{
+
+    internal class SelectionClearer : ShortcutHandlerBase
+    {
+        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        {
+            eXManager.GetInputState().UnSelectAll();
+        }
+    }
+
+}

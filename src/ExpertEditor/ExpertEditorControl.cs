@@ -1,0 +1,216 @@
+namespace ExpertEditor {
+	[System.ComponentModel.ToolboxItem(false)]
+	[System.ComponentModel.LicenseProviderAttribute(typeof(LicenseProviders.ActivationKeyProvider))]
+	internal partial class ExpertEditorControl : System.Windows.Forms.Control {
+		public bool IsEditingCommand;
+		private int marginWidth;
+		private EditorLine activeItem;
+		private ClickHandler clickHandlers;
+		private TELLAVEL.EditorX.Controller.ExpertView.Graphic.KeyEventHandler keyHandlers;
+		private TELLAVEL.EditorX.Controller.ExpertView.Graphic.DialogKeyProcessor dialogKeyProcessors;
+		private bool cursorHidden;
+		private System.Windows.Forms.ContextMenu contextMenu;
+		private System.Drawing.Point dragStartPoint;
+		private System.Windows.Forms.ToolTip toolTip;
+		private System.Drawing.Point scrollOffset;
+		private ExpertViewPanels.ExpertViewScrollPanel inputBox;
+		private TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl expertView;
+		private System.Collections.Generic.List<CharPairMatching.CharPairMatcher> segments;
+		private ClipboardOperations.CommandClipboard selection;
+		private bool isScrollLocked;
+		private System.Collections.Generic.List<EditorLine> items;
+		private EditorView editorView;
+		private DocumentView documentView;
+		private App.RowMargin.RowHighlightMargin caretState;
+		private EditorControl breakPointMargin;
+		private EditorControl overlayRegion;
+		private ExpertTooltip inputState;
+		private EditorCursor cursor;
+		internal EditorLibrary.ExpertTextParser.ExpertContext EditorContext;
+		private EditorControls.ExpertListBox suggestionList;
+		private string currentValue;
+		internal System.Drawing.Point CaretLocation;
+		private bool disposed;
+		private string[] resourceNames;
+		private string argumentIndent;
+		private string fallbackText;
+		private string fileName;
+		private string languageName;
+		private string doubleTypeName;
+		private string cultureName;
+		private string booleanTypeName;
+		private string dateTypeName;
+		private string objectTypeName;
+		private string tooltipText;
+		private string errorText;
+		private string statusMessage;
+		private ContentChangedHandler contentChangedHandlers;
+		private ScrollChangedHandler scrollChangedHandlers;
+		private CommandIndexHandler commandActivated;
+		private CaretMovedHandler caretMovedHandlers;
+		private RefreshHandler refreshRequested;
+		private FocusChangedHandler focusChangedHandlers;
+		private bool isAutoScrolling;
+		private EditorLine headerSegment;
+		private static System.Predicate<TextMarker> removeMarkerPredicate;
+		private static System.Predicate<TextMarker> hasMarkerOnLinePredicate;
+		private static System.Predicate<TextMarker> hasMarkerInRangePredicate;
+		public event ClickHandler Clicked {
+			add { clickHandlers += value; }
+			remove { clickHandlers -= value; }
+		}
+		public event TELLAVEL.EditorX.Controller.ExpertView.Graphic.KeyEventHandler KeyPressed {
+			add { keyHandlers += value; }
+			remove { keyHandlers -= value; }
+		}
+		public event TELLAVEL.EditorX.Controller.ExpertView.Graphic.DialogKeyProcessor DialogKeyProcessing {
+			add { dialogKeyProcessors += value; }
+			remove { dialogKeyProcessors -= value; }
+		}
+		public event ContentChangedHandler ContentChanged {
+			add { contentChangedHandlers += value; }
+			remove { contentChangedHandlers -= value; }
+		}
+		public event ScrollChangedHandler ScrollChanged {
+			add { scrollChangedHandlers += value; }
+			remove { scrollChangedHandlers -= value; }
+		}
+		/// <summary>
+		/// ZoomChanged subscribers are kept in commandActivated. Raise that field to notify them.
+		/// </summary>
+		public event CommandIndexHandler ZoomChanged {
+			add { commandActivated += value; }
+			remove { commandActivated -= value; }
+		}
+		public event CaretMovedHandler CaretMoved {
+			add { caretMovedHandlers += value; }
+			remove { caretMovedHandlers -= value; }
+		}
+		/// <summary>
+		/// ViewResized subscribers are kept in refreshRequested.
+		/// </summary>
+		public event RefreshHandler ViewResized {
+			add { refreshRequested += value; }
+			remove { refreshRequested -= value; }
+		}
+		public event FocusChangedHandler FocusChanged {
+			add { focusChangedHandlers += value; }
+			remove { focusChangedHandlers -= value; }
+		}
+		[System.ComponentModel.Browsable(false)]
+		public System.Collections.Generic.IList<EditorLine> Items {
+			// AsReadOnly wraps the live list, so callers see later inserts but cannot modify it.
+			// Use InsertItem to change it.
+			get { return items.AsReadOnly(); }
+		}
+		/// <summary>
+		/// The index must be between 0 and the item count, or List.Insert throws. Each insert
+		/// triggers a synchronous Refresh.
+		/// </summary>
+		public void InsertItem(int index, EditorLine item) {
+			items.Insert(index, item);
+			Refresh();
+		}
+		public TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl GetExpertView() {
+			return expertView;
+		}
+		public ExpertViewPanels.ExpertViewScrollPanel GetVerticalScrollBar() {
+			return inputBox;
+		}
+		public ExpertTooltip GetInputState() {
+			return inputState;
+		}
+		public EditorCursor GetTextBuffer() {
+			return cursor;
+		}
+		public EditorView GetFontMetrics() {
+			return editorView;
+		}
+		public DocumentView GetDocumentView() {
+			return documentView;
+		}
+		public App.RowMargin.RowHighlightMargin GetCaretState() {
+			return caretState;
+		}
+		public EditorControl GetScrollRegion() {
+			return breakPointMargin;
+		}
+		public EditorControl GetOverlayRegion() {
+			return overlayRegion;
+		}
+		public System.Windows.Forms.ContextMenu GetContextMenu() {
+			return contextMenu;
+		}
+		public void SetContextMenu(System.Windows.Forms.ContextMenu menu) {
+			contextMenu = menu;
+		}
+		public System.Text.Encoding GetTextEncoding() {
+			return expertView.Encoding;
+		}
+		public int GetMaxScrollY() {
+			// The multiplication by 2 comes before the division by 3, so integer truncation
+			// happens once at the end. For a value of 10 this gives 20 / 3 = 6, not 10 / 3 * 2 = 6
+			// or 2 / 3 * 10 = 0.
+			return (Context.etnGcubYe(Context.ecMDvAuR1() - 1) + 1 + GetFontMetrics().eZUWMcRj6() * 2 / 3) * GetFontMetrics().eCgASJ88I();
+		}
+		public System.Drawing.Point GetScrollPosition() {
+			return scrollOffset;
+		}
+		public void SetScrollPosition(System.Drawing.Point position) {
+			// Y is clamped to 0..GetMaxScrollY(); X passes through unchanged. With a maximum of
+			// 400, Y = -20 becomes 0 and Y = 900 becomes 400. Min is applied last, so if the
+			// maximum ever drops below zero, it wins over the zero floor.
+			var val = new System.Drawing.Point(position.X, System.Math.Min(GetMaxScrollY(), System.Math.Max(0, position.Y)));
+			// The scrollbar and repaint are touched only when the offset really changes, so
+			// repeated calls with the same position cost no redraw.
+			if (scrollOffset != val) {
+				scrollOffset = val;
+				inputBox.GetVerticalScroll().Value = scrollOffset.Y;
+				Invalidate();
+			}
+			// This cursor call runs on every call, including when the position did not change.
+			cursor.eAuNS0q5s();
+		}
+		public bool IsScrollBlocked() {
+			// Returns false before the input state is touched when the scroll panel does not
+			// exist.
+			if (inputBox == null)
+				return false;
+			else if (GetInputState().eqFJP32d6())
+				return !GetInputState().eDGa58513();
+			else
+				return !HasMarkerOnLine(GetTextBuffer().eEWPXVXoV());
+		}
+		public bool GetIsScrollLocked() {
+			return isScrollLocked;
+		}
+		/// <summary>
+		/// Only stores the flag; nothing is redrawn here.
+		/// </summary>
+		public void SetIsScrollLocked(bool value) {
+			isScrollLocked = value;
+		}
+		[System.ComponentModel.Browsable(false)]
+		public TextBuffer Context {
+			get { return expertView.eT0YQ4FWl; }
+		}
+		public ClipboardOperations.CommandClipboard GetSelection() {
+			return selection;
+		}
+		public TextRenderer GetTextRenderer() {
+			return expertView.eGRmwjnSP;
+		}
+		public bool GetPopupVisible() {
+			// With no suggestion list, the popup counts as hidden and SetPopupVisible does
+			// nothing.
+			if (suggestionList == null)
+				return false;
+			else
+				return suggestionList.Visible;
+		}
+		public void SetPopupVisible(bool visible) {
+			if (suggestionList != null)
+				suggestionList.Visible = visible;
+		}
+	}
+}

@@ -1,0 +1,1125 @@
+using System;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using Automation.Common;
+using Automation.Core.SystemVariables;
+using Automation.Core.TaskModel.CommandModel;
+using Automation.Core.TaskModel.VariableModel;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.Edit;
+using TA.Recorder.Standard;
+using App.Editor.Sections;
+using EditorLibrary;
+using ExpertEditor;
+using FindReplace;
+using LicenseProviders;
+namespace ExpertViewPanels
+{
+    /// <summary>
+    /// Hidden from the designer toolbox. The license provider attribute is what
+    /// LicenseManager.Validate checks.
+    /// </summary>
+    [System.ComponentModel.ToolboxItem(false)]
+    [System.ComponentModel.LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class ExpertViewScrollPanel : Panel
+    {
+        #region declaration(s)
+        private const int MaxLinesWidthCache = 100;
+        private TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl txtLines;
+        private RulerControl _DocumentOutlineMap;
+        private FindDialog findDialog;
+        private VScrollBar vScrollBar;
+        private HScrollBar hScrollBar;
+        private ExpertEditorControl bufferView;
+        private bool showColumnHeader, disposed, _isDragging;
+        private Command _previousDeletedCommand;
+        private bool internalChangeVar = false;
+        private Point _invalidateLinesOnEndEdit;
+        private int[] _maxLinesWidthCache;
+        private MouseWheelAccumulator _MouseWheel;
+        private int viewTolerance;
+        private MouseEventHandler mouseWheelEvent;
+        private int n = 0; //Count the words
+        internal ICommand currentCommand;
+        #endregion
+        #region Properties
+        public bool GetSuppressEvents()
+        {
+            return _isDragging;
+        }
+        /// <summary>
+        /// While true, the location and line-change handlers return at once.
+        /// </summary>
+        public void SetSuppressEvents(bool value)
+        {
+            _isDragging = value;
+        }
+        public ExpertEditorControl GetGrid()
+        {
+            return bufferView;
+        }
+        public ExpertTooltip GetSelection()
+        {
+            return bufferView.GetInputState();
+        }
+        public EditorCursor GetCaret()
+        {
+            return bufferView.GetTextBuffer();
+        }
+        [System.ComponentModel.Browsable(false)]
+        public TextBuffer Document
+        {
+            get { return txtLines != null ? txtLines.Buffer : null; }
+        }
+        public TextRenderer GetViewSettings()
+        {
+            return txtLines != null ? txtLines.Renderer : null;
+        }
+        public HScrollBar GetHorizontalScroll()
+        {
+            return hScrollBar;
+        }
+        public VScrollBar GetVerticalScroll()
+        {
+            return vScrollBar;
+        }
+        public bool GetWheelEnabled()
+        {
+            return showColumnHeader;
+        }
+        /// <summary>
+        /// OnMouseWheel only forwards to HandleMouseWheel while this flag is set.
+        /// </summary>
+        public void SetWheelEnabled(bool value)
+        {
+            showColumnHeader = value;
+        }
+        public ContextMenu GetContextMenu()
+        {
+            return GetGrid().GetContextMenu();
+        }
+        #endregion
+        #region control event(s)
+        private void linesView_Location(object sender, LocationChangedEventArgs e)
+        {
+            // While suppress events is set, edits do not touch the command list.
+            if (_isDragging)
+                return;
+            if (txtLines.IsLastKeyDel)
+            {
+                // The bound check guards reading the command after the changed line.
+                if (e.GetSection().GetStateStart() + 1 < txtLines.Task.Commands.Count)
+                {
+                    _previousDeletedCommand = (Command)txtLines.Task.Commands[e.GetSection().GetStateStart() + 1];
+                }
+            }
+            CommitCommand(e.GetSection().GetStateStart());
+            GetGrid().RequestUpdate();
+        }
+        private void linesView_LineChange(object sender, LineChangeEventArgs e)
+        {
+            if (_isDragging)
+            {
+                return;
+            }
+            if (e.GetLines() > 0)
+            {
+                if (GetGrid().GetCurrentText().Trim().Length > 0)
+                {
+                    // When the current line still has text, the new commands go after it.
+                    // Otherwise they go at the line itself.
+                    for (int i = 0; i < e.GetLines(); i++)
+                    {
+                        InsertCommand(e.GetFirstLineIndex() + (i + 1));
+                    }
+                }
+                else
+                {
+                    for (int i = 0; i < e.GetLines(); i++)
+                    {
+                        InsertCommand(e.GetFirstLineIndex() + i);
+                    }
+                }
+            }
+            else if (GetGrid().GetCurrentText().Trim().Length > 0 || ExpertTextParser.GetSpanText(Document, e.GetFirstLineIndex() + 1) == "")
+            {
+                for (int i = 0; i < -e.GetLines(); i++)
+                {
+                    if (txtLines.IsLastKeyDel)
+                    {
+                        // Saves the command before it is removed so that RemoveCommand or
+                        // CommitCommand can put it back after a Del edit.
+                        _previousDeletedCommand = (Command)txtLines.Task.Commands[e.GetFirstLineIndex() + 1];
+                    }
+                    RemoveCommand(e.GetFirstLineIndex() + 1);
+                }
+            }
+            else
+            {
+                for (int i = 0; i < -e.GetLines(); i++)
+                {
+                    // When exactly one line is removed, the command after the first line goes.
+                    // When more are removed, the commands from the first line onward go.
+                    if (e.GetLines() == -1)
+                    {
+                        RemoveCommand(e.GetFirstLineIndex() + 1);
+                    }
+                    else
+                    {
+                        RemoveCommand(e.GetFirstLineIndex());
+                    }
+                }
+            }
+            GetGrid().RequestUpdate();
+        }
+        /// <summary>
+        /// Adds a blank command so that rowIndex lines up with its line, then commits that line's
+        /// text. rowIndex must be a valid index into Document.GetSections(). When the list is
+        /// empty, it is filled with one blank command per line instead of a single insert.
+        /// </summary>
+        internal void InsertCommand(int rowIndex)
+        {
+            if (GetGrid().GetExpertView().Task.Commands == null)
+            {
+                GetGrid().GetExpertView().Task.Commands = new Automation.Core.TaskModel.CommandCollection(GetGrid().GetExpertView().Task);
+            }
+            if (GetGrid().GetExpertView().Task.Commands.Count == 0)
+            {
+                for (int i = 0; i < GetGrid().Context.GetLineCount(); i++)
+                {
+                    ICommand command1 = new Command(GetGrid().GetExpertView().Task, "", "");
+                    GetGrid().GetExpertView().Task.Commands.Add(command1);
+                }
+            }
+            else if (rowIndex >= GetGrid().GetExpertView().Task.Commands.Count)
+            {
+                ICommand command2 = new Command(GetGrid().GetExpertView().Task, "", "");
+                GetGrid().GetExpertView().Task.Commands.Add(command2);
+            }
+            else
+            {
+                ICommand command3 = new Command(GetGrid().GetExpertView().Task, "", "");
+                GetGrid().GetExpertView().Task.Commands.Insert(rowIndex, command3);
+            }
+            // This goes through linesView_Location, so nothing is committed while suppress events
+            // is set.
+            linesView_Location(null, new LocationChangedEventArgs(Document, Document.GetSections()[rowIndex], 1));
+        }
+        /// <summary>
+        /// An index past the end is ignored. Removing an If or Loop command requests error handling
+        /// first, because block structure changes.
+        /// </summary>
+        internal void RemoveCommand(int rowIndex)
+        {
+            if (rowIndex >= GetGrid().GetExpertView().Task.Commands.Count)
+            {
+                return;
+            }
+            if ((GetGrid().GetExpertView().Task.Commands[rowIndex].Group == Automation.Core.TaskModel.CommandModel.IfCondition.groupOfCommand) || (GetGrid().GetExpertView().Task.Commands[rowIndex].Group == Automation.Core.TaskModel.CommandModel.LoopCondition.groupOfCommand))
+            {
+                GetGrid().RequestAction(TaskActions.ErrorHandling);
+            }
+            GetGrid().GetExpertView().Task.Commands.RemoveAt(rowIndex);
+            // Only when both Del and Shift+Del flags are set is the saved command written into the
+            // slot before rowIndex. Both flags are cleared after every removal, so the restore
+            // happens at most once.
+            if (txtLines.IsLastKeyDel && txtLines.IsLastKeyShiftDel)
+            {
+                txtLines.Task.Commands[rowIndex - 1] = _previousDeletedCommand;
+            }
+            txtLines.IsLastKeyDel = false;
+            txtLines.IsLastKeyShiftDel = false;
+        }
+        /// <summary>
+        /// Copies the text of line index into EditorContext and reconciles the command at the same
+        /// index with it. SetText takes a 1-based line number, hence index + 1. Nothing below runs
+        /// unless EditorContext.Text is blank after trimming.
+        /// </summary>
+        internal void CommitCommand(int index)
+        {
+            bufferView.EditorContext.SetText(ExpertTextParser.GetSpanText(Document, index), index + 1);
+            if (bufferView.EditorContext.Text.Trim().Length == 0)
+            {
+                // Against an empty command list, the first commit fills a command for every line.
+                // Each nested InsertCommand commits its own line in turn.
+                if (index == 0 && GetGrid().GetExpertView().Task.Commands.Count == 0)
+                {
+                    for (int i = 0; i < GetGrid().Context.GetLineCount(); i++)
+                    {
+                        InsertCommand(i);
+                    }
+                }
+                if (index < GetGrid().GetExpertView().Task.Commands.Count)
+                {
+                    // Builds a fresh command from the line text. The branches below decide whether
+                    // the existing object stays, is replaced, or is restored from the last Del.
+                    Command commadDescriptor = (Command)Command.Create(txtLines.Task, bufferView.EditorContext.CommandText);
+                    // Same group and name keeps the existing command object, so parameters already
+                    // set on it survive the edit.
+                    if (txtLines.Task.Commands[index].Group.Equals(commadDescriptor.Group) && txtLines.Task.Commands[index].Name.Equals(commadDescriptor.Name))
+                    {
+                        commadDescriptor = (Command)txtLines.Task.Commands[index];
+                        if (commadDescriptor.Group == "Blocks" && commadDescriptor.Name == "Go To")
+                        {
+                            GetGrid().RequestAction(TaskActions.ErrorHandling);
+                        }
+                    }
+                    else if (bufferView.IsEditingCommand)
+                    {
+                        commadDescriptor = (Command)txtLines.Task.Commands[index];
+                        if (commadDescriptor.Group == "Blocks" && commadDescriptor.Name == "Label")
+                        {
+                            GetGrid().RequestAction(TaskActions.ErrorHandling);
+                        }
+                        bufferView.IsEditingCommand = false;
+                    }
+                    else if (txtLines.Task.Commands[index].Group.Equals(commadDescriptor.Group) && !txtLines.Task.Commands[index].Name.Equals(commadDescriptor.Name))
+                    {
+                        // Same group but a different name is swapped in at once. It is written
+                        // again with parameters at the end of this method.
+                        txtLines.Task.Commands[index] = commadDescriptor;
+                    }
+                    else if (txtLines.IsLastKeyDel)
+                    {
+                        // _previousDeletedCommand may still be null here. In that case the block
+                        // below is skipped and the list is left as it was.
+                        commadDescriptor = _previousDeletedCommand;
+                        txtLines.IsLastKeyDel = false;
+                    }
+                    if (commadDescriptor != null)
+                    {
+                        // Setting attribute values
+                        if (bufferView.EditorContext.syntaxAttributes != null)
+                        {
+                            string _failedVariable = "";
+                            // Applies every parsed attribute. Only the last non-empty failure is
+                            // passed to SetLineError, and an empty string means all attributes
+                            // were set.
+                            foreach (String _key in bufferView.EditorContext.syntaxAttributes.Keys)
+                            {
+                                string _current = commadDescriptor.SetParameterByExpertWord(_key, bufferView.EditorContext.syntaxAttributes[_key]);
+                                if (!string.IsNullOrEmpty(_current))
+                                {
+                                    _failedVariable = _current;
+                                }
+                            }
+                            bufferView.SetLineError(_failedVariable, index, true);
+
+                        }
+                        bool _temp = false;
+                        // This reads the command stored before the overwrite below. Replacing a
+                        // Label line therefore still requests error handling, and only after the
+                        // new command is in place.
+                        if (txtLines.Task.Commands[index].Group == "Blocks" && txtLines.Task.Commands[index].Name == "Label")
+                        {
+                            _temp = true;
+                        }
+                        SetDefaultValueIfRequired(ref commadDescriptor);
+                        txtLines.Task.Commands[index] = commadDescriptor;
+                        if (_temp)
+                        {
+                            GetGrid().RequestAction(TaskActions.ErrorHandling);
+                        }
+                    }
+                }
+            }
+
+        }
+
+        /// <summary>
+        /// Matches an array reference such as "$Arr(1)[x]$rest". The '$' prefix is stripped,
+        /// "[Arr]" is built from the text before '(', and that name is looked up case-insensitively
+        /// among the task's array variables and then the system variables. On a match it returns
+        /// "$" plus the text up to one character past the first ']', here "$Arr(1)[x]$". It returns
+        /// empty for a name of one character or less, for no match, or after a logged exception.
+        /// </summary>
+        public String ResolveVariable(string name)
+        {
+            string matchedVariable;
+            int index = 0;
+
+            if (name.Length > 1)
+            {
+                name = name.Substring(name.IndexOf('$') + 1);
+                if (name.Contains("("))
+                {
+                    if (name.Contains(")"))
+                    {
+
+                        matchedVariable = "[" + name.Substring(0, name.IndexOf('(')) + "]";
+                        try
+                        {
+                            index = name.IndexOf('[');
+                            if (index != -1)
+                            {
+                                if (index < name.Length - 1)
+                                {
+                                    // Variables come from currentCommand's parent task.
+                                    // currentCommand is last set by SetDefaultValueIfRequired.
+                                    foreach (IVariable _variable in currentCommand.ParentTask.Variables)
+                                    {
+                                        if (_variable.Type.Equals(Variable.Types.Array) && _variable.Name.ToLower().Equals(matchedVariable.ToLower()))
+                                        {
+                                            return "$" + name.Substring(0, name.IndexOf(']') + 2);
+                                        }
+                                    }
+
+                                    foreach (Category category in Manager.Categories)
+                                    {
+                                        foreach (SystemVariable variable in category.Variables)
+                                        {
+                                            if (variable.Name.ToLower().Equals(matchedVariable.ToLower()))
+                                            {
+                                                return "$" + name.Substring(0, name.IndexOf(']') + 2);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Write(Log.Modules.WCKEYPEDITOR, Log.LogTypes.Error, "Unable to Get Matched Variable in Word Counter", string.Empty, ex);
+                        }
+                    }
+                }
+            }
+            return string.Empty;
+        }
+        /// <summary>
+        /// Scans str from left to right. Each step consumes one token and adds 1 to the field n,
+        /// and the running value of n is returned. A bracket group counts as one token when
+        /// KeyStrokeEvent recognises it. For example, if "[x]" is recognised then "[x]ab" adds 3,
+        /// otherwise the '[' and each later character count singly and it adds 5.
+        /// </summary>
+        public int CountExpertWords(string str)
+        {
+            char ch;
+            String temp = "";
+            string mVarCMD, mVar;
+            int index;
+            bool found = false;
+            mVarCMD = str;
+
+            while (mVarCMD.Length > 0)
+            {
+                if (mVarCMD.Substring(0, 1) == "[")
+                {
+                    string s = mVarCMD;
+                    mVarCMD = mVarCMD.Substring(s.IndexOf('['));
+                    if (mVarCMD.Contains("]"))
+                    {
+                        try
+                        {
+                            index = mVarCMD.IndexOf(']');
+
+                            temp = mVarCMD.Substring(0, index + 1);
+                            if (mVarCMD.Substring(index + 1).Equals("..."))
+                            {
+                                // A bracket followed by exactly "..." is looked up as "$R$"
+                                // instead of its own text.
+                                temp = "$R$";
+                            }
+                            KeyStrokeEvent _keyStrokeEvent = new KeyStrokeEvent();
+                            int _der = _keyStrokeEvent.GetKeyFromChar(temp, true);
+
+                            if (_der != 0)
+                            {
+                                /*In case of ...*/
+                                if (mVarCMD.Substring(index + 1).Equals("..."))
+                                {
+                                    mVarCMD = mVarCMD.Substring(mVarCMD.IndexOf(']') + 2);
+                                }
+                                else
+                                {
+                                    mVarCMD = mVarCMD.Substring(mVarCMD.IndexOf(']') + 1);
+                                }
+                            }
+
+                            else if (mVarCMD.Length > 1)
+                            {
+                                mVarCMD = mVarCMD.Substring(1);
+                            }
+                            else
+                            {
+                                mVarCMD = string.Empty;
+                            }
+                            n++;
+                        }
+
+                        catch (Exception ex)
+                        {
+                            Log.Write(Log.Modules.Editor, Log.LogTypes.Error, "Word counter incorrect", string.Empty, ex);
+                            // On any error the count reached so far is returned.
+                            return n;
+                        }
+                    }
+                    else
+                    {
+                        ch = mVarCMD[0];
+                        temp = Convert.ToString(ch);
+                        if (mVarCMD.Length > 1)
+                        {
+                            mVarCMD = mVarCMD.Substring(1);
+                        }
+                        else
+                        {
+                            mVarCMD = "";
+                        }
+                        n++;
+                    }
+
+                }
+                else if (mVarCMD.Substring(0, 1) == "$")
+                {
+                    mVar = ResolveVariable(mVarCMD);
+                    if (!string.IsNullOrEmpty(mVar))
+                    {
+                        temp = mVar;
+
+                        mVar = mVar.Substring(mVar.IndexOf('$') + 1);
+
+                        if (mVarCMD.Equals(mVar))
+                        {
+                            mVarCMD = string.Empty;
+                        }
+                        else if (mVarCMD.Length > mVar.Length)
+                        {
+                            // Drops the '$' plus the matched text. For "$Arr(1)[x]$ rest", mVar is
+                            // "Arr(1)[x]$" (10 characters), so 11 characters go and " rest"
+                            // remains.
+                            mVarCMD = mVarCMD.Substring(mVar.Length + 1);
+                        }
+                        n++;
+                    }
+                    else if (mVarCMD.Length > 1)
+                    {
+                        mVar = mVarCMD.Substring(mVarCMD.IndexOf('$') + 1);
+
+                        if (mVar.Contains("$"))
+                        {
+                            try
+                            {
+                                index = mVar.IndexOf('$');
+
+
+                                if (index != -1)
+                                {
+                                    // The text between this '$' and the next is tried as "$name$"
+                                    // among task and then system variables. For "$v$ab", temp is
+                                    // "$v$". If it is found, scanning resumes at "ab" with one
+                                    // token counted. If not, only the '$' is consumed.
+                                    temp = "$" + mVar.Substring(0, index + 1);
+
+                                    foreach (IVariable _variable in currentCommand.ParentTask.Variables)
+                                    {
+                                        if (_variable.Name.ToLower().Equals(temp.ToLower()))
+                                        {
+                                            found = true;
+                                            break;
+                                        }
+
+                                    }
+                                    if (!found)
+                                    {
+                                        foreach (Category category in Manager.Categories)
+                                        {
+                                            foreach (SystemVariable variable in category.Variables)
+                                            {
+                                                if (variable.Name.ToLower().Equals(temp.ToLower()))
+                                                {
+                                                    found = true;
+                                                    break;
+                                                }
+                                            }
+                                        }
+                                    }
+                                    if (!found)
+                                    {
+                                        ch = mVarCMD[0];
+                                        temp = Convert.ToString(ch);
+                                        if (mVarCMD.Length > 1)
+                                        {
+                                            mVarCMD = mVarCMD.Substring(1);
+                                        }
+                                        else
+                                        {
+                                            mVarCMD = "";
+                                        }
+                                        n++;
+                                    }
+
+                                    if (found)
+                                    {
+                                        mVar = mVar.Substring(mVar.IndexOf('$') + 1);
+                                        mVarCMD = mVar;
+                                        n++;
+                                    }
+
+                                    // Reset so that the next '$' token starts its lookup from
+                                    // scratch.
+                                    found = false;
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                Log.Write(Log.Modules.WCKEYPEDITOR, Log.LogTypes.Error, "Unable to Get Word Count in Word Counter", string.Empty, ex);
+
+                            }
+                        }
+                        else
+                        {
+                            ch = mVarCMD[0];
+                            temp = Convert.ToString(ch);
+                            if (mVarCMD.Length > 1)
+                            {
+                                mVarCMD = mVarCMD.Substring(1);
+                            }
+                            else
+                            {
+                                mVarCMD = "";
+                            }
+                            n++;
+                        }
+
+                    }
+                    else
+                    {
+                        ch = mVarCMD[0];
+                        temp = Convert.ToString(ch);
+                        if (mVarCMD.Length > 1)
+                        {
+                            mVarCMD = mVarCMD.Substring(1);
+                        }
+                        else
+                        {
+                            mVarCMD = "";
+                        }
+                        n++;
+                    }
+                }
+
+                else
+                {
+                    ch = mVarCMD[0];
+                    temp = Convert.ToString(ch);
+                    if (mVarCMD.Length > 1)
+                    {
+                        mVarCMD = mVarCMD.Substring(1);
+                    }
+                    else
+                    {
+                        mVarCMD = "";
+                    }
+                    n++;
+                }
+            }
+            return n;
+        }
+
+        /// <summary>
+        /// Records the command as currentCommand for the variable lookups, then applies per-command
+        /// defaults. Any group named "windows" in any case is disabled. A Switch Frame command gets
+        /// identifier labels matching its container and child object kinds, and other kinds leave
+        /// them unchanged. Any exception is swallowed, so the command is stored as it stands.
+        /// </summary>
+        private void SetDefaultValueIfRequired(ref Command command)
+        {
+            try
+            {
+                this.currentCommand = command;
+                if (command.Group.ToLower() == "windows")
+                {
+                    command.IsDisabled = true;
+                }
+                else if (command.Group.ToLower() == "web" && command.Name.ToLower() == "switch frame")
+                {
+                    if (Convert.ToString(command.GetParameter("Container Object")) == "Named")
+                    {
+                        command.SetParameter("Identifier1", "Container Name");
+                    }
+                    else if (Convert.ToString(command.GetParameter("Container Object")) == "Indexed")
+                    {
+                        command.SetParameter("Identifier1", "Container Index");
+                    }
+                    else if (Convert.ToString(command.GetParameter("Container Object")) == "Identified")
+                    {
+                        command.SetParameter("Identifier1", "Container Id");
+                    }
+                    
+                    if (Convert.ToString(command.GetParameter("Child Object")) == "Named")
+                    {
+                        command.SetParameter("Identifier2", "Child Name");
+                    }
+                    else if (Convert.ToString(command.GetParameter("Child Object")) == "Indexed")
+                    {
+                        command.SetParameter("Identifier2", "Child Index");
+                    }
+                    else if (Convert.ToString(command.GetParameter("Child Object")) == "Identified")
+                    {
+                        command.SetParameter("Identifier2", "Child Id");
+                    }
+                }
+            }
+            catch
+            {
+
+            }
+        }
+
+        /// <summary>
+        /// Releases the resources used by control.
+        /// </summary>
+        /// <param name="disposing"></param>
+        protected override void Dispose(bool disposing)
+        {
+            // The disposed flag makes cleanup run once. The handlers are removed before txtLines
+            // is nulled, because Document reads through txtLines and returns null without it.
+            if (disposing && !disposed)
+            {
+                disposed = true;
+                Document.TextAdded -= new EventHandler(document_TextAdded);
+                Document.StyleChanged -= new StyleChangedEventHandler(bufferView_StyleChanged);
+                Document.PropertiesChanged -= new EventHandler(bufferView_PropertiesChanged);
+                txtLines = null;
+                if (vScrollBar != null)
+                {
+                    vScrollBar.Dispose();
+                    vScrollBar = null;
+                }
+                if (hScrollBar != null)
+                {
+                    hScrollBar.Dispose();
+                    hScrollBar = null;
+                }
+                if (_DocumentOutlineMap != null)
+                {
+                    _DocumentOutlineMap.Dispose();
+                    _DocumentOutlineMap = null;
+                }
+            }
+            base.Dispose(disposing);
+        }
+        private void document_TextAdded(object sender, EventArgs e)
+        {
+            GetCaret().Refresh();
+        }
+       
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            LayoutControls();
+        }
+        /// <summary>
+        /// The ruler, when present, takes one line height at the top. The right and bottom strips
+        /// are reserved for the scroll bars, and LayoutScrollBars must follow because it reads
+        /// bufferView.Bounds.
+        /// </summary>
+        public void LayoutControls()
+        {
+            int headerBottom = 0;
+            int headerHeight = 0;
+            if (_DocumentOutlineMap != null)
+            {
+                _DocumentOutlineMap.Bounds = new Rectangle(0, 0, Width - SystemInformation.HorizontalScrollBarArrowWidth, bufferView.GetFontMetrics().GetLineHeight());
+
+                headerBottom = _DocumentOutlineMap.Bounds.Bottom;
+                headerHeight = _DocumentOutlineMap.Bounds.Height;
+            }
+            bufferView.Bounds = new Rectangle(0,
+                headerBottom,
+                Width - SystemInformation.HorizontalScrollBarArrowWidth,
+                Height - SystemInformation.VerticalScrollBarArrowHeight - headerHeight);
+            LayoutScrollBars();
+
+        }
+        public void LayoutScrollBars()
+        {
+            vScrollBar.Bounds = new Rectangle(
+                  bufferView.Bounds.Right,
+                  0,
+                  SystemInformation.HorizontalScrollBarArrowWidth,
+                  Height - SystemInformation.VerticalScrollBarArrowHeight);
+            hScrollBar.Bounds = new Rectangle(
+                0,
+                bufferView.Bounds.Bottom,
+                Width - SystemInformation.HorizontalScrollBarArrowWidth,
+                SystemInformation.VerticalScrollBarArrowHeight);
+        }
+        /// <summary>
+        /// During an update the recompute is only flagged, and it runs when properties change after
+        /// the update.
+        /// </summary>
+        private void bufferView_StyleChanged(object sender, StyleChangedEventArgs e)
+        {
+            if (!txtLines.IsInUpdate)
+            {
+                ClearLinesWidthCache();
+                UpdateScrollBars();
+            }
+            else
+                internalChangeVar = true;
+        }
+        private void bufferView_PropertiesChanged(object sender, EventArgs e)
+        {
+            if (!txtLines.IsInUpdate)
+            {
+                GetCaret().Refresh();
+                if (_invalidateLinesOnEndEdit != Point.Empty)
+                    ScrollToPosition(_invalidateLinesOnEndEdit.Y, _invalidateLinesOnEndEdit.X);
+
+                if (internalChangeVar)
+                {
+                    ClearLinesWidthCache();
+                    UpdateScrollBars();
+                }
+            }
+        }
+        /// <summary>
+        /// The array is kept only if it has room for the line count plus 200 entries. For 500 lines
+        /// it needs a length of at least 700. Otherwise it is dropped so that UpdateScrollBars
+        /// reallocates it. Zeroing marks every line as unmeasured.
+        /// </summary>
+        private void ClearLinesWidthCache()
+        {
+            if (_maxLinesWidthCache != null)
+            {
+                if (_maxLinesWidthCache.Length < Document.GetLineCount() + MaxLinesWidthCache * 2)
+                {
+                    _maxLinesWidthCache = null;
+                    return;
+                }
+                System.Array.Clear(_maxLinesWidthCache, 0, _maxLinesWidthCache.Length);
+            }
+        }
+        /// <summary>
+        /// The ruler is created when the renderer shows it and removed and disposed when hidden.
+        /// Layout is redone each time because the ruler changes the editor's top edge.
+        /// </summary>
+        public void RefreshColumnHeader()
+        {
+            bufferView.ResetAndRefresh();
+            if (bufferView.GetTextRenderer().IsRulerVisible())
+            {
+                if (_DocumentOutlineMap == null)
+                {
+                    _DocumentOutlineMap = new RulerControl(bufferView);
+                    this.Controls.Add(_DocumentOutlineMap);
+                    LayoutControls();
+                }
+                else
+                    _DocumentOutlineMap.Invalidate();
+            }
+            else
+            {
+                if (_DocumentOutlineMap != null)
+                {
+                    this.Controls.Remove(_DocumentOutlineMap);
+                    _DocumentOutlineMap.Dispose();
+                    _DocumentOutlineMap = null;
+                    LayoutControls();
+                }
+            }
+            UpdateScrollBars();
+        }
+        /// <summary>
+        /// Clearing internalChangeVar first means a recompute deferred during an update is treated
+        /// as done.
+        /// </summary>
+        public void UpdateScrollBars()
+        {
+            internalChangeVar = false;
+
+            vScrollBar.Minimum = 0;
+            vScrollBar.Maximum = bufferView.GetMaxScrollY();
+
+            // find the widest line (useful for generous horizontal ScrollBar)
+            int maxWidth = 0;
+            // Only visible lines are measured, so the horizontal range reflects the widest line
+            // seen so far on screen.
+            int firstVisibleLine = bufferView.GetFontMetrics().GetFirstVisibleLine();
+            int lastVisibleLine = Document.GetLineAt(
+                bufferView.GetFontMetrics().GetTopLine() + bufferView.GetFontMetrics().GetVisibleLineCount());
+            if (lastVisibleLine >= Document.GetLineCount())
+                lastVisibleLine = Document.GetLineCount() - 1;
+
+            if (_maxLinesWidthCache == null || _maxLinesWidthCache.Length <= lastVisibleLine)
+                _maxLinesWidthCache = new int[lastVisibleLine + MaxLinesWidthCache];
+
+            for (int i = firstVisibleLine; i <= lastVisibleLine; i++)
+            {
+                TextSection tli = Document.GetLine(i);
+                if (_maxLinesWidthCache[i] > 0)
+                    maxWidth = System.Math.Max(maxWidth, _maxLinesWidthCache[i]);
+                else
+                {
+                    int lineWidth = bufferView.GetFontMetrics().GetLineWidth(tli, tli.GetLength());
+                    // At least 1 is stored, because 0 means "not measured" even for an empty line.
+                    _maxLinesWidthCache[i] = System.Math.Max(1, lineWidth);
+                    maxWidth = System.Math.Max(maxWidth, lineWidth);
+                }
+            }
+            if (bufferView.GetFontMetrics().GetLineHeight() * Document.GetLineCount() > bufferView.Height)
+            {
+                GetVerticalScroll().Visible = true;
+            }
+            else
+            {
+                GetVerticalScroll().Visible = false;
+            }
+            hScrollBar.Minimum = 0;
+            // The range is the widest line plus 20, or the view width in columns minus 1,
+            // whichever is larger.
+            hScrollBar.Maximum = System.Math.Max(maxWidth + 20, bufferView.GetFontMetrics().GetWidthInCols() - 1);
+            // Max(0, ...) keeps LargeChange and SmallChange non-negative, because a ScrollBar
+            // rejects negative values.
+            vScrollBar.LargeChange = System.Math.Max(0, bufferView.GetFontMetrics().GetBounds().Height);
+            vScrollBar.SmallChange = System.Math.Max(0, bufferView.GetFontMetrics().GetLineHeight());
+            hScrollBar.LargeChange = System.Math.Max(0, bufferView.GetFontMetrics().GetWidthInCols() - 1);
+            hScrollBar.SmallChange = System.Math.Max(0, bufferView.GetFontMetrics().GetCharWidth());
+        }
+        /// <summary>
+        /// The vertical value is a pixel offset. The scroll bars are recomputed because the set of
+        /// visible lines has changed.
+        /// </summary>
+        private void vScrollBar_ValueChanged(object sender, EventArgs e)
+        {
+            bufferView.SetScrollPosition(new Point(bufferView.GetScrollPosition().X, vScrollBar.Value));
+            bufferView.Invalidate();
+            UpdateScrollBars();
+        }
+        private void hScrollBar_ValueChanged(object sender, EventArgs e)
+        {
+            // The horizontal value is in columns and is converted to pixels by the column width.
+            bufferView.SetScrollPosition(new Point(hScrollBar.Value * bufferView.GetFontMetrics().GetColumnWidth(), bufferView.GetScrollPosition().Y));
+            bufferView.Invalidate();
+        }
+        public void HandleMouseWheel(MouseEventArgs e)
+        {
+            int delta = _MouseWheel.ConsumeWheelNotches(e);
+            if (delta == 0)
+                return;
+
+            // Ctrl+wheel zooms by one point per event when zoom is enabled. Shrinking stops at 6
+            // points.
+            if ((Control.ModifierKeys & Keys.Control) != 0 && GetViewSettings().IsZoomEnabled())
+            {
+                // resize font (zoom)
+                if (delta > 0)
+                    txtLines.Font = new Font(txtLines.Font.Name, txtLines.Font.Size + 1);
+                else
+                    txtLines.Font = new Font(txtLines.Font.Name, System.Math.Max(6, txtLines.Font.Size - 1));
+            }
+            else
+            {
+                if (GetViewSettings().IsWheelReversed())
+                    delta = -delta;
+
+                // scroll vertically
+                int newValue = vScrollBar.Value + vScrollBar.SmallChange * delta;
+                // Maximum - LargeChange + 1 is the highest value the user can reach by scrolling.
+                // With Maximum 1000 and LargeChange 300 that is 701.
+                vScrollBar.Value = System.Math.Max(vScrollBar.Minimum, System.Math.Min(
+                    vScrollBar.Maximum - vScrollBar.LargeChange + 1, newValue));
+            }
+        }
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            if (GetWheelEnabled())
+            {
+                HandleMouseWheel(e);
+            }
+        }
+        public void ScrollToCaret()
+        {
+            ScrollToPosition(bufferView.GetTextBuffer().GetLine(), bufferView.GetTextBuffer().GetColumn());
+        }
+        /// <summary>
+        /// witdh is a column. During an update the position is stored as (column, line) and
+        /// replayed by bufferView_PropertiesChanged when the update ends.
+        /// </summary>
+        public void ScrollToPosition(int line, int witdh)
+        {
+            if (txtLines.IsInUpdate)
+            {
+                _invalidateLinesOnEndEdit = new Point(witdh, line);
+                return;
+            }
+            _invalidateLinesOnEndEdit = Point.Empty;
+
+            ScrollRowIntoView(line);
+
+            // ensure horizontal ScrollBar is OK
+            int first = hScrollBar.Value - hScrollBar.Minimum;
+            int last = first + bufferView.GetFontMetrics().GetWidthInCols();
+
+            int charWidth = bufferView.GetFontMetrics().GetColumnOffset(line, witdh);
+
+            if (bufferView.GetFontMetrics().GetWidthInCols() < 0)
+            {
+                hScrollBar.Value = 0;
+                return;
+            }
+
+            if (charWidth < first)
+            {
+                int wantedValue = System.Math.Max(0, charWidth - viewTolerance);
+                hScrollBar.Value = wantedValue;
+            }
+            else if (charWidth > last)
+            {
+                hScrollBar.Value = System.Math.Max(0, System.Math.Min(hScrollBar.Maximum,
+                    charWidth - bufferView.GetFontMetrics().GetWidthInCols() + viewTolerance));
+            }
+        }
+        /// <summary>
+        /// The line is clamped to the document and mapped to the start of its fold, so a hidden
+        /// line scrolls to its fold header. A partly visible top line is not counted as shown.
+        /// </summary>
+        public void ScrollRowIntoView(int line)
+        {
+            line = System.Math.Max(0, System.Math.Min(Document.GetLineCount() - 1, line));
+            line = Document.GetFoldingStartLine(line);
+
+            int firstVisibleLine = bufferView.GetFontMetrics().GetTopLine();
+            if (bufferView.GetFontMetrics().GetFirstFullyVisibleLine() > 0)
+                firstVisibleLine++;
+
+            // ensure this line is visible
+            if (line - viewTolerance + 3 < firstVisibleLine)
+            {
+                vScrollBar.Value = System.Math.Max(0, System.Math.Min(
+                    vScrollBar.Maximum, (line - viewTolerance + 3) * bufferView.GetFontMetrics().GetLineHeight()));
+                // Called directly so that the view and bars update even when Value was already at
+                // the target, because ValueChanged is only raised on a change.
+                vScrollBar_ValueChanged(this, EventArgs.Empty);
+            }
+            else
+            {
+                int lastVisibleLine = firstVisibleLine + bufferView.GetFontMetrics().GetVisibleLineCount();
+                if (line + viewTolerance - 1 > lastVisibleLine)
+                {
+                    if (bufferView.GetFontMetrics().GetVisibleLineCount() == 1)
+                        vScrollBar.Value = System.Math.Max(0, System.Math.Min(
+                            vScrollBar.Maximum, (line - viewTolerance - 1) * bufferView.GetFontMetrics().GetLineHeight()));
+                    else
+                        vScrollBar.Value = System.Math.Min(vScrollBar.Maximum,
+                            (line - bufferView.GetFontMetrics().GetVisibleLineCount() + viewTolerance - 1)
+                            * bufferView.GetFontMetrics().GetLineHeight());
+                    vScrollBar_ValueChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+        public void ScrollRowIfFar(int line, int tolerance)
+        {
+            line = System.Math.Max(0, System.Math.Min(Document.GetLineCount() - 1, line));
+            line = Document.GetFoldingStartLine(line);
+
+            line -= bufferView.GetFontMetrics().GetVisibleLineCount() / 2;
+
+            int firstVisibleLine = bufferView.GetFontMetrics().GetTopLine();
+            if (bufferView.GetFontMetrics().GetFirstFullyVisibleLine() > 0)
+                firstVisibleLine++;
+            if (System.Math.Abs(firstVisibleLine - line) > tolerance)
+            {
+                vScrollBar.Value = System.Math.Max(0, System.Math.Min(
+                    vScrollBar.Maximum, (line - viewTolerance + 3) * bufferView.GetFontMetrics().GetLineHeight()));
+                vScrollBar_ValueChanged(this, EventArgs.Empty);
+            }
+        }
+        public void MoveCaretToRow(int line)
+        {
+            line = System.Math.Max(0, System.Math.Min(line, Document.GetLineCount() - 1));
+            string text = Document.GetText(Document.GetLine(line));
+            // The caret lands after the leading whitespace, so "    Delay" gives column 4.
+            int indent = text.Length - text.TrimStart().Length;
+            MoveCaretTo(line, indent);
+        }
+        /// <summary>
+        /// Focus comes first. The input state is cleared before positioning, and the view scrolls
+        /// to the final caret position.
+        /// </summary>
+        public void MoveCaretTo(int line, int col)
+        {
+            bufferView.Focus();
+            bufferView.GetInputState().Clear();
+            bufferView.GetTextBuffer().SetPosition(new WordLocation(col, line));
+            bufferView.MoveCursorRight();
+            ScrollToCaret();
+        }
+        /// <summary>
+        /// The delegate field mouseWheelEvent backs RightClick. Add and remove retry with
+        /// CompareExchange until no other thread has changed the field in between, so no lock is
+        /// taken.
+        /// </summary>
+        public event MouseEventHandler RightClick
+        {
+            add
+            {
+                MouseEventHandler handler = mouseWheelEvent;
+                MouseEventHandler initialHandler;
+                do
+                {
+                    initialHandler = handler;
+                    MouseEventHandler handler1 = (MouseEventHandler)Delegate.Combine(initialHandler, value);
+                    handler = Interlocked.CompareExchange(ref mouseWheelEvent, handler1, initialHandler);
+                } while (handler != initialHandler);
+            }
+            remove
+            {
+                MouseEventHandler handler = mouseWheelEvent;
+                MouseEventHandler initialHandler;
+                do
+                {
+                    initialHandler = handler;
+                    MouseEventHandler handler1 = (MouseEventHandler)Delegate.Remove(initialHandler, value);
+                    handler = Interlocked.CompareExchange(ref mouseWheelEvent, handler1, initialHandler);
+                } while (handler != initialHandler);
+            }
+        }
+        #region WndProc
+        /// <summary>
+        /// For message 123 with subscribers, LParam is unpacked into signed 16-bit x and y. The
+        /// cast to short keeps negative screen coordinates negative, so 0xFFFF becomes -1.
+        /// </summary>
+        protected override void WndProc(ref Message msg)
+        {
+            if (msg.Msg == 123 && mouseWheelEvent != null)
+            {
+                long lp = msg.LParam.ToInt64();
+                int x = (short)(lp & 0xFFFFL);
+                int y = (short)((lp & 0xFFFF0000L) >> 16);
+                // When both coordinates are -1, the event is raised with no button one line below
+                // the caret. Otherwise the screen point is converted to client coordinates and
+                // reported as a right click. base.WndProc runs in both cases.
+                if (x == -1 && y == -1)
+                {
+                    Point pt = GetCaret().GetLocation();
+                    mouseWheelEvent(this, new MouseEventArgs(MouseButtons.None, 0, pt.X, pt.Y + bufferView.GetFontMetrics().GetLineHeight(), 0));
+                }
+                else
+                {
+                    Point pt = this.PointToClient(new Point(x, y));
+                    mouseWheelEvent(this, new MouseEventArgs(MouseButtons.Right, 1, pt.X, pt.Y, 0));
+                }
+            }
+            base.WndProc(ref msg);
+        }
+        #endregion
+        protected override void OnEnter(EventArgs e)
+        {
+            GetCaret().Refresh();
+            base.OnEnter(e);
+        }
+        /// <summary>
+        /// The license is validated once per type, before the first instance is created.
+        /// </summary>
+        static ExpertViewScrollPanel()
+        {
+            System.ComponentModel.LicenseManager.Validate(typeof(ActivationKeyProvider));
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+internal class PageDownAction : ShortcutHandlers.ShortcutHandlerBase
+{
+    public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
+    {
+        editor.SetIsScrollLocked(false);
+        // Clamped because ScrollBar.Value throws when set above Maximum.
+        editor.GetVerticalScrollBar().GetScrollBar().Value = Math.Min(editor.GetVerticalScrollBar().GetScrollBar().Maximum, editor.GetScrollPosition().Y + editor.GetFontMetrics().GetLineHeight());
+    }
+}

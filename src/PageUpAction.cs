@@ -1,0 +1,11 @@
+using System;
+
+internal class PageUpAction : ShortcutHandlers.ShortcutHandlerBase
+{
+    public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
+    {
+        editor.SetIsScrollLocked(false);
+        // Clamped because ScrollBar.Value throws when set below Minimum.
+        editor.GetVerticalScrollBar().GetScrollBar().Value = Math.Max(editor.GetVerticalScrollBar().GetScrollBar().Minimum, editor.GetScrollPosition().Y - editor.GetFontMetrics().GetLineHeight());
+    }
+}

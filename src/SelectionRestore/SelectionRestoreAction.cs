@@ -1,0 +1,20 @@
+using App.Editor.Actions;
+using ExpertEditor;
+using TELLAVEL.EditorX.Controller;
+
+namespace SelectionRestore
+{
+  internal class SelectionRestoreAction : CaretLeftAction
+  {
+    /// <summary>
+    /// The selection runs from the caret before the base left move to where it lands.
+    /// </summary>
+    public override void HandleKeyPress(ExpertEditorControl editor)
+    {
+      WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+      base.HandleKeyPress(editor);
+      editor.SetIsScrollLocked(false);
+      editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+    }
+  }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
+using TELLAVEL.EditorX.Controller.ExpertView.Undo;
+using TELLAVEL.EditorX.Controller;
+using System.Text.RegularExpressions;
+using Automation.Core.TaskModel.CommandModel;
+using System.ComponentModel;
+using App.Editor.Sections;
+using e5p0H1RUR0Eyu2k6DOt;
+using LicenseProviders;
+
+namespace TextCommandUndo
+{
+    /// <summary>
+    /// Class used for Undo/Redo Functionality
+    /// </summary>
+    [LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class CommandTextUndoOperation : IUndoOperation
+    {
+        /// <summary>
+        /// The text buffer the operation works on.
+        /// </summary>
+        private eJPZdvFPFwXcVjNTy8V.TextBuffer textBuffer;
+        private int offset;
+        private string text;
+        /// <summary>
+        /// Keeps the command model
+        /// </summary>
+        private List<ICommand> commands;
+
+
+        /// <summary>
+        /// Redo Command
+        /// </summary>
+        public void Redo()
+        {
+            // The flag is cleared while the buffer is edited and set to true again afterwards, on
+            // every path through Redo and Undo.
+            textBuffer.eC1dK3ptM().ehvb6eHWG = false;
+            // Redo removes text.Length characters at offset. Undo puts the same text back at the
+            // same offset.
+            textBuffer.eFDwfZwnZ(offset, text.Length);
+            //Reset notify redmark remarks enable.
+            textBuffer.eC1dK3ptM().ehvb6eHWG = true;
+        }
+
+
+        /// <summary>
+        /// Undo Command
+        /// </summary>
+        public void Undo()
+        {
+            // Same flag handling as in Redo: cleared here, set to true again at the end of Undo.
+            textBuffer.eC1dK3ptM().ehvb6eHWG = false;
+            textBuffer.eD3KCRFWZ(offset, text);
+            if (commands != null && commands.Count > 0)
+            {
+                // Restored commands are stored per line, starting at the line that contains
+                // offset.
+                int lineIndex = textBuffer.eZJBqL1wF(offset);
+                string[] lines = Regex.Split(text, Environment.NewLine);
+                if (lines.Length > 1 && !text.Equals(lines[lines.Length - 1]))
+                {
+                    for (int i = 0; i < lines.Length; i++)
+                    {
+                        // The Clone result is stored, not the instance kept by this operation.
+                        textBuffer.eUJNoKsNr().Commands[lineIndex] = (ICommand)commands[i].Clone();
+                        // A disabled command has its restored line marked again as a solid block.
+                        if (commands[i].IsDisabled)
+                        {
+                            TextSection section = textBuffer.elvF6eEdY(lineIndex);
+                            textBuffer.eMSkWd1hI().efWheQSbY(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+                        }
+                        lineIndex++;
+                    }
+                }
+                else
+                {
+                    // Single-line text uses only commands[0].
+                    textBuffer.eUJNoKsNr().Commands[lineIndex] = (ICommand)commands[0].Clone();
+                    if (commands[0].IsDisabled)
+                    {
+                        TextSection section = textBuffer.elvF6eEdY(lineIndex);
+                        textBuffer.eMSkWd1hI().efWheQSbY(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+                    }
+                }
+            }
+            //Reset notify redmark remarks enable.
+            textBuffer.eC1dK3ptM().ehvb6eHWG = true;
+        }
+
+        /// <summary>
+        /// LicenseManager.Validate throws without a valid licence, so the first use of this type
+        /// fails with a TypeInitializationException.
+        /// </summary>
+        static CommandTextUndoOperation()
+        {
+            LicenseManager.Validate(typeof(CommandTextUndoOperation));
+        }
+    }
+}

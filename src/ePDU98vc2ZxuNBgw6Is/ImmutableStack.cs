@@ -1,0 +1,121 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using SearchConfig;
+
+namespace ePDU98vc2ZxuNBgw6Is
+{
+	/// <summary>
+	/// Only top changes; nodes are never modified, so a copy shares the chain and is unaffected by
+	/// the other's Push and Pop.
+	/// </summary>
+	internal sealed class ImmutableStack : ICloneable, IEnumerable<SearchOptions>
+	{
+		internal sealed class StackNode
+		{
+			public readonly StackNode previous;
+
+			public readonly SearchOptions value;
+			public StackNode(StackNode previousNode, SearchOptions options)
+			{
+				previous = previousNode;
+				value = options;
+			}
+		}
+
+		public struct StackEnumerator : global::System.Collections.Generic.IEnumerator<SearchOptions>, global::System.IDisposable, global::System.Collections.IEnumerator
+		{
+			private ImmutableStack.StackNode node;
+			internal StackEnumerator(StackNode start)
+			{
+				node = start;
+			}
+
+			public SearchOptions Current
+			{
+				get
+				{
+					return node.value;
+				}
+			}
+
+			object IEnumerator.Current
+			{
+				get
+				{
+					return node.value;
+				}
+			}
+
+			public void Dispose()
+			{
+				node = null;
+			}
+			public bool MoveNext()
+			{
+				node = node.previous;
+				return node != null;
+			}
+			public void Reset()
+			{
+				throw new NotSupportedException();
+			}
+		}
+		private StackNode top = null;
+
+		/// <summary>
+		/// On an empty stack top is null and this throws NullReferenceException, as Peek does;
+		/// check IsEmpty first.
+		/// </summary>
+		public SearchOptions Pop()
+		{
+			SearchOptions result = top.value;
+			top = top.previous;
+			return result;
+		}
+
+		public SearchOptions Peek()
+		{
+			return top.value;
+		}
+		public void Push(SearchOptions options)
+		{
+			top = new StackNode(top, options);
+		}
+
+		public bool IsEmpty()
+		{
+			return top == null;
+		}
+
+		/// <summary>
+		/// Constant-time copy that shares the node chain with this stack.
+		/// </summary>
+		public ImmutableStack CloneStack()
+		{
+			return new ImmutableStack
+			{
+				top = top
+			};
+		}
+		object ICloneable.Clone()
+		{
+			return this.CloneStack();
+		}
+
+		public StackEnumerator GetStackEnumerator()
+		{
+			// A dummy node ahead of top makes the first MoveNext land on top; items come out
+			// newest first.
+			return new StackEnumerator(new StackNode(top, null));
+		}
+		IEnumerator<SearchOptions> IEnumerable<SearchOptions>.GetEnumerator()
+		{
+			return this.GetStackEnumerator();
+		}
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return this.GetStackEnumerator();
+		}
+	}
+}

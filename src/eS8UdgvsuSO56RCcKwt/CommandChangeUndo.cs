@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Automation.Core.TaskModel.CommandModel;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
+using TELLAVEL.EditorX.Controller.ExpertView.Undo;
+using eJPZdvFPFwXcVjNTy8V;
+using e5p0H1RUR0Eyu2k6DOt;
+using App.Editor.Sections;
+
+namespace eS8UdgvsuSO56RCcKwt
+{
+	/// <summary>
+	/// Undo entry for text inserted at offset, with the commands to restore for its lines.
+	/// </summary>
+	internal class CommandChangeUndo : IUndoOperation
+	{
+		private TextBuffer buffer;
+
+		private int offset;
+
+		private string text;
+
+		private List<ICommand> commands;
+		public void Undo()
+		{
+			// ehvb6eHWG stays false while the buffer changes, in both Undo and Redo.
+			buffer.eC1dK3ptM().ehvb6eHWG = false;
+			buffer.eFDwfZwnZ(offset, text.Length);
+			buffer.eC1dK3ptM().ehvb6eHWG = true;
+		}
+		public void Redo()
+		{
+			buffer.eC1dK3ptM().ehvb6eHWG = false;
+			buffer.eD3KCRFWZ(offset, text);
+			if (commands != null && commands.Count > 0)
+			{
+				int line = buffer.eZJBqL1wF(offset);
+				string[] lines = Regex.Split(text, "\n");
+				// A lone "\n" splits into two empty pieces yet counts as one line, taking only
+				// commands[0].
+				if (lines.Length > 1 && !text.Equals("\n"))
+				{
+					// commands needs one entry per piece: "a\nb\nc" uses three.
+					for (int index = 0; index < lines.Length; index++)
+					{
+						buffer.eUJNoKsNr().Commands[line] = (ICommand)commands[index].Clone();
+						if (commands[index].IsDisabled)
+						{
+							TextSection section = buffer.elvF6eEdY(line);
+							buffer.eMSkWd1hI().efWheQSbY(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+						}
+						line++;
+					}
+				}
+				else
+				{
+					buffer.eUJNoKsNr().Commands[line] = (ICommand)commands[0].Clone();
+					if (commands[0].IsDisabled)
+					{
+						TextSection section = buffer.elvF6eEdY(line);
+						buffer.eMSkWd1hI().efWheQSbY(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+					}
+				}
+			}
+			buffer.eC1dK3ptM().ehvb6eHWG = true;
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using ShortcutHandlers;
+using ExpertEditor;
+
+namespace ec4yIlvovoQktqkXQaP
+{
+	internal class ToggleEditAction : ShortcutHandlerBase
+	{
+		public override void HandleKeyPress(ExpertEditorControl editor)
+		{
+			// Scroll lock is released before the selection is acted on.
+			editor.SetIsScrollLocked(false);
+			editor.GetSelection().eTaurnPwb(null, null);
+		}
+	}
+}

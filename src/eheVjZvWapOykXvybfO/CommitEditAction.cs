@@ -1,0 +1,18 @@
+using ShortcutHandlers;
+using ExpertEditor;
+
+namespace eheVjZvWapOykXvybfO
+{
+	internal class CommitEditAction : ShortcutHandlerBase
+	{
+		public override void HandleKeyPress(ExpertEditorControl editor)
+		{
+			// Leaves the selection untouched whenever eaiTmDMWP() returns true.
+			if (editor.Context.eaiTmDMWP())
+			{
+				return;
+			}
+			editor.GetSelection().eBDcKBXqR(null, null);
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System.ComponentModel;
+using ExpertEditor;
+using LicenseProviders;
+using ShortcutHandlers;
+using TELLAVEL.EditorX.Controller;
+
+namespace etPJnLR5viXRo3Y0uka
+{
+    [LicenseProvider(typeof(ActivationKeyProvider))]
+    internal class SelectPageDownAction : ShortcutHandlerBase
+    {
+        static SelectPageDownAction()
+        {
+            LicenseManager.Validate(typeof(SelectPageDownAction));
+        }
+
+        public override void HandleKeyPress(ExpertEditorControl controller)
+        {
+            var curLine = controller.GetTextBuffer().GetLine();
+            // Clamped to the last line index, so paging past the end stops there.
+            var destLine = System.Math.Min(controller.Context.GetPageDownLine(curLine, controller.GetFontMetrics().GetLineHeight()), controller.Context.GetLinesCount() - 1);
+            // Already on the target line, for example the last one, so the caret stays where it
+            // is.
+            if (curLine == destLine)
+            {
+                return;
+            }
+
+            controller.GetTextBuffer().SetPosition(new WordLocation(0, destLine));
+            controller.MoveCursorDown();
+        }
+    }
+}
