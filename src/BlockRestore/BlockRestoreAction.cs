@@ -1,4 +1,3 @@
-using CaretUp;
 using ExpertEditor;
 using TELLAVEL.EditorX.Controller;
 

@@ -1,4 +1,3 @@
-using CaretRight;
 using ExpertEditor;
 using TELLAVEL.EditorX.Controller;
 

@@ -18,7 +18,7 @@ using App.Editor.Sections;
 using ClipboardEventData;
 using ClipboardEventHandlers;
 using Editor.Actions.Delete;
-using Editor.Actions.Selection;
+using Editor.Handlers.LineExtender;
 using EditorLibrary;
 using ExpertAreaUpdates;
 using ExpertEditor;

@@ -1,4 +1,3 @@
-using CaretEnd;
 using ExpertEditor;
 using TELLAVEL.EditorX.Controller;
 

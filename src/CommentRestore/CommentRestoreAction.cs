@@ -1,4 +1,3 @@
-using CaretHome;
 using ExpertEditor;
 using TELLAVEL.EditorX.Controller;
 

@@ -1,4 +1,3 @@
-using CaretDown;
 using ExpertEditor;
 using TELLAVEL.EditorX.Controller;
 

@@ -13,6 +13,8 @@ using App.Editor.Sections;
 using EditorLibrary;
 using ExpertEditor;
 using FindReplace;
+using ewmfUDvP91Buq4selcA;
+using Editor.Input;
 using LicenseProviders;
 namespace ExpertViewPanels
 {
