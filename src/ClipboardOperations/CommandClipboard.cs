@@ -138,7 +138,7 @@ namespace ClipboardOperations
                     {
                         if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Parameters[j].Memo)
                         {
-                            text = Automation.Core.Shared.Common.ConvertToNormalText(text);
+                            text = Common.ConvertToNormalText(text);
                             text = text.Replace("\r\n", "");
                             text = text.Replace(Environment.NewLine, Common.AARVANCHOR);
                             break;
@@ -527,7 +527,7 @@ namespace ClipboardOperations
                                     {
                                         // Text pasted into a Memo parameter is converted to the
                                         // editor's form before the line breaks are normalized.
-                                        string temp = Automation.Core.Shared.Common.ConvertToExpertCompatibleText(clipboardValue);
+                                        string temp = Common.ConvertToExpertCompatibleText(clipboardValue);
                                         clipboardValue = temp;
                                         break;
                                     }

@@ -8,10 +8,8 @@ namespace TELLAVEL.EditorX.Controller
     using System.Windows.Forms;
     using System.Threading;
 
-    using TELLAVEL.Automation.Base;
     using Automation.Common;
     using TELLAVEL.CustomControls;
-    using TELLAVEL.Automation.Core;
     using Automation.Editorx.Common;
     using TELLAVEL.EditorX.UI;
 
