@@ -1,6 +1,5 @@
 using System;
 
-using AAAvatarAccessibilityBridge;
 using Automation;
 using Automation.Common;
 using System.Windows.Forms;

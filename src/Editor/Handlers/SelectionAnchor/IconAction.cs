@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using AAAvatarAccessibilityBridge;
 using Automation.Common;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.UI;

@@ -1,7 +1,7 @@
 #pragma warning disable 108
 #pragma warning disable 114
 using AppResources;
-using TELLAVEL.CustomControls;
+using TA.CustomControls;
 using TELLAVEL.Language;
 using TELLAVEL.SMARTRecording;
 using TELLAVEL.UserEvents;

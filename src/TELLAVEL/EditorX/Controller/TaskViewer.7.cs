@@ -5,7 +5,7 @@ namespace TELLAVEL.EditorX.Controller
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System.Windows.Forms;
-    using TELLAVEL.CustomControls;
+    using TA.CustomControls;
     using TELLAVEL.EditorX;
     using TELLAVEL.EditorX.Controller;
 
