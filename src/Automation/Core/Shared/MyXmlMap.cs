@@ -138,7 +138,7 @@ namespace Automation.Core.Shared.Common
             if (parameter != null)
             {
                 foreach (EnumValue item in parameter.EnumValues)
-                    values[item.Value] = item.ExpertWord;
+                    values[item.Value] = item.ExpertWord ?? item.Value;
             }
             return values;
         }

@@ -137,7 +137,7 @@ namespace Automation.Core.TaskModel.CommandModel
                     if (!parameter.Visible || (value.Length == 0 && parameter.Optional))
                         continue;
                     Dictionary<string, string> enumValues = parameter.GetEnumValues(true);
-                    if (enumValues != null && enumValues.ContainsKey(value) && !string.IsNullOrEmpty(enumValues[value]))
+                    if (enumValues != null && enumValues.ContainsKey(value))
                         value = enumValues[value];
                     value = Automation.Common.Common.ConvertToExpertCompatibleText(value);
                     if (!first)
@@ -265,6 +265,7 @@ namespace Automation.Core.TaskModel.CommandModel
             return copy;
         }
 
+        /// <summary>Sets the expert word of the function, as a task file records it.</summary>
         internal void SetApi(string value)
         {
             api = value;

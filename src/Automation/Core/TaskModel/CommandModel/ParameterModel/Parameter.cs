@@ -59,7 +59,7 @@ namespace Automation.Core.TaskModel.CommandModel.ParameterModel
         public object Value { get; set; }
     }
 
-    /// <summary>One value of an enumerated parameter.</summary>
+    /// <summary>One value of an enumerated parameter; its expert word and caption are the value itself when not given.</summary>
     public class EnumValue
     {
         [System.Xml.Serialization.XmlAttribute]
@@ -128,7 +128,7 @@ namespace Automation.Core.TaskModel.CommandModel.ParameterModel
                 return null;
             Dictionary<string, string> values = new Dictionary<string, string>();
             foreach (EnumValue item in EnumValues)
-                values[item.Value] = forExpert ? item.ExpertWord : item.Caption;
+                values[item.Value] = (forExpert ? item.ExpertWord : item.Caption) ?? item.Value;
             return values;
         }
 
