@@ -8,6 +8,9 @@ using Xunit;
 
 namespace TA.EditorX.Controller.Tests
 {
+    // The command map is process-wide: tests that load one share this collection, so they never
+    // run at the same time.
+    [Collection("CommandMap")]
     public class TaskModelTests
     {
         private const string Map =

@@ -40,7 +40,7 @@ namespace Automation.Core.TaskModel
     /// <summary>Settings of a task that travel with its file.</summary>
     public class TaskProperties
     {
-        /// <summary>Set once the task's browser commands have been given their browser type.</summary>
+        /// <summary>Set when the task was recorded by the hybrid smart recorder; empty for older tasks.</summary>
         public string IsHybridSmartRecorder { get; set; }
 
         /// <summary>Hash of the password the task is protected with; empty for none.</summary>
