@@ -1,6 +1,12 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
+using Automation.Core.Shared.Enums;
+using Automation.Core.TaskModel;
+using Automation.Core.TaskModel.CommandModel;
+using Automation.Core.TaskModel.CommandModel.ParameterModel;
 using TA.CustomControls;
+using TELLAVEL.EditorX.UI;
 using Xunit;
 
 namespace TA.EditorX.Controller.Tests
@@ -49,6 +55,54 @@ namespace TA.EditorX.Controller.Tests
                 Assert.Equal(1, clicks);
                 Assert.NotEqual(SystemColors.GrayText, button.ForeColor);
             }
+        }
+    
+        private static Command OpenWindow(Task task)
+        {
+            var command = new Command(task, "Window", "Open");
+            command.Parameters.Add(new Parameter("Title", "Title", BaseObjectsTypes.None, ""));
+            command.Parameters.Add(new Parameter("Wait", "Wait", BaseObjectsTypes.Boolean, false));
+            command.Parameters.Add(new Parameter("WindowScope", "WindowScope", BaseObjectsTypes.windowId, ""));
+            return command;
+        }
+
+        [Fact]
+        public void CommandDialogWritesEditedValuesBackOnOk()
+        {
+            Command command = OpenWindow(new Task());
+            using (var ui = new BaseCommandUI(command))
+            {
+                ui.Shown += (s, e) =>
+                {
+                    Control[] editors = ui.Controls[0].Controls.Cast<Control>().ToArray();
+                    editors.OfType<TextBox>().First().Text = "Notepad";
+                    editors.OfType<CheckBox>().First().Checked = true;
+                    ((Button)ui.AcceptButton).PerformClick();
+                };
+                Assert.Equal(DialogResult.OK, ui.ShowUI());
+            }
+            Assert.Equal("Notepad", command.GetParameter("Title"));
+            Assert.Equal(true, command.GetParameter("Wait"));
+            Assert.Empty(new BaseCommandUI(command).GetIcmdArray("Window", "Open"));
+        }
+
+        [Fact]
+        public void ChosenWindowIsAddedToTheTaskOnceAndATypedTitleKeepsItsClass()
+        {
+            var task = new Task();
+            Command first = OpenWindow(task), second = OpenWindow(task);
+            var window = new Window();
+            var classes = new System.Collections.Generic.List<string> { "Notepad" };
+            Assert.Null(window.GetCurrentWinStructure(first, false));
+            window.SetWindowIndicator(first, "Untitled - Notepad", false, new[] { "Untitled - Notepad" }, 0, classes, -1);
+            window.SetWindowIndicator(second, "Untitled - Notepad", false, new[] { "Untitled - Notepad" }, 0, classes, -1);
+            Assert.Equal("1", second.GetParameter("WindowScope").ToString());
+            Assert.Single(task.Windows.Items);
+
+            Assert.Equal("Notepad", window.GetCurrentWinStructure(first, false).ClassName);
+            window.SetWindowIndicator(first, "Notes", false, new[] { "Untitled - Notepad" }, -1, classes, -1);
+            Assert.Equal("2", first.GetParameter("WindowScope").ToString());
+            Assert.Equal("Notepad", task.Windows.Items[1].ClassName);
         }
     }
 }
