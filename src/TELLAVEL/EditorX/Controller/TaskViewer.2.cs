@@ -714,7 +714,7 @@ namespace TELLAVEL.EditorX.Controller
                         {
 
                             SaveSnapImages(task);
-                            ExpertView.ResetUndoRedoStack();
+                            if (ExpertView != null) ExpertView.ResetUndoRedoStack();
                             NormalView.ResetUndoRedoStack();
                             EnableDisableUndoRedo(true);
                             EnableDisableUndoRedo(false);
@@ -803,7 +803,7 @@ namespace TELLAVEL.EditorX.Controller
                                     }
 
                                     SaveSnapImages(task);
-                                    this.ExpertView.ResetUndoRedoStack();
+                                    if (this.ExpertView != null) this.ExpertView.ResetUndoRedoStack();
                                     NormalView.ResetUndoRedoStack();
                                     EnableDisableUndoRedo(true);
                                     EnableDisableUndoRedo(false);

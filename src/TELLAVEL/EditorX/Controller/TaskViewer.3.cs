@@ -10,6 +10,7 @@ using Automation.Core.TaskModel.CommandModel.ParameterModel;
 
 using System.ComponentModel;
 using Microsoft.Win32;
+using FilmStripItemControl = TELLAVEL.EditorX.Controller.VisualizeControl;
 
 namespace TELLAVEL.EditorX.Controller
 {
@@ -602,7 +603,7 @@ namespace TELLAVEL.EditorX.Controller
             ShowVariableWatch(flgToggleDebugmode);
             NormalView.EnableVarWatch = flgToggleDebugmode;
 
-            if (eEV4J7Pmet == Automation.Common.Routines.ProductTypes.ARIUN || eEV4J7Pmet == Automation.Common.Routines.ProductTypes.TUN)
+            if (productType == Automation.Common.Routines.ProductTypes.ARIUN || productType == Automation.Common.Routines.ProductTypes.TUN)
             {
                 if (ExpertView == null)
                 {
@@ -618,7 +619,7 @@ namespace TELLAVEL.EditorX.Controller
         public void EnableDisableBreakPoints(bool flgToggleBreakPoint)
         {
             NormalView.IsShowBreakPoints = flgToggleBreakPoint;
-            ExpertView.IsSnapBarVisible = flgToggleBreakPoint;
+            if (ExpertView != null) ExpertView.IsSnapBarVisible = flgToggleBreakPoint;
 
         }
 		
@@ -729,7 +730,7 @@ namespace TELLAVEL.EditorX.Controller
 
                     return NormalView.CanUndo;
                 }
-                else if (ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.CanUndo() && ExpertView.Visible)
+                else if (ExpertView != null && ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.CanUndo() && ExpertView.Visible)
                 {
                     ToolButton1.Enabled = true;
                     ToolButton1.ButtonEnabled = true;
@@ -765,7 +766,7 @@ namespace TELLAVEL.EditorX.Controller
 
                     return NormalView.CanRedo;
                 }
-                else if (ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.CanRedo() && ExpertView.Visible)
+                else if (ExpertView != null && ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.CanRedo() && ExpertView.Visible)
                 {
                     ToolButton2.Enabled = true;
                     ToolButton2.ButtonEnabled = true;
@@ -807,7 +808,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 NormalView.LockVarManagerMenuItems = true;
             }
-            ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.EnableEditable(debugStarted);
+            if (ExpertView != null) ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.EnableEditable(debugStarted);
         }
 
         /// <summary>

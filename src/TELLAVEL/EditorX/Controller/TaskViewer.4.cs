@@ -83,7 +83,7 @@ namespace TELLAVEL.EditorX.Controller
                     // shown in normal view.
                     NormalView.RefreshAvatar();
                 }
-                else if (e.Location.X >= 64 && e.Location.X <= 130 && !IsExpert)
+                else if (e.Location.X >= 64 && e.Location.X <= 130 && !IsExpert && this.ExpertView != null)
                 {
                     // Switching to expert view reloads the avatar repository, variable manager and
                     // error manager from the current task before the expert view repaints.
@@ -113,7 +113,7 @@ namespace TELLAVEL.EditorX.Controller
         {
             try
             {
-                Image img = Routines.GetImage(Resources.NormalView);
+                Image img = Routines.GetImage(Properties.Resources.NormalView);
                 // The visualize loader thread may still be filling thumbnailPanel. The panel is
                 // cleared and the thread aborted so thumbnails stop being produced once normal
                 // view is shown. If no thread is running, only the leftover thumbnails are
@@ -156,7 +156,7 @@ namespace TELLAVEL.EditorX.Controller
                 }
                 // The view is hidden here only when it is a child of MainPanel. ShowExpertView
                 // places it in PopupPanel instead, and PopupPanel is hidden above.
-                if (this.MainPanel.Controls[this.ExpertView.Name] != null)
+                if (this.ExpertView != null && this.MainPanel.Controls[this.ExpertView.Name] != null)
                 {
                     this.ExpertView.Visible = false;
                 }
@@ -205,7 +205,7 @@ namespace TELLAVEL.EditorX.Controller
                     this.expertViewHandlers(true);
                 }
 
-                Image img = Routines.GetImage(Resources.NormalView);
+                Image img = Routines.GetImage(Properties.Resources.NormalView);
 
                 this.OverlayPanel.Visible = false;
 
@@ -261,7 +261,7 @@ namespace TELLAVEL.EditorX.Controller
         {
             try
             {
-                Image img = Routines.GetImage(Resources.NormalView);
+                Image img = Routines.GetImage(Properties.Resources.NormalView);
                 this.LogoPictureBox.Image = img;
                 if (this.expertViewHandlers != null)
                 {
@@ -504,8 +504,8 @@ namespace TELLAVEL.EditorX.Controller
                     this.PopupPanel.Controls.Remove(ExpertView);
 
                 ExpertView = null;
-                // ShowNormalView reads ExpertView.Name without a null check, so the expert view
-                // must be recreated here before ShowNormalView runs.
+                // The expert view is recreated here, where the edition has one, before
+                // ShowNormalView runs.
                 InitializeExpertView();
                 MainPanel.Visible = true;
                 ShowNormalView();
@@ -513,7 +513,7 @@ namespace TELLAVEL.EditorX.Controller
                 placeholderLabel.Visible = false;
                 this.OverlayPanel.Visible = false;
                 // The banner image replaces the mode logo once the viewer is reset.
-                Image img = Routines.GetImage(Resources.TABlueBanner);
+                Image img = Routines.GetImage(Properties.Resources.TABlueBanner);
                 thumbnailPanel.Controls.Clear();
                 this.LogoPictureBox.Image = img;
                 img = null;
@@ -660,7 +660,7 @@ namespace TELLAVEL.EditorX.Controller
                 this.footerPanel.TabIndex = 47;
 
                 this.buttonLayout.Anchor = AnchorStyles.Left;
-                this.buttonLayout.BackgroundImage = Routines.GetImage(Resources.HideSecondSheetPanel);
+                this.buttonLayout.BackgroundImage = Routines.GetImage(Properties.Resources.HideSecondSheetPanel);
                 this.buttonLayout.BackgroundImageLayout = ImageLayout.None;
                 this.buttonLayout.ColumnCount = 1;
                 this.buttonLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));

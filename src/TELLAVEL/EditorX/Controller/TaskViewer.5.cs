@@ -229,7 +229,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 variableManager.FillVariables();
                 Task.Variables = variableManager.MyTask.Variables;
-                this.ExpertView.Task.Variables = Task.Variables;
+                if (this.ExpertView != null) this.ExpertView.Task.Variables = Task.Variables;
                 NormalView.Task.Variables = Task.Variables;
                 // The normal view is redrawn only after its task has the new variables, so it
                 // shows them.

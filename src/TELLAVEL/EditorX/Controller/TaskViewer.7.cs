@@ -85,7 +85,7 @@ namespace TELLAVEL.EditorX.Controller
             this.autoSaveCheckBox.Text = "Import";
             this.autoSaveCheckBox.UseVisualStyleBackColor = false;
             this.autoSaveCheckBox.Checked = true;
-            this.autoSaveCheckBox.CheckedChanged += new EventHandler(this.SortSourceImage_CheckedChanged);
+            this.autoSaveCheckBox.CheckedChanged += new EventHandler(this.ApplyGeneralCommandsFilter);
             this.headerLabel.AutoSize = true;
             this.headerLabel.BackColor = System.Drawing.Color.FromArgb(0xee, 0xee, 230);
             this.headerLabel.DoNotChangeFont = false;

@@ -79,8 +79,8 @@ namespace TELLAVEL.EditorX.Controller
         private Panel footerHostPanel;
         private Panel buttonBarPanel;
         private AACheckBox debugCheckBox;
-        private AACommandButton clearAllButton;
-        private AACommandButton addButton;
+        private AACommandButton ecS4V9PARB;
+        private AACommandButton eVe4RarvAa;
         private Dictionary<string, bool> variablesDictionary;
         private string fallbackFilePath;
         private System.ComponentModel.IContainer components;
@@ -95,13 +95,13 @@ namespace TELLAVEL.EditorX.Controller
         private TabPage normalTab;
         private Button runStepButton;
         private Button stepOverButton;
-        private Panel previewPanel;
+        private Panel eEh4SEBA6C;
         private PictureBox previewPictureBox;
         private Button continueButton;
         private Button stopDebugButton;
         private Panel watchPanel;
         private Label descriptionLabel;
-        private Label captionLabel;
+        private Label efZ4H8incx;
         private Splitter filmStripSplitter;
         private FlowLayoutPanel commandFlow;
         private AALabel infoLabel;
@@ -819,9 +819,9 @@ namespace TELLAVEL.EditorX.Controller
                         pctBox.Tag = com.EventData + "|Command" + counter;
                         pctBox.Click += new EventHandler(SelectControl);
 
-                        pctBox.Controls["removeImg"].Click += new EventHandler(removeImgclick);
+                        pctBox.Controls["pctVisualize"].Click += new EventHandler(OnPictureBoxClick);
 
-                        pctBox.Controls["UpdateLineNo"].Click += new EventHandler(OnLabelClick);
+                        pctBox.Controls["lblLineNo"].Click += new EventHandler(OnLabelClick);
 
                         this.Invoke(new MethodInvoker(delegate()
                         {

@@ -1,0 +1,212 @@
+namespace TELLAVEL.EditorX.Controller
+{
+    using System;
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using Automation.Common;
+    using TA.CustomControls;
+    using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
+    using TELLAVEL.EditorX.Controller.Normal_View;
+
+    public partial class TaskViewer : UserControl
+    {
+        /// <summary>
+        /// Set beside hasExpertLicense by ApplyLicenseRestrictions.
+        /// </summary>
+        private bool egM4Bllnol;
+
+        /// <summary>
+        /// Creates the expert view, only where the edition grants it; otherwise ExpertView stays
+        /// null and the viewer runs with its normal and visualize views. A view built earlier is
+        /// taken out of PopupPanel first, so that ShowExpertView adds the new one.
+        /// </summary>
+        private void InitializeExpertView()
+        {
+            if (!this.hasExpertLicense)
+            {
+                return;
+            }
+            if (this.ExpertView != null && this.PopupPanel != null)
+            {
+                this.PopupPanel.Controls.Remove(this.ExpertView);
+            }
+            this.ExpertView = new ExpertViewControl();
+            this.ExpertView.Name = "ExpertView";
+            this.ExpertView.Dock = DockStyle.Fill;
+            this.ExpertView.Visible = false;
+        }
+
+        /// <summary>
+        /// Builds the viewer's frame: the toolbar with the view strip and the task buttons, the
+        /// main panel holding the normal view and the film strip, the popup panel that takes the
+        /// expert view and its managers, and the overlay of the visualize view, which
+        /// InitializeComponent fills. The loader runs when the control loads.
+        /// </summary>
+        private void InitializeComponents()
+        {
+            try
+            {
+                this.components = new Container();
+                this.LoadWorker = new BackgroundWorker();
+                this.ToolBarPanel = new Panel();
+                this.LogoPanel = new Panel();
+                this.LogoPictureBox = new PictureBox();
+                this.MainPanel = new Panel();
+                this.PopupPanel = new Panel();
+                this.OverlayPanel = new Panel();
+                this.NormalView = new NormalViewControl();
+                this.watchPanel = new Panel();
+                this.filmStripSplitter = new Splitter();
+                this.commandFlow = new FlowLayoutPanel();
+                this.eEh4SEBA6C = new Panel();
+                this.previewPictureBox = new PictureBox();
+                this.efZ4H8incx = new Label();
+                this.descriptionLabel = new Label();
+                this.SuspendLayout();
+
+                // The strip's picture shows the three view tabs; a click picks a view by its X.
+                this.LogoPictureBox.Dock = DockStyle.Fill;
+                this.LogoPictureBox.Cursor = Cursors.Hand;
+                this.LogoPictureBox.Name = "pbViewTabs";
+                this.LogoPictureBox.MouseDown += new MouseEventHandler(this.HandleViewMouseDown);
+                this.LogoPanel.Controls.Add(this.LogoPictureBox);
+                this.LogoPanel.Location = new Point(0, 0);
+                this.LogoPanel.Name = "pnlViewTabs";
+                this.LogoPanel.Size = new Size(200, 42);
+
+                this.ToolBarPanel.BackColor = Color.FromArgb(238, 238, 230);
+                this.ToolBarPanel.Dock = DockStyle.Top;
+                this.ToolBarPanel.Name = "pnlToolBar";
+                this.ToolBarPanel.Size = new Size(900, 42);
+                this.ToolBarPanel.Controls.Add(this.LogoPanel);
+                this.ToolButton1 = this.CreateToolButton("Undo", 0, new EventHandler(this.OnUndoClicked));
+                this.ToolButton2 = this.CreateToolButton("Redo", 1, new EventHandler(this.OnRedoClicked));
+                this.ToolButton3 = this.CreateToolButton("Edit", 2, new EventHandler(this.OnEditButtonClick));
+                this.ToolButton4 = this.CreateToolButton("Delete", 3, new EventHandler(this.OnDeleteButtonClick));
+                this.ToolButton5 = this.CreateToolButton("Copy", 4, new EventHandler(this.OnCopyButtonClick));
+                this.ToolButton6 = this.CreateToolButton("Paste", 5, new EventHandler(this.OnPasteButtonClick));
+                this.ToolButton7 = this.CreateToolButton("Menu", 6, new EventHandler(this.OnMenuButtonClick));
+
+                // The film strip's buttons stay hidden until SetToolbarmenubar shows them.
+                this.runStepButton = this.CreateStripButton("<", 7, new EventHandler(this.SelectPreviousFilmStripItem));
+                this.stepOverButton = this.CreateStripButton(">", 8, new EventHandler(this.SelectNextFilmStripItem));
+                this.continueButton = this.CreateStripButton("+", 9, new EventHandler(this.pbxBigger_Click));
+                this.stopDebugButton = this.CreateStripButton("-", 10, new EventHandler(this.ShrinkWidthAndShift));
+
+                // The film strip: thumbnails above, the selected one enlarged below with its
+                // comment and description.
+                this.commandFlow.Dock = DockStyle.Top;
+                this.commandFlow.AutoScroll = true;
+                this.commandFlow.Name = "flpFilmStrip";
+                this.commandFlow.Size = new Size(900, 120);
+                this.commandFlow.Resize += new EventHandler(this.OnFilmStripResize);
+                this.filmStripSplitter.Dock = DockStyle.Top;
+                this.filmStripSplitter.Name = "splFilmStrip";
+                this.previewPictureBox.BackgroundImageLayout = ImageLayout.Stretch;
+                this.previewPictureBox.BorderStyle = BorderStyle.FixedSingle;
+                this.previewPictureBox.Location = new Point(224, 5);
+                this.previewPictureBox.Name = "pbxPreview";
+                this.previewPictureBox.Size = new Size(452, 150);
+                this.previewPictureBox.SizeChanged += new EventHandler(this.OnPreviewSizeChanged);
+                this.previewPictureBox.Click += new EventHandler(this.OnPreviewPictureClick);
+                this.efZ4H8incx.AutoSize = true;
+                this.efZ4H8incx.Dock = DockStyle.Bottom;
+                this.efZ4H8incx.Name = "lblComment";
+                this.efZ4H8incx.Click += new EventHandler(this.OnDescriptionLabelClick);
+                this.descriptionLabel.AutoSize = true;
+                this.descriptionLabel.Dock = DockStyle.Bottom;
+                this.descriptionLabel.Name = "lblDescription";
+                this.descriptionLabel.Click += new EventHandler(this.OnDescriptionLabelClick);
+                this.eEh4SEBA6C.Controls.Add(this.previewPictureBox);
+                this.eEh4SEBA6C.Controls.Add(this.efZ4H8incx);
+                this.eEh4SEBA6C.Controls.Add(this.descriptionLabel);
+                this.eEh4SEBA6C.Dock = DockStyle.Fill;
+                this.eEh4SEBA6C.Name = "pnlPreview";
+                this.watchPanel.Controls.Add(this.eEh4SEBA6C);
+                this.watchPanel.Controls.Add(this.filmStripSplitter);
+                this.watchPanel.Controls.Add(this.commandFlow);
+                this.watchPanel.Dock = DockStyle.Bottom;
+                this.watchPanel.Name = "pnlFilmStrip";
+                this.watchPanel.Size = new Size(900, 320);
+                this.watchPanel.Visible = false;
+
+                this.NormalView.Dock = DockStyle.Fill;
+                this.NormalView.Name = "NormalView";
+                this.MainPanel.Controls.Add(this.NormalView);
+                this.MainPanel.Controls.Add(this.watchPanel);
+                this.MainPanel.Dock = DockStyle.Fill;
+                this.MainPanel.Name = "pnlMain";
+
+                this.PopupPanel.BackColor = Color.White;
+                this.PopupPanel.Dock = DockStyle.Fill;
+                this.PopupPanel.Name = "pnlExpert";
+                this.PopupPanel.Visible = false;
+
+                this.OverlayPanel.Visible = false;
+
+                this.LoadWorker.DoWork += new DoWorkEventHandler(this.LoadTaskInBackground);
+
+                // Fill panels go in first and the toolbar last, so the toolbar docks first.
+                this.Controls.Add(this.OverlayPanel);
+                this.Controls.Add(this.PopupPanel);
+                this.Controls.Add(this.MainPanel);
+                this.Controls.Add(this.ToolBarPanel);
+                this.BackColor = Color.White;
+                this.Name = "TaskViewer";
+                this.Size = new Size(900, 600);
+                this.Load += new EventHandler(this.StartLoadWorker);
+                this.SizeChanged += new EventHandler(this.OnRefreshRequested);
+                this.ResumeLayout(false);
+
+                this.InitializeComponent();
+            }
+            catch (Exception ex)
+            {
+                Log.Write(Log.Modules.Controller, Log.LogTypes.Error, "Error in TaskViewer.InitializeComponents().", string.Empty, ex);
+            }
+        }
+
+        private AACommandButton CreateToolButton(string text, int index, EventHandler click)
+        {
+            AACommandButton button = new AACommandButton();
+            button.BackColor = Color.FromArgb(238, 238, 230);
+            button.ButtonText = text;
+            button.Cursor = Cursors.Hand;
+            button.Location = new Point(208 + index * 64, 9);
+            button.Name = "btn" + text;
+            button.Size = new Size(60, 24);
+            button.TabIndex = index;
+            button.Text = text;
+            button.ToolTip = text;
+            button.OnButtonClick += click;
+            this.ToolBarPanel.Controls.Add(button);
+            return button;
+        }
+
+        private Button CreateStripButton(string text, int index, EventHandler click)
+        {
+            Button button = new Button();
+            button.Location = new Point(208 + 7 * 64 + (index - 7) * 28, 9);
+            button.Size = new Size(24, 24);
+            button.TabIndex = index;
+            button.Text = text;
+            button.Visible = false;
+            button.Click += click;
+            this.ToolBarPanel.Controls.Add(button);
+            return button;
+        }
+
+        /// <summary>
+        /// The managers docked beside the expert view list their entries in tree views; they
+        /// take one font.
+        /// </summary>
+        private void InitializeTreeViewFont()
+        {
+            Font treeFont = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.variableManager.Font = treeFont;
+            this.errorManager.Font = treeFont;
+            this.avatarRepository.Font = treeFont;
+        }
+    }
+}
