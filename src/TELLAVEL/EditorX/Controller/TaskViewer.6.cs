@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Automation.Common;
 using Automation.Common.Configuration;
 using Automation.Common.Configuration.Users;
+using frmLoading = TELLAVEL.EditorX.Controller.frmLoadingController;
 using System.Xml.Serialization;
 using ExpertEditor;
 using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
