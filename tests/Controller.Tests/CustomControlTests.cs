@@ -5,6 +5,8 @@ using Automation.Core.Shared.Enums;
 using Automation.Core.TaskModel;
 using Automation.Core.TaskModel.CommandModel;
 using Automation.Core.TaskModel.CommandModel.ParameterModel;
+using Automation.Core.TaskModel.VariableModel;
+using TELLAVEL.CustomControls;
 using TA.CustomControls;
 using TELLAVEL.EditorX.UI;
 using Xunit;
@@ -103,6 +105,27 @@ namespace TA.EditorX.Controller.Tests
             window.SetWindowIndicator(first, "Notes", false, new[] { "Untitled - Notepad" }, -1, classes, -1);
             Assert.Equal("2", first.GetParameter("WindowScope").ToString());
             Assert.Equal("Notepad", task.Windows.Items[1].ClassName);
+        }
+    
+        [Fact]
+        public void VariableListOffersTheKindsAskedFor()
+        {
+            var task = new Task();
+            task.Variables.Add(new Variable("b", Variable.Types.Value, "1"));
+            task.Variables.Add(new Variable("a", Variable.Types.List, "x"));
+            task.Variables.Add(new Variable("c", Variable.Types.Array, ""));
+            var command = new Command(task, "Window", "Open");
+            var combo = new ComboBox();
+
+            F2Support.FillVariableCombo(command, combo, "$b$", true, true, false, false, true, true);
+            Assert.Equal(new[] { "$a$", "$b$" }, combo.Items.Cast<string>());
+            Assert.Equal("$b$", combo.SelectedItem);
+
+            F2Support.isReadFromTextFile = false;
+            F2Support.FillVariableCombo(command, combo, "c", false, true, true, true, false, false);
+            F2Support.isReadFromTextFile = true;
+            Assert.Equal("c", combo.Items[0]);
+            Assert.Equal(1 + global::Automation.Core.SystemVariables.Manager.Categories.Sum(k => k.Variables.Count), combo.Items.Count);
         }
     }
 }

@@ -5,7 +5,8 @@ namespace TA.CustomControls
 {
     /// <summary>
     /// A text box with a lockable font, a tooltip text and F2 support: with EnableF2Support set,
-    /// F2 opens F2Form (if one is given) as a dialog over the box.
+    /// F2 opens F2Form as a dialog over the box, or without one the variable picker, which puts
+    /// the picked (system) variable at the caret.
     /// </summary>
     public class AATextBox : TextBox
     {
@@ -46,10 +47,13 @@ namespace TA.CustomControls
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.F2 && this.EnableF2Support && this.F2Form != null)
+            if (e.KeyCode == Keys.F2 && this.EnableF2Support)
             {
                 e.Handled = true;
-                this.F2Form.ShowDialog(this);
+                if (this.F2Form != null)
+                    this.F2Form.ShowDialog(this);
+                else
+                    TELLAVEL.CustomControls.F2Support.ShowVaribleSelector(this, null, false, false, false, true, false, false, true);
                 return;
             }
             base.OnKeyDown(e);
