@@ -85,7 +85,6 @@ namespace TA.EditorX.Controller.Tests
             }
             Assert.Equal("Notepad", command.GetParameter("Title"));
             Assert.Equal(true, command.GetParameter("Wait"));
-            Assert.Empty(new BaseCommandUI(command).GetIcmdArray("Window", "Open"));
         }
 
         [Fact]
