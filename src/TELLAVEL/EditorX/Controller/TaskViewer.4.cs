@@ -35,8 +35,8 @@ namespace TELLAVEL.EditorX.Controller
 
         #region Delegates (2)
 
-        public delegate void VariableAdded(string variableName, bool isSavePending);
-        public delegate void TViewerVariableManagerWatchUpdated(WatchList items);
+        public delegate void VariableAdded();
+        public delegate void TViewerVariableManagerWatchUpdated(Dictionary<string, bool> items);
 
         #endregion Delegates
 

@@ -637,9 +637,9 @@ namespace TELLAVEL.EditorX.Controller
                 string title;
                 title = fallbackFilePath.TrimEnd('*');
             }
-            if (watchUpdatedHandler != null)
+            if (OnTViewerVariableManagerWatchUpdated != null)
             {
-                watchUpdatedHandler(VariablesDct);
+                OnTViewerVariableManagerWatchUpdated(VariablesDct);
             }
         }
 
