@@ -6,9 +6,9 @@ internal class CaretDownAction : ShortcutHandlers.ShortcutHandlerBase
     {
         var position = editor.GetTextBuffer().GetPosition();
         var line = position.Y;
-        var visualLine = editor.Context.GetVisualLine(line);
+        var visualLine = editor.Context.GetVisibleRow(line);
         // The visual line of GetLineCount() is the lower bound, so below it nothing moves.
-        if (visualLine < editor.Context.GetVisualLine(editor.Context.GetLineCount()))
+        if (visualLine < editor.Context.GetVisibleRow(editor.Context.GetLineCount()))
         {
             var point = new Point(editor.GetFontMetrics().GetColumnX(line, position.X), editor.GetFontMetrics().GetOrigin().Y + ((visualLine + 1) * editor.GetFontMetrics().GetLineHeight()) - editor.GetFontMetrics().GetEditor().GetScrollPosition().Y);
             editor.GetTextBuffer().SetPosition(editor.GetFontMetrics().PointToLocation(point));

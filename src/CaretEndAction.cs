@@ -4,7 +4,7 @@ internal class CaretEndAction : CaretRightAction
 {
     public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
     {
-        var section = editor.Context.GetSection(editor.GetTextBuffer().GetPosition().Y);
+        var section = editor.Context.GetLine(editor.GetTextBuffer().GetPosition().Y);
         editor.GetTextBuffer().GetPosition();
         TELLAVEL.EditorX.Controller.WordLocation location;
         // At or past the line end this moves to the start of the next line. Otherwise it skips the

@@ -14,7 +14,7 @@ internal class CaretHomeAction : App.Editor.Actions.CaretLeftAction
             return;
         }
 
-        editor.Context.GetSection(editor.GetTextBuffer().GetPosition().Y);
+        editor.Context.GetLine(editor.GetTextBuffer().GetPosition().Y);
         var offset = EditorLibrary.ExpertTextParser.SkipWhitespaceBackward(editor.Context, editor.GetTextBuffer().GetOffset());
         var location = editor.Context.OffsetToLocation(offset);
         editor.GetTextBuffer().SetPosition(location);

@@ -7,7 +7,7 @@ internal class CaretUpAction : ShortcutHandlers.ShortcutHandlerBase
     {
         var position = editor.GetTextBuffer().GetPosition();
         var line = position.Y;
-        var visualLine = editor.Context.GetVisualLine(line);
+        var visualLine = editor.Context.GetVisibleRow(line);
         // The first visual line has no line above, so nothing moves.
         if (visualLine > 0)
         {

@@ -131,7 +131,7 @@ namespace Caching
                 {
                     // Characters above 255 share slots, e.g. 321 % 256 = 65 lands with 'A', so
                     // reaching a node proves nothing until its full key is checked.
-                    int index = buffer.eFa704S66(offset + i) % 256;
+                    int index = buffer.GetCharAt(offset + i) % 256;
                     node = node.GetChild(index);
                     if (node == null)
                     {
@@ -151,7 +151,7 @@ namespace Caching
                 {
                     // Upper-casing each buffer character matches the upper-cased keys Insert
                     // stores.
-                    int index = char.ToUpper(buffer.eFa704S66(offset + i)) % 256;
+                    int index = char.ToUpper(buffer.GetCharAt(offset + i)) % 256;
                     node = node.GetChild(index);
                     if (node == null)
                     {

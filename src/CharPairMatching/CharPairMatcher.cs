@@ -55,17 +55,17 @@ namespace CharPairMatching
 			}
 			// Clamped only for reading: length 10, index 10 reads index 9. The location below uses
 			// the unclamped index.
-			char c = buffer.eFa704S66(Math.Max(0, Math.Min(buffer.e3X89odjW() - 1, index)));
-			WordLocation location = buffer.eOaAIdX9c(index);
+			char c = buffer.GetCharAt(Math.Max(0, Math.Min(buffer.GetTextLength() - 1, index)));
+			WordLocation location = buffer.OffsetToLocation(index);
 			if (c == this.openChar)
 			{
 				// An opening character searches forward from the next index.
-				if (index < buffer.e3X89odjW())
+				if (index < buffer.GetTextLength())
 				{
 					int match = ExpertTextParser.FindMatchingDelimiter(buffer, index + 1, this.openChar, this.closeChar);
 					if (match >= 0)
 					{
-						WordLocation matchLocation = buffer.eOaAIdX9c(match);
+						WordLocation matchLocation = buffer.OffsetToLocation(match);
 						return new global::WordPairs.WordPair(matchLocation, location);
 					}
 				}
@@ -75,7 +75,7 @@ namespace CharPairMatching
 				int match = ExpertTextParser.FindMatchingBracket(buffer, index - 1, this.openChar, this.closeChar);
 				if (match >= 0)
 				{
-					WordLocation matchLocation = buffer.eOaAIdX9c(match);
+					WordLocation matchLocation = buffer.OffsetToLocation(match);
 					return new global::WordPairs.WordPair(matchLocation, location);
 				}
 			}

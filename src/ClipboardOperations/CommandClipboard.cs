@@ -23,7 +23,7 @@ using EditorLibrary;
 using ExpertAreaUpdates;
 using ExpertEditor;
 using RtfExport;
-using TextMarkers;
+using e5p0H1RUR0Eyu2k6DOt;
 using Task = Automation.Core.TaskModel.Task;
 
 namespace ClipboardOperations
@@ -297,8 +297,8 @@ namespace ClipboardOperations
             }
             else if (editorX.Context.GetOptions().IsWholeLineDelete())
             {
-                line = editorX.Context.GetLineFromOffset(editorX.GetTextBuffer().GetCaretOffset());
-                section = editorX.Context.LineAt(line);
+                line = editorX.Context.GetLineByPosition(editorX.GetTextBuffer().GetCaretOffset());
+                section = editorX.Context.GetLine(line);
                 editorX.Context.HighlightRange(section.GetOffset(), section.SpanEnd);
                 editorX.GetInputState().SetSelection(editorX.Context.OffsetToLocation(section.GetOffset()), editorX.Context.OffsetToLocation(section.GetOffset() + section.SpanEnd));
                 if (editorX.GetInputState().GetSelections().Count == 0)
@@ -317,7 +317,7 @@ namespace ClipboardOperations
                     editorX.GetTextBuffer().SetCaretPosition(editorX.Context.OffsetToLocation(section.GetOffset()));
                     editorX.GetInputState().RemoveSelectedRange();
                     // Tells the view that everything from the deleted line to the end has shifted.
-                    editorX.Context.NotifyExpertViewChange(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line)));
+                    editorX.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line)));
                     editorX.EndBatchUpdate();
                     break;
                 }
@@ -423,8 +423,8 @@ namespace ClipboardOperations
                     editorX.InsertText(commands[0].FullInputText);
                     if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].IsDisabled)
                     {
-                        TextSection linee = editorX.GetExpertView().DocumentContent.LineAt(editorX.GetTextBuffer().GetCaretLine());
-                        editorX.GetExpertView().DocumentContent.GetTextMarkers().Add(new TextMarker(
+                        TextSection linee = editorX.GetExpertView().DocumentContent.GetLine(editorX.GetTextBuffer().GetCaretLine());
+                        editorX.GetExpertView().DocumentContent.GetTextMarkers().AddMarker(new TextMarker(
                                            linee.GetOffset(), linee.GetLength(), TextMarkerType.SolidBlock, EditorColours.BackgroundColour,
                                            EditorColours.DisabledLineColor));
                     }
@@ -448,8 +448,8 @@ namespace ClipboardOperations
                             editorX.InsertText("\r\n");
                             if (commands[j].IsDisabled)
                             {
-                                TextSection linee = editorX.GetExpertView().DocumentContent.LineAt(editorX.GetTextBuffer().GetCaretLine() - 1);
-                                editorX.GetExpertView().DocumentContent.GetTextMarkers().Add(new TextMarker(
+                                TextSection linee = editorX.GetExpertView().DocumentContent.GetLine(editorX.GetTextBuffer().GetCaretLine() - 1);
+                                editorX.GetExpertView().DocumentContent.GetTextMarkers().AddMarker(new TextMarker(
                                             linee.GetOffset(), linee.GetLength(), TextMarkerType.SolidBlock, EditorColours.BackgroundColour,
                                             EditorColours.DisabledLineColor));
                             }
@@ -478,10 +478,10 @@ namespace ClipboardOperations
                             {
                                 TextSection linee;
                                 if (j != commands.Length - 1)
-                                    linee = editorX.GetExpertView().DocumentContent.LineAt(editorX.GetTextBuffer().GetCaretLine() - 1);
+                                    linee = editorX.GetExpertView().DocumentContent.GetLine(editorX.GetTextBuffer().GetCaretLine() - 1);
                                 else
-                                    linee = editorX.GetExpertView().DocumentContent.LineAt(editorX.GetTextBuffer().GetCaretLine());
-                                editorX.GetExpertView().DocumentContent.GetTextMarkers().Add(new TextMarker(
+                                    linee = editorX.GetExpertView().DocumentContent.GetLine(editorX.GetTextBuffer().GetCaretLine());
+                                editorX.GetExpertView().DocumentContent.GetTextMarkers().AddMarker(new TextMarker(
                                             linee.GetOffset(), linee.GetLength(), TextMarkerType.SolidBlock, EditorColours.BackgroundColour,
                                             EditorColours.DisabledLineColor));
                             }

@@ -435,7 +435,7 @@ namespace EditorControls
                         editor.GetFontMetrics().getLineHeight() : 0;
 
                 Point touchingPoint = new Point(editor.GetFontMetrics().getBound().Left + xCoordinate,
-                    editor.GetFontMetrics().getBound().Top + editor.Context.GetVisibleLinesFromLine(pos.Y) * editor.GetFontMetrics().getLineHeight() - editor.GetFontMetrics().getView().GetScrollPosition().Y + editor.GetFontMetrics().getLineHeight() + difference);
+                    editor.GetFontMetrics().getBound().Top + editor.Context.GetVisibleRow(pos.Y) * editor.GetFontMetrics().getLineHeight() - editor.GetFontMetrics().getView().GetScrollPosition().Y + editor.GetFontMetrics().getLineHeight() + difference);
 
                 Rectangle prefLocation = new Rectangle(touchingPoint, prefSize);
 

@@ -134,7 +134,7 @@ namespace EditorLibrary
 
             while (pos - 1 > 0)
             {
-                char current = buffer.ElementAt(pos - 1);
+                char current = buffer.GetCharAt(pos - 1);
                 if (current == '\n' || current == '\r' || current == '}')
                 {
                     break;
@@ -177,7 +177,7 @@ namespace EditorLibrary
                 {
                     // A '>' continues the walk only as part of "->", and both characters are
                     // stepped over together.
-                    if (buffer.ElementAt(pos - 2) != '-')
+                    if (buffer.GetCharAt(pos - 2) != '-')
                         break;
                     pos -= 2;
                     continue;
@@ -191,9 +191,9 @@ namespace EditorLibrary
 
                 // Scan back to the start of the identifier that ends at pos - 1.
                 int start = pos - 1;
-                if (!IsIdentifierChar(buffer.ElementAt(start)))
+                if (!IsIdentifierChar(buffer.GetCharAt(start)))
                     break;
-                while (start > 0 && IsIdentifierChar(buffer.ElementAt(start - 1)))
+                while (start > 0 && IsIdentifierChar(buffer.GetCharAt(start - 1)))
                     start--;
 
                 string word = buffer.GetText(start, pos - start).Trim();
@@ -236,7 +236,7 @@ namespace EditorLibrary
         /// </summary>
         static public int SkipTabs(TextBuffer source, int pos)
         {
-            while (pos < source.Count() && char.IsWhiteSpace(source.ElementAt(pos))) ++pos;
+            while (pos < source.GetTextLength() && char.IsWhiteSpace(source.GetCharAt(pos))) ++pos;
             return pos;
         }
         /// <summary>
@@ -247,7 +247,7 @@ namespace EditorLibrary
         {
             var sl = source.GetChunkForOffset(pos);
             var last = sl.GetOffset() + sl.GetLength();
-            while (pos < last && IsIdentifierChar(source.ElementAt(pos))) ++pos;
+            while (pos < last && IsIdentifierChar(source.GetCharAt(pos))) ++pos;
             return pos;
         }
         /// <summary>
@@ -257,7 +257,7 @@ namespace EditorLibrary
         static public int SkipWordBackward(TextBuffer source, int pos)
         {
             var sl = source.GetChunkForOffset(pos);
-            while (pos > sl.GetOffset() && IsIdentifierChar(source.ElementAt(pos - 1))) --pos;
+            while (pos > sl.GetOffset() && IsIdentifierChar(source.GetCharAt(pos - 1))) --pos;
             return pos;
         }
         /// <summary>
@@ -275,13 +275,13 @@ namespace EditorLibrary
                 bool afterAssign = false;
                 while (pos < source.GetText().Length)
                 {
-                    if (source.ElementAt(pos) == '=' && !afterAssign)
+                    if (source.GetCharAt(pos) == '=' && !afterAssign)
                         afterAssign = true;
                     if (afterAssign)
                     {
-                        if (source.ElementAt(pos) == ')' || source.ElementAt(pos) == ',')
+                        if (source.GetCharAt(pos) == ')' || source.GetCharAt(pos) == ',')
                             return count - 1;
-                        if (source.ElementAt(pos) == '"' || source.ElementAt(pos) == '$')
+                        if (source.GetCharAt(pos) == '"' || source.GetCharAt(pos) == '$')
                             return count + 1;
                     }
                     pos++;
@@ -303,9 +303,9 @@ namespace EditorLibrary
         {
             var sl = source.GetChunkForOffset(pos);
             var last = sl.GetOffset() + sl.GetLength();
-            var fore = GetCharacterType(source.ElementAt(pos));
-            while (pos < last && GetCharacterType(source.ElementAt(pos)) == fore) ++pos;
-            while (pos < last && GetCharacterType(source.ElementAt(pos)) == CharacterType.WhiteSpace) ++pos;
+            var fore = GetCharacterType(source.GetCharAt(pos));
+            while (pos < last && GetCharacterType(source.GetCharAt(pos)) == fore) ++pos;
+            while (pos < last && GetCharacterType(source.GetCharAt(pos)) == CharacterType.WhiteSpace) ++pos;
             return pos;
         }
         /// <summary>
@@ -318,13 +318,13 @@ namespace EditorLibrary
             if (pos > 0)
             {
                 var sl = source.GetChunkForOffset(pos);
-                var fore = GetCharacterType(source.ElementAt(pos - 1));
-                while (pos > sl.GetOffset() && GetCharacterType(source.ElementAt(pos - 1)) == fore) --pos;
+                var fore = GetCharacterType(source.GetCharAt(pos - 1));
+                while (pos > sl.GetOffset() && GetCharacterType(source.GetCharAt(pos - 1)) == fore) --pos;
                 if (fore == CharacterType.WhiteSpace)
                     if (pos > sl.GetOffset())
                     {
-                        fore = GetCharacterType(source.ElementAt(pos - 1));
-                        while (pos > sl.GetOffset() && GetCharacterType(source.ElementAt(pos - 1)) == fore) --pos;
+                        fore = GetCharacterType(source.GetCharAt(pos - 1));
+                        while (pos > sl.GetOffset() && GetCharacterType(source.GetCharAt(pos - 1)) == fore) --pos;
                     }
             }
             return pos;
@@ -369,7 +369,7 @@ namespace EditorLibrary
         {
             for (int i = l.GetOffset(); i < l.GetOffset() + l.GetLength(); i++)
             {
-                var c = s.ElementAt(i);
+                var c = s.GetCharAt(i);
                 if (!char.IsWhiteSpace(c))
                     return false;
             }
@@ -390,14 +390,14 @@ namespace EditorLibrary
         /// </summary>
         static public string GetQualifiedNameAt(TextBuffer l, int pos)
         {
-            if (pos < 0 || pos >= l.Count() - 1 || !isINOUT_Direction(l.ElementAt(pos)))
+            if (pos < 0 || pos >= l.GetTextLength() - 1 || !isINOUT_Direction(l.GetCharAt(pos)))
                 return string.Empty;
 
             int back = pos;
             int forw = pos;
-            while (back > 0 && isINOUT_Direction(l.ElementAt(back - 1)))
+            while (back > 0 && isINOUT_Direction(l.GetCharAt(back - 1)))
                 --back;
-            while (forw < l.Count() - 1 && isINOUT_Direction(l.ElementAt(forw + 1)))
+            while (forw < l.GetTextLength() - 1 && isINOUT_Direction(l.GetCharAt(forw + 1)))
                 ++forw;
 
             // back and forw are both inclusive, hence the + 1.

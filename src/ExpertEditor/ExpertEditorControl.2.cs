@@ -31,7 +31,7 @@ namespace ExpertEditor
 				}
 			}
 
-			if (this.Context.GetUndoManager().CanUndo())
+			if (this.Context.GetUndoStack().CanUndo())
 			{
 				this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7054)].Enabled = true;
 			}
@@ -40,7 +40,7 @@ namespace ExpertEditor
 				this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7066)].Enabled = false;
 			}
 
-			if (this.Context.GetUndoManager().CanRedo())
+			if (this.Context.GetUndoStack().CanRedo())
 			{
 				this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7078)].Enabled = true;
 			}

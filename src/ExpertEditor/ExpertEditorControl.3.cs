@@ -54,8 +54,8 @@ namespace ExpertEditor
                                 {
                                     hasErrorHandling = true;
                                 }
-                                TextSection section = Context.GetLineSection(line);
-                                List<TextMarker> markers = Context.GetMarkerStrategy().GetMarkersAt(section.GetOffset());
+                                TextSection section = Context.GetLine(line);
+                                List<TextMarker> markers = Context.GetTextMarkers().GetMarkersForOffset(section.GetOffset());
                                 // Only markers with both the breakpoint foreground and background
                                 // colours are removed. The disable branches add exactly this
                                 // solid-block pair, so other markers on the line are left alone.
@@ -67,7 +67,7 @@ namespace ExpertEditor
                                         Color backColor = markers[i].GetBackColor();
                                         if (backColor.Equals(EditorColours.BreakPointBgColor))
                                         {
-                                            Context.GetMarkerStrategy().RemoveMarker(markers[i]);
+                                            Context.GetTextMarkers().RemoveMarker(markers[i]);
                                         }
                                     }
                                 }
@@ -87,8 +87,8 @@ namespace ExpertEditor
                     {
                         hasErrorHandling = true;
                     }
-                    TextSection section = Context.GetLineSection(GetTextBuffer().GetCurrentLine());
-                    List<TextMarker> markers = Context.GetMarkerStrategy().GetMarkersAt(section.GetOffset());
+                    TextSection section = Context.GetLine(GetTextBuffer().GetCurrentLine());
+                    List<TextMarker> markers = Context.GetTextMarkers().GetMarkersForOffset(section.GetOffset());
                     for (int i = markers.Count - 1; i >= 0; i--)
                     {
                         Color foreColor = markers[i].GetForeColor();
@@ -96,7 +96,7 @@ namespace ExpertEditor
                         {
                             if (markers[i].GetBackColor().Equals(EditorColours.BreakPointBgColor))
                             {
-                                Context.GetMarkerStrategy().RemoveMarker(markers[i]);
+                                Context.GetTextMarkers().RemoveMarker(markers[i]);
                             }
                         }
                     }
@@ -147,11 +147,11 @@ namespace ExpertEditor
                                     }
                                 }
                             }
-                            TextSection section = Context.GetLineSection(line);
+                            TextSection section = Context.GetLine(line);
                             // Marks the disabled line with a solid block spanning the whole line
                             // section. The enable branch removes it by matching the same colour
                             // pair.
-                            Context.GetMarkerStrategy().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointFgColor, EditorColours.BreakPointBgColor));
+                            Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointFgColor, EditorColours.BreakPointBgColor));
                             Context.GetUndoStack().Push(new SetSnapPointAction(Context, line, false));
                             InvalidateLine(line);
                         }
@@ -184,8 +184,8 @@ namespace ExpertEditor
                         }
                     }
                 }
-                TextSection section = Context.GetLineSection(GetTextBuffer().GetCurrentLine());
-                Context.GetMarkerStrategy().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointFgColor, EditorColours.BreakPointBgColor));
+                TextSection section = Context.GetLine(GetTextBuffer().GetCurrentLine());
+                Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointFgColor, EditorColours.BreakPointBgColor));
                 Context.GetUndoStack().Push(new SetSnapPointAction(Context, cursor.GetCurrentLine(), false));
                 InvalidateLine(GetTextBuffer().GetCurrentLine());
             }
@@ -264,8 +264,8 @@ namespace ExpertEditor
                         // rewritten.
                         if (GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].IsDisabled)
                         {
-                            TextSection section = Context.GetLineSection(GetTextBuffer().GetCurrentLine());
-                            Context.GetMarkerStrategy().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointFgColor, EditorColours.BreakPointBgColor));
+                            TextSection section = Context.GetLine(GetTextBuffer().GetCurrentLine());
+                            Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointFgColor, EditorColours.BreakPointBgColor));
                         }
                     }
                     else
@@ -347,7 +347,7 @@ namespace ExpertEditor
             // repainted either way.
             if (GetExpertView().IsDebugMarkerVisible)
             {
-                Context.GetMarkerStrategy().AddMarker(new TextMarker(offset, length, TextMarkerType.SolidBlock, aCFLeft, CFRight));
+                Context.GetTextMarkers().AddMarker(new TextMarker(offset, length, TextMarkerType.SolidBlock, aCFLeft, CFRight));
             }
             InvalidateLine(e.GetMarker().GetLine());
         }
@@ -356,9 +356,9 @@ namespace ExpertEditor
             int line = -1;
             // Repaints the line of every marker, not just snap points. A line holding several
             // markers is invalidated several times.
-            foreach (TextMarker marker in Context.GetMarkerStrategy().GetMarkers())
+            foreach (TextMarker marker in Context.GetTextMarkers().GetMarkers())
             {
-                line = Context.GetLineForOffset(marker.Offset);
+                line = Context.GetLineByPosition(marker.Offset);
                 InvalidateLine(line);
             }
         }

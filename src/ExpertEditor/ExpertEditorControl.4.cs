@@ -38,12 +38,12 @@ namespace ExpertEditor
                     return;
                 }
 
-                if ((Context.GetBreakpointStore() == null))
+                if ((Context.GetBreakpointManager() == null))
                 {
                     return;
                 }
 
-                if ((Context.GetBreakpointStore().GetBreakpoints() == null))
+                if ((Context.GetBreakpointManager().GetBreakpoints() == null))
                 {
                     return;
                 }
@@ -56,9 +56,9 @@ namespace ExpertEditor
                 int i3 = 0;
                 // Counts down because each removal shrinks the list, and indexes below the current
                 // one stay valid.
-                for ((i3 = Context.GetBreakpointStore().GetBreakpoints().Count - 1); (i3 >= 0); i3 = (i3 - 1))
+                for ((i3 = Context.GetBreakpointManager().GetBreakpoints().Count - 1); (i3 >= 0); i3 = (i3 - 1))
                 {
-                    Context.GetBreakpointStore().RemoveBreakpoint(Context.GetBreakpointStore().GetBreakpoints()[i3]);
+                    Context.GetBreakpointManager().RemoveBreakpoint(Context.GetBreakpointManager().GetBreakpoints()[i3]);
                 }
 
                 MarkerCollection markers = Context.GetTextMarkers();
@@ -80,10 +80,10 @@ namespace ExpertEditor
                         // ends the loop through the outer catch.
                         try
                         {
-                            TextSection info = Context.GetLineSection(variableToCheck);
+                            TextSection info = Context.GetLine(variableToCheck);
                             breakpointService = new BreakpointMarker(Context, new WordLocation(info.GetOffset(), variableToCheck));
-                            breakpointService.Description = ModuleLoader.DecryptPayloadString(9010);
-                            Context.GetBreakpointStore().AddBreakpoint(breakpointService);
+                            breakpointService.Kind = ModuleLoader.DecryptPayloadString(9010);
+                            Context.GetBreakpointManager().AddBreakpoint(breakpointService);
                             InvalidateLine(variableToCheck);
                             // Repaints the margin at once instead of waiting for the next paint
                             // message.
@@ -94,17 +94,17 @@ namespace ExpertEditor
 
                     if ((command.HasSnapPoint == true))
                     {
-                        TextSection info1 = Context.GetLineSection(variableToCheck);
+                        TextSection info1 = Context.GetLine(variableToCheck);
                         snipserService = new BreakpointMarker(Context, new WordLocation(info1.GetOffset(), variableToCheck));
-                        snipserService.Description = ModuleLoader.DecryptPayloadString(9078);
-                        Context.GetBreakpointStore().AddBreakpoint(snipserService);
+                        snipserService.Kind = ModuleLoader.DecryptPayloadString(9078);
+                        Context.GetBreakpointManager().AddBreakpoint(snipserService);
                         InvalidateLine(variableToCheck);
                         e0ehig2gjX.Paint(e0ehig2gjX.GetHostControl().CreateGraphics(), e0ehig2gjX.GetHostControl().DisplayRectangle);
                     }
 
                     if ((command.IsDisabled == true))
                     {
-                        TextSection info2 = Context.GetLineSection(variableToCheck);
+                        TextSection info2 = Context.GetLine(variableToCheck);
                         Context.GetTextMarkers().AddMarker(new TextMarker(info2.GetOffset(), info2.GetLength(), TextMarkerType.SolidBlock, EditorColours.DisabledBackColor, EditorColours.DisabledForeColor));
                     }
 
@@ -354,7 +354,7 @@ namespace ExpertEditor
             // The insert and any edits made by the OnCommandEdited listeners form one undo step.
             // EndGroup runs in the finally block so a throwing handler cannot leave the group
             // open.
-            Context.GetUndoManager().BeginGroup();
+            Context.GetUndoStack().BeginGroup();
             try
             {
 
@@ -379,7 +379,7 @@ namespace ExpertEditor
             }
             finally
             {
-                Context.GetUndoManager().EndGroup();
+                Context.GetUndoStack().EndGroup();
             }
         }
 

@@ -138,7 +138,7 @@ namespace ExpertEditor
                     // Replaces the partly typed trailing word with the value, counting back from
                     // the caret. For example, with the caret at offset 20 and "Fil" typed, offsets
                     // 17 to 19 become the value.
-                    Context.ReplaceText(GetTextBuffer().GetCaretOffset() - wordLength, wordLength, value);
+                    Context.Replace(GetTextBuffer().GetCaretOffset() - wordLength, wordLength, value);
                     GetTextBuffer().SetColumn(GetTextBuffer().GetColumn() + value.Length);
                 }
 
@@ -230,7 +230,7 @@ namespace ExpertEditor
                 {
                     // The argument end and the leading indent are both taken from the current line
                     // before any template text is added.
-                    iPos = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLines()[GetTextBuffer().GetLineIndex()].GetStartOffset());
+                    iPos = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLineSections()[GetTextBuffer().GetLineIndex()].GetOffset());
                     currentValue = ExpertTextParser.GetLeadingIndent(ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLineIndex()));
                     if (EditorContext.GetGroupName().ToUpper() == ModuleLoader.DecryptPayloadString(10026))
                     {

@@ -79,7 +79,7 @@ namespace ExpertEditor
             string txtValue = "";
             // On an empty document txtValue stays "", so parsing and prefix checks run against an
             // empty line.
-            if (GetVerticalScrollBar().Document.GetSource().Length > 0)
+            if (GetVerticalScrollBar().Document.GetText().Length > 0)
             {
                 txtValue = GetCursorLineText();       //Gives Current Line
             }
@@ -180,7 +180,7 @@ namespace ExpertEditor
                     {
                         // The signature, the help template and the cursor move are grouped into
                         // one undo step.
-                        Context.GetUndoList().BeginUpdate();
+                        Context.GetUndoStack().BeginGroup();
                         if (e.KeyChar == '\t')
                             InsertText($"({currentValue})");
                         else
@@ -201,7 +201,7 @@ namespace ExpertEditor
                         if (!bConditionCheck)
                         {
                             int index = -1;
-                            index = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLines()[GetTextBuffer().GetLine()].GetStartOffset());
+                            index = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLineSections()[GetTextBuffer().GetLine()].GetOffset());
                             // A negative index means no argument end was found, and the cursor
                             // stays where the insertion left it.
                             if (index >= 0)
@@ -209,7 +209,7 @@ namespace ExpertEditor
                                 GetTextBuffer().SetLocation(new WordLocation(index, GetTextBuffer().GetLine()));
                             }
                         }
-                        Context.GetUndoList().EndUpdate();
+                        Context.GetUndoStack().EndGroup();
                         // Marking the key handled and returning keeps the typed '(' or tab from
                         // being inserted a second time by the base handler.
                         e.Handled = true;
@@ -525,7 +525,7 @@ namespace ExpertEditor
         private void RefreshValueSuggestions()
         {
             string txtValue = "";
-            if (GetVerticalScrollBar().Document.GetSource().Length > 0)
+            if (GetVerticalScrollBar().Document.GetText().Length > 0)
             {
                 txtValue = GetCursorLineText();       //Gives Current Line
             }

@@ -145,7 +145,7 @@ namespace ExpertEditor
 			if (char.IsWhiteSpace (c) && c != '\t' && c != '\n') c = ' ';
 			
 			// The undo action groups the padding and the character, so one undo removes both.
-			this.Context.GetUndoManager().BeginAction();
+			this.Context.GetUndoStack().BeginGroup();
 
 			// In name edit mode with pending errors, the caret jumps to the first error's start
 			// and the errors are cleared before typing.
@@ -155,7 +155,7 @@ namespace ExpertEditor
 				GetInputState().ClearErrors();
 			}
 
-			TextSection l = Context.Line (GetTextBuffer().GetLine());
+			TextSection l = Context.GetLine (GetTextBuffer().GetLine());
 
 			int position = GetTextBuffer().GetAbsolutePosition();
 			int columnNumber = GetTextBuffer().GetColumn();
@@ -204,7 +204,7 @@ namespace ExpertEditor
 			else
 				Context.InsertString(position,Convert.ToString(c));
 			
-			this.Context.GetUndoManager().EndAction();
+			this.Context.GetUndoStack().EndGroup();
 			
 			// The column already counts any padding position, so it moves by one even when spaces
 			// were inserted ahead of the character.
@@ -233,9 +233,9 @@ namespace ExpertEditor
 				
 				for (int i = 0; i < rgch.Length; i++) 
 				{
-					int lineBefore = Context.GetAbsoluteColumn (GetTextBuffer().GetCursorLocation());
+					int lineBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCursorLocation());
 					
-					TextSection line = Context.Line (GetTextBuffer().GetLine());
+					TextSection line = Context.GetLine (GetTextBuffer().GetLine());
 					
 					if (line.GetLength() < GetTextBuffer().GetColumn()) 
 					{
@@ -243,12 +243,12 @@ namespace ExpertEditor
 						Context.InsertString (lineBefore, MakeSpaces(nSpaces) + rgch[i]);
 						// The caret lands after the padding and the text. For example, position 20
 						// with 2 spaces and "abc" puts it at 25.
-						GetTextBuffer().SetLocation (Context.ComputeLocation(lineBefore + (rgch[i].Length + nSpaces)));
+						GetTextBuffer().SetLocation (Context.OffsetToLocation(lineBefore + (rgch[i].Length + nSpaces)));
 					} 
 					else 
 					{
 						Context.InsertString(lineBefore, rgch[i]);
-						GetTextBuffer().SetLocation (Context.ComputeLocation(lineBefore + rgch[i].Length));
+						GetTextBuffer().SetLocation (Context.OffsetToLocation(lineBefore + rgch[i].Length));
 					}
 					InvalidateCaretLine( GetTextBuffer().GetLine(),GetTextBuffer().GetColumn());
 				}
@@ -274,7 +274,7 @@ namespace ExpertEditor
 
 			try 
 			{
-				this.Context.GetUndoManager().BeginAction();
+				this.Context.GetUndoStack().BeginGroup();
 
 				if (Context.GetActivePageView().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 				{
@@ -282,22 +282,22 @@ namespace ExpertEditor
 					GetInputState().ClearErrors();
 				}
 
-				int posBefore = Context.GetAbsoluteColumn (GetTextBuffer().GetCursorLocation());
+				int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCursorLocation());
 				int lineBefore = GetTextBuffer().GetLine();
-				TextSection line = Context.Line (GetTextBuffer().GetLine());
+				TextSection line = Context.GetLine (GetTextBuffer().GetLine());
 
 				if (line.GetLength() < GetTextBuffer().GetColumn()) 
 				{
 					int nSpaces = GetTextBuffer().GetColumn() - line.GetLength();
 					Context.InsertString (posBefore, MakeSpaces(nSpaces) + s);
-					GetTextBuffer().SetLocation (Context.ComputeLocation (posBefore + s.Length + nSpaces));
+					GetTextBuffer().SetLocation (Context.OffsetToLocation(posBefore + s.Length + nSpaces));
 				} 
 				else 
 				{
 					Context.InsertString (posBefore , s);
-					GetTextBuffer().SetLocation (Context.ComputeLocation (posBefore + s.Length));
+					GetTextBuffer().SetLocation (Context.OffsetToLocation(posBefore + s.Length));
 				}
-				this.Context.GetUndoManager().EndAction();
+				this.Context.GetUndoStack().EndGroup();
 				
 				// A different caret line means the text held a line break, so every line from the
 				// original one down is repainted.
@@ -331,12 +331,12 @@ namespace ExpertEditor
 			}
 
 			int lineBefore = this.GetTextBuffer().GetLine();
-			TextSection line = Context.Line (lineBefore);
-			int posBefore = Context.GetAbsoluteColumn (GetTextBuffer().GetCursorLocation());
+			TextSection line = Context.GetLine (lineBefore);
+			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCursorLocation());
 			// Inside the line one character is replaced. At or past the end it is appended
 			// instead.
 			if (posBefore < line.GetOffset() + line.GetLength())
-				Context.OverwriteString (posBefore, 1, char.ToString (c));
+				Context.Replace (posBefore, 1, char.ToString (c));
 			else
 				Context.InsertString (posBefore, char.ToString (c));
 
@@ -365,8 +365,8 @@ namespace ExpertEditor
 			}
 
 			int lineBefore = this.GetTextBuffer().GetLine();
-			TextSection line = Context.Line (lineBefore);
-			int posBefore = Context.GetAbsoluteColumn (GetTextBuffer().GetCursorLocation());
+			TextSection line = Context.GetLine (lineBefore);
+			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCursorLocation());
 			Context.InsertString (posBefore, s);
 			if(!dontStartUpdate)
 			{				
@@ -508,15 +508,15 @@ namespace ExpertEditor
 				{
 					if(GetExpertView().Task.Commands[marginWidth].Group.ToLower()=="asc")
 					{
-						TextSection line = this.Context.Line(marginWidth);
+						TextSection line = this.Context.GetLine(marginWidth);
 						
-						this.Context.GetMarkers().AddMarker(new TextMarker(line.GetOffset(),line.GetLength(),TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarkerType.SolidBlock,TELLAVEL.EditorX.Controller.EditorColours.MarkerColor,TELLAVEL.EditorX.Controller.EditorColours.MarkerTextColor));
+						this.Context.GetTextMarkers().AddMarker(new TextMarker(line.GetOffset(),line.GetLength(),TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarkerType.SolidBlock,TELLAVEL.EditorX.Controller.EditorColours.MarkerColor,TELLAVEL.EditorX.Controller.EditorColours.MarkerTextColor));
 						InvalidateLine(marginWidth);
 					}
 
 					// Only sections not yet marked Modified are checked, and the flag is set
 					// afterwards, so a line is checked once until the flag is cleared elsewhere.
-					if(this.Context.GetSections()[marginWidth] != null && !this.Context.GetSections()[marginWidth].Modified)
+					if(this.Context.GetLineSections()[marginWidth] != null && !this.Context.GetLineSections()[marginWidth].Modified)
 					{
 						ExpertTextParser.ExpertContext r = default(ExpertTextParser.ExpertContext);
 						// Checks run in order: parse errors, then a string-context message, then
@@ -539,7 +539,7 @@ namespace ExpertEditor
 						// Paint foreground errors
 						GetExpertView().outputWindow.RefreshErrors();
 
-						this.Context.GetSections()[marginWidth].Modified = true;
+						this.Context.GetLineSections()[marginWidth].Modified = true;
 					}
 				}
 				else

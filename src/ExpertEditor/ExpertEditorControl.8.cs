@@ -217,7 +217,7 @@ namespace ExpertEditor
 		/// </summary>
 		private static bool IsBracketHighlight(global::e5p0H1RUR0Eyu2k6DOt.TextMarker marker)
 		{
-			return (marker.enrPbM1sg() == global::TELLAVEL.EditorX.Controller.EditorColours.ef6SqyZg9 && marker.e7mJCgkbY() == global::TELLAVEL.EditorX.Controller.EditorColours.eCKgjuCId) || (marker.enrPbM1sg() == global::TELLAVEL.EditorX.Controller.EditorColours.eIONf57xq && marker.e7mJCgkbY() == global::TELLAVEL.EditorX.Controller.EditorColours.eTlYkXqr5);
+			return (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.ef6SqyZg9 && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.eCKgjuCId) || (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.eIONf57xq && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.eTlYkXqr5);
 		}
 		
 		private static bool IsEnabledToken(global::e5p0H1RUR0Eyu2k6DOt.TextMarker marker)

@@ -151,7 +151,7 @@ namespace ExpertEditor {
 			// The multiplication by 2 comes before the division by 3, so integer truncation
 			// happens once at the end. For a value of 10 this gives 20 / 3 = 6, not 10 / 3 * 2 = 6
 			// or 2 / 3 * 10 = 0.
-			return (Context.etnGcubYe(Context.ecMDvAuR1() - 1) + 1 + GetFontMetrics().eZUWMcRj6() * 2 / 3) * GetFontMetrics().eCgASJ88I();
+			return (Context.GetVisibleRow(Context.GetLineCount() - 1) + 1 + GetFontMetrics().eZUWMcRj6() * 2 / 3) * GetFontMetrics().eCgASJ88I();
 		}
 		public System.Drawing.Point GetScrollPosition() {
 			return scrollOffset;

@@ -177,7 +177,7 @@ namespace ExpertViewPanels
         }
         /// <summary>
         /// Adds a blank command so that rowIndex lines up with its line, then commits that line's
-        /// text. rowIndex must be a valid index into Document.GetSections(). When the list is
+        /// text. rowIndex must be a valid index into Document.GetLineSections(). When the list is
         /// empty, it is filled with one blank command per line instead of a single insert.
         /// </summary>
         internal void InsertCommand(int rowIndex)
@@ -206,7 +206,7 @@ namespace ExpertViewPanels
             }
             // This goes through linesView_Location, so nothing is committed while suppress events
             // is set.
-            linesView_Location(null, new LocationChangedEventArgs(Document, Document.GetSections()[rowIndex], 1));
+            linesView_Location(null, new LocationChangedEventArgs(Document, Document.GetLineSections()[rowIndex], 1));
         }
         /// <summary>
         /// An index past the end is ignored. Removing an If or Loop command requests error handling
@@ -681,9 +681,9 @@ namespace ExpertViewPanels
             if (disposing && !disposed)
             {
                 disposed = true;
-                Document.TextAdded -= new EventHandler(document_TextAdded);
+                Document.ResetRequested -= new EventHandler(document_TextAdded);
                 Document.StyleChanged -= new StyleChangedEventHandler(bufferView_StyleChanged);
-                Document.PropertiesChanged -= new EventHandler(bufferView_PropertiesChanged);
+                Document.UpdateCommitted -= new EventHandler(bufferView_PropertiesChanged);
                 txtLines = null;
                 if (vScrollBar != null)
                 {

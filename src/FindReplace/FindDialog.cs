@@ -180,7 +180,7 @@ namespace FindReplace
 								// matches, so ClearHighlights removes these marks. Keep the two in
 								// step. Any other marker with the same type and colours is removed
 								// too.
-								this.GetDocument().Context.GetMarkers().AddMarker(new TextMarker(startChar, this.findTextBox.Text.Length, TextMarkerType.SolidBlock, System.Drawing.Color.Gray, System.Drawing.Color.White));
+								this.GetDocument().Context.GetTextMarkers().AddMarker(new TextMarker(startChar, this.findTextBox.Text.Length, TextMarkerType.SolidBlock, System.Drawing.Color.Gray, System.Drawing.Color.White));
 							}
 						}
 						while ((start != -1));
@@ -201,7 +201,7 @@ namespace FindReplace
 			if (((this.GetDocument() != null) 
 						&& (this.GetDocument().Context != null)))
 			{
-				MarkerCollection markers = this.GetDocument().Context.GetMarkers();
+				MarkerCollection markers = this.GetDocument().Context.GetTextMarkers();
 				// The delegate is cached in a static field and shared by all instances.
 				if ((highlightMarkerFilter == null))
 				{
@@ -538,7 +538,7 @@ namespace FindReplace
 		{
 			// This type and colour pair identifies highlights added by this dialog.
 			if (((marker.GetMarkerType() == TextMarkerType.SolidBlock) 
-						&& ((marker.GetColor() == System.Drawing.Color.Gray) 
+						&& ((marker.GetBackColor() == System.Drawing.Color.Gray) 
 						&& (marker.GetForeColor() == System.Drawing.Color.White))))
 			{
 				return true;

@@ -11,8 +11,8 @@ namespace MouseSelection
 	using EditorEvents;
 	using ExpertEditor;
 	using ExpertTooltips;
-	using TextBuffers;
-	using TextMarkers;
+	using eJPZdvFPFwXcVjNTy8V;
+	using e5p0H1RUR0Eyu2k6DOt;
 
 	/// <summary>
 	/// This class is used to process mouse input to the expert editor
@@ -105,7 +105,7 @@ namespace MouseSelection
 		/// </summary>
 		private int MoveToStartOfWord(TextBuffer text, int offset, char stopChar)
 		{
-			TextSection line = text.GetLineFromOffset(offset);
+			TextSection line = text.GetChunkForOffset(offset);
 
 			int maxOffset = line.GetOffset() + line.GetLength();
 
@@ -167,7 +167,7 @@ namespace MouseSelection
 
             e.ShowTipAfterDelay();
 
-            List<TextMarker> markers = eEditorX.Context.GetMarkerSource().GetMarkersAt(e.GetOffset());
+            List<TextMarker> markers = eEditorX.Context.GetTextMarkers().GetMarkersForOffset(e.GetOffset());
 
             string text = null;
 
@@ -432,7 +432,7 @@ namespace MouseSelection
 							{
 								WordLocation wordLocation = default(WordLocation);
 
-								wordLocation.Y = Math.Min(eEditorX.Context.GetTotalLines() - 1, newLocation.Y);
+								wordLocation.Y = Math.Min(eEditorX.Context.GetLineCount() - 1, newLocation.Y);
 								wordLocation.X = newLocation.X;
 
 								eEditorX.GetTextBuffer().MoveTo(wordLocation);
@@ -458,7 +458,7 @@ namespace MouseSelection
 						{
 							WordLocation wordLocation = default(WordLocation);
 
-							wordLocation.Y = Math.Min(eEditorX.Context.GetTotalLines() - 1, newLocation.Y);
+							wordLocation.Y = Math.Min(eEditorX.Context.GetLineCount() - 1, newLocation.Y);
 							wordLocation.X = newLocation.X;
 
 							eEditorX.GetTextBuffer().MoveTo(wordLocation);
@@ -489,7 +489,7 @@ namespace MouseSelection
             // go to the identifier start. Just after a single punctuation char, step back one.
             // Both scans stop at the line start. For "ab  cd" at offset 0, offset 3 gives 2,
             // offset 5 gives 4 and offset 2 gives 0.
-            TextSection line = text.GetLineFromOffset(offset);
+            TextSection line = text.GetChunkForOffset(offset);
        
             if((offset > 0) && Char.IsWhiteSpace(text.GetCharAt(offset - 1)) && Char.IsWhiteSpace(text.GetCharAt(offset)))
             {
@@ -534,7 +534,7 @@ namespace MouseSelection
             // it. Whitespace preceded by whitespace returns the offset past the run. A single
             // whitespace after non-whitespace is unchanged. Any other char returns one past it.
             // For "ab  cd", offset 0 gives 2, offset 3 gives 4 and offset 2 gives 2.
-            TextSection line = text.GetLineFromOffset(offset);
+            TextSection line = text.GetChunkForOffset(offset);
 
             if(line.GetLength() == 0)
             {
@@ -662,7 +662,7 @@ namespace MouseSelection
                 {
                     int i = eEditorX.Context.GetOffsetFromWordLocation(location);
 
-                    startLocation = eEditorX.Context.GetWordLocationFromOffset(GetWordStartOffset(eEditorX.Context, i));
+                    startLocation = eEditorX.Context.OffsetToLocation(GetWordStartOffset(eEditorX.Context, i));
 
                     eEditorX.GetInputState().ExtendSelection(startLocation, endLocation);
                 }
@@ -670,7 +670,7 @@ namespace MouseSelection
                 {
                     int i = eEditorX.Context.GetOffsetFromWordLocation(location);
 
-                    endLocation = eEditorX.Context.GetWordLocationFromOffset(GetWordEndOffset(eEditorX.Context, i));
+                    endLocation = eEditorX.Context.OffsetToLocation(GetWordEndOffset(eEditorX.Context, i));
 
                     eEditorX.GetInputState().ExtendSelection(startLocation, endLocation);
                 }
@@ -718,13 +718,13 @@ namespace MouseSelection
                                 i++;
                             }
 
-                            fDoubleClickEndWord = eEditorX.Context.GetWordLocationFromOffset(i);
+                            fDoubleClickEndWord = eEditorX.Context.OffsetToLocation(i);
                         }
                     }
                     else
                     {
-                        fDoubleClickStartWord = eEditorX.Context.GetWordLocationFromOffset(GetWordStartOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetCurrentOffset()));
-                        fDoubleClickEndWord = eEditorX.Context.GetWordLocationFromOffset(GetWordEndOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetCurrentOffset()));
+                        fDoubleClickStartWord = eEditorX.Context.OffsetToLocation(GetWordStartOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetCurrentOffset()));
+                        fDoubleClickEndWord = eEditorX.Context.OffsetToLocation(GetWordEndOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetCurrentOffset()));
                     }
 
                     eEditorX.GetTextBuffer().MoveTo(fDoubleClickEndWord);

@@ -37,12 +37,12 @@ namespace TextCommandUndo
         {
             // The flag is cleared while the buffer is edited and set to true again afterwards, on
             // every path through Redo and Undo.
-            textBuffer.eC1dK3ptM().ehvb6eHWG = false;
+            textBuffer.GetUndoStack().Enabled = false;
             // Redo removes text.Length characters at offset. Undo puts the same text back at the
             // same offset.
-            textBuffer.eFDwfZwnZ(offset, text.Length);
+            textBuffer.Delete(offset, text.Length);
             //Reset notify redmark remarks enable.
-            textBuffer.eC1dK3ptM().ehvb6eHWG = true;
+            textBuffer.GetUndoStack().Enabled = true;
         }
 
 
@@ -52,13 +52,13 @@ namespace TextCommandUndo
         public void Undo()
         {
             // Same flag handling as in Redo: cleared here, set to true again at the end of Undo.
-            textBuffer.eC1dK3ptM().ehvb6eHWG = false;
-            textBuffer.eD3KCRFWZ(offset, text);
+            textBuffer.GetUndoStack().Enabled = false;
+            textBuffer.InsertString(offset, text);
             if (commands != null && commands.Count > 0)
             {
                 // Restored commands are stored per line, starting at the line that contains
                 // offset.
-                int lineIndex = textBuffer.eZJBqL1wF(offset);
+                int lineIndex = textBuffer.GetLineByPosition(offset);
                 string[] lines = Regex.Split(text, Environment.NewLine);
                 if (lines.Length > 1 && !text.Equals(lines[lines.Length - 1]))
                 {
@@ -69,8 +69,8 @@ namespace TextCommandUndo
                         // A disabled command has its restored line marked again as a solid block.
                         if (commands[i].IsDisabled)
                         {
-                            TextSection section = textBuffer.elvF6eEdY(lineIndex);
-                            textBuffer.eMSkWd1hI().efWheQSbY(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+                            TextSection section = textBuffer.GetLine(lineIndex);
+                            textBuffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
                         }
                         lineIndex++;
                     }
@@ -81,13 +81,13 @@ namespace TextCommandUndo
                     textBuffer.eUJNoKsNr().Commands[lineIndex] = (ICommand)commands[0].Clone();
                     if (commands[0].IsDisabled)
                     {
-                        TextSection section = textBuffer.elvF6eEdY(lineIndex);
-                        textBuffer.eMSkWd1hI().efWheQSbY(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+                        TextSection section = textBuffer.GetLine(lineIndex);
+                        textBuffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
                     }
                 }
             }
             //Reset notify redmark remarks enable.
-            textBuffer.eC1dK3ptM().ehvb6eHWG = true;
+            textBuffer.GetUndoStack().Enabled = true;
         }
 
         /// <summary>

@@ -60,6 +60,22 @@ namespace TextStyles
         }
 
         /// <summary>
+        /// Reads the style of a syntax-definition element: attribute color names a Color
+        /// property, as in the string constructor; bold and italic are "true" or absent.
+        /// </summary>
+        public TextStyle(System.Xml.XmlElement element)
+        {
+            this.backColor = Color.WhiteSmoke;
+            if (element.HasAttribute("color"))
+            {
+                this.foreColor = Color.FromName(element.GetAttribute("color"));
+                this.hasForeColor = true;
+            }
+            this.isBold = element.GetAttribute("bold") == "true";
+            this.isItalic = element.GetAttribute("italic") == "true";
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="TextStyle"/> class.
         /// </summary>
         /// <param name="value">The value.</param>

@@ -4,6 +4,7 @@ namespace UndoOperations
     using System.ComponentModel;
     using LicenseProviders;
     using TELLAVEL.EditorX.Controller.ExpertView.Undo;
+    using eJPZdvFPFwXcVjNTy8V;
 
     [LicenseProvider(typeof(ActivationKeyProvider))]
     internal class TextChangeUndo : IUndoOperation
@@ -23,7 +24,7 @@ namespace UndoOperations
             {
                 throw new ArgumentNullException("textArea");
             }
-            if ((offset < 0) || (offset > textArea.GetLength()))
+            if ((offset < 0) || (offset > textArea.GetTextLength()))
             {
                 throw new ArgumentOutOfRangeException("offset");
             }
@@ -39,16 +40,16 @@ namespace UndoOperations
         /// </summary>
         public void Redo()
         {
-            this.textArea.GetAntiFlickListener().Enabled = false;
+            this.textArea.GetUndoStack().Enabled = false;
             this.textArea.Replace(this.offset, this.newValue.Length, this.oldValue);
-            this.textArea.GetAntiFlickListener().Enabled = true;
+            this.textArea.GetUndoStack().Enabled = true;
         }
 
         public void Undo()
         {
-            this.textArea.GetAntiFlickListener().Enabled = false;
+            this.textArea.GetUndoStack().Enabled = false;
             this.textArea.Replace(this.offset, this.oldValue.Length, this.newValue);
-            this.textArea.GetAntiFlickListener().Enabled = true;
+            this.textArea.GetUndoStack().Enabled = true;
         }
 
         static TextChangeUndo()

@@ -26,17 +26,17 @@ namespace eS8UdgvsuSO56RCcKwt
 		public void Undo()
 		{
 			// ehvb6eHWG stays false while the buffer changes, in both Undo and Redo.
-			buffer.eC1dK3ptM().ehvb6eHWG = false;
-			buffer.eFDwfZwnZ(offset, text.Length);
-			buffer.eC1dK3ptM().ehvb6eHWG = true;
+			buffer.GetUndoStack().Enabled = false;
+			buffer.Delete(offset, text.Length);
+			buffer.GetUndoStack().Enabled = true;
 		}
 		public void Redo()
 		{
-			buffer.eC1dK3ptM().ehvb6eHWG = false;
-			buffer.eD3KCRFWZ(offset, text);
+			buffer.GetUndoStack().Enabled = false;
+			buffer.InsertString(offset, text);
 			if (commands != null && commands.Count > 0)
 			{
-				int line = buffer.eZJBqL1wF(offset);
+				int line = buffer.GetLineByPosition(offset);
 				string[] lines = Regex.Split(text, "\n");
 				// A lone "\n" splits into two empty pieces yet counts as one line, taking only
 				// commands[0].
@@ -48,8 +48,8 @@ namespace eS8UdgvsuSO56RCcKwt
 						buffer.eUJNoKsNr().Commands[line] = (ICommand)commands[index].Clone();
 						if (commands[index].IsDisabled)
 						{
-							TextSection section = buffer.elvF6eEdY(line);
-							buffer.eMSkWd1hI().efWheQSbY(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+							TextSection section = buffer.GetLine(line);
+							buffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
 						}
 						line++;
 					}
@@ -59,12 +59,12 @@ namespace eS8UdgvsuSO56RCcKwt
 					buffer.eUJNoKsNr().Commands[line] = (ICommand)commands[0].Clone();
 					if (commands[0].IsDisabled)
 					{
-						TextSection section = buffer.elvF6eEdY(line);
-						buffer.eMSkWd1hI().efWheQSbY(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+						TextSection section = buffer.GetLine(line);
+						buffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
 					}
 				}
 			}
-			buffer.eC1dK3ptM().ehvb6eHWG = true;
+			buffer.GetUndoStack().Enabled = true;
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace eheVjZvWapOykXvybfO
 		public override void HandleKeyPress(ExpertEditorControl editor)
 		{
 			// Leaves the selection untouched whenever eaiTmDMWP() returns true.
-			if (editor.Context.eaiTmDMWP())
+			if (editor.Context.IsReadOnly())
 			{
 				return;
 			}

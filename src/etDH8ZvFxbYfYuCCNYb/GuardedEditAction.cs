@@ -4,13 +4,13 @@ using ExpertEditor;
 namespace etDH8ZvFxbYfYuCCNYb
 {
 	/// <summary>
-	/// Does nothing while editor.Context.eaiTmDMWP() returns true.
+	/// Does nothing while editor.Context.IsReadOnly() returns true.
 	/// </summary>
 	internal class GuardedEditAction : ShortcutHandlerBase
 	{
 		public override void HandleKeyPress(ExpertEditorControl editor)
 		{
-			if (editor.Context.eaiTmDMWP())
+			if (editor.Context.IsReadOnly())
 			{
 				return;
 			}

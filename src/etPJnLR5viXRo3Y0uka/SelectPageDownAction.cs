@@ -18,7 +18,7 @@ namespace etPJnLR5viXRo3Y0uka
         {
             var curLine = controller.GetTextBuffer().GetLine();
             // Clamped to the last line index, so paging past the end stops there.
-            var destLine = System.Math.Min(controller.Context.GetPageDownLine(curLine, controller.GetFontMetrics().GetLineHeight()), controller.Context.GetLinesCount() - 1);
+            var destLine = System.Math.Min(controller.Context.GetPageDownLine(curLine, controller.GetFontMetrics().GetLineHeight()), controller.Context.GetLineCount() - 1);
             // Already on the target line, for example the last one, so the caret stays where it
             // is.
             if (curLine == destLine)

@@ -145,7 +145,7 @@ namespace App.Editor
             {
                 // Recomputed from the buffer on every read, so it follows changes to the
                 // positions.
-                return myView.GetPositionCharIndex(myStartPosition);
+                return myView.GetOffsetFromWordLocation(myStartPosition);
             }
 
         }
@@ -156,7 +156,7 @@ namespace App.Editor
         {
             get
             {
-                return myView.GetPositionCharIndex(myEndPosition);
+                return myView.GetOffsetFromWordLocation(myEndPosition);
             }
 
         }

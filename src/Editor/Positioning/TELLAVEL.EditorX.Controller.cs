@@ -42,7 +42,7 @@ namespace Editor.Commands.Toggle
                 bool repeat = false;
                 do
                 {
-                    section = editor.Context.GetLineSection(location.Y);
+                    section = editor.Context.GetLine(location.Y);
                     // A blank line has no indent to jump to, so the caret alternates between
                     // column 0 and the line length instead.
                     if (EditorLibrary.ExpertTextParser.IsBlankAt(editor.Context, location.Y))
@@ -133,7 +133,7 @@ namespace Editor.Commands.LineEnd
             bool repeat = false;
             do
             {
-                section = editor.Context.GetLineSection(location.Y);
+                section = editor.Context.GetLine(location.Y);
                 // The line length is the column after the last character.
                 location.X = section.GetLength();
             }
@@ -166,7 +166,7 @@ namespace Editor.Commands.Normalize
             // Converting the caret offset back to a row and column gives the location the context
             // reports for that offset. The caret is moved only if the buffer's location differs
             // from it.
-            TELLAVEL.EditorX.Controller.WordLocation location = editor.Context.OffsetToLocation(editor.Context.GetCaretOffset());
+            TELLAVEL.EditorX.Controller.WordLocation location = editor.Context.OffsetToLocation(editor.GetTextBuffer().GetCaretOffset());
             if (editor.GetTextBuffer().GetCaretLocation() != location)
             {
                 editor.GetTextBuffer().SetCaretLocation(location);

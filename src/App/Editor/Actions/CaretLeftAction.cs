@@ -16,7 +16,7 @@ namespace App.Editor.Actions
             }
             else if (location.Y > 0)
             {
-                var previousSection = editor.Context.GetSection(location.Y - 1);
+                var previousSection = editor.Context.GetLine(location.Y - 1);
                 location = new TELLAVEL.EditorX.Controller.WordLocation(previousSection.GetLength(), location.Y - 1);
             }
 

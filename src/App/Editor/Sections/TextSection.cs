@@ -264,7 +264,7 @@ namespace App.Editor.Sections
             {
                 foreach (TextAnchor anchor in anchors)
                 {
-                    if (anchor.GetMovementType() == TextAnchor.AnchorMovementType.BeforeInsertion ? anchor.GetOffset() > offset : anchor.GetOffset() >= offset)
+                    if (anchor.GetMovementType() == AnchorMovementType.BeforeInsertion ? anchor.GetOffset() > offset : anchor.GetOffset() >= offset)
                     {
                         anchor.SetOffset(anchor.GetOffset() + length);
                     }
@@ -305,7 +305,7 @@ namespace App.Editor.Sections
                 System.Collections.Generic.List<TextAnchor> moved = null;
                 foreach (TextAnchor anchor in anchors)
                 {
-                    if (anchor.GetMovementType() == TextAnchor.AnchorMovementType.BeforeInsertion ? anchor.GetOffset() > GetLength() : anchor.GetOffset() >= GetLength())
+                    if (anchor.GetMovementType() == AnchorMovementType.BeforeInsertion ? anchor.GetOffset() > GetLength() : anchor.GetOffset() >= GetLength())
                     {
                         anchor.SetSection(target);
                         target.AddAnchor(anchor);

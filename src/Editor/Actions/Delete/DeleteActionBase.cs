@@ -61,7 +61,7 @@ namespace Editor.Actions.Delete
             }
 
             // At the end of the text there is nothing ahead to delete.
-            if (controller.GetTextBuffer().GetPosition() < controller.Context.GetLength())
+            if (controller.GetTextBuffer().GetPosition() < controller.Context.GetTextLength())
             {
                 controller.BeginBatchUpdate();
                 int index = controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition());
@@ -71,7 +71,7 @@ namespace Editor.Actions.Delete
                 // the last line nothing is removed.
                 if (line.GetOffset() + line.GetLength() == controller.GetTextBuffer().GetPosition())
                 {
-                    if (index + 1 < controller.Context.GetLinesCount())
+                    if (index + 1 < controller.Context.GetLineCount())
                     {
                         var nextLine = controller.Context.GetLine(index + 1);
                         controller.GetExpertView().IsLastKeyDel = true;

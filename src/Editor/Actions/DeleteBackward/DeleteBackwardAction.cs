@@ -31,7 +31,7 @@ namespace Editor.Actions.DeleteBackward
             }
 
             controller.BeginBatchUpdate();
-            var curLine = controller.Context.GetLineAtPosition(controller.GetTextBuffer().GetPosition());
+            var curLine = controller.Context.GetChunkForOffset(controller.GetTextBuffer().GetPosition());
             // Only applies when the caret is past the line start; SkipWhitespaceBackward gives the
             // start of the run to remove.
             if (controller.GetTextBuffer().GetPosition() > curLine.GetOffset())
@@ -43,7 +43,7 @@ namespace Editor.Actions.DeleteBackward
                     if (!controller.HasMarkerInRange(StartPosition, controller.GetTextBuffer().GetPosition() - StartPosition))
                     {
                         controller.Context.Delete(StartPosition, controller.GetTextBuffer().GetPosition() - StartPosition);
-                        controller.GetTextBuffer().SetPosition(controller.Context.GetWordLocationByPosition(StartPosition));
+                        controller.GetTextBuffer().SetPosition(controller.Context.OffsetToLocation(StartPosition));
                     }
                 }
             }
@@ -64,7 +64,7 @@ namespace Editor.Actions.DeleteBackward
                     if (!controller.HasMarkerInRange(startWord, count))
                     {
                         controller.Context.Delete(startWord, count);
-                        controller.GetTextBuffer().SetPosition(controller.Context.GetWordLocationByPosition(startWord));
+                        controller.GetTextBuffer().SetPosition(controller.Context.OffsetToLocation(startWord));
                     }
                 }
             }

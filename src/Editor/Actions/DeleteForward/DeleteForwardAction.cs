@@ -26,7 +26,7 @@ namespace Editor.Actions.DeleteForward
             }
 
             controller.BeginBatchUpdate();
-            var curLine = controller.Context.GetLineAtPosition(controller.GetTextBuffer().GetPosition());
+            var curLine = controller.Context.GetChunkForOffset(controller.GetTextBuffer().GetPosition());
             // At a line end the base handler joins the next line, opening its own batch update
             // inside this one.
             if (controller.GetTextBuffer().GetPosition() == curLine.GetOffset() + curLine.GetLength())

@@ -29,7 +29,7 @@ namespace Editor.Actions.DeleteLine
             controller.Context.Delete(curLine.GetOffset(), curLine.SpanEnd);
             // The caret moves to where the line began, and lines from lineIndex on are refreshed
             // because the following lines shift up.
-            controller.GetTextBuffer().SetPosition(controller.Context.GetWordLocationByPosition(curLine.GetOffset()));
+            controller.GetTextBuffer().SetPosition(controller.Context.OffsetToLocation(curLine.GetOffset()));
             controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, lineIndex)));
             controller.Context.UpdateOverIndNone();
         }

@@ -125,7 +125,7 @@ namespace Editor.Handlers.LineExtender
             eXManager.SetIsScrollLocked(false);
 
             WordLocation endLocation = new WordLocation(0, 0);
-            WordLocation startLocation = eXManager.Context.GetWordLocation(eXManager.Context.GetTotalWordCount());
+            WordLocation startLocation = eXManager.Context.OffsetToLocation(eXManager.Context.GetTextLength());
 
             if (eXManager.GetInputState().IsWordSelected())
             {

@@ -120,7 +120,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 
         public int TotalRows
         {
-            get { return expertAreaDocument.GetTotalTextLines(); }
+            get { return expertAreaDocument.GetLineCount(); }
         }
 
         public bool SetDebugMode
@@ -145,12 +145,12 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 // else there is a syntax error.
                 bool isCompiled = Compile();
                 int lineNumber = -1;
-                for (int i = 0; i < expertAreaControl1.Document.GetTotalTextLines(); i++)
+                for (int i = 0; i < expertAreaControl1.Document.GetLineCount(); i++)
                 {
-                    lineNumber = expertAreaControl1.Document.GetLines()[i].GetOffset();
-                    if (expertAreaControl1.Document.GetTextMarkers().GetMarkersAt(lineNumber).Count > 0)
+                    lineNumber = expertAreaControl1.Document.GetLineSections()[i].GetOffset();
+                    if (expertAreaControl1.Document.GetTextMarkers().GetMarkersForOffset(lineNumber).Count > 0)
                     {
-                        foreach (TextMarker commandMarker in expertAreaControl1.Document.GetTextMarkers().GetMarkersAt(lineNumber))
+                        foreach (TextMarker commandMarker in expertAreaControl1.Document.GetTextMarkers().GetMarkersForOffset(lineNumber))
                         {
                             if (commandMarker.GetMarkerType() == TextMarkerType.WaveLine)
                             {
@@ -335,7 +335,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 // Undo recording is off and events are suppressed while the text is rebuilt, so
                 // the load is not an undoable edit and caret handlers do not fire for each
                 // inserted line. The finally block turns both back on even if loading throws.
-                expertAreaDocument.GetUndoStack().IsEnabled = false;
+                expertAreaDocument.GetUndoStack().Enabled = false;
                 expertAreaControl1.SetSuppressEvents(true);
 
                 if (Task != null)
@@ -372,7 +372,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                     {
                         try
                         {
-                            TextSection lineSegment = this.expertAreaDocument.GetLineSegment(i);
+                            TextSection lineSegment = this.expertAreaDocument.GetLine(i);
                             if (lineSegment != null)
                             {
                                 lineSegment.Modified = true;
@@ -396,7 +396,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             {
                 expertAreaControl1.SetSuppressEvents(false);
                 expertAreaControl1.ScrollRowIntoView(1);
-                expertAreaDocument.GetUndoStack().IsEnabled = true;
+                expertAreaDocument.GetUndoStack().Enabled = true;
             }
 
         }
@@ -411,7 +411,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 {
                     if (this.Task.Commands[i].IsDisabled == true)
                     {
-                        TextSection lineSegment = this.expertAreaDocument.GetLineSegment(i);
+                        TextSection lineSegment = this.expertAreaDocument.GetLine(i);
                         this.expertAreaDocument.GetTextMarkers().AddMarker(new TextMarker(lineSegment.GetOffset(), lineSegment.GetLength(), TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarkerType.SolidBlock, EditorColours.CommandNotAssignedColor, EditorColours.CommandNotAssignedForeColor));
                     }
                 }
@@ -546,8 +546,8 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             // Calling this before the document exists does nothing.
             if (expertAreaDocument != null)
             {
-                this.expertAreaDocument.GetUndoStack().ClearAll();
-                this.expertAreaDocument.GetUndoStack().ClearUndoAll();
+                this.expertAreaDocument.GetUndoStack().Clear();
+                this.expertAreaDocument.GetUndoStack().Clear();
             }
         }
 
@@ -565,7 +565,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             {
                 BeginUpdate();
                 this.expertAreaDocument.GetUndoStack().Undo();
-                this.expertAreaDocument.UpdateCommittedInternal(new ExpertAreaUpdate(ExpertAreaUpdateType.WholeExpertArea));
+                this.expertAreaDocument.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.WholeExpertArea));
                 EndUpdate();
             }
         }
@@ -584,14 +584,14 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             {
                 BeginUpdate();
                 this.expertAreaDocument.GetUndoStack().Redo();
-                this.expertAreaDocument.UpdateCommittedInternal(new ExpertAreaUpdate(ExpertAreaUpdateType.WholeExpertArea));
+                this.expertAreaDocument.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.WholeExpertArea));
                 EndUpdate();
             }
         }
 
         public virtual void SetHighlighting(string name)
         {
-            expertAreaDocument.SetHighlightingStrategy(HighlightingManager.FindHighlighter(name));
+            expertAreaDocument.HighlightingService = HighlightingManager.FindHighlighter(name);
         }
 
         protected override void Dispose(bool disposing)
@@ -799,9 +799,9 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             float neededHeight;
             Rectangle marginRect = ev.MarginBounds;
             yPos = marginRect.Top;
-            while (printPosition < expertAreaDocument.GetTotalTextLines())
+            while (printPosition < expertAreaDocument.GetLineCount())
             {
-                l = expertAreaDocument.GetLineSegment(printPosition);
+                l = expertAreaDocument.GetLine(printPosition);
                 // A line with no spans is skipped and takes no vertical space.
                 if (l.Spans != null)
                 {
@@ -817,7 +817,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             }
 
             // If we have more lines then lines per page...
-            ev.HasMorePages = printPosition < expertAreaDocument.GetTotalTextLines();
+            ev.HasMorePages = printPosition < expertAreaDocument.GetLineCount();
         }
 
         /// <summary>
@@ -829,7 +829,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             string ccSourceCode = "";
             this.Task.Commands.AddCommandSilently = true;
             this.Task.Commands.Clear();
-            for (int i = 0; i < this.expertAreaDocument.GetTotalTextLines(); i++)
+            for (int i = 0; i < this.expertAreaDocument.GetLineCount(); i++)
             {
                 ccSourceCode = ExpertTextParser.GetSpanText(this.expertAreaDocument, i);
 
@@ -908,7 +908,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 
                 string line = "";
 
-                for (int i = 0; i < this.expertAreaDocument.GetTotalTextLines(); i++)
+                for (int i = 0; i < this.expertAreaDocument.GetLineCount(); i++)
                 {
                     if (ExpertTextParser.GetSpanText(this.expertAreaDocument, i).Trim().Length > 0)
                     {
@@ -918,7 +918,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 
                 stringCollection = new string[countlines];
 
-                for (int i = 0; i < this.expertAreaDocument.GetTotalTextLines(); i++)
+                for (int i = 0; i < this.expertAreaDocument.GetLineCount(); i++)
                 {
                     line = ExpertTextParser.GetSpanText(this.expertAreaDocument, i).Trim();
                     if (line.Length > 0)
@@ -976,18 +976,18 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             }
             if (lineNumber < 0 || lineNumber >= TotalRows) return;
 
-            int count = this.expertAreaDocument.GetMarkerTable().GetMarkers().Count;
+            int count = this.expertAreaDocument.GetBreakpointManager().GetBreakpoints().Count;
             // The loop runs backwards so removing a marker does not shift the indices still to be
             // checked.
             for (int i = count - 1; i >= 0; i--)
             {
-                if (this.expertAreaDocument.GetMarkerTable().GetMarkers()[i].Information.Equals(ModuleLoader.DecryptPayloadString(131494)))
-                    this.expertAreaDocument.GetMarkerTable().RemoveMarker(this.expertAreaDocument.GetMarkerTable().GetMarkers()[i]);
+                if (this.expertAreaDocument.GetBreakpointManager().GetBreakpoints()[i].Kind.Equals(ModuleLoader.DecryptPayloadString(131494)))
+                    this.expertAreaDocument.GetBreakpointManager().RemoveBreakpoint(this.expertAreaDocument.GetBreakpointManager().GetBreakpoints()[i]);
             }
             // The new marker is placed at the start offset of the requested line.
-            BreakpointMarker marker = new BreakpointMarker(this.expertAreaDocument, this.expertAreaDocument.OffsetToPosition(this.expertAreaDocument.GetLines()[lineNumber].GetOffset()));
-            marker.Information = ModuleLoader.DecryptPayloadString(131520);
-            this.expertAreaDocument.GetMarkerTable().AddMarker(marker);
+            BreakpointMarker marker = new BreakpointMarker(this.expertAreaDocument, this.expertAreaDocument.OffsetToLocation(this.expertAreaDocument.GetLineSections()[lineNumber].GetOffset()));
+            marker.Kind = ModuleLoader.DecryptPayloadString(131520);
+            this.expertAreaDocument.GetBreakpointManager().AddBreakpoint(marker);
         }
         
         /// <summary>
@@ -1076,7 +1076,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 else
                 {
                     Task.Commands.Insert(index + 1, icmd);
-                    ActiveExpertAreaControl.GetCaret().SetPosition(new WordLocation(ActiveExpertAreaControl.GetGrid().Context.GetLines()[ActiveExpertAreaControl.GetCaret().GetRow()].GetLength(), index));
+                    ActiveExpertAreaControl.GetCaret().SetPosition(new WordLocation(ActiveExpertAreaControl.GetGrid().Context.GetLineSections()[ActiveExpertAreaControl.GetCaret().GetRow()].GetLength(), index));
                     ActiveExpertAreaControl.GetGrid().InsertText("\n");
                     ActiveExpertAreaControl.GetGrid().InsertText(icmd.FullInputText);
                 }

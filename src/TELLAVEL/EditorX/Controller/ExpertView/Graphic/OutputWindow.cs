@@ -78,13 +78,13 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 				{
 					// An error is listed only if it lies before the parsed position and has a
 					// description.
-					if (error.Offset < _script.ActiveScriptParsedPosition() && !string.IsNullOrEmpty(error.GetDescription()))
+					if (error.Offset < _script.ActiveScriptParsedPosition() && !string.IsNullOrEmpty(error.GetText()))
 					{
 						// The line is shown one-based. The double-click handler subtracts one
 						// again, so change both together.
-						int rowIndex = GetErrorReport().PositionToLine(error.Offset) + 1;
+						int rowIndex = GetErrorReport().GetLineByPosition(error.Offset) + 1;
 						ListViewItem _item = lvErrors.Items.Add(new ListViewItem(rowIndex.ToString()));
-						_item.SubItems.Add(error.GetDescription());
+						_item.SubItems.Add(error.GetText());
 					}
 				}
 			}

@@ -1,0 +1,78 @@
+using System;
+using App.Editor.Sections;
+
+namespace eJPZdvFPFwXcVjNTy8V
+{
+    internal delegate void StyleChangedEventHandler(object sender, StyleChangedEventArgs e);
+
+    internal delegate void LocationChangedEventHandler(object sender, LocationChangedEventArgs e);
+
+    internal delegate void LineChangeEventHandler(object sender, LineChangeEventArgs e);
+
+    /// <summary>
+    /// An edit of the document: length characters at offset were replaced by text.
+    /// </summary>
+    internal class StyleChangedEventArgs : EventArgs
+    {
+        private readonly TextBuffer document;
+        private readonly int offset;
+        private readonly int length;
+        private readonly string text;
+
+        public StyleChangedEventArgs(TextBuffer document, int offset, int length, string text)
+        {
+            this.document = document;
+            this.offset = offset;
+            this.length = length;
+            this.text = text;
+        }
+
+        public int GetOffset() => offset;
+
+        public int GetLength() => length;
+
+        public string GetText() => text;
+    }
+
+    /// <summary>
+    /// A line changed its length; moved is the number of lines the same edit added (negative:
+    /// removed) after it.
+    /// </summary>
+    internal class LocationChangedEventArgs : EventArgs
+    {
+        private readonly TextBuffer document;
+        private readonly TextSection section;
+        private readonly int moved;
+
+        public LocationChangedEventArgs(TextBuffer document, TextSection section, int moved)
+        {
+            this.document = document;
+            this.section = section;
+            this.moved = moved;
+        }
+
+        public TextSection GetSection() => section;
+    }
+
+    /// <summary>
+    /// The number of lines changed: lines were added (positive) or removed (negative) after the
+    /// first line index.
+    /// </summary>
+    internal class LineChangeEventArgs : EventArgs
+    {
+        private readonly TextBuffer document;
+        private readonly int firstLineIndex;
+        private readonly int lines;
+
+        public LineChangeEventArgs(TextBuffer document, int firstLineIndex, int lines)
+        {
+            this.document = document;
+            this.firstLineIndex = firstLineIndex;
+            this.lines = lines;
+        }
+
+        public int GetFirstLineIndex() => firstLineIndex;
+
+        public int GetLines() => lines;
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using e5p0H1RUR0Eyu2k6DOt;
+
+namespace eJPZdvFPFwXcVjNTy8V
+{
+    /// <summary>
+    /// The breakpoints, snap points and debug-line marks of a document.
+    /// </summary>
+    internal class ExpertController
+    {
+        private readonly TextBuffer document;
+        private readonly ModelServices lines;
+        private readonly List<BreakpointMarker> breakpoints = new List<BreakpointMarker>();
+
+        public ExpertController(TextBuffer document, ModelServices lines)
+        {
+            this.document = document;
+            this.lines = lines;
+        }
+
+        public event MarkerEventHandler BreakpointAdded;
+
+        public event MarkerEventHandler BreakpointRemoved;
+
+        public List<BreakpointMarker> GetBreakpoints() => breakpoints;
+
+        public void AddBreakpoint(BreakpointMarker marker)
+        {
+            breakpoints.Add(marker);
+            BreakpointAdded?.Invoke(this, new MarkerEventArgs(marker));
+        }
+
+        public void RemoveBreakpoint(BreakpointMarker marker)
+        {
+            if (breakpoints.Remove(marker))
+            {
+                BreakpointRemoved?.Invoke(this, new MarkerEventArgs(marker));
+            }
+        }
+
+        public bool HasBreakpoint(int line)
+        {
+            return breakpoints.Exists(b => b.GetLine() == line);
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Xml;
+using eUYUJvoLSPJd2RCRc9k;
+using XmlResources;
+
+namespace eJPZdvFPFwXcVjNTy8V
+{
+    /// <summary>
+    /// Gives the highlighting for a syntax mode name. The definitions are the syntax modes of the
+    /// resource catalog, read on first request.
+    /// </summary>
+    internal static class HighlightingManager
+    {
+        private static readonly Dictionary<string, HighlightingStrategyFactory> loaded = new Dictionary<string, HighlightingStrategyFactory>();
+
+        /// <summary>
+        /// The highlighting of the named mode; plain highlighting for a name the catalog does not
+        /// know.
+        /// </summary>
+        public static HighlightingStrategyFactory FindHighlighter(string name)
+        {
+            if (!loaded.TryGetValue(name, out var strategy))
+            {
+                var catalog = new XmlResourceCatalog();
+                foreach (eaE0vFogk5Q2wgrwDw8 mode in catalog.Entries)
+                {
+                    if (mode.Name == name)
+                    {
+                        using (var reader = catalog.OpenResourceReader(mode))
+                        {
+                            var definition = new XmlDocument();
+                            definition.Load(reader);
+                            strategy = new HighlightingStrategyFactory(definition.DocumentElement);
+                        }
+                    }
+                }
+
+                loaded[name] = strategy = strategy ?? new HighlightingStrategyFactory();
+            }
+
+            return strategy;
+        }
+    }
+}

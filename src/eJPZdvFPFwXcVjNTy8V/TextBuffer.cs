@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using App.Editor.Sections;
+using e5p0H1RUR0Eyu2k6DOt;
+using ExpertAreaUpdates;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
+using TELLAVEL.EditorX.Controller.ExpertView.Undo;
+using UndoOperations;
+
+namespace eJPZdvFPFwXcVjNTy8V
+{
+    /// <summary>
+    /// The text document of the expert view: the characters (DocumentModelService), their lines
+    /// (ModelService), the text markers (MarkerService), the breakpoints (ControllerService), the
+    /// undo history and the queue of pending view updates. Offsets count characters from the
+    /// start of the text; a WordLocation is a column and line.
+    /// </summary>
+    internal class TextBuffer
+    {
+        private readonly UndoStack undoStack = new UndoStack();
+        private readonly List<ExpertAreaUpdate> pendingUpdates = new List<ExpertAreaUpdate>();
+        private bool readOnly;
+
+        public TextBuffer()
+        {
+            DocumentModelService = new DocumentModel();
+            ModelService = new ModelServices(this, null);
+            MarkerService = new MarkerCollection(this);
+            ControllerService = new ExpertController(this, ModelService);
+        }
+
+        public IDataBufferLogic DocumentModelService { get; set; }
+
+        public ModelServices ModelService { get; set; }
+
+        public MarkerCollection MarkerService { get; set; }
+
+        public ExpertController ControllerService { get; set; }
+
+        /// <summary>
+        /// The highlighting of the lines; null (the default) leaves them uncut.
+        /// </summary>
+        public HighlightingStrategyFactory HighlightingService
+        {
+            get => ModelService.Highlighting;
+            set => ModelService.Highlighting = value;
+        }
+
+        /// <summary>
+        /// The whole text was replaced.
+        /// </summary>
+        public event EventHandler ResetRequested;
+
+        /// <summary>
+        /// The text was changed by an insert, remove or replace.
+        /// </summary>
+        public event StyleChangedEventHandler StyleChanged;
+
+        /// <summary>
+        /// An edit changed the length of a line.
+        /// </summary>
+        public event LocationChangedEventHandler LineLengthChanged;
+
+        /// <summary>
+        /// An edit added or removed lines.
+        /// </summary>
+        public event LineChangeEventHandler LineCountChanged;
+
+        /// <summary>
+        /// CommitUpdate was called: the pending updates are to be shown.
+        /// </summary>
+        public event EventHandler UpdateCommitted;
+
+        public bool IsReadOnly() => readOnly;
+
+        public void SetReadOnly(bool value) => readOnly = value;
+
+        public UndoStack GetUndoStack() => undoStack;
+
+        public MarkerCollection GetTextMarkers() => MarkerService;
+
+        public ExpertController GetBreakpointManager() => ControllerService;
+
+        public HighlightingStrategyFactory GetStyleTable() => HighlightingService;
+
+        public int GetTextLength() => DocumentModelService.Length;
+
+        public char GetCharAt(int offset) => DocumentModelService.GetCharAt(offset);
+
+        public string GetText() => DocumentModelService.GetText(0, DocumentModelService.Length);
+
+        public string GetText(int offset, int length) => DocumentModelService.GetText(offset, length);
+
+        /// <summary>
+        /// The text of the line, without its delimiter.
+        /// </summary>
+        public string GetText(TextSection line) => GetText(line.GetOffset(), line.GetLength());
+
+        /// <summary>
+        /// Replaces the whole text. The undo history is not touched.
+        /// </summary>
+        public void SetTextContent(string text)
+        {
+            DocumentModelService.SetContent(text);
+            ModelService.SetContent(text);
+            ResetRequested?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void InsertString(int offset, string text)
+        {
+            if (readOnly)
+            {
+                return;
+            }
+
+            DocumentModelService.Insert(offset, text);
+            ModelService.Insert(offset, text);
+            MarkerService.OnTextChanged(offset, 0, text.Length);
+            StyleChanged?.Invoke(this, new StyleChangedEventArgs(this, offset, 0, text));
+        }
+
+        public void Delete(int offset, int length)
+        {
+            if (readOnly)
+            {
+                return;
+            }
+
+            DocumentModelService.Remove(offset, length);
+            ModelService.Remove(offset, length);
+            MarkerService.OnTextChanged(offset, length, 0);
+            StyleChanged?.Invoke(this, new StyleChangedEventArgs(this, offset, length, string.Empty));
+        }
+
+        public void Replace(int offset, int length, string text)
+        {
+            if (readOnly)
+            {
+                return;
+            }
+
+            if (undoStack.Enabled)
+            {
+                undoStack.Push(new TextChangeUndo(this, offset, GetText(offset, length), text));
+            }
+
+            DocumentModelService.Remove(offset, length);
+            ModelService.Remove(offset, length);
+            DocumentModelService.Insert(offset, text);
+            ModelService.Insert(offset, text);
+            MarkerService.OnTextChanged(offset, length, text.Length);
+            StyleChanged?.Invoke(this, new StyleChangedEventArgs(this, offset, length, text));
+        }
+
+        public int GetLineCount() => ModelService.Count;
+
+        public TextSection GetLine(int index) => ModelService.GetLine(index);
+
+        public IList<TextSection> GetLineSections() => ModelService.GetLines();
+
+        /// <summary>
+        /// The number of the line holding offset.
+        /// </summary>
+        public int GetLineByPosition(int offset) => ModelService.GetLineNumber(offset);
+
+        /// <summary>
+        /// The line holding offset.
+        /// </summary>
+        public TextSection GetChunkForOffset(int offset) => ModelService.GetLine(ModelService.GetLineNumber(offset));
+
+        public WordLocation OffsetToLocation(int offset)
+        {
+            var line = GetChunkForOffset(offset);
+            return new WordLocation(offset - line.GetOffset(), line.GetStateStart());
+        }
+
+        /// <summary>
+        /// A column past the end of its line gives the line's end; a line past the last gives 0.
+        /// </summary>
+        public int GetOffsetFromWordLocation(WordLocation location)
+        {
+            if (location.Y >= GetLineCount())
+            {
+                return 0;
+            }
+
+            var line = GetLine(location.Y);
+            return line.GetOffset() + Math.Min(location.X, line.GetLength());
+        }
+
+        /// <summary>
+        /// The row a line is shown on. Nothing is folded, so every line has its own row.
+        /// </summary>
+        public int GetVisibleRow(int line) => line;
+
+        /// <summary>
+        /// The first line of the fold holding line: the line itself, as nothing is folded.
+        /// </summary>
+        public int GetFoldingStartLine(int line) => line;
+
+        /// <summary>
+        /// The line count lines above line, stopping at the first line.
+        /// </summary>
+        public int GetPageUpLine(int line, int count) => Math.Max(0, line - count);
+
+        /// <summary>
+        /// The line count lines below line, stopping at the last line.
+        /// </summary>
+        public int GetPageDownLine(int line, int count) => Math.Min(GetLineCount() - 1, line + count);
+
+        public List<ExpertAreaUpdate> GetPendingUpdates() => pendingUpdates;
+
+        /// <summary>
+        /// Queues an update of the view; CommitUpdate announces the queue.
+        /// </summary>
+        public void RaiseForceRefresh(ExpertAreaUpdate update) => pendingUpdates.Add(update);
+
+        public void CommitUpdate() => UpdateCommitted?.Invoke(this, EventArgs.Empty);
+
+        internal void OnLineLengthChanged(LocationChangedEventArgs e) => LineLengthChanged?.Invoke(this, e);
+
+        internal void OnLineCountChanged(LineChangeEventArgs e) => LineCountChanged?.Invoke(this, e);
+    }
+}

@@ -1,0 +1,24 @@
+namespace eUYUJvoLSPJd2RCRc9k
+{
+    /// <summary>
+    /// A syntax mode: a named syntax definition and the resource file that holds it.
+    /// </summary>
+    internal class eaE0vFogk5Q2wgrwDw8
+    {
+        private readonly string fileName;
+        private readonly string name;
+
+        public eaE0vFogk5Q2wgrwDw8(string fileName, string name, string extensions)
+        {
+            this.fileName = fileName;
+            this.name = name;
+        }
+
+        public string Name => name;
+
+        /// <summary>
+        /// The file name of the definition.
+        /// </summary>
+        public string etARUkHlF() => fileName;
+    }
+}

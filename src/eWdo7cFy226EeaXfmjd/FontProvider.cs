@@ -1,0 +1,51 @@
+using System.Drawing;
+
+namespace eWdo7cFy226EeaXfmjd
+{
+    /// <summary>
+    /// The four faces of the editor font: regular, bold, italic and bold italic.
+    /// </summary>
+    internal class FontProvider
+    {
+        private Font regular;
+        private Font bold;
+        private Font italic;
+        private Font boldItalic;
+
+        public FontProvider(Font font)
+        {
+            SetFont(font);
+        }
+
+        /// <summary>
+        /// Replaces the base font and builds the other three faces from it.
+        /// </summary>
+        public void SetFont(Font font)
+        {
+            regular = font;
+            bold = new Font(font, FontStyle.Bold);
+            italic = new Font(font, FontStyle.Italic);
+            boldItalic = new Font(font, FontStyle.Bold | FontStyle.Italic);
+        }
+
+        /// <summary>
+        /// The regular face.
+        /// </summary>
+        public Font e9BBuYYi3() => regular;
+
+        /// <summary>
+        /// The bold face.
+        /// </summary>
+        public Font ejaZoP164() => bold;
+
+        /// <summary>
+        /// The italic face.
+        /// </summary>
+        public Font etoth8bkk() => italic;
+
+        /// <summary>
+        /// The bold italic face.
+        /// </summary>
+        public Font ePPGufG3R() => boldItalic;
+    }
+}
