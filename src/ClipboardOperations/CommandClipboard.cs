@@ -159,7 +159,7 @@ namespace ClipboardOperations
 
             // The RTF form is skipped when the last copy type is "Converter". In that case only
             // the plain-text form is placed.
-            if (editorX.Context.GetLastCopy().GetCopyType() != "Converter")
+            if (editorX.Context.GetStyleTable().GetCopyType() != "Converter")
             {
                 data.SetData(DataFormats.Rtf, RtfConverter.ToRtf(editorX));
             }
@@ -299,7 +299,7 @@ namespace ClipboardOperations
             {
                 line = editorX.Context.GetLineByPosition(editorX.GetTextBuffer().GetCaretOffset());
                 section = editorX.Context.GetLine(line);
-                editorX.Context.HighlightRange(section.GetOffset(), section.SpanEnd);
+                editorX.Context.GetText(section.GetOffset(), section.SpanEnd);
                 editorX.GetInputState().SetSelection(editorX.Context.OffsetToLocation(section.GetOffset()), editorX.Context.OffsetToLocation(section.GetOffset() + section.SpanEnd));
                 if (editorX.GetInputState().GetSelections().Count == 0)
                     return;
@@ -373,7 +373,7 @@ namespace ClipboardOperations
 
             // Cleared before pasting and restored by RecoveryInsertPoint at the end for both
             // branches.
-            editorX.Context.GetEditCache().ClearCache();
+            editorX.Context.GetUndoStack().BeginGroup();
 
             // Buffered commands take priority over the system clipboard, so a clipboard paste
             // happens only after the buffer is cleared or empty.
@@ -544,7 +544,7 @@ namespace ClipboardOperations
                     }
                 }
             }
-            editorX.Context.GetEditCache().RecoveryInsertPoint();
+            editorX.Context.GetUndoStack().EndGroup();
             editorX.RequestUpdate();
         }
 

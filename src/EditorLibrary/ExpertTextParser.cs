@@ -339,7 +339,7 @@ namespace EditorLibrary
             if (sl != null)
             {
                 if (sl.GetLength() > 0)
-                    return self.GetText(sl.GetOffset(), sl.SpanEnd);
+                    return self.GetText(sl.GetOffset(), sl.GetLength());
                 else
                     return "";
             }
@@ -349,12 +349,12 @@ namespace EditorLibrary
 
         static public int FindMatchingBracket(TextBuffer l, int pos, char f, char b)
         {
-            return l.GetOperator().BackBrace(l, pos, f, b);
+            return l.HighlightingService.BackBrace(l, pos, f, b);
         }
 
         static public int FindMatchingDelimiter(TextBuffer l, int pos, char f, char b)
         {
-            return l.GetOperator().ForeBrace(l, pos, f, b);
+            return l.HighlightingService.ForeBrace(l, pos, f, b);
         }
 
         static public bool IsBlankAt(TextBuffer s, int i)

@@ -7,6 +7,7 @@ using TELLAVEL.EditorX.UI;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.Properties;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
+using TELLAVEL.EditorX.Controller.ExpertView.Undo;
 using AppResources;
 using EditorLibrary;
 using App.Editor.Sections;
@@ -151,7 +152,7 @@ namespace ExpertEditor
                             // Marks the disabled line with a solid block spanning the whole line
                             // section. The enable branch removes it by matching the same colour
                             // pair.
-                            Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointFgColor, EditorColours.BreakPointBgColor));
+                            Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointBgColor, EditorColours.BreakPointFgColor));
                             Context.GetUndoStack().Push(new SetSnapPointAction(Context, line, false));
                             InvalidateLine(line);
                         }
@@ -185,7 +186,7 @@ namespace ExpertEditor
                     }
                 }
                 TextSection section = Context.GetLine(GetTextBuffer().GetCurrentLine());
-                Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointFgColor, EditorColours.BreakPointBgColor));
+                Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointBgColor, EditorColours.BreakPointFgColor));
                 Context.GetUndoStack().Push(new SetSnapPointAction(Context, cursor.GetCurrentLine(), false));
                 InvalidateLine(GetTextBuffer().GetCurrentLine());
             }
@@ -265,7 +266,7 @@ namespace ExpertEditor
                         if (GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].IsDisabled)
                         {
                             TextSection section = Context.GetLine(GetTextBuffer().GetCurrentLine());
-                            Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointFgColor, EditorColours.BreakPointBgColor));
+                            Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointBgColor, EditorColours.BreakPointFgColor));
                         }
                     }
                     else

@@ -241,7 +241,7 @@ namespace ExpertEditor
                 WordLocation clickResult = GetFontMetrics().GetLocationFromPoint(e.X - GetFontMetrics().GetBounds().X, e.Y - GetFontMetrics().GetBounds().Y);
                 // The default cursor is shown only when no button is held, so a drag keeps the
                 // text cursor.
-                if ((GetInputState().IsDeprecated(Context.GetCommandAt(clickResult)) == true) && (MouseButtons == MouseButtons.None))
+                if ((GetInputState().IsDeprecated(Context.GetOffsetFromWordLocation(clickResult)) == true) && (MouseButtons == MouseButtons.None))
                 {
                     Cursor = Cursors.Default;
                     return;
@@ -374,7 +374,7 @@ namespace ExpertEditor
 
                 int line = GetTextBuffer().GetCaretLine();
                 // Raised even when a key handler consumed the character and nothing was inserted.
-                Context.GetChangeNotifier().OnCommandEdited(this, line, Context.GetCommandAt(GetTextBuffer().GetCaretLocation()), c);
+                Context.HighlightingService.OnCommandEdited(this, line, Context.GetOffsetFromWordLocation(GetTextBuffer().GetCaretLocation()), c);
                 EndBatchUpdate();
             }
             finally
@@ -672,7 +672,7 @@ namespace ExpertEditor
                 // Every offset of the line is scanned, so a marker is caught at the first offset
                 // it covers. The inner loop counts down so removals do not shift entries that have
                 // not been visited yet.
-                for (int x = lineInfo.GetOffset(); x < lineInfo.SpanEnd; x++)
+                for (int x = lineInfo.GetOffset(); x < lineInfo.GetOffset() + lineInfo.GetLength(); x++)
                 {
                     if (Context.GetTextMarkers().GetMarkersForOffset(x).Count > 0)
                     {

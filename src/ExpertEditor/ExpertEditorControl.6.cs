@@ -463,7 +463,7 @@ namespace ExpertEditor
                         handler.HandleKeyPress(this);
                         // Declaration mode ends only when expert mode is on, the scroll lock
                         // survived the handler and the selection state is 0.
-                        if (GetInputState().IsExpertModeEnable() && GetIsScrollLocked() && (int)Context.GetSelection().GetState() == 0)
+                        if (GetInputState().IsExpertModeEnable() && GetIsScrollLocked() && (int)Context.GetOptions().GetMode() == 0)
                         {
                             GetInputState().EndDeclerationMode();
                         }

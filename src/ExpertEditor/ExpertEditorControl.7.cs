@@ -149,7 +149,7 @@ namespace ExpertEditor
 
 			// In name edit mode with pending errors, the caret jumps to the first error's start
 			// and the errors are cleared before typing.
-			if (Context.GetActivePageView().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
+			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
 				GetTextBuffer().SetLocation(GetInputState().ErrorList()[0].StartPosition);
 				GetInputState().ClearErrors();
@@ -276,7 +276,7 @@ namespace ExpertEditor
 			{
 				this.Context.GetUndoStack().BeginGroup();
 
-				if (Context.GetActivePageView().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
+				if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 				{
 					GetTextBuffer().SetLocation(GetInputState().ErrorList()[0].StartPosition);
 					GetInputState().ClearErrors();
@@ -324,7 +324,7 @@ namespace ExpertEditor
 				BeginBatchUpdate();
 			}
 
-			if (Context.GetActivePageView().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
+			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
 				GetTextBuffer().SetLocation(GetInputState().ErrorList()[0].StartPosition);
 				GetInputState().ClearErrors();
@@ -358,7 +358,7 @@ namespace ExpertEditor
 				BeginBatchUpdate();
 			}
 
-			if (Context.GetActivePageView().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
+			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
 				GetTextBuffer().SetLocation(GetInputState().ErrorList()[0].StartPosition);
 				GetInputState().ClearErrors();

@@ -29,6 +29,18 @@ namespace TextCommandUndo
         /// </summary>
         private List<ICommand> commands;
 
+        /// <summary>
+        /// commands holds, for each line of the removed text from the one at offset, the command
+        /// to put back on undo; null puts none back.
+        /// </summary>
+        public CommandTextUndoOperation(eJPZdvFPFwXcVjNTy8V.TextBuffer textBuffer, int offset, string text, List<ICommand> commands)
+        {
+            this.textBuffer = textBuffer;
+            this.offset = offset;
+            this.text = text;
+            this.commands = commands;
+        }
+
 
         /// <summary>
         /// Redo Command

@@ -11,13 +11,13 @@ namespace eJPZdvFPFwXcVjNTy8V
     /// </summary>
     internal static class HighlightingManager
     {
-        private static readonly Dictionary<string, HighlightingStrategyFactory> loaded = new Dictionary<string, HighlightingStrategyFactory>();
+        private static readonly Dictionary<string, HighlightingStrategy> loaded = new Dictionary<string, HighlightingStrategy>();
 
         /// <summary>
         /// The highlighting of the named mode; plain highlighting for a name the catalog does not
         /// know.
         /// </summary>
-        public static HighlightingStrategyFactory FindHighlighter(string name)
+        public static HighlightingStrategy FindHighlighter(string name)
         {
             if (!loaded.TryGetValue(name, out var strategy))
             {
@@ -30,12 +30,12 @@ namespace eJPZdvFPFwXcVjNTy8V
                         {
                             var definition = new XmlDocument();
                             definition.Load(reader);
-                            strategy = new HighlightingStrategyFactory(definition.DocumentElement);
+                            strategy = new HighlightingStrategy(definition.DocumentElement);
                         }
                     }
                 }
 
-                loaded[name] = strategy = strategy ?? new HighlightingStrategyFactory();
+                loaded[name] = strategy = strategy ?? new HighlightingStrategy();
             }
 
             return strategy;

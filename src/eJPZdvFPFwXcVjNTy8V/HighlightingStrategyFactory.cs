@@ -1,195 +1,65 @@
-using System.Collections.Generic;
-using System.Drawing;
-using System.Linq;
-using System.Xml;
-using App.Editor.Sections;
-using ePDU98vc2ZxuNBgw6Is;
-using evt60SR6PTgBfqkf2qZ;
-using SearchConfig;
-using TextStyles;
-
 namespace eJPZdvFPFwXcVjNTy8V
 {
     /// <summary>
-    /// The highlighting of a document: cuts every line into spaces, tabs and words and gives each
-    /// word its style. A span (text from an open to a close character) may go on over several
-    /// lines; the spans still open at the end of a line are kept in the line's Format and carried
-    /// into the next line. Made without a definition it colours nothing: every word gets the
-    /// default style.
+    /// How the document is edited beyond inserting and removing text: the search for the bracket
+    /// that matches another.
     /// </summary>
     internal class HighlightingStrategyFactory
     {
-        private readonly Dictionary<string, TextStyle> styles = new Dictionary<string, TextStyle>();
-        private readonly List<eUaBD2R3PnEML2bqbD7> ruleSets = new List<eUaBD2R3PnEML2bqbD7>();
-        private TextStyle defaultStyle = new TextStyle(Color.Black, false, false);
-        private TextStyle digitStyle;
-
-        public HighlightingStrategyFactory()
+        /// <summary>
+        /// Searches back from offset for the open bracket that is not closed before offset;
+        /// pairs met on the way are skipped. -1 when there is none.
+        /// </summary>
+        public int BackBrace(TextBuffer document, int offset, char open, char close)
         {
-            Name = "Default";
+            int depth = 0;
+            for (int i = offset; i >= 0; i--)
+            {
+                char c = document.GetCharAt(i);
+                if (c == open)
+                {
+                    if (depth == 0)
+                    {
+                        return i;
+                    }
+
+                    depth--;
+                }
+                else if (c == close)
+                {
+                    depth++;
+                }
+            }
+
+            return -1;
         }
 
         /// <summary>
-        /// Reads a SyntaxDefinition element: attribute name; children Environment (one element
-        /// per named style), Default and Digits (style attributes) and RuleSets (RuleSet
-        /// children, the first without a name being the main one).
+        /// Searches on from offset for the close bracket of a pair opened before offset; pairs met
+        /// on the way are skipped. -1 when there is none.
         /// </summary>
-        public HighlightingStrategyFactory(XmlElement definition)
+        public int ForeBrace(TextBuffer document, int offset, char open, char close)
         {
-            Name = definition.GetAttribute("name");
-            foreach (XmlElement child in definition.ChildNodes.OfType<XmlElement>())
+            int depth = 0;
+            for (int i = offset; i < document.GetTextLength(); i++)
             {
-                switch (child.Name)
+                char c = document.GetCharAt(i);
+                if (c == close)
                 {
-                    case "Environment":
-                        foreach (XmlElement style in child.ChildNodes.OfType<XmlElement>())
-                        {
-                            styles[style.Name] = new TextStyle(style);
-                        }
-
-                        break;
-                    case "Default":
-                        defaultStyle = new TextStyle(child);
-                        break;
-                    case "Digits":
-                        digitStyle = new TextStyle(child);
-                        break;
-                    case "RuleSets":
-                        foreach (XmlElement ruleSet in child.ChildNodes.OfType<XmlElement>())
-                        {
-                            ruleSets.Add(new eUaBD2R3PnEML2bqbD7(ruleSet));
-                        }
-
-                        break;
-                }
-            }
-        }
-
-        public string Name { get; }
-
-        /// <summary>
-        /// The named style of the environment (margins, markers, ...); the default style for a
-        /// name the definition does not hold.
-        /// </summary>
-        public TextStyle GetStyle(string name)
-        {
-            return styles.TryGetValue(name, out var style) ? style : defaultStyle;
-        }
-
-        /// <summary>
-        /// Highlights the given lines, and the lines after them for as long as the spans still
-        /// open at a line's end differ from before.
-        /// </summary>
-        public void MarkTokens(TextBuffer document, IList<TextSection> lines)
-        {
-            var all = document.GetLineSections();
-            var done = new HashSet<TextSection>();
-            foreach (var first in lines.OrderBy(l => l.GetStateStart()))
-            {
-                for (int n = first.GetStateStart(); n < all.Count && done.Add(all[n]); n++)
-                {
-                    var line = all[n];
-                    var stack = n > 0 && all[n - 1].Format != null ? all[n - 1].Format.CloneStack() : new ImmutableStack();
-                    line.Spans = MarkLine(document, line, stack);
-                    bool same = line.Format != null && line.Format.SequenceEqual(stack);
-                    line.Format = stack;
-                    if (same)
+                    if (depth == 0)
                     {
-                        break;
+                        return i;
                     }
-                }
-            }
-        }
 
-        private List<TextSpan> MarkLine(TextBuffer document, TextSection line, ImmutableStack stack)
-        {
-            var spans = new List<TextSpan>();
-            int offset = line.GetOffset();
-            int length = line.GetLength();
-            int start = 0;
-            for (int i = 0; i < length; i++)
-            {
-                char c = document.GetCharAt(offset + i);
-                SearchOptions span = stack.IsEmpty() ? null : stack.Peek();
-                if (c == ' ' || c == '\t')
+                    depth--;
+                }
+                else if (c == open)
                 {
-                    AddWord(document, line, spans, start, i, span);
-                    spans.Add(c == ' ' ? TextSpan.Space : TextSpan.Tab);
-                    start = i + 1;
-                }
-                else if (span != null)
-                {
-                    if (c == span.EscapeChar && span.EscapeChar != '\0')
-                    {
-                        i++;
-                    }
-                    else if (c == span.CloseChars[0])
-                    {
-                        AddWord(document, line, spans, start, i + 1, span);
-                        stack.Pop();
-                        start = i + 1;
-                    }
-                }
-                else
-                {
-                    var ruleSet = ruleSets.FirstOrDefault();
-                    var opened = ruleSet?.Spans.Find(s => s.OpenChars[0] == c);
-                    if (opened != null)
-                    {
-                        AddWord(document, line, spans, start, i, null);
-                        stack.Push(opened);
-                        start = i;
-                    }
-                    else if (ruleSet != null && ruleSet.IsDelimiter(c))
-                    {
-                        AddWord(document, line, spans, start, i, null);
-                        AddWord(document, line, spans, i, i + 1, null);
-                        start = i + 1;
-                    }
+                    depth++;
                 }
             }
 
-            AddWord(document, line, spans, start, length, stack.IsEmpty() ? null : stack.Peek());
-            return spans;
-        }
-
-        /// <summary>
-        /// Adds the word from start to end (relative to the line), styled by the open span, a
-        /// keyword, as digits, or by default.
-        /// </summary>
-        private void AddWord(TextBuffer document, TextSection line, List<TextSpan> spans, int start, int end, SearchOptions span)
-        {
-            if (end <= start)
-            {
-                return;
-            }
-
-            TextStyle style = span?.BasePattern;
-            if (style == null)
-            {
-                var ruleSet = ruleSets.FirstOrDefault();
-                style = ruleSet?.KeyWords.Find(document, line, start, end - start) as TextStyle;
-            }
-
-            if (style == null && digitStyle != null && IsNumber(document, line.GetOffset() + start, end - start))
-            {
-                style = digitStyle;
-            }
-
-            spans.Add(new TextSpan(document, line, start, end - start, style ?? defaultStyle));
-        }
-
-        private static bool IsNumber(TextBuffer document, int offset, int length)
-        {
-            for (int i = 0; i < length; i++)
-            {
-                if (!char.IsDigit(document.GetCharAt(offset + i)))
-                {
-                    return false;
-                }
-            }
-
-            return true;
+            return -1;
         }
     }
 }

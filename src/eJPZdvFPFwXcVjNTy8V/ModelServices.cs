@@ -15,9 +15,9 @@ namespace eJPZdvFPFwXcVjNTy8V
         private readonly TextBuffer document;
         private readonly List<TextSection> lines = new List<TextSection>();
         private readonly ReadOnlyCollection<TextSection> readOnlyLines;
-        private HighlightingStrategyFactory highlighting;
+        private HighlightingStrategy highlighting;
 
-        public ModelServices(TextBuffer document, HighlightingStrategyFactory highlighting)
+        public ModelServices(TextBuffer document, HighlightingStrategy highlighting)
         {
             this.document = document;
             this.highlighting = highlighting;
@@ -26,7 +26,7 @@ namespace eJPZdvFPFwXcVjNTy8V
             Renumber(0);
         }
 
-        public HighlightingStrategyFactory Highlighting
+        public HighlightingStrategy Highlighting
         {
             get => highlighting;
             set

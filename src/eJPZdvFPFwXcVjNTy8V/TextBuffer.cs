@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using App.Editor.Sections;
+using Automation.Core.TaskModel;
+using Automation.Core.TaskModel.CommandModel;
 using e5p0H1RUR0Eyu2k6DOt;
 using ExpertAreaUpdates;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using TELLAVEL.EditorX.Controller.ExpertView.Undo;
+using eS8UdgvsuSO56RCcKwt;
+using TextCommandUndo;
 using UndoOperations;
 
 namespace eJPZdvFPFwXcVjNTy8V
@@ -21,10 +26,12 @@ namespace eJPZdvFPFwXcVjNTy8V
         private readonly UndoStack undoStack = new UndoStack();
         private readonly List<ExpertAreaUpdate> pendingUpdates = new List<ExpertAreaUpdate>();
         private bool readOnly;
+        private ITask task;
 
         public TextBuffer()
         {
             DocumentModelService = new DocumentModel();
+            HighlightingService = new HighlightingStrategyFactory();
             ModelService = new ModelServices(this, null);
             MarkerService = new MarkerCollection(this);
             ControllerService = new ExpertController(this, ModelService);
@@ -39,13 +46,9 @@ namespace eJPZdvFPFwXcVjNTy8V
         public ExpertController ControllerService { get; set; }
 
         /// <summary>
-        /// The highlighting of the lines; null (the default) leaves them uncut.
+        /// What the editing does besides the text itself: indenting a new line, finding brackets.
         /// </summary>
-        public HighlightingStrategyFactory HighlightingService
-        {
-            get => ModelService.Highlighting;
-            set => ModelService.Highlighting = value;
-        }
+        public HighlightingStrategyFactory HighlightingService { get; set; }
 
         /// <summary>
         /// The whole text was replaced.
@@ -72,6 +75,16 @@ namespace eJPZdvFPFwXcVjNTy8V
         /// </summary>
         public event EventHandler UpdateCommitted;
 
+        /// <summary>
+        /// Sets the task whose commands the lines show, one command a line.
+        /// </summary>
+        public void OnTaskChanged(ITask task) => this.task = task;
+
+        /// <summary>
+        /// The task whose commands the lines show.
+        /// </summary>
+        public ITask eUJNoKsNr() => task;
+
         public bool IsReadOnly() => readOnly;
 
         public void SetReadOnly(bool value) => readOnly = value;
@@ -82,7 +95,12 @@ namespace eJPZdvFPFwXcVjNTy8V
 
         public ExpertController GetBreakpointManager() => ControllerService;
 
-        public HighlightingStrategyFactory GetStyleTable() => HighlightingService;
+        /// <summary>
+        /// The highlighting of the lines; null (the default) leaves them uncut.
+        /// </summary>
+        public HighlightingStrategy GetStyleTable() => ModelService.Highlighting;
+
+        public void SetHighlightingStrategy(HighlightingStrategy strategy) => ModelService.Highlighting = strategy;
 
         public int GetTextLength() => DocumentModelService.Length;
 
@@ -117,6 +135,11 @@ namespace eJPZdvFPFwXcVjNTy8V
             DocumentModelService.Insert(offset, text);
             ModelService.Insert(offset, text);
             MarkerService.OnTextChanged(offset, 0, text.Length);
+            if (undoStack.Enabled)
+            {
+                undoStack.Push(new CommandChangeUndo(this, offset, text, GetCommands(GetLineByPosition(offset), text.Split('\n').Length)));
+            }
+
             StyleChanged?.Invoke(this, new StyleChangedEventArgs(this, offset, 0, text));
         }
 
@@ -125,6 +148,13 @@ namespace eJPZdvFPFwXcVjNTy8V
             if (readOnly)
             {
                 return;
+            }
+
+            if (undoStack.Enabled)
+            {
+                string text = GetText(offset, length);
+                int lines = Regex.Split(text, Environment.NewLine).Length;
+                undoStack.Push(new CommandTextUndoOperation(this, offset, text, GetCommands(GetLineByPosition(offset), lines)));
             }
 
             DocumentModelService.Remove(offset, length);
@@ -217,6 +247,26 @@ namespace eJPZdvFPFwXcVjNTy8V
         public void RaiseForceRefresh(ExpertAreaUpdate update) => pendingUpdates.Add(update);
 
         public void CommitUpdate() => UpdateCommitted?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>
+        /// Copies of the commands of count lines from line, for an undo operation to put back;
+        /// null without a task or when the task has no command for one of the lines.
+        /// </summary>
+        private List<ICommand> GetCommands(int line, int count)
+        {
+            if (task == null || line + count > task.Commands.Count)
+            {
+                return null;
+            }
+
+            var commands = new List<ICommand>();
+            for (int i = 0; i < count; i++)
+            {
+                commands.Add(task.Commands[line + i].Clone());
+            }
+
+            return commands;
+        }
 
         internal void OnLineLengthChanged(LocationChangedEventArgs e) => LineLengthChanged?.Invoke(this, e);
 

@@ -23,6 +23,19 @@ namespace eS8UdgvsuSO56RCcKwt
 		private string text;
 
 		private List<ICommand> commands;
+
+		/// <summary>
+		/// commands holds, for each line of text from the one at offset, the command to put back
+		/// on redo; null puts none back.
+		/// </summary>
+		public CommandChangeUndo(TextBuffer buffer, int offset, string text, List<ICommand> commands)
+		{
+			this.buffer = buffer;
+			this.offset = offset;
+			this.text = text;
+			this.commands = commands;
+		}
+
 		public void Undo()
 		{
 			// ehvb6eHWG stays false while the buffer changes, in both Undo and Redo.

@@ -11,10 +11,14 @@ namespace TA.EditorX.Controller.Tests
 {
     public class DocumentTests
     {
-        private static TextBuffer Document(string text)
+        /// <summary>
+        /// Undo is off unless asked for: the undo entry of a removal needs the licence.
+        /// </summary>
+        private static TextBuffer Document(string text, bool undo = false)
         {
             var document = new TextBuffer();
             document.SetTextContent(text);
+            document.GetUndoStack().Enabled = undo;
             return document;
         }
 
@@ -87,8 +91,36 @@ namespace TA.EditorX.Controller.Tests
         }
 
         [Fact]
-        public void HighlightingNeedsTheLicence()
+        public void EditIsUndoneAndRedoneAndAGroupAsOneStep()
         {
+            var document = Document("line", undo: true);
+            var undo = document.GetUndoStack();
+            document.InsertString(4, "!");
+            undo.BeginGroup();
+            document.InsertString(0, "a\n");
+            document.InsertString(0, "b");
+            undo.EndGroup();
+            Assert.Equal("ba\nline!", document.GetText());
+
+            undo.Undo();
+            Assert.Equal("line!", document.GetText());
+            Assert.Equal(1, document.GetLineCount());
+            undo.Redo();
+            Assert.Equal("ba\nline!", document.GetText());
+            Assert.Equal(3, document.GetLine(1).GetOffset());
+            undo.Undo();
+            undo.Undo();
+            Assert.Equal("line", document.GetText());
+            Assert.False(undo.CanUndo());
+            Assert.True(undo.CanRedo());
+        }
+
+        [Fact]
+        public void RemovalWithUndoAndHighlightingNeedTheLicence()
+        {
+            var document = Document("text", undo: true);
+            Assert.Throws<TypeInitializationException>(() => document.Delete(0, 1));
+            Assert.Equal("text", document.GetText());
             Assert.Throws<TypeInitializationException>(() => HighlightingManager.FindHighlighter("§13436"));
         }
     }

@@ -73,7 +73,7 @@ namespace Editor.Actions.DeleteBackward
             controller.EndBatchUpdate();
             // Raised after EndBatchUpdate, from the caret's current line to the end.
             controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition()))));
-            controller.Context.UpdateOverIndNone();
+            controller.Context.CommitUpdate();
         }
     }
 }

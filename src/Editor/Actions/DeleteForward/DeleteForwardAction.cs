@@ -46,7 +46,7 @@ namespace Editor.Actions.DeleteForward
 
             controller.EndBatchUpdate();
             controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition()))));
-            controller.Context.UpdateOverIndNone();
+            controller.Context.CommitUpdate();
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Editor.Actions.DeleteLine
             // because the following lines shift up.
             controller.GetTextBuffer().SetPosition(controller.Context.OffsetToLocation(curLine.GetOffset()));
             controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, lineIndex)));
-            controller.Context.UpdateOverIndNone();
+            controller.Context.CommitUpdate();
         }
     }
 }

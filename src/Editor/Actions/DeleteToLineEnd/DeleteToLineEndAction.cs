@@ -28,7 +28,7 @@ namespace Editor.Actions.DeleteToLineEnd
                 controller.Context.Delete(controller.GetTextBuffer().GetPosition(), delCount);
                 // Only this line is refreshed because no line break is removed.
                 controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.SingleLine, new WordLocation(0, lineIndex)));
-                controller.Context.UpdateOverIndNone();
+                controller.Context.CommitUpdate();
             }
         }
     }

@@ -20,7 +20,7 @@ namespace Editor.Actions.InsertNewLine
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
             // Typing a newline is ignored while dragging.
-            if (controller.Context.IsDragMode())
+            if (controller.Context.IsReadOnly())
             {
                 return;
             }
@@ -28,7 +28,7 @@ namespace Editor.Actions.InsertNewLine
             controller.BeginBatchUpdate();
             // Both updates are closed in the finally block, so the early return below and any
             // exception still end them.
-            controller.Context.GetLinesColor().BeginUpdateLinesColor();
+            controller.Context.GetUndoStack().BeginGroup();
             try
             {
                 // If the controller consumes the key itself, no newline is inserted.
@@ -39,16 +39,16 @@ namespace Editor.Actions.InsertNewLine
 
                 controller.InsertText(Environment.NewLine);
                 var curLine = controller.GetTextBuffer().GetLine();
-                controller.Context.GetOverIns().InsertChar(controller, curLine, controller.GetTextBuffer().GetPosition(), '\n');
+                controller.Context.HighlightingService.OnCommandEdited(controller, curLine, controller.GetTextBuffer().GetPosition(), '\n');
                 controller.MoveCursorRight();
-                controller.Context.GetExtendedElements().Clear();
+                controller.Context.GetPendingUpdates().Clear();
                 // The refresh starts one line above the caret, at the line that was split, because
                 // every later line has shifted.
                 controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, curLine - 1)));
             }
             finally
             {
-                controller.Context.GetLinesColor().EndUpdateLinesColor();
+                controller.Context.GetUndoStack().EndGroup();
                 controller.EndBatchUpdate();
             }
         }

@@ -20,7 +20,7 @@ namespace Editor.Actions.ToggleCaretMode
         /// </summary>
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            if (controller.Context.IsDragMode())
+            if (controller.Context.IsReadOnly())
             {
                 return;
             }

@@ -591,7 +591,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 
         public virtual void SetHighlighting(string name)
         {
-            expertAreaDocument.HighlightingService = HighlightingManager.FindHighlighter(name);
+            expertAreaDocument.SetHighlightingStrategy(HighlightingManager.FindHighlighter(name));
         }
 
         protected override void Dispose(bool disposing)

@@ -72,13 +72,13 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 		public void RefreshErrors()
 		{
 			lvErrors.Items.Clear();
-			if (_script != null && _script.ScriptInformation() != null)
+			if (_script != null && _script.GetTextMarkers() != null)
 			{
-				foreach (TextMarker error in _script.ScriptInformation().GetErrors())
+				foreach (TextMarker error in _script.GetTextMarkers().GetMarkers())
 				{
 					// An error is listed only if it lies before the parsed position and has a
 					// description.
-					if (error.Offset < _script.ActiveScriptParsedPosition() && !string.IsNullOrEmpty(error.GetText()))
+					if (error.Offset < _script.GetTextLength() && !string.IsNullOrEmpty(error.GetText()))
 					{
 						// The line is shown one-based. The double-click handler subtracts one
 						// again, so change both together.
