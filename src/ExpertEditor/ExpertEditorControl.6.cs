@@ -26,6 +26,7 @@ using EditorLibrary;
 using KeyboardShortcuts;
 using eB3J1bRcqcyVOO6xFuJ;
 using eiEIhwv154oZNnJh05o;
+using e5p0H1RUR0Eyu2k6DOt;
 using e27pQPaaF6xhb03caNk;
 using e6hBnUFNB5I7w3diGkw;
 

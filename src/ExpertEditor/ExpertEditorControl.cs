@@ -1,3 +1,5 @@
+using e5p0H1RUR0Eyu2k6DOt;
+using eJPZdvFPFwXcVjNTy8V;
 namespace ExpertEditor {
 	[System.ComponentModel.ToolboxItem(false)]
 	[System.ComponentModel.LicenseProviderAttribute(typeof(LicenseProviders.ActivationKeyProvider))]

@@ -10,6 +10,7 @@ using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.Edit;
 using TA.Recorder.Standard;
 using App.Editor.Sections;
+using eJPZdvFPFwXcVjNTy8V;
 using EditorLibrary;
 using ExpertEditor;
 using FindReplace;

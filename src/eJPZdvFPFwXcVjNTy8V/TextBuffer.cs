@@ -225,6 +225,11 @@ namespace eJPZdvFPFwXcVjNTy8V
         public int GetVisibleRow(int line) => line;
 
         /// <summary>
+        /// The line shown on a row: the row itself, as nothing is folded.
+        /// </summary>
+        public int GetLineAt(int row) => row;
+
+        /// <summary>
         /// The first line of the fold holding line: the line itself, as nothing is folded.
         /// </summary>
         public int GetFoldingStartLine(int line) => line;

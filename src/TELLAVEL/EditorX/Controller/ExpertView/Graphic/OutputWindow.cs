@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Forms;
+using e5p0H1RUR0Eyu2k6DOt;
+using eJPZdvFPFwXcVjNTy8V;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 {
