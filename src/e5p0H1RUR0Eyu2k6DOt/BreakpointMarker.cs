@@ -1,6 +1,7 @@
 using App.Editor.Sections;
 using eJPZdvFPFwXcVjNTy8V;
 using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace e5p0H1RUR0Eyu2k6DOt
 {
@@ -20,6 +21,8 @@ namespace e5p0H1RUR0Eyu2k6DOt
             {
                 TextSection line = document.GetLine(location.Y);
                 anchor = line.CreateAnchor(System.Math.Max(0, System.Math.Min(location.X, line.GetLength())));
+                // Text inserted at the mark, as a new line above it, takes the mark along.
+                anchor.SetMovementType(AnchorMovementType.AfterInsertion);
             }
         }
 

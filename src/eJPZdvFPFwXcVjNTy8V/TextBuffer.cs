@@ -116,12 +116,15 @@ namespace eJPZdvFPFwXcVjNTy8V
         public string GetText(TextSection line) => GetText(line.GetOffset(), line.GetLength());
 
         /// <summary>
-        /// Replaces the whole text. The undo history is not touched.
+        /// Replaces the whole text. The markers of the old text go, and so does the undo history.
         /// </summary>
         public void SetTextContent(string text)
         {
+            int length = GetTextLength();
             DocumentModelService.SetContent(text);
             ModelService.SetContent(text);
+            MarkerService.OnTextChanged(0, length, text.Length);
+            undoStack.Clear();
             ResetRequested?.Invoke(this, EventArgs.Empty);
         }
 

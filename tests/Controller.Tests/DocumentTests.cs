@@ -80,12 +80,12 @@ namespace TA.EditorX.Controller.Tests
             var breakpoints = document.GetBreakpointManager();
             BreakpointMarker added = null;
             breakpoints.BreakpointAdded += (s, e) => added = e.GetMarker();
-            var breakpoint = new BreakpointMarker(document, new WordLocation(0, 1)) { Kind = "break" };
+            var breakpoint = new BreakpointMarker(document, new WordLocation(0, 0)) { Kind = "break" };
             breakpoints.AddBreakpoint(breakpoint);
             Assert.Same(breakpoint, added);
             document.InsertString(0, "new line\n");
-            Assert.True(breakpoints.HasBreakpoint(2));
-            Assert.False(breakpoints.HasBreakpoint(1));
+            Assert.True(breakpoints.HasBreakpoint(1));
+            Assert.False(breakpoints.HasBreakpoint(0));
             breakpoints.RemoveBreakpoint(breakpoint);
             Assert.Empty(breakpoints.GetBreakpoints());
         }

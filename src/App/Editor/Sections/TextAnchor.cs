@@ -27,6 +27,8 @@ namespace App.Editor.Sections
 
         public AnchorMovementType GetMovementType() => movementType;
 
+        public void SetMovementType(AnchorMovementType value) => movementType = value;
+
         /// <summary>
         /// True once the text around the anchor was removed.
         /// </summary>
