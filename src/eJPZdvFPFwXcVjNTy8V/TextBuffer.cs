@@ -46,7 +46,7 @@ namespace eJPZdvFPFwXcVjNTy8V
         public ExpertController ControllerService { get; set; }
 
         /// <summary>
-        /// What the editing does besides the text itself: indenting a new line, finding brackets.
+        /// What the editing does besides the text itself: finding the bracket that matches another.
         /// </summary>
         public HighlightingStrategyFactory HighlightingService { get; set; }
 
