@@ -26,6 +26,7 @@ namespace eJPZdvFPFwXcVjNTy8V
         private readonly UndoStack undoStack = new UndoStack();
         private readonly List<ExpertAreaUpdate> pendingUpdates = new List<ExpertAreaUpdate>();
         private bool readOnly;
+        private global::TextRenderer options;
         private ITask task;
 
         public TextBuffer()
@@ -86,6 +87,14 @@ namespace eJPZdvFPFwXcVjNTy8V
         public ITask eUJNoKsNr() => task;
 
         public bool IsReadOnly() => readOnly;
+
+        /// <summary>The editor options the document is shown with (shared with the expert view).</summary>
+        public global::TextRenderer GetOptions() => options;
+
+        public void SetOptions(global::TextRenderer value) => options = value;
+
+        /// <summary>In debug mode undo and redo are refused.</summary>
+        public bool IsInDebugMode() => options != null && options.IsInDebugMode();
 
         public void SetReadOnly(bool value) => readOnly = value;
 
