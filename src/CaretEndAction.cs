@@ -4,8 +4,8 @@ internal class CaretEndAction : CaretRightAction
 {
     public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
     {
-        var section = editor.Context.GetLine(editor.GetTextBuffer().GetPosition().Y);
-        editor.GetTextBuffer().GetPosition();
+        var section = editor.Context.GetLine(editor.GetTextBuffer().GetCurrentLocation().Y);
+        editor.GetTextBuffer().GetCurrentLocation();
         TELLAVEL.EditorX.Controller.WordLocation location;
         // At or past the line end this moves to the start of the next line. Otherwise it skips the
         // run of same-category characters ahead.
@@ -15,7 +15,7 @@ internal class CaretEndAction : CaretRightAction
         }
         else
         {
-            var offset = EditorLibrary.ExpertTextParser.SkipSameCategoryRun(editor.Context, editor.GetTextBuffer().GetOffset());
+            var offset = EditorLibrary.ExpertTextParser.SkipSameCategoryRun(editor.Context, editor.GetTextBuffer().GetPosition());
             location = editor.Context.OffsetToLocation(offset);
         }
 

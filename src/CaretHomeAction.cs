@@ -5,7 +5,7 @@ internal class CaretHomeAction : App.Editor.Actions.CaretLeftAction
 {
     public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
     {
-        editor.GetTextBuffer().GetPosition();
+        editor.GetTextBuffer().GetCurrentLocation();
         // At column 0 this acts as a plain left move. Otherwise it jumps back over whitespace
         // before the caret.
         if (editor.GetTextBuffer().GetColumn() == 0)
@@ -14,8 +14,8 @@ internal class CaretHomeAction : App.Editor.Actions.CaretLeftAction
             return;
         }
 
-        editor.Context.GetLine(editor.GetTextBuffer().GetPosition().Y);
-        var offset = EditorLibrary.ExpertTextParser.SkipWhitespaceBackward(editor.Context, editor.GetTextBuffer().GetOffset());
+        editor.Context.GetLine(editor.GetTextBuffer().GetCurrentLocation().Y);
+        var offset = EditorLibrary.ExpertTextParser.SkipWhitespaceBackward(editor.Context, editor.GetTextBuffer().GetPosition());
         var location = editor.Context.OffsetToLocation(offset);
         editor.GetTextBuffer().SetPosition(location);
         editor.MoveCursorRight();

@@ -5,7 +5,7 @@ internal class CaretRightAction : ShortcutHandlers.ShortcutHandlerBase
     public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
     {
         var section = editor.Context.GetLine(editor.GetTextBuffer().GetLine());
-        var location = editor.GetTextBuffer().GetPosition();
+        var location = editor.GetTextBuffer().GetCurrentLocation();
         // When the renderer allows the caret past the line end, X keeps growing. Otherwise it
         // wraps to column 0 of the next line, unless this is the last line.
         if (location.X < section.GetLength() || editor.GetTextRenderer().AllowCaretBeyondLineEnd())

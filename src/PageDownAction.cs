@@ -6,6 +6,6 @@ internal class PageDownAction : ShortcutHandlers.ShortcutHandlerBase
     {
         editor.SetIsScrollLocked(false);
         // Clamped because ScrollBar.Value throws when set above Maximum.
-        editor.GetVerticalScrollBar().GetScrollBar().Value = Math.Min(editor.GetVerticalScrollBar().GetScrollBar().Maximum, editor.GetScrollPosition().Y + editor.GetFontMetrics().GetLineHeight());
+        editor.GetVerticalScrollBar().GetVerticalScroll().Value = Math.Min(editor.GetVerticalScrollBar().GetVerticalScroll().Maximum, editor.GetScrollPosition().Y + editor.GetFontMetrics().GetLineHeight());
     }
 }

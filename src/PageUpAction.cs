@@ -6,6 +6,6 @@ internal class PageUpAction : ShortcutHandlers.ShortcutHandlerBase
     {
         editor.SetIsScrollLocked(false);
         // Clamped because ScrollBar.Value throws when set below Minimum.
-        editor.GetVerticalScrollBar().GetScrollBar().Value = Math.Max(editor.GetVerticalScrollBar().GetScrollBar().Minimum, editor.GetScrollPosition().Y - editor.GetFontMetrics().GetLineHeight());
+        editor.GetVerticalScrollBar().GetVerticalScroll().Value = Math.Max(editor.GetVerticalScrollBar().GetVerticalScroll().Minimum, editor.GetScrollPosition().Y - editor.GetFontMetrics().GetLineHeight());
     }
 }

@@ -130,13 +130,13 @@ namespace ClipboardOperations
             else
             {
                 ExpertTextParser.ExpertContext s = new ExpertTextParser.ExpertContext();
-                s.ParseCommandText(editorX.GetText(), editorX.GetTextBuffer().GetCaretLine());
+                s.ParseCommandText(editorX.TEXTRTB(), editorX.GetTextBuffer().GetLine());
                 // Only a Memo parameter that matches the last parameter name at the caret changes
                 // the text. A non-Memo match keeps the loop searching.
-                for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Parameters.Count; j++)
-                    if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Parameters[j].ExpertWord.ToLower().Equals(s.GetLastParameterName().ToLower()))
+                for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters.Count; j++)
+                    if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters[j].ExpertWord.ToLower().Equals(s.GetLastParameterName().ToLower()))
                     {
-                        if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Parameters[j].Memo)
+                        if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters[j].Memo)
                         {
                             text = Common.ConvertToNormalText(text);
                             text = text.Replace("\r\n", "");
@@ -287,7 +287,7 @@ namespace ClipboardOperations
                     if (editorX.GetInputState().IsSelectionReadOnly())
                         return;
                     editorX.BeginBatchUpdate();
-                    editorX.GetTextBuffer().SetCaretPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
+                    editorX.GetTextBuffer().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
                     editorX.GetInputState().RemoveSelectedRange();
                     editorX.EndBatchUpdate();
                     // Only the first pass runs. Removal always starts at the first selection's
@@ -297,7 +297,7 @@ namespace ClipboardOperations
             }
             else if (editorX.Context.GetOptions().IsWholeLineDelete())
             {
-                line = editorX.Context.GetLineByPosition(editorX.GetTextBuffer().GetCaretOffset());
+                line = editorX.Context.GetLineByPosition(editorX.GetTextBuffer().GetPosition());
                 section = editorX.Context.GetLine(line);
                 editorX.Context.GetText(section.GetOffset(), section.SpanEnd);
                 editorX.GetInputState().SetSelection(editorX.Context.OffsetToLocation(section.GetOffset()), editorX.Context.OffsetToLocation(section.GetOffset() + section.SpanEnd));
@@ -314,7 +314,7 @@ namespace ClipboardOperations
                     editorX.BeginBatchUpdate();
                     editorX.GetExpertView().IsLastKeyDel = true;
                     editorX.GetExpertView().IsLastKeyShiftDel = true;
-                    editorX.GetTextBuffer().SetCaretPosition(editorX.Context.OffsetToLocation(section.GetOffset()));
+                    editorX.GetTextBuffer().SetPosition(editorX.Context.OffsetToLocation(section.GetOffset()));
                     editorX.GetInputState().RemoveSelectedRange();
                     // Tells the view that everything from the deleted line to the end has shifted.
                     editorX.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line)));
@@ -330,10 +330,10 @@ namespace ClipboardOperations
             // Three cases. With no selection and a command that validates with no message, only
             // the caret command is buffered. A single-line partial selection goes to the system
             // clipboard as text. Anything else buffers every selected line.
-            if (editorX.GetInputState().GetSelections().Count == 0 && string.IsNullOrEmpty(editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Validate()))
+            if (editorX.GetInputState().GetSelections().Count == 0 && string.IsNullOrEmpty(editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Validate()))
             {
                 TaskViewer.buffer = new ICommand[1];
-                TaskViewer.buffer[0] = editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Clone();
+                TaskViewer.buffer[0] = editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Clone();
                 return;
             }
             else if (editorX.GetInputState().GetSelections().Count == 1)
@@ -381,13 +381,13 @@ namespace ClipboardOperations
             {
                 if (editorX.GetInputState().HasSelection())
                 {
-                    editorX.GetTextBuffer().SetCaretPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
+                    editorX.GetTextBuffer().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
                     editorX.GetInputState().RemoveSelectedRange();
                 }
 
                 // Scroll updates are suspended while lines are inserted one by one, and resumed
                 // after the loop.
-                editorX.GetVerticalScrollBar().SetSuspended(true);
+                editorX.GetVerticalScrollBar().SetSuppressEvents(true);
 
                 ICommand[] commands = new Command[TaskViewer.buffer.Length];
 
@@ -419,12 +419,12 @@ namespace ClipboardOperations
                         ICommand c = new Command(editorX.GetExpertView().Task, "", "");
                         editorX.GetExpertView().Task.Commands.Add(c);
                     }
-                    editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()] = (Command)commands[0];
+                    editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()] = (Command)commands[0];
                     editorX.InsertText(commands[0].FullInputText);
-                    if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].IsDisabled)
+                    if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].IsDisabled)
                     {
-                        TextSection linee = editorX.GetExpertView().DocumentContent.GetLine(editorX.GetTextBuffer().GetCaretLine());
-                        editorX.GetExpertView().DocumentContent.GetTextMarkers().AddMarker(new TextMarker(
+                        TextSection linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetTextBuffer().GetLine());
+                        editorX.GetExpertView().expertAreaDocument.GetTextMarkers().AddMarker(new TextMarker(
                                            linee.GetOffset(), linee.GetLength(), TextMarkerType.SolidBlock, EditorColours.BackgroundColour,
                                            EditorColours.DisabledLineColor));
                     }
@@ -439,26 +439,26 @@ namespace ClipboardOperations
                         // line, which has moved down one line with each inserted line break.
                         if (j.Equals(0))
                         {
-                            if (editorX.GetExpertView().Task.Commands.Count <= editorX.GetTextBuffer().GetCaretLine())
+                            if (editorX.GetExpertView().Task.Commands.Count <= editorX.GetTextBuffer().GetLine())
                                 editorX.GetExpertView().Task.Commands.Add((Command)commands[j]);
-                            editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()] = (Command)commands[j];
+                            editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()] = (Command)commands[j];
                             editorX.InsertText(commands[j].FullInputText);
                             // The line break moves the caret to the next line, so the disabled
                             // marker uses the caret line minus one.
                             editorX.InsertText("\r\n");
                             if (commands[j].IsDisabled)
                             {
-                                TextSection linee = editorX.GetExpertView().DocumentContent.GetLine(editorX.GetTextBuffer().GetCaretLine() - 1);
-                                editorX.GetExpertView().DocumentContent.GetTextMarkers().AddMarker(new TextMarker(
+                                TextSection linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetTextBuffer().GetLine() - 1);
+                                editorX.GetExpertView().expertAreaDocument.GetTextMarkers().AddMarker(new TextMarker(
                                             linee.GetOffset(), linee.GetLength(), TextMarkerType.SolidBlock, EditorColours.BackgroundColour,
                                             EditorColours.DisabledLineColor));
                             }
                         }
                         else
                         {
-                            if (editorX.GetTextBuffer().GetCaretLine() < editorX.GetExpertView().Task.Commands.Count)
+                            if (editorX.GetTextBuffer().GetLine() < editorX.GetExpertView().Task.Commands.Count)
                             {
-                                editorX.GetExpertView().Task.Commands.Insert(editorX.GetTextBuffer().GetCaretLine(), commands[j]);
+                                editorX.GetExpertView().Task.Commands.Insert(editorX.GetTextBuffer().GetLine(), commands[j]);
                             }
                             else
                             {
@@ -478,17 +478,17 @@ namespace ClipboardOperations
                             {
                                 TextSection linee;
                                 if (j != commands.Length - 1)
-                                    linee = editorX.GetExpertView().DocumentContent.GetLine(editorX.GetTextBuffer().GetCaretLine() - 1);
+                                    linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetTextBuffer().GetLine() - 1);
                                 else
-                                    linee = editorX.GetExpertView().DocumentContent.GetLine(editorX.GetTextBuffer().GetCaretLine());
-                                editorX.GetExpertView().DocumentContent.GetTextMarkers().AddMarker(new TextMarker(
+                                    linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetTextBuffer().GetLine());
+                                editorX.GetExpertView().expertAreaDocument.GetTextMarkers().AddMarker(new TextMarker(
                                             linee.GetOffset(), linee.GetLength(), TextMarkerType.SolidBlock, EditorColours.BackgroundColour,
                                             EditorColours.DisabledLineColor));
                             }
                         }
                     }
                 }
-                editorX.GetVerticalScrollBar().SetSuspended(false);
+                editorX.GetVerticalScrollBar().SetSuppressEvents(false);
 
                 /// The pasted command images should also be added to the command list
                 editorX.GetExpertView().PasteCommandImagesInTask();
@@ -517,13 +517,13 @@ namespace ClipboardOperations
                     if (!string.IsNullOrEmpty(clipboardValue))
                     {
                         ExpertTextParser.ExpertContext DefaultTypePosition = new ExpertTextParser.ExpertContext();
-                        DefaultTypePosition.ParseCommandText(editorX.GetText(), editorX.GetTextBuffer().GetCaretLine());
-                        if (editorX.GetExpertView().Task.Commands.Count > editorX.GetTextBuffer().GetCaretLine() && editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Parameters != null && editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Parameters.Count > 0)
+                        DefaultTypePosition.ParseCommandText(editorX.TEXTRTB(), editorX.GetTextBuffer().GetLine());
+                        if (editorX.GetExpertView().Task.Commands.Count > editorX.GetTextBuffer().GetLine() && editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters != null && editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters.Count > 0)
                         {
-                            for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Parameters.Count; j++)
-                                if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Parameters[j].ExpertWord.ToLower().Equals(DefaultTypePosition.GetLastParameterName().ToLower()))
+                            for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters.Count; j++)
+                                if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters[j].ExpertWord.ToLower().Equals(DefaultTypePosition.GetLastParameterName().ToLower()))
                                 {
-                                    if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetCaretLine()].Parameters[j].Memo)
+                                    if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters[j].Memo)
                                     {
                                         // Text pasted into a Memo parameter is converted to the
                                         // editor's form before the line breaks are normalized.
@@ -536,7 +536,7 @@ namespace ClipboardOperations
                         clipboardValue = clipboardValue.Replace("\r\n", Environment.NewLine);
                         if (editorX.GetInputState().HasSelection())
                         {
-                            editorX.GetTextBuffer().SetCaretPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
+                            editorX.GetTextBuffer().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
                             editorX.GetInputState().RemoveSelectedRange();
                         }
                         editorX.InsertText(clipboardValue);

@@ -256,7 +256,7 @@ namespace EditorControls
                 CommandParser pbg = new CommandParser();
 
                 // Suggestions depend on the command at the caret's command address.
-                List<string> ts = pbg.getSuggestion(editor.GetExpertView().Task.Commands[editor.GetTextBuffer().getCurrentCommandAddress()]);
+                List<string> ts = pbg.getSuggestion(editor.GetExpertView().Task.Commands[editor.GetTextBuffer().GetLine()]);
 
                 if (commands == null)
                 {
@@ -281,11 +281,11 @@ namespace EditorControls
             }
             else if (ObjectType() == BaseObjectsTypes.CNCTypeDefinition)
             {
-                Dictionary<string, string> a = editor.EditorContext.getConstDefinition();
+                Dictionary<string, string> a = editor.EditorContext.GetParameterEnums();
                 if (a != null)
                 {
                     // Adjusts the definitions before their values are copied into the list.
-                    checkStaticList(editor.EditorContext.DefName, editor.EditorContext.getDefType(), ref a);
+                    checkStaticList(editor.EditorContext.GetLastParameterName(), editor.GetCurrentParameterType().ToString(), ref a);
                     string[] arr = new string[a.Count];
                     a.Values.CopyTo(arr, 0);
                     // Values appear in the dictionary's enumeration order, not sorted.
@@ -428,14 +428,14 @@ namespace EditorControls
                 // editor.
                 Rectangle prefBound = new Rectangle(0, 0, editor.Width, editor.Height);
 
-                WordLocation pos = editor.GetTextBuffer().getCurrentCaret();
-                int xCoordinate = editor.GetFontMetrics().getCorrelatedX(pos.Y, pos.X);
+                WordLocation pos = editor.GetTextBuffer().GetCurrentLocation();
+                int xCoordinate = editor.GetFontMetrics().GetColumnX(pos.Y, pos.X);
 
-                int difference = editor.GetTextRenderer().isEnabled() ?
-                        editor.GetFontMetrics().getLineHeight() : 0;
+                int difference = editor.GetTextRenderer().IsRulerVisible() ?
+                        editor.GetFontMetrics().GetLineHeight() : 0;
 
-                Point touchingPoint = new Point(editor.GetFontMetrics().getBound().Left + xCoordinate,
-                    editor.GetFontMetrics().getBound().Top + editor.Context.GetVisibleRow(pos.Y) * editor.GetFontMetrics().getLineHeight() - editor.GetFontMetrics().getView().GetScrollPosition().Y + editor.GetFontMetrics().getLineHeight() + difference);
+                Point touchingPoint = new Point(editor.GetFontMetrics().GetTextRegion().Left + xCoordinate,
+                    editor.GetFontMetrics().GetTextRegion().Top + editor.Context.GetVisibleRow(pos.Y) * editor.GetFontMetrics().GetLineHeight() - editor.GetFontMetrics().GetEditor().GetScrollPosition().Y + editor.GetFontMetrics().GetLineHeight() + difference);
 
                 Rectangle prefLocation = new Rectangle(touchingPoint, prefSize);
 
@@ -465,7 +465,7 @@ namespace EditorControls
                     {
                         // Flips the popup above the caret line by its own height plus one line.
                         // Example: Y 300, height 176 and line height 14 move it to Y 110.
-                        prefLocation.Y -= prefLocation.Height + editor.GetFontMetrics().getLineHeight();
+                        prefLocation.Y -= prefLocation.Height + editor.GetFontMetrics().GetLineHeight();
 
                         // If it still does not fit, it is pinned to the editor's bottom edge.
                         if (prefLocation.Bottom > prefBound.Bottom)
@@ -858,10 +858,10 @@ namespace EditorControls
         /// <param name="replacement">the text typed by the user</param>
         private void loadByMVC(string replacement)
         {
-            ItemCatalog.createList(ObjectType(), replacement);
+            ItemCatalog.LoadCurrentParameters(ObjectType(), replacement);
             // mylist refers to the catalog's own list, so the sort below also reorders
-            // ItemCatalog.mylist.
-            mylist = ItemCatalog.mylist;
+            // ItemCatalog.CurrentParameters.
+            mylist = ItemCatalog.CurrentParameters;
 
             //Using c# inbuilt function to order list
             mylist.Sort(delegate(ListEntry item1, ListEntry item2)

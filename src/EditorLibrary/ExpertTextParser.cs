@@ -24,7 +24,6 @@ using EditorX.Catalogs;
 using ExpertEditor;
 using LicenseProviders;
 using eJPZdvFPFwXcVjNTy8V;
-using egKitsFjPOAaHWL1tWP;
 
 namespace EditorLibrary
 {
@@ -211,7 +210,7 @@ namespace EditorLibrary
                 return string.Empty;
 
             // The result ends at the caret offset, not at position.
-            int caret = editor.GetTextBuffer().GetCaretOffset();
+            int caret = editor.GetTextBuffer().GetPosition();
             string text = buffer.GetText(pos, caret - pos).Trim();
             // Only the part after the last line break is kept, so the result stays on the caret's
             // line.
@@ -355,6 +354,14 @@ namespace EditorLibrary
         static public int FindMatchingDelimiter(TextBuffer l, int pos, char f, char b)
         {
             return l.HighlightingService.ForeBrace(l, pos, f, b);
+        }
+
+        /// <summary>The offset of the first character at or after offset that is not a space or tab.</summary>
+        static public int FindFirstNonBlank(TextBuffer s, int offset)
+        {
+            while (offset < s.GetTextLength() && (s.GetCharAt(offset) == ' ' || s.GetCharAt(offset) == '\t'))
+                offset++;
+            return offset;
         }
 
         static public bool IsBlankAt(TextBuffer s, int i)
@@ -596,8 +603,8 @@ namespace EditorLibrary
 			{
 				if (context.CursorPosition == CursorPositions.Value_Constant || context.CursorPosition == CursorPositions.Value_String)
 				{
-					ItemCatalog.parameterObject = context;
-					return ItemCatalog.FindVariableType();
+					ItemCatalog.WorkingScript = context;
+					return ItemCatalog.GetBaseObjectType();
 				}
 			}
 			return BaseObjectsTypes.OmronFactoryInterface;
@@ -1213,6 +1220,8 @@ namespace EditorLibrary
             Value_Variable = 4,
             Value_Constant = 5,
             OutOfFunction = 6,
+            None = 7,
+            Member = 8,
         }
 
         public enum InputCharacterTypes : int

@@ -60,7 +60,7 @@ namespace ExpertEditor
 
 			// The shared buffer and the system clipboard are both checked, so paste stays
 			// available when only one of them holds data.
-			if ((TaskViewer.buffer != null && TaskViewer.buffer.Length > 0) || this.GetSelection().HasClipboardData())
+			if ((TaskViewer.buffer != null && TaskViewer.buffer.Length > 0) || this.GetSelection().CanPaste)
 			{
 				this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7124)].Enabled = true;
 			}
@@ -86,17 +86,17 @@ namespace ExpertEditor
 
 						// Commands whose group matches the key in IsCommandGroupMatch get both
 						// toggle items disabled, whatever their disabled flag says.
-						if (this.GetExpertView().Task.Commands[this.GetTextBuffer().GetCurrentLine()].IsDisabled && !this.IsCommandGroupMatch(this.GetTextBuffer().GetCurrentLine()))
+						if (this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].IsDisabled && !this.IsCommandGroupMatch(this.GetTextBuffer().GetLine()))
 						{
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7218)].Enabled = true;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7234)].Enabled = false;
 						}
-						else if (!this.GetExpertView().Task.Commands[this.GetTextBuffer().GetCurrentLine()].IsDisabled && !this.IsCommandGroupMatch(this.GetTextBuffer().GetCurrentLine()))
+						else if (!this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].IsDisabled && !this.IsCommandGroupMatch(this.GetTextBuffer().GetLine()))
 						{
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7252)].Enabled = false;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7268)].Enabled = true;
 						}
-						else if (this.IsCommandGroupMatch(this.GetTextBuffer().GetCurrentLine()))
+						else if (this.IsCommandGroupMatch(this.GetTextBuffer().GetLine()))
 						{
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7286)].Enabled = false;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7302)].Enabled = false;
@@ -221,12 +221,12 @@ namespace ExpertEditor
 		{
 			// This selects only when there is a current line and the focused area is the empty
 			// string. Otherwise the selection is left as it is.
-			if ((this.GetTextBuffer().GetCurrentLine() >= 0) && (this.GetInputState().GetFocusedArea() == ""))
+			if ((this.GetTextBuffer().GetLine() >= 0) && (this.GetInputState().GetSelectedText() == ""))
 			{
-				WordLocation _start_word_location = new WordLocation(0, this.GetTextBuffer().GetCurrentLine());
-				WordLocation _end_word_location = new WordLocation(this.Context.GetLine(this.GetTextBuffer().GetCurrentLine()).GetLength(),
-																   this.GetTextBuffer().GetCurrentLine());
-				this.GetInputState().Select(_start_word_location, _end_word_location);
+				WordLocation _start_word_location = new WordLocation(0, this.GetTextBuffer().GetLine());
+				WordLocation _end_word_location = new WordLocation(this.Context.GetLine(this.GetTextBuffer().GetLine()).GetLength(),
+																   this.GetTextBuffer().GetLine());
+				this.GetInputState().SetSelection(_start_word_location, _end_word_location);
 			}
 		}
 
@@ -235,14 +235,12 @@ namespace ExpertEditor
 			if (this.Context.GetLineCount() > 0)
 			{
 				WordLocation _start_word_location = new WordLocation(0, 0);
-				// The end column is the last line's start plus its length. For example, a start of
-				// 40 and a length of 12 put the end at column 52.
-				WordLocation _end_word_location = new WordLocation(this.Context.GetLine(this.Context.GetLineCount() -
-															   1).GetStart() +
+				// The end column is the last line's length.
+				WordLocation _end_word_location = new WordLocation(
 						this.Context.GetLine(this.Context.GetLineCount() -
 												  1).GetLength(),
 								this.Context.GetLineCount() - 1);
-				this.GetInputState().Select(_start_word_location, _end_word_location);
+				this.GetInputState().SetSelection(_start_word_location, _end_word_location);
 			}
 		}
 
@@ -262,7 +260,7 @@ namespace ExpertEditor
 				// Several places below, and ContextMenuPopup, address items by position.
 				// Inserting, removing or reordering items here shifts those indices.
 				this.contextMenu.MenuItems.Add(new MenuItem(AppResources.ModuleLoader.DecryptPayloadString(7686),
-									new EventHandler(this.DefaultItemClicked)));
+									new EventHandler(this.OnEditCommandClick)));
 				this.contextMenu.MenuItems[0].Name = AppResources.ModuleLoader.DecryptPayloadString(7714);
 				this.contextMenu.MenuItems.Add(new MenuItem(AppResources.ModuleLoader.DecryptPayloadString(7738)));
 				this.contextMenu.MenuItems[1].Name = AppResources.ModuleLoader.DecryptPayloadString(7744);
@@ -299,10 +297,10 @@ namespace ExpertEditor
 				this.contextMenu.MenuItems.Add(new MenuItem(AppResources.ModuleLoader.DecryptPayloadString(8094)));
 				this.contextMenu.MenuItems[13].Name = AppResources.ModuleLoader.DecryptPayloadString(8100);
 				this.contextMenu.MenuItems.Add(new MenuItem(AppResources.ModuleLoader.DecryptPayloadString(8116),
-									new EventHandler(this.CommandItemClicked)));
+									new EventHandler(this.OnToggleCommandEnabledClick)));
 				this.contextMenu.MenuItems[14].Name = AppResources.ModuleLoader.DecryptPayloadString(8132);
 				this.contextMenu.MenuItems.Add(new MenuItem(AppResources.ModuleLoader.DecryptPayloadString(8148),
-									new EventHandler(this.CommandItemClicked)));
+									new EventHandler(this.OnToggleCommandEnabledClick)));
 				this.contextMenu.MenuItems[15].Name = AppResources.ModuleLoader.DecryptPayloadString(8166);
 				this.contextMenu.MenuItems.Add(new MenuItem(AppResources.ModuleLoader.DecryptPayloadString(8184),
 									new EventHandler(this.ShowMenuAtCaret)));
@@ -360,12 +358,12 @@ namespace ExpertEditor
 		{
 			// With an empty focused area, the current line is selected first, so the copy acts on
 			// that whole line.
-			if (this.GetInputState().GetFocusedArea() == "")
+			if (this.GetInputState().GetSelectedText() == "")
 			{
 				this.SelectCurrentLine();
 			}
 
-			this.GetSelection().Copy(null, null);
+			this.GetSelection().EditCopy(null, null);
 		}
 		void FormatClicked(Object sender, EventArgs e)
 		{
@@ -373,7 +371,7 @@ namespace ExpertEditor
 		}
 		public void PasteClicked(Object sender, EventArgs e)
 		{
-			GetSelection().Paste(null, null);
+			GetSelection().OnPasteCommand(null, null);
 			// A refresh is raised only when the shared buffer has content after the paste.
 			if ((TaskViewer.buffer != null) && (TaskViewer.buffer.Length > 0))
 			{
@@ -383,7 +381,7 @@ namespace ExpertEditor
 
 		public void CutClicked(Object sender, EventArgs e)
 		{
-			this.GetSelection().Cut(null, null);
+			this.GetSelection().OnDeleteCommand(null, null);
 			if ((TaskViewer.buffer != null) && (TaskViewer.buffer.Length > 0))
 			{
 				this.RaiseRefreshRequested();
@@ -396,12 +394,12 @@ namespace ExpertEditor
 		{
 			// With an empty focused area, the whole current line is selected first, so the delete
 			// removes that line.
-			if (this.GetInputState().GetFocusedArea() == "")
+			if (this.GetInputState().GetSelectedText() == "")
 			{
 				this.SelectCurrentLine();
 			}
 
-			this.GetInputState().DeleteSelection();
+			this.GetInputState().RemoveSelectedRange();
 		}
 
 		void SelectAllClicked(Object sender, EventArgs e)
@@ -431,7 +429,7 @@ namespace ExpertEditor
 
 		public void ShowMenuAtPointer(Object sender, EventArgs e)
 		{
-			this.ShowMenuInOverlay(this.GetOverlayRegion(),
+			this.ShowMenuInRegion(this.GetOverlayRegion(),
 						   new System.Drawing.Point(7, this.GetTextBuffer().GetCaretPoint().Y),
 						   MouseButtons.Left);
 		}

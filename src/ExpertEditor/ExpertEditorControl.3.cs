@@ -11,14 +11,8 @@ using TELLAVEL.EditorX.Controller.ExpertView.Undo;
 using AppResources;
 using EditorLibrary;
 using App.Editor.Sections;
-using e1YphootvQCyYxWF7aT;
-using e27pQPaaF6xhb03caNk;
 using e5p0H1RUR0Eyu2k6DOt;
-using eEKCARaRZZBufUdaq2C;
 using eW88bGp2YDwl8IPSps;
-using eiEIhwv154oZNnJh05o;
-using erjq01FFPVByAjdWlFS;
-using erxBQxoIRnfxknrYsxS;
 
 namespace ExpertEditor
 {
@@ -81,14 +75,14 @@ namespace ExpertEditor
                         }
                     }
                 }
-                else if (GetExpertView().Task.Commands.Count > GetTextBuffer().GetCurrentLine())
+                else if (GetExpertView().Task.Commands.Count > GetTextBuffer().GetLine())
                 {
-                    GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].IsDisabled = false;
-                    if (!hasErrorHandling && GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].Group.ToLower().Contains(ModuleLoader.DecryptPayloadString(8522)))
+                    GetExpertView().Task.Commands[GetTextBuffer().GetLine()].IsDisabled = false;
+                    if (!hasErrorHandling && GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group.ToLower().Contains(ModuleLoader.DecryptPayloadString(8522)))
                     {
                         hasErrorHandling = true;
                     }
-                    TextSection section = Context.GetLine(GetTextBuffer().GetCurrentLine());
+                    TextSection section = Context.GetLine(GetTextBuffer().GetLine());
                     List<TextMarker> markers = Context.GetTextMarkers().GetMarkersForOffset(section.GetOffset());
                     for (int i = markers.Count - 1; i >= 0; i--)
                     {
@@ -101,8 +95,8 @@ namespace ExpertEditor
                             }
                         }
                     }
-                    Context.GetUndoStack().Push(new SetSnapPointAction(Context, cursor.GetCurrentLine(), true));
-                    InvalidateLine(GetTextBuffer().GetCurrentLine());
+                    Context.GetUndoStack().Push(new SetSnapPointAction(Context, cursor.GetLine(), true));
+                    InvalidateLine(GetTextBuffer().GetLine());
                 }
             }
             else if (GetInputState().GetSelections().Count != 0)
@@ -160,35 +154,35 @@ namespace ExpertEditor
                     }
                 }
             }
-            else if (GetExpertView().Task.Commands.Count > GetTextBuffer().GetCurrentLine())
+            else if (GetExpertView().Task.Commands.Count > GetTextBuffer().GetLine())
             {
-                GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].Clone();
-                GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].IsDisabled = true;
-                if (!hasErrorHandling && GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].Group.ToLower().Contains(ModuleLoader.DecryptPayloadString(8628)))
+                GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Clone();
+                GetExpertView().Task.Commands[GetTextBuffer().GetLine()].IsDisabled = true;
+                if (!hasErrorHandling && GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group.ToLower().Contains(ModuleLoader.DecryptPayloadString(8628)))
                 {
                     hasErrorHandling = true;
                 }
-                if (GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].HasBreakPoint || GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].HasSnapPoint)
+                if (GetExpertView().Task.Commands[GetTextBuffer().GetLine()].HasBreakPoint || GetExpertView().Task.Commands[GetTextBuffer().GetLine()].HasSnapPoint)
                 {
                     for (int i = Context.GetBreakpointManager().GetBreakpoints().Count - 1; i >= 0; i--)
                     {
                         int markerLine = Context.GetBreakpointManager().GetBreakpoints()[i].GetLine();
-                        if (markerLine.Equals(GetTextBuffer().GetCurrentLine()) && Context.GetBreakpointManager().GetBreakpoints()[i].Kind.Equals(ModuleLoader.DecryptPayloadString(8658)))
+                        if (markerLine.Equals(GetTextBuffer().GetLine()) && Context.GetBreakpointManager().GetBreakpoints()[i].Kind.Equals(ModuleLoader.DecryptPayloadString(8658)))
                         {
                             Context.GetBreakpointManager().RemoveBreakpoint(Context.GetBreakpointManager().GetBreakpoints()[i]);
-                            GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].HasBreakPoint = false;
+                            GetExpertView().Task.Commands[GetTextBuffer().GetLine()].HasBreakPoint = false;
                         }
-                        else if (Context.GetBreakpointManager().GetBreakpoints()[i].GetLine().Equals(GetTextBuffer().GetCurrentLine()) && Context.GetBreakpointManager().GetBreakpoints()[i].Kind.Equals(ModuleLoader.DecryptPayloadString(8682)))
+                        else if (Context.GetBreakpointManager().GetBreakpoints()[i].GetLine().Equals(GetTextBuffer().GetLine()) && Context.GetBreakpointManager().GetBreakpoints()[i].Kind.Equals(ModuleLoader.DecryptPayloadString(8682)))
                         {
                             Context.GetBreakpointManager().RemoveBreakpoint(Context.GetBreakpointManager().GetBreakpoints()[i]);
-                            GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].HasSnapPoint = false;
+                            GetExpertView().Task.Commands[GetTextBuffer().GetLine()].HasSnapPoint = false;
                         }
                     }
                 }
-                TextSection section = Context.GetLine(GetTextBuffer().GetCurrentLine());
+                TextSection section = Context.GetLine(GetTextBuffer().GetLine());
                 Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointBgColor, EditorColours.BreakPointFgColor));
-                Context.GetUndoStack().Push(new SetSnapPointAction(Context, cursor.GetCurrentLine(), false));
-                InvalidateLine(GetTextBuffer().GetCurrentLine());
+                Context.GetUndoStack().Push(new SetSnapPointAction(Context, cursor.GetLine(), false));
+                InvalidateLine(GetTextBuffer().GetLine());
             }
             Context.GetUndoStack().EndGroup();
             // Requested after EndGroup, so the undo group is already closed when the ErrorHandling
@@ -207,32 +201,32 @@ namespace ExpertEditor
             }
             try
             {
-                if (IsEditableCommand(GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].Group, GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].Name))
+                if (IsEditableCommand(GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group, GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Name))
                 {
                     // The clone is taken before the dialog can change the live command. It is used
                     // both as the undo state and as the value restored on cancel.
-                    ICommand original = GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].Clone();
-                    BaseCommandUI commandUI = new BaseCommandUI(GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()]);
-                    GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].IsModified = true;
+                    ICommand original = GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Clone();
+                    BaseCommandUI commandUI = new BaseCommandUI(GetExpertView().Task.Commands[GetTextBuffer().GetLine()]);
+                    GetExpertView().Task.Commands[GetTextBuffer().GetLine()].IsModified = true;
                     if (commandUI.ShowUI() == System.Windows.Forms.DialogResult.OK)
                     {
                         IsEditingCommand = true;
                         SelectCurrentLine();
                         Context.GetUndoStack().BeginGroup();
-                        ICommand[] commands = commandUI.GetIcmdArray(GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].Group, GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].Name);
+                        ICommand[] commands = commandUI.GetIcmdArray(GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group, GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Name);
                         // A null or empty array means the dialog edited the command in place. Undo
                         // then gets the pre-edit clone, and the line text is rewritten from the
                         // command.
                         if (commands == null || commands.Length <= 0)
                         {
-                            Context.GetUndoStack().Push(new ReplaceCommandAction(Context, cursor.GetCurrentLine(), original));
-                            OverwriteText(GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].FullInputText);
+                            Context.GetUndoStack().Push(new ReplaceCommandAction(Context, cursor.GetLine(), original));
+                            OverwriteText(GetExpertView().Task.Commands[GetTextBuffer().GetLine()].FullInputText);
                         }
                         else
                         {
                             // The scroll bar stays locked while several lines are written, and is
                             // released after the loop.
-                            GetVerticalScrollBar().SetLocked(true);
+                            GetVerticalScrollBar().SetSuppressEvents(true);
                             for (int i = 0; i < commands.Length; i++)
                             {
                                 // The first command replaces the caret line. Each later one adds a
@@ -242,30 +236,30 @@ namespace ExpertEditor
                                 // lines, all in one undo group.
                                 if (i == 0)
                                 {
-                                    GetExpertView().Task.Commands[cursor.GetCurrentLine()] = (ICommand)commands[i].Clone();
-                                    Context.GetUndoStack().Push(new ReplaceCommandAction(Context, cursor.GetCurrentLine(), commands[i]));
+                                    GetExpertView().Task.Commands[cursor.GetLine()] = (ICommand)commands[i].Clone();
+                                    Context.GetUndoStack().Push(new ReplaceCommandAction(Context, cursor.GetLine(), commands[i]));
                                     OverwriteText(commands[i].FullInputText);
                                     RequestUpdate();
                                 }
                                 else if (i > 0)
                                 {
                                     InsertText(ModuleLoader.DecryptPayloadString(8704));
-                                    Context.GetUndoStack().Push(new ReplaceCommandAction(Context, cursor.GetCurrentLine(), new Command(GetExpertView().Task, "", "")));
-                                    GetExpertView().Task.Commands.Insert(cursor.GetCurrentLine(), commands[i]);
-                                    Context.GetUndoStack().Push(new ReplaceCommandAction(Context, cursor.GetCurrentLine(), commands[i]));
+                                    Context.GetUndoStack().Push(new ReplaceCommandAction(Context, cursor.GetLine(), new Command(GetExpertView().Task, "", "")));
+                                    GetExpertView().Task.Commands.Insert(cursor.GetLine(), commands[i]);
+                                    Context.GetUndoStack().Push(new ReplaceCommandAction(Context, cursor.GetLine(), commands[i]));
                                     OverwriteText(commands[i].FullInputText);
                                 }
                             }
-                            GetVerticalScrollBar().SetLocked(false);
+                            GetVerticalScrollBar().SetSuppressEvents(false);
                         }
                         Context.GetUndoStack().EndGroup();
                         // IsEditingCommand is true only while the lines are being rewritten.
                         IsEditingCommand = false;
                         // A disabled command gets its solid block marker again after its text is
                         // rewritten.
-                        if (GetExpertView().Task.Commands[GetTextBuffer().GetCurrentLine()].IsDisabled)
+                        if (GetExpertView().Task.Commands[GetTextBuffer().GetLine()].IsDisabled)
                         {
-                            TextSection section = Context.GetLine(GetTextBuffer().GetCurrentLine());
+                            TextSection section = Context.GetLine(GetTextBuffer().GetLine());
                             Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointBgColor, EditorColours.BreakPointFgColor));
                         }
                     }
@@ -273,7 +267,7 @@ namespace ExpertEditor
                     {
                         // On cancel, the pre-dialog clone replaces the live command, discarding
                         // anything the dialog changed on it.
-                        GetExpertView().Task.Commands[cursor.GetCurrentLine()] = original;
+                        GetExpertView().Task.Commands[cursor.GetLine()] = original;
                     }
                     Focus();
                 }
@@ -309,7 +303,7 @@ namespace ExpertEditor
                 else if (args.GetMarker().Kind.ToLower().Equals(ModuleLoader.DecryptPayloadString(8736)))
                 {
                     DrawBreakPointColour(EditorColours.CFLeft, args);
-                    GetExpertView().DisplayDebugItems(ModuleLoader.DecryptPayloadString(8760), args.GetMarker().GetLine());
+                    GetExpertView().InvokeNamedEvent(ModuleLoader.DecryptPayloadString(8760), args.GetMarker().GetLine());
                 }
             }
             catch
@@ -334,7 +328,7 @@ namespace ExpertEditor
             }
             // Every other kind gets the CF colours and refreshes the debug items for its line.
             DrawSelectionColour(EditorColours.CFLeft, EditorColours.CFRight, args);
-            GetExpertView().DisplayDebugItems(ModuleLoader.DecryptPayloadString(8848), args.GetMarker().GetLine());
+            GetExpertView().InvokeNamedEvent(ModuleLoader.DecryptPayloadString(8848), args.GetMarker().GetLine());
         }
         internal void DrawSelectionColour(
             Color aCFLeft, Color CFRight,
@@ -376,10 +370,10 @@ namespace ExpertEditor
                 return;
             }
             EditorControl control = (EditorControl)(object)line;
-            Rectangle bounds = control.GetOwner().GetFontMetrics().GetBounds();
+            Rectangle bounds = control.GetOwner().GetFontMetrics().GetTextRegion();
             // X is fixed at 0 and Y is taken relative to the font bounds, so only the clicked line
             // matters.
-            WordLocation position = control.GetOwner().editorView.GetLogicalPosition(0, location.Y - bounds.Top);
+            WordLocation position = control.GetOwner().editorView.GetWordLocationAt(0, location.Y - bounds.Top);
             string text = ExpertTextParser.GetSpanText(Context, position.Line);
             // Clicks on blank lines are ignored.
             if (text.Trim().Length == 0)
@@ -439,8 +433,8 @@ namespace ExpertEditor
             }
             EditorControl
                 projectPointLimiter = (EditorControl)(object)pTextBox;
-            Rectangle pRectangle = projectPointLimiter.GetOwner().GetFontMetrics().GetBounds();
-            WordLocation p = projectPointLimiter.GetOwner().editorView.GetLogicalPosition(0, oPoint.Y - pRectangle.Top);
+            Rectangle pRectangle = projectPointLimiter.GetOwner().GetFontMetrics().GetTextRegion();
+            WordLocation p = projectPointLimiter.GetOwner().editorView.GetWordLocationAt(0, oPoint.Y - pRectangle.Top);
             string pCommand = ExpertTextParser.GetSpanText(Context, p.Line);
             // Ignored when there are no commands or the click falls below the last command.
             if (GetExpertView().Task.Commands.Count <= 0)
@@ -487,7 +481,7 @@ namespace ExpertEditor
                         InvalidateLine(p.Line);
                         // With caret sync off, only an update is requested. With it on, listeners
                         // are told the caret moved instead.
-                        if (!Context.IsCaretSyncEnabled())
+                        if (!Context.IsInDebugMode())
                         {
                             RequestUpdate();
                             return;
@@ -506,7 +500,7 @@ namespace ExpertEditor
             Context.GetUndoStack().Push(new SetBreakPointAction(Context, p.Line, false));
             Context.GetUndoStack().EndGroup();
             BreakPointDisplay();
-            if (!Context.IsCaretSyncEnabled())
+            if (!Context.IsInDebugMode())
             {
                 RequestUpdate();
                 return;
@@ -516,9 +510,9 @@ namespace ExpertEditor
         public void BringMyCommandButton()
         {
             // Fires only when a handler is attached and the caret line is non-negative.
-            if (commandActivated != null && GetTextBuffer().GetCurrentLine() >= 0)
+            if (commandActivated != null && GetTextBuffer().GetLine() >= 0)
             {
-                commandActivated(GetTextBuffer().GetCurrentLine());
+                commandActivated(GetTextBuffer().GetLine());
             }
         }
         private void RaiseCaretMoved()

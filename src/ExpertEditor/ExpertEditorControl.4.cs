@@ -1,4 +1,5 @@
 using App.Editor.Sections;
+using eW88bGp2YDwl8IPSps;
 using e5p0H1RUR0Eyu2k6DOt;
 using AppResources;
 using Automation.Common;
@@ -57,7 +58,7 @@ namespace ExpertEditor
                 int i3 = 0;
                 // Counts down because each removal shrinks the list, and indexes below the current
                 // one stay valid.
-                for ((i3 = Context.GetBreakpointManager().GetBreakpoints().Count - 1); (i3 >= 0); i3 = (i3 - 1))
+                for (i3 = Context.GetBreakpointManager().GetBreakpoints().Count - 1; (i3 >= 0); i3 = (i3 - 1))
                 {
                     Context.GetBreakpointManager().RemoveBreakpoint(Context.GetBreakpointManager().GetBreakpoints()[i3]);
                 }
@@ -88,7 +89,7 @@ namespace ExpertEditor
                             InvalidateLine(variableToCheck);
                             // Repaints the margin at once instead of waiting for the next paint
                             // message.
-                            breakPointMargin.Paint(breakPointMargin.GetHostControl().CreateGraphics(), breakPointMargin.GetHostControl().DisplayRectangle);
+                            breakPointMargin.Paint(breakPointMargin.GetOwner().CreateGraphics(), breakPointMargin.GetOwner().DisplayRectangle);
                         }
                         catch (Exception ex) { Log.Write(Log.Modules.ProvidersModule, Log.LogTypes.Error, ModuleLoader.DecryptPayloadString(9034), string.Empty, ex); Console.WriteLine(ex); }
                     }
@@ -100,7 +101,7 @@ namespace ExpertEditor
                         snipserService.Kind = ModuleLoader.DecryptPayloadString(9078);
                         Context.GetBreakpointManager().AddBreakpoint(snipserService);
                         InvalidateLine(variableToCheck);
-                        e0ehig2gjX.Paint(e0ehig2gjX.GetHostControl().CreateGraphics(), e0ehig2gjX.GetHostControl().DisplayRectangle);
+                        overlayRegion.Paint(overlayRegion.GetOwner().CreateGraphics(), overlayRegion.GetOwner().DisplayRectangle);
                     }
 
                     if ((command.IsDisabled == true))
@@ -234,15 +235,15 @@ namespace ExpertEditor
                 activeItem = null;
             }
 
-            Rectangle textArea = editorView.GetBounds();
+            Rectangle textArea = editorView.GetTextRegion();
             if (textArea.Contains(e.X, e.Y) == true)
             {
                 // Converts control coordinates to text-area coordinates by subtracting the origin
                 // of the font metrics bounds.
-                WordLocation clickResult = GetFontMetrics().GetLocationFromPoint(e.X - GetFontMetrics().GetBounds().X, e.Y - GetFontMetrics().GetBounds().Y);
+                WordLocation clickResult = GetFontMetrics().GetWordLocationAt(e.X - GetFontMetrics().GetTextRegion().X, e.Y - GetFontMetrics().GetTextRegion().Y);
                 // The default cursor is shown only when no button is held, so a drag keeps the
                 // text cursor.
-                if ((GetInputState().IsDeprecated(Context.GetOffsetFromWordLocation(clickResult)) == true) && (MouseButtons == MouseButtons.None))
+                if ((GetInputState().IsOffsetSelected(Context.GetOffsetFromWordLocation(clickResult)) == true) && (MouseButtons == MouseButtons.None))
                 {
                     Cursor = Cursors.Default;
                     return;
@@ -310,7 +311,7 @@ namespace ExpertEditor
             if (GetTextRenderer().IsDesignMode())
             {
                 List<TextMarker> assignedExpertModels = Context.GetTextMarkers().GetMarkersInRange(a, b);
-                return assignedExpertModels.Exists(IsLockedMarker);
+                return assignedExpertModels.Exists(IsActiveToken);
             }
             return false;
         }
@@ -321,14 +322,14 @@ namespace ExpertEditor
         /// <param name="c"><c>c</c>.</param>
         public void HandleCharInput(char c)
         {
-            if (GetInputState().IsCompletionOpen())
+            if (GetInputState().HasSelection())
             {
-                if (GetInputState().ProcessCompletionKey())
+                if (GetInputState().IsSelectionReadOnly())
                 {
                     return;
                 }
             }
-            else if (HasMarkerOnLine(GetTextBuffer().GetCaretOffset()))
+            else if (HasMarkerOnLine(GetTextBuffer().GetPosition()))
             {
                 return;
             }
@@ -361,7 +362,7 @@ namespace ExpertEditor
 
                 if (HandleKeyPress(c) == false)
                 {
-                    switch (GetTextBuffer().GetCaretMode())
+                    switch (GetTextBuffer().GetEditorMode())
                     {
                         case CaretMode.InsertMode:
                             InsertChar(c);
@@ -373,9 +374,9 @@ namespace ExpertEditor
                     }
                 }
 
-                int line = GetTextBuffer().GetCaretLine();
+                int line = GetTextBuffer().GetLine();
                 // Raised even when a key handler consumed the character and nothing was inserted.
-                Context.HighlightingService.OnCommandEdited(this, line, Context.GetOffsetFromWordLocation(GetTextBuffer().GetCaretLocation()), c);
+                Context.HighlightingService.OnCommandEdited(this, line, Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation()), c);
                 EndBatchUpdate();
             }
             finally
@@ -393,13 +394,13 @@ namespace ExpertEditor
             string line = string.Empty;
             int startLoc = 0;
             // Returns an empty string for empty text or a caret at offset 0.
-            if (GetVerticalScrollBar().Document.GetText().Length > 0 && GetTextBuffer().GetCaretOffset() > 0)
+            if (GetVerticalScrollBar().Document.GetText().Length > 0 && GetTextBuffer().GetPosition() > 0)
             {
                 // Scans back from the character before the caret to the last newline. Index 0 is
                 // never tested, so with no newline the text starts at offset 0. For example, with
                 // "ab\ncd" and the caret at 5, startLoc is 2 and the result is "\ncd", including
                 // the newline.
-                for (int i = GetTextBuffer().GetCaretOffset() - 1; i > 0; i--)
+                for (int i = GetTextBuffer().GetPosition() - 1; i > 0; i--)
                 {
                     if (GetVerticalScrollBar().Document.GetText()[i] == '\n')
                     {
@@ -408,7 +409,7 @@ namespace ExpertEditor
                     }
                 }
 
-                for (int i = startLoc; i < GetTextBuffer().GetCaretOffset(); i++)
+                for (int i = startLoc; i < GetTextBuffer().GetPosition(); i++)
                 {
                     line += GetVerticalScrollBar().Document.GetText()[i];
                 }
@@ -540,7 +541,7 @@ namespace ExpertEditor
         private bool ValidateCurrentCommand()
         {
             ExpertTextParser.ExpertContext info = default(ExpertTextParser.ExpertContext);
-            info.ParseCommandText(ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetCaretLine()), Convert.ToInt32(GetTextBuffer().GetCaretLine()));
+            info.ParseCommandText(ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine()), Convert.ToInt32(GetTextBuffer().GetLine()));
             // An open string literal overrides any parser message. Each later check runs only
             // while no message has been set.
             if (info.IsInsideString)
@@ -552,20 +553,20 @@ namespace ExpertEditor
             {
                 // The caret line number is used as an index into Commands, so line and command
                 // indexes must match.
-                info.ErrorMessage = GetExpertView().Task.Commands[GetTextBuffer().GetCaretLine()].Validate();
+                info.ErrorMessage = GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Validate();
             }
 
             if (string.IsNullOrEmpty(info.ErrorMessage))
             {
-                info.ValidateCommand(GetExpertView().Task.Commands[GetTextBuffer().GetCaretLine()]);
+                info.ValidateCommand(GetExpertView().Task.Commands[GetTextBuffer().GetLine()]);
             }
 
             // Old wave markers are cleared first, so a fixed line loses its underline even when
             // the message is now empty.
-            ClearWaveMarkers(GetTextBuffer().GetCaretLine());
-            SetLineError(info.ErrorMessage, GetTextBuffer().GetCaretLine(), true);
+            ClearWaveMarkers(GetTextBuffer().GetLine());
+            SetLineError(info.ErrorMessage, GetTextBuffer().GetLine(), true);
 
-            GetExpertView().ErrorList.RefreshErrors();
+            GetExpertView().outputWindow.RefreshErrors();
             return string.IsNullOrEmpty(info.ErrorMessage);
         }
 
@@ -652,11 +653,11 @@ namespace ExpertEditor
             var error = GetExpertView().Task.ValidateCommands();
             if (string.IsNullOrEmpty(error) == false)
             {
-                GetExpertView().ErrorList.AddCustomError(ModuleLoader.DecryptPayloadString(9332), error);
+                GetExpertView().outputWindow.AddCustomError(ModuleLoader.DecryptPayloadString(9332), error);
                 return false;
             }
 
-            GetExpertView().ErrorList.RemoveCustomError(ModuleLoader.DecryptPayloadString(9346));
+            GetExpertView().outputWindow.RemoveCustomError(ModuleLoader.DecryptPayloadString(9346));
             return true;
         }
 
@@ -768,9 +769,9 @@ namespace ExpertEditor
             {
                 // A caret past the last command skips the lookup. A missing match or a caught
                 // exception returns the fallback below.
-                if (GetExpertView().Task.Commands.Count > GetTextBuffer().GetCaretLine())
+                if (GetExpertView().Task.Commands.Count > GetTextBuffer().GetLine())
                 {
-                    foreach (IParameter param in GetExpertView().Task.Commands[GetTextBuffer().GetCaretLine()].Parameters)
+                    foreach (IParameter param in GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Parameters)
                     {
                         // The first parameter matched case-insensitively by name is used.
                         if (param.ExpertWord.ToLower().Equals(EditorContext.GetLastParameterName().ToLower()))

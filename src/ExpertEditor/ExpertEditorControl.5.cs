@@ -42,7 +42,7 @@ namespace ExpertEditor
 
                 ofd.Title = Resources.tgtSelectFileDialogBoxTitle + EditorContext.FunctionName + Resources.For + EditorContext.GetLastParameterName();
                 ofd.InitialDirectory = GetInitialFolder();
-                ofd.Filter = MyXmlMap.GetFileFilter(GetExpertView().Task.Commands[GetTextBuffer().GetLineIndex()].Group, GetExpertView().Task.Commands[GetTextBuffer().GetLineIndex()].Name, EditorContext.GetCachedParameter(), true, GetExpertView().Task.Commands[GetTextBuffer().GetLineIndex()].API);
+                ofd.Filter = MyXmlMap.GetFileFilter(GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group, GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Name, EditorContext.GetCachedParameter(), true, GetExpertView().Task.Commands[GetTextBuffer().GetLine()].API);
                 // The list is emptied and the tooltip hidden before the modal dialog opens, so
                 // neither stays on screen over it.
                 suggestionList.DisposeEntries();
@@ -132,13 +132,13 @@ namespace ExpertEditor
             else
             {
                 Int32 wordLength = ExpertTextParser.GetTrailingWord(text).Length;
-                GetTextBuffer().GetCaretOffset();
+                GetTextBuffer().GetPosition();
                 if (wordLength > 0)
                 {
                     // Replaces the partly typed trailing word with the value, counting back from
                     // the caret. For example, with the caret at offset 20 and "Fil" typed, offsets
                     // 17 to 19 become the value.
-                    Context.Replace(GetTextBuffer().GetCaretOffset() - wordLength, wordLength, value);
+                    Context.Replace(GetTextBuffer().GetPosition() - wordLength, wordLength, value);
                     GetTextBuffer().SetColumn(GetTextBuffer().GetColumn() + value.Length);
                 }
 
@@ -152,8 +152,8 @@ namespace ExpertEditor
             if (suggestionList.ObjectType() != BaseObjectsTypes.handlerId && GetCurrentParameterType() == BaseObjectsTypes.windowId)
             {
                 TELLAVEL.EditorX.UI.Window w = new TELLAVEL.EditorX.UI.Window();
-                w.GetCurrentWinStructure(GetExpertView().Task.Commands[GetTextBuffer().GetLineIndex()], false);
-                w.SetWindowIndicator(GetExpertView().Task.Commands[GetTextBuffer().GetLineIndex()], suggestionList.Text, false, suggestionList.commands.ToArray(),
+                w.GetCurrentWinStructure(GetExpertView().Task.Commands[GetTextBuffer().GetLine()], false);
+                w.SetWindowIndicator(GetExpertView().Task.Commands[GetTextBuffer().GetLine()], suggestionList.Text, false, suggestionList.commands.ToArray(),
                  suggestionList.SelectedIndex, suggestionList.optionList, suggestionList.InsertionIndex());
                 return;
             }
@@ -162,8 +162,8 @@ namespace ExpertEditor
                 ServiceNameResolver resolver = new ServiceNameResolver();
                 // Both service parameters come from the list text: one holds the resolved name and
                 // one holds the raw text.
-                GetExpertView().Task.Commands[GetTextBuffer().GetLineIndex()].SetParameter(ModuleLoader.DecryptPayloadString(9690), resolver.FindServiceName(suggestionList.Text));
-                GetExpertView().Task.Commands[GetTextBuffer().GetLineIndex()].SetParameter(ModuleLoader.DecryptPayloadString(9716), suggestionList.Text);
+                GetExpertView().Task.Commands[GetTextBuffer().GetLine()].SetParameter(ModuleLoader.DecryptPayloadString(9690), resolver.FindServiceName(suggestionList.Text));
+                GetExpertView().Task.Commands[GetTextBuffer().GetLine()].SetParameter(ModuleLoader.DecryptPayloadString(9716), suggestionList.Text);
             }
         }
 
@@ -174,14 +174,14 @@ namespace ExpertEditor
             {
                 sGrp = string.Empty;
                 // ReSharper disable once RedundantAssignment
-                switch (GetExpertView().Task.Commands[GetTextBuffer().GetLineIndex()].Group.ToLower())
+                switch (GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group.ToLower())
                 {
                     case "directory":
                     case "file":
                     case "folder":
                         {
                             // ReSharper disable once RedundantAssignment
-                            switch (GetExpertView().Task.Commands[GetTextBuffer().GetLineIndex()].Name.ToLower())
+                            switch (GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Name.ToLower())
                             {
                                 case "delete":
                                 case "exists":
@@ -230,8 +230,8 @@ namespace ExpertEditor
                 {
                     // The argument end and the leading indent are both taken from the current line
                     // before any template text is added.
-                    iPos = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLineSections()[GetTextBuffer().GetLineIndex()].GetOffset());
-                    currentValue = ExpertTextParser.GetLeadingIndent(ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLineIndex()));
+                    iPos = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLineSections()[GetTextBuffer().GetLine()].GetOffset());
+                    currentValue = ExpertTextParser.GetLeadingIndent(ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine()));
                     if (EditorContext.GetGroupName().ToUpper() == ModuleLoader.DecryptPayloadString(10026))
                     {
                         InsertText(ModuleLoader.DecryptPayloadString(10034));
@@ -270,16 +270,16 @@ namespace ExpertEditor
                         {
                             // The caret moves back up into the template body. How many lines it
                             // moves depends on which template was inserted.
-                            GetTextBuffer().SetCaretLocation(new WordLocation(iPos, GetTextBuffer().GetLineIndex() - 2));
+                            GetTextBuffer().SetPosition(new WordLocation(iPos, GetTextBuffer().GetLine() - 2));
                         }
                         else
                         {
-                            GetTextBuffer().SetCaretLocation(new WordLocation(iPos, GetTextBuffer().GetLineIndex() - 3));
+                            GetTextBuffer().SetPosition(new WordLocation(iPos, GetTextBuffer().GetLine() - 3));
                         }
                     }
                     else if (!bGetSelection && iPos >= 0)
                     {
-                        GetTextBuffer().SetCaretLocation(new WordLocation(iPos, GetTextBuffer().GetLineIndex() - 1));
+                        GetTextBuffer().SetPosition(new WordLocation(iPos, GetTextBuffer().GetLine() - 1));
                     }
                     // Only the first matching operator is handled. One operator instead requests
                     // error handling and leaves the method.
@@ -347,8 +347,8 @@ namespace ExpertEditor
             {
                 // Parses again so that CursorPosition matches the current line before the check
                 // below.
-                EditorContext.ParseCommandText(GetLine(), GetTextBuffer().GetLineIndex());
-                string sLine = ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLineIndex());
+                EditorContext.ParseCommandText(TEXTRTB(), GetTextBuffer().GetLine());
+                string sLine = ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine());
                 if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String)
                 {
                     int iStart = 0;
@@ -377,7 +377,7 @@ namespace ExpertEditor
                     // selection is columns 3 to 6.
                     if (iStart < iEnd)
                     {
-                        GetInputState().SetSelection(new TextSelection(Context, new WordLocation(iStart, GetTextBuffer().GetLineIndex()), new WordLocation(iEnd, GetTextBuffer().GetLineIndex())));
+                        GetInputState().SetSelection(new TextSelection(Context, new WordLocation(iStart, GetTextBuffer().GetLine()), new WordLocation(iEnd, GetTextBuffer().GetLine())));
                     }
                 }
             }
@@ -393,8 +393,8 @@ namespace ExpertEditor
         {
             // After inserting, the line is parsed again so the next prompt follows the new cursor
             // position.
-            PickAndInsertValue(ExpertTextParser.GetTrailingWord(GetLine()), false);
-            EditorContext.ParseCommandText(GetLine(), GetTextBuffer().GetLineIndex());
+            PickAndInsertValue(ExpertTextParser.GetTrailingWord(TEXTRTB()), false);
+            EditorContext.ParseCommandText(TEXTRTB(), GetTextBuffer().GetLine());
             if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Member)
             {
                 // At a member position a '.' is simulated to open member suggestions. Backspace is
@@ -409,7 +409,7 @@ namespace ExpertEditor
             {
                 if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Function)
                 {
-                    ShowSuggestions(GetLine(), BaseObjectsTypes.handlerId);
+                    ShowSuggestions(TEXTRTB(), BaseObjectsTypes.handlerId);
                     // Handler suggestions decide the next character: '.' when any exist, otherwise
                     // '('.
                     if (suggestionList.Items.Count > 0)
@@ -544,7 +544,7 @@ namespace ExpertEditor
                 }
                 else
                 {
-                    if (a.Control == false && a.Alt == false && a.Shift == false && a.KeyValue == 13 && GetTextBuffer().GetLineIndex() >= 0)   //  enter key is pressed
+                    if (a.Control == false && a.Alt == false && a.Shift == false && a.KeyValue == 13 && GetTextBuffer().GetLine() >= 0)   //  enter key is pressed
                     {
                         String sResult = "";
                         GetIndentedText(out sResult);

@@ -5,30 +5,18 @@ using System.Drawing.Drawing2D;
 using Automation.Core.TaskModel;
 using Automation.Core.TaskModel.CommandModel.ParameterModel;
 using TA.Automation.Core.Common;
-using TELLAVEL.EditorX.Controller.Plugins;
-using TELLAVEL.EditorX.Controller.ExpertView.Methods;
 using TA.Automation.Core.Common.Processes;
 using TA.Automation.Core.Common.Exceptions;
 using TA.Automation.Core.Common.Interprocess;
 using TA.Automation.Core.Common.Exceptions.Automation;
 using BaseObjectsTypes = Automation.Core.Shared.Enums.BaseObjectsTypes;
 using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
-using TELLAVEL.EditorX.Controller.ExpertView.Theme;
-using TELLAVEL.EditorX.Controller.Execution;
-using TELLAVEL.EditorX.Controller.Logging;
-using TELLAVEL.EditorX.Controller.XPath;
-using TELLAVEL.EditorX.Controller.ExpertView.Preference;
 using TELLAVEL.EditorX.Controller;
-using TELLAVEL.EditorX.Controller.ExpertView.Declaration;
 using AppResources;
 using EditorControls;
 using EditorLibrary;
 using KeyboardShortcuts;
-using eB3J1bRcqcyVOO6xFuJ;
-using eiEIhwv154oZNnJh05o;
 using e5p0H1RUR0Eyu2k6DOt;
-using e27pQPaaF6xhb03caNk;
-using e6hBnUFNB5I7w3diGkw;
 
 namespace ExpertEditor
 {
@@ -60,8 +48,8 @@ namespace ExpertEditor
         {
             // After a reset the cursor moves to the origin and the expression handles are cleared,
             // so none remain from before the reset.
-            GetTextBuffer().SetLocation(new WordLocation(0, 0));
-            GetInputState().GetExpressionHandles().Clear();
+            GetTextBuffer().SetPosition(new WordLocation(0, 0));
+            GetInputState().GetSelections().Clear();
         }
         #endregion Event Handlers
         #region KeyPress
@@ -82,7 +70,7 @@ namespace ExpertEditor
             // empty line.
             if (GetVerticalScrollBar().Document.GetText().Length > 0)
             {
-                txtValue = GetCursorLineText();       //Gives Current Line
+                txtValue = TEXTRTB();       //Gives Current Line
             }
 
             // A line that starts with one of these names raises the function tooltip at the cursor
@@ -142,7 +130,7 @@ namespace ExpertEditor
                 {
                     string TempValue = ExpertTextParser.GetTrailingWord(txtValue);
                     PickAndInsertValue(TempValue, false);
-                    txtValue = GetCursorLineText();
+                    txtValue = TEXTRTB();
                     EditorContext.ParseCommandText(txtValue, GetTextBuffer().GetLine());
                 }
                 suggestionList.DisposeEntries();
@@ -158,7 +146,7 @@ namespace ExpertEditor
             else
             {
                 txtValue = $"{txtValue}{e.KeyChar}";
-                suggestionList.SetFilter(ExpertTextParser.GetTrailingWord(txtValue));
+                suggestionList.setReplacment(ExpertTextParser.GetTrailingWord(txtValue));
                 this.Focus();
             }
 
@@ -207,7 +195,7 @@ namespace ExpertEditor
                             // stays where the insertion left it.
                             if (index >= 0)
                             {
-                                GetTextBuffer().SetLocation(new WordLocation(index, GetTextBuffer().GetLine()));
+                                GetTextBuffer().SetPosition(new WordLocation(index, GetTextBuffer().GetLine()));
                             }
                         }
                         Context.GetUndoStack().EndGroup();
@@ -216,7 +204,7 @@ namespace ExpertEditor
                         e.Handled = true;
                         if (bConditionCheck)
                         {
-                            GetTextBuffer().SetLocation(new WordLocation(0, iTemp));
+                            GetTextBuffer().SetPosition(new WordLocation(0, iTemp));
                             evCommandModification(null, null);
                         }
                         return;
@@ -339,7 +327,7 @@ namespace ExpertEditor
         public void UpdateExpertWord()
         {
             /****For AutoComplete Methods****/
-            EditorContext.ParseCommandText(GetCursorLineText().Trim(), GetTextBuffer().GetLine());
+            EditorContext.ParseCommandText(TEXTRTB().Trim(), GetTextBuffer().GetLine());
             BaseObjectsTypes var1 = BaseObjectsTypes.None;
 
             if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_Constant || EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String)
@@ -357,7 +345,7 @@ namespace ExpertEditor
                 var1 = BaseObjectsTypes.TaskMethod;
             }
 
-            ShowSuggestions(GetCursorLineText().Replace(Global.statementstartchar, string.Empty).Trim(new char[] { '.' }), var1);
+            ShowSuggestions(TEXTRTB().Replace(Global.statementstartchar, string.Empty).Trim(new char[] { '.' }), var1);
         }
         #endregion
 
@@ -417,14 +405,14 @@ namespace ExpertEditor
                 suggestionList.SelectionChanged += new ExpertListBox.SelectionChangedHandler(ShowParameterHint);
                 suggestionList.ItemDoubleClicked += new ExpertListBox.ItemDoubleClickHandler(OnSuggestionAccepted);
 
-                suggestionList.SetObjectType(baseObjectsTypes);
+                suggestionList.setBindEntity(baseObjectsTypes);
                 // Items are loaded from the whole text, but filtered only by its trailing word.
                 suggestionList.LoadItems(FilterText.Trim());
                 suggestionList.PositionPopup();
-                suggestionList.SetFilter(ExpertTextParser.GetTrailingWord(FilterText));
+                suggestionList.setReplacment(ExpertTextParser.GetTrailingWord(FilterText));
 
                 // The field keeps pointing at the disposed list until the next call replaces it.
-                if (!suggestionList.CanShowPopup())
+                if (!suggestionList.checkCurrent())
                 {
                     toolTip.Hide(this);
                     suggestionList.Dispose();
@@ -445,12 +433,12 @@ namespace ExpertEditor
         public bool HandleEditorKey(Keys key)
         {
             // The external key processor gets the first chance, and true ends all handling.
-            if (((m_KeyProcessor != null) && m_KeyProcessor(key)))
+            if (((dialogKeyProcessors != null) && dialogKeyProcessors(key)))
                 return true;
 
             // A null handler means this is not an editor key, and false lets ProcessDialogKey fall
             // back to the base. The scroll lock is set either way.
-            IKeyHandler handler = expertView.SetActiveExpertAreaControl(key);
+            IKeyHandler handler = expertView.GetKeyHandler(key);
             SetIsScrollLocked(true);
             if (handler != null)
             {
@@ -464,9 +452,9 @@ namespace ExpertEditor
                         handler.HandleKeyPress(this);
                         // Declaration mode ends only when expert mode is on, the scroll lock
                         // survived the handler and the selection state is 0.
-                        if (GetInputState().IsExpertModeEnable() && GetIsScrollLocked() && (int)Context.GetOptions().GetMode() == 0)
+                        if (GetInputState().HasSelection() && GetIsScrollLocked() && (int)Context.GetOptions().GetMode() == 0)
                         {
-                            GetInputState().EndDeclerationMode();
+                            GetInputState().ClearSelection();
                         }
                     }
                     return true;
@@ -528,7 +516,7 @@ namespace ExpertEditor
             string txtValue = "";
             if (GetVerticalScrollBar().Document.GetText().Length > 0)
             {
-                txtValue = GetCursorLineText();       //Gives Current Line
+                txtValue = TEXTRTB();       //Gives Current Line
             }
 
             txtValue = txtValue.Trim();

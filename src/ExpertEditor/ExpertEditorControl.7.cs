@@ -77,13 +77,13 @@ namespace ExpertEditor
 			Rectangle documentBounds = new Rectangle (h, v, Width - h, Height - v);
 			// The document takes the width left by the items. For example, items of width 40 and
 			// 12 in a control of width 500 give x = 52 and width 448.
-			if (documentBounds != editorView.GetBounds()) 
+			if (documentBounds != editorView.GetTextRegion()) 
 			{
 				layoutChange = true;
 				editorView.SetBounds (documentBounds);
 				// Deferred with BeginInvoke so the view is adjusted after this paint returns,
 				// using the new document bounds.
-				BeginInvoke(new MethodInvoker(cursor.adjustView));
+				BeginInvoke(new MethodInvoker(cursor.Repaint));
 			}
 			if (clip.IntersectsWith(documentBounds)) 
 			{
@@ -151,13 +151,13 @@ namespace ExpertEditor
 			// and the errors are cleared before typing.
 			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
-				GetTextBuffer().SetLocation(GetInputState().ErrorList()[0].StartPosition);
+				GetTextBuffer().SetPosition(GetInputState().ErrorList()[0].StartPosition);
 				GetInputState().ClearErrors();
 			}
 
 			TextSection l = Context.GetLine (GetTextBuffer().GetLine());
 
-			int position = GetTextBuffer().GetAbsolutePosition();
+			int position = GetTextBuffer().GetPosition();
 			int columnNumber = GetTextBuffer().GetColumn();
 
 			if(c == System.Convert.ToChar('*'))
@@ -173,12 +173,12 @@ namespace ExpertEditor
 
 					// The suggestion window is shown only when the caret sits directly before or
 					// after the parameter value.
-					if((this.cursor.GetCursorLocation().Column==(x+1))||(this.cursor.GetCursorLocation().Column==(x+this.GetCurrentParameterValue().Length+1)))
+					if((this.cursor.GetCurrentLocation().Column==(x+1))||(this.cursor.GetCurrentLocation().Column==(x+this.GetCurrentParameterValue().Length+1)))
 					{
 						string strValue;
 
 						// The extra string goes on the side of the value where the caret sits.
-						if(this.cursor.GetCursorLocation().Column==(x+1))
+						if(this.cursor.GetCurrentLocation().Column==(x+1))
 							strValue = ModuleLoader.DecryptPayloadString(12500) + GetCurrentParameterValue();
 						else
 							strValue = GetCurrentParameterValue() + ModuleLoader.DecryptPayloadString(12506);
@@ -233,7 +233,7 @@ namespace ExpertEditor
 				
 				for (int i = 0; i < rgch.Length; i++) 
 				{
-					int lineBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCursorLocation());
+					int lineBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
 					
 					TextSection line = Context.GetLine (GetTextBuffer().GetLine());
 					
@@ -243,12 +243,12 @@ namespace ExpertEditor
 						Context.InsertString (lineBefore, MakeSpaces(nSpaces) + rgch[i]);
 						// The caret lands after the padding and the text. For example, position 20
 						// with 2 spaces and "abc" puts it at 25.
-						GetTextBuffer().SetLocation (Context.OffsetToLocation(lineBefore + (rgch[i].Length + nSpaces)));
+						GetTextBuffer().SetPosition (Context.OffsetToLocation(lineBefore + (rgch[i].Length + nSpaces)));
 					} 
 					else 
 					{
 						Context.InsertString(lineBefore, rgch[i]);
-						GetTextBuffer().SetLocation (Context.OffsetToLocation(lineBefore + rgch[i].Length));
+						GetTextBuffer().SetPosition (Context.OffsetToLocation(lineBefore + rgch[i].Length));
 					}
 					InvalidateCaretLine( GetTextBuffer().GetLine(),GetTextBuffer().GetColumn());
 				}
@@ -278,11 +278,11 @@ namespace ExpertEditor
 
 				if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 				{
-					GetTextBuffer().SetLocation(GetInputState().ErrorList()[0].StartPosition);
+					GetTextBuffer().SetPosition(GetInputState().ErrorList()[0].StartPosition);
 					GetInputState().ClearErrors();
 				}
 
-				int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCursorLocation());
+				int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
 				int lineBefore = GetTextBuffer().GetLine();
 				TextSection line = Context.GetLine (GetTextBuffer().GetLine());
 
@@ -290,12 +290,12 @@ namespace ExpertEditor
 				{
 					int nSpaces = GetTextBuffer().GetColumn() - line.GetLength();
 					Context.InsertString (posBefore, MakeSpaces(nSpaces) + s);
-					GetTextBuffer().SetLocation (Context.OffsetToLocation(posBefore + s.Length + nSpaces));
+					GetTextBuffer().SetPosition (Context.OffsetToLocation(posBefore + s.Length + nSpaces));
 				} 
 				else 
 				{
 					Context.InsertString (posBefore , s);
-					GetTextBuffer().SetLocation (Context.OffsetToLocation(posBefore + s.Length));
+					GetTextBuffer().SetPosition (Context.OffsetToLocation(posBefore + s.Length));
 				}
 				this.Context.GetUndoStack().EndGroup();
 				
@@ -326,13 +326,13 @@ namespace ExpertEditor
 
 			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
-				GetTextBuffer().SetLocation(GetInputState().ErrorList()[0].StartPosition);
+				GetTextBuffer().SetPosition(GetInputState().ErrorList()[0].StartPosition);
 				GetInputState().ClearErrors();
 			}
 
 			int lineBefore = this.GetTextBuffer().GetLine();
 			TextSection line = Context.GetLine (lineBefore);
-			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCursorLocation());
+			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
 			// Inside the line one character is replaced. At or past the end it is appended
 			// instead.
 			if (posBefore < line.GetOffset() + line.GetLength())
@@ -360,13 +360,13 @@ namespace ExpertEditor
 
 			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
-				GetTextBuffer().SetLocation(GetInputState().ErrorList()[0].StartPosition);
+				GetTextBuffer().SetPosition(GetInputState().ErrorList()[0].StartPosition);
 				GetInputState().ClearErrors();
 			}
 
 			int lineBefore = this.GetTextBuffer().GetLine();
 			TextSection line = Context.GetLine (lineBefore);
-			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCursorLocation());
+			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
 			Context.InsertString (posBefore, s);
 			if(!dontStartUpdate)
 			{				
@@ -389,7 +389,7 @@ namespace ExpertEditor
 				{
 					// The handler is detached before disposing so the cursor holds no reference
 					// back to this control.
-					this.cursor.OnLogicChanged -= new EventHandler(OnCursorMoved);
+					this.cursor.PositionChanged -= new EventHandler(OnCursorMoved);
 					this.cursor.Dispose();
 				}
 				if (inputState != null) this.inputState.Dispose();
@@ -410,19 +410,19 @@ namespace ExpertEditor
 
 		public void MoveCursorRight()
 		{
-			GetTextBuffer().SetPixelColumn(GetFontMetrics().FindDynamicWindowEndColumn(GetTextBuffer().GetLine(), GetTextBuffer().GetColumn())+ (this.GetScrollPosition().X));
+			GetTextBuffer().SetPixelColumn(GetFontMetrics().GetColumnX(GetTextBuffer().GetLine(), GetTextBuffer().GetColumn())+ (this.GetScrollPosition().X));
 		}//end method public void MoveCursorRight()
 	
 		public void MoveCursorDown()
 		{
-			GetTextBuffer().SetLocation(editorView.FindPreviousWindow(GetTextBuffer().GetLine(),GetTextBuffer().GetPixelColumn()+ (this.GetScrollPosition().X)));
+			GetTextBuffer().SetPosition(editorView.FindPreviousWindow(GetTextBuffer().GetLine(),GetTextBuffer().GetPixelColumn()+ (this.GetScrollPosition().X)));
 		}//end method public void MoveCursorDown()
 
 		public void ResetAndRefresh()
 		{
 			this.editorView.ResetLayout();
 			this.cursor.ResetPosition();
-			this.cursor.adjustView();
+			this.cursor.Repaint();
 			this.Refresh();
 		}
 
@@ -476,7 +476,7 @@ namespace ExpertEditor
 			int top = Math.Max(0, startLine * editorView.GetLineHeight());
 			// Each line counts one extra pixel, and the height is capped at the document view
 			// height.
-			int height = Math.Min(editorView.GetBounds().Height, (1 + endLine - startLine) * (editorView.GetLineHeight() + 1));
+			int height = Math.Min(editorView.GetTextRegion().Height, (1 + endLine - startLine) * (editorView.GetLineHeight() + 1));
 			Rectangle area = new Rectangle(0, top - 1 - scrollOffset.Y, Width, height + 3);
 			Invalidate(area);
 		}
@@ -591,7 +591,7 @@ namespace ExpertEditor
 		private void GetIndentedText(out string text)
 		{		
 			//Get line
-			string line = GetActiveExpertLineWithBlanks();					
+			string line = GetCurrentText();					
 			text = ExpertTextParser.GetLeadingIndent(line);			
 			
 			foreach (string keyword in ExpertTextParser.ValueKeywords)

@@ -1,3 +1,4 @@
+using eW88bGp2YDwl8IPSps;
 using e5p0H1RUR0Eyu2k6DOt;
 using eJPZdvFPFwXcVjNTy8V;
 namespace ExpertEditor {
@@ -153,7 +154,7 @@ namespace ExpertEditor {
 			// The multiplication by 2 comes before the division by 3, so integer truncation
 			// happens once at the end. For a value of 10 this gives 20 / 3 = 6, not 10 / 3 * 2 = 6
 			// or 2 / 3 * 10 = 0.
-			return (Context.GetVisibleRow(Context.GetLineCount() - 1) + 1 + GetFontMetrics().eZUWMcRj6() * 2 / 3) * GetFontMetrics().eCgASJ88I();
+			return (Context.GetVisibleRow(Context.GetLineCount() - 1) + 1 + GetFontMetrics().GetVisibleLineCount() * 2 / 3) * GetFontMetrics().GetLineHeight();
 		}
 		public System.Drawing.Point GetScrollPosition() {
 			return scrollOffset;
@@ -171,17 +172,17 @@ namespace ExpertEditor {
 				Invalidate();
 			}
 			// This cursor call runs on every call, including when the position did not change.
-			cursor.eAuNS0q5s();
+			cursor.Repaint();
 		}
 		public bool IsScrollBlocked() {
 			// Returns false before the input state is touched when the scroll panel does not
 			// exist.
 			if (inputBox == null)
 				return false;
-			else if (GetInputState().eqFJP32d6())
-				return !GetInputState().eDGa58513();
+			else if (GetInputState().HasSelection())
+				return !GetInputState().IsSelectionReadOnly();
 			else
-				return !HasMarkerOnLine(GetTextBuffer().eEWPXVXoV());
+				return !HasMarkerOnLine(GetTextBuffer().GetPosition());
 		}
 		public bool GetIsScrollLocked() {
 			return isScrollLocked;
@@ -194,13 +195,13 @@ namespace ExpertEditor {
 		}
 		[System.ComponentModel.Browsable(false)]
 		public TextBuffer Context {
-			get { return expertView.eT0YQ4FWl; }
+			get { return expertView.expertAreaDocument; }
 		}
 		public ClipboardOperations.CommandClipboard GetSelection() {
 			return selection;
 		}
 		public TextRenderer GetTextRenderer() {
-			return expertView.eGRmwjnSP;
+			return expertView.markerPaint;
 		}
 		public bool GetPopupVisible() {
 			// With no suggestion list, the popup counts as hidden and SetPopupVisible does

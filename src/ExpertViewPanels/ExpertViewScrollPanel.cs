@@ -7,7 +7,6 @@ using Automation.Core.SystemVariables;
 using Automation.Core.TaskModel.CommandModel;
 using Automation.Core.TaskModel.VariableModel;
 using TELLAVEL.EditorX.Controller;
-using TELLAVEL.EditorX.Controller.ExpertView.Edit;
 using TA.Recorder.Standard;
 using App.Editor.Sections;
 using eJPZdvFPFwXcVjNTy8V;
@@ -46,6 +45,33 @@ namespace ExpertViewPanels
         private int n = 0; //Count the words
         internal ICommand currentCommand;
         #endregion
+        #region Constructor
+        /// <summary>
+        /// Creates a pane of the view: its editing surface and scroll bars, joined to the view's
+        /// document so that edits keep the task's commands in step with the lines.
+        /// </summary>
+        public ExpertViewScrollPanel(TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl view)
+        {
+            txtLines = view;
+            viewTolerance = 3;
+            _MouseWheel = new MouseWheelAccumulator();
+            bufferView = new ExpertEditorControl(this, view);
+            vScrollBar = new VScrollBar();
+            hScrollBar = new HScrollBar();
+            Controls.Add(bufferView);
+            Controls.Add(vScrollBar);
+            Controls.Add(hScrollBar);
+            vScrollBar.ValueChanged += new EventHandler(vScrollBar_ValueChanged);
+            hScrollBar.ValueChanged += new EventHandler(hScrollBar_ValueChanged);
+            ResizeRedraw = true;
+            SetWheelEnabled(true);
+            Document.LineLengthChanged += new LocationChangedEventHandler(linesView_Location);
+            Document.LineCountChanged += new LineChangeEventHandler(linesView_LineChange);
+            Document.ResetRequested += new EventHandler(document_TextAdded);
+            Document.StyleChanged += new StyleChangedEventHandler(bufferView_StyleChanged);
+            Document.UpdateCommitted += new EventHandler(bufferView_PropertiesChanged);
+        }
+        #endregion
         #region Properties
         public bool GetSuppressEvents()
         {
@@ -73,11 +99,11 @@ namespace ExpertViewPanels
         [System.ComponentModel.Browsable(false)]
         public TextBuffer Document
         {
-            get { return txtLines != null ? txtLines.Buffer : null; }
+            get { return txtLines != null ? txtLines.expertAreaDocument : null; }
         }
         public TextRenderer GetViewSettings()
         {
-            return txtLines != null ? txtLines.Renderer : null;
+            return txtLines != null ? txtLines.markerPaint : null;
         }
         public HScrollBar GetHorizontalScroll()
         {
@@ -241,8 +267,8 @@ namespace ExpertViewPanels
         /// </summary>
         internal void CommitCommand(int index)
         {
-            bufferView.EditorContext.SetText(ExpertTextParser.GetSpanText(Document, index), index + 1);
-            if (bufferView.EditorContext.Text.Trim().Length == 0)
+            bufferView.EditorContext.ParseCommandText(ExpertTextParser.GetSpanText(Document, index), index + 1);
+            if (bufferView.EditorContext.ErrorMessage.Trim().Length == 0)
             {
                 // Against an empty command list, the first commit fills a command for every line.
                 // Each nested InsertCommand commits its own line in turn.
@@ -257,7 +283,7 @@ namespace ExpertViewPanels
                 {
                     // Builds a fresh command from the line text. The branches below decide whether
                     // the existing object stays, is replaced, or is restored from the last Del.
-                    Command commadDescriptor = (Command)Command.Create(txtLines.Task, bufferView.EditorContext.CommandText);
+                    Command commadDescriptor = (Command)Command.Create(txtLines.Task, bufferView.EditorContext.FunctionName);
                     // Same group and name keeps the existing command object, so parameters already
                     // set on it survive the edit.
                     if (txtLines.Task.Commands[index].Group.Equals(commadDescriptor.Group) && txtLines.Task.Commands[index].Name.Equals(commadDescriptor.Name))
@@ -293,15 +319,15 @@ namespace ExpertViewPanels
                     if (commadDescriptor != null)
                     {
                         // Setting attribute values
-                        if (bufferView.EditorContext.syntaxAttributes != null)
+                        if (bufferView.EditorContext.Parameters != null)
                         {
                             string _failedVariable = "";
                             // Applies every parsed attribute. Only the last non-empty failure is
                             // passed to SetLineError, and an empty string means all attributes
                             // were set.
-                            foreach (String _key in bufferView.EditorContext.syntaxAttributes.Keys)
+                            foreach (String _key in bufferView.EditorContext.Parameters.Keys)
                             {
-                                string _current = commadDescriptor.SetParameterByExpertWord(_key, bufferView.EditorContext.syntaxAttributes[_key]);
+                                string _current = commadDescriptor.SetParameterByExpertWord(_key, bufferView.EditorContext.Parameters[_key]);
                                 if (!string.IsNullOrEmpty(_current))
                                 {
                                     _failedVariable = _current;
@@ -706,7 +732,7 @@ namespace ExpertViewPanels
         }
         private void document_TextAdded(object sender, EventArgs e)
         {
-            GetCaret().Refresh();
+            GetCaret().Repaint();
         }
        
         protected override void OnResize(EventArgs e)
@@ -768,7 +794,7 @@ namespace ExpertViewPanels
         {
             if (!txtLines.IsInUpdate)
             {
-                GetCaret().Refresh();
+                GetCaret().Repaint();
                 if (_invalidateLinesOnEndEdit != Point.Empty)
                     ScrollToPosition(_invalidateLinesOnEndEdit.Y, _invalidateLinesOnEndEdit.X);
 
@@ -841,7 +867,7 @@ namespace ExpertViewPanels
             int maxWidth = 0;
             // Only visible lines are measured, so the horizontal range reflects the widest line
             // seen so far on screen.
-            int firstVisibleLine = bufferView.GetFontMetrics().GetFirstVisibleLine();
+            int firstVisibleLine = bufferView.GetFontMetrics().GetTopLine();
             int lastVisibleLine = Document.GetLineAt(
                 bufferView.GetFontMetrics().GetTopLine() + bufferView.GetFontMetrics().GetVisibleLineCount());
             if (lastVisibleLine >= Document.GetLineCount())
@@ -857,7 +883,7 @@ namespace ExpertViewPanels
                     maxWidth = System.Math.Max(maxWidth, _maxLinesWidthCache[i]);
                 else
                 {
-                    int lineWidth = bufferView.GetFontMetrics().GetLineWidth(tli, tli.GetLength());
+                    int lineWidth = bufferView.GetFontMetrics().GetColumnOffset(i, tli.GetLength());
                     // At least 1 is stored, because 0 means "not measured" even for an empty line.
                     _maxLinesWidthCache[i] = System.Math.Max(1, lineWidth);
                     maxWidth = System.Math.Max(maxWidth, lineWidth);
@@ -877,7 +903,7 @@ namespace ExpertViewPanels
             hScrollBar.Maximum = System.Math.Max(maxWidth + 20, bufferView.GetFontMetrics().GetWidthInCols() - 1);
             // Max(0, ...) keeps LargeChange and SmallChange non-negative, because a ScrollBar
             // rejects negative values.
-            vScrollBar.LargeChange = System.Math.Max(0, bufferView.GetFontMetrics().GetBounds().Height);
+            vScrollBar.LargeChange = System.Math.Max(0, bufferView.GetFontMetrics().GetTextRegion().Height);
             vScrollBar.SmallChange = System.Math.Max(0, bufferView.GetFontMetrics().GetLineHeight());
             hScrollBar.LargeChange = System.Math.Max(0, bufferView.GetFontMetrics().GetWidthInCols() - 1);
             hScrollBar.SmallChange = System.Math.Max(0, bufferView.GetFontMetrics().GetCharWidth());
@@ -895,7 +921,7 @@ namespace ExpertViewPanels
         private void hScrollBar_ValueChanged(object sender, EventArgs e)
         {
             // The horizontal value is in columns and is converted to pixels by the column width.
-            bufferView.SetScrollPosition(new Point(hScrollBar.Value * bufferView.GetFontMetrics().GetColumnWidth(), bufferView.GetScrollPosition().Y));
+            bufferView.SetScrollPosition(new Point(hScrollBar.Value * bufferView.GetFontMetrics().GetCharWidth(), bufferView.GetScrollPosition().Y));
             bufferView.Invalidate();
         }
         public void HandleMouseWheel(MouseEventArgs e)
@@ -987,7 +1013,7 @@ namespace ExpertViewPanels
             line = Document.GetFoldingStartLine(line);
 
             int firstVisibleLine = bufferView.GetFontMetrics().GetTopLine();
-            if (bufferView.GetFontMetrics().GetFirstFullyVisibleLine() > 0)
+            if (bufferView.GetFontMetrics().GetDrawingRemainder() > 0)
                 firstVisibleLine++;
 
             // ensure this line is visible
@@ -1023,7 +1049,7 @@ namespace ExpertViewPanels
             line -= bufferView.GetFontMetrics().GetVisibleLineCount() / 2;
 
             int firstVisibleLine = bufferView.GetFontMetrics().GetTopLine();
-            if (bufferView.GetFontMetrics().GetFirstFullyVisibleLine() > 0)
+            if (bufferView.GetFontMetrics().GetDrawingRemainder() > 0)
                 firstVisibleLine++;
             if (System.Math.Abs(firstVisibleLine - line) > tolerance)
             {
@@ -1047,7 +1073,7 @@ namespace ExpertViewPanels
         public void MoveCaretTo(int line, int col)
         {
             bufferView.Focus();
-            bufferView.GetInputState().Clear();
+            bufferView.GetInputState().ClearSelection();
             bufferView.GetTextBuffer().SetPosition(new WordLocation(col, line));
             bufferView.MoveCursorRight();
             ScrollToCaret();
@@ -1099,7 +1125,7 @@ namespace ExpertViewPanels
                 // reported as a right click. base.WndProc runs in both cases.
                 if (x == -1 && y == -1)
                 {
-                    Point pt = GetCaret().GetLocation();
+                    Point pt = GetCaret().GetCaretPoint();
                     mouseWheelEvent(this, new MouseEventArgs(MouseButtons.None, 0, pt.X, pt.Y + bufferView.GetFontMetrics().GetLineHeight(), 0));
                 }
                 else
@@ -1113,7 +1139,7 @@ namespace ExpertViewPanels
         #endregion
         protected override void OnEnter(EventArgs e)
         {
-            GetCaret().Refresh();
+            GetCaret().Repaint();
             base.OnEnter(e);
         }
         /// <summary>

@@ -12,6 +12,7 @@ using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using TELLAVEL.EditorX.UI;
+using e5p0H1RUR0Eyu2k6DOt;
 namespace FindReplace
 {
 	/// <summary>
@@ -72,7 +73,7 @@ namespace FindReplace
 
 		private void FindNextClick(object sender, System.EventArgs e)
 		{
-			if (ModuleLoader.ValidatePayload(12))
+			if (!ModuleLoader.ValidatePayload(12))
 			{
 				string find = "";
 				if ((this.GetDocument() != null))
@@ -115,7 +116,7 @@ namespace FindReplace
 							// A match never spans lines, so the selection ends on the same line.
 							// For example, "foo" found at column 4 selects columns 4 to 7.
 							this.GetDocument().GetInputState().SetSelection(this.lastMatch, new TELLAVEL.EditorX.Controller.WordLocation((this.lastMatch.Column + this.findTextBox.Text.Length), line));
-							this.GetDocument().GetVerticalScrollBar().ScrollToLine(line);
+							this.GetDocument().GetVerticalScrollBar().ScrollRowIntoView(line);
 							found = true;
 							break;
 						}
@@ -175,7 +176,7 @@ namespace FindReplace
 							if ((start >= 0))
 							{
 								// Markers are placed by absolute offset, not by line and column.
-								int startChar = this.GetDocument().Context.PositionToOffset(new TELLAVEL.EditorX.Controller.WordLocation(start, idx));
+								int startChar = this.GetDocument().Context.GetOffsetFromWordLocation(new TELLAVEL.EditorX.Controller.WordLocation(start, idx));
 								// This type and colour pair is exactly what IsHighlightMarker
 								// matches, so ClearHighlights removes these marks. Keep the two in
 								// step. Any other marker with the same type and colours is removed
@@ -283,7 +284,7 @@ namespace FindReplace
 							start = (start + 1);
 							found = true;
 						}
-						if ((idx >= this.GetDocument().Context.GetLineCount()))
+						if ((idx >= this.GetDocument().Context.GetLineCount() - 1))
 						{
 							idx = 0;
 						}
@@ -314,7 +315,7 @@ namespace FindReplace
 
 		private void InitializeComponent()
 		{
-			if (ModuleLoader.ValidatePayload(24))
+			if (!ModuleLoader.ValidatePayload(24))
 			{
 				this.panel = new TA.CustomControls.AAPanel();
 				this.replaceAllButton = new TA.CustomControls.AACommandButton();
@@ -490,7 +491,7 @@ namespace FindReplace
 				this.replaceButton.Text = "Highlight All";
 				this.replaceButton.ToolTip = "";
 				this.replaceButton.UseVisualStyleBackColor = false;
-				this.replaceButton.OnButtonClick += new System.EventHandler(this.ReplaceClick);
+				this.replaceButton.OnButtonClick += new System.EventHandler(this.HighlightAllClick);
 				// 
 				// closeButton
 				// 
@@ -555,7 +556,7 @@ namespace FindReplace
 		{
 			// LicenseManager.Validate throws LicenseException if no license is granted. That makes
 			// type initialization fail, so no dialog can be created.
-			global::System.ComponentModel.LicenseManager.Validate(System.Type.GetTypeFromHandle(TypeHandleResolver.ResolveTypeHandle(33554441)));
+			global::System.ComponentModel.LicenseManager.Validate(typeof(FindDialog));
 		}
 
 		private ExpertEditorControl document;

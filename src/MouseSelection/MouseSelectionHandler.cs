@@ -7,11 +7,8 @@ namespace MouseSelection
 	using TELLAVEL.EditorX.Controller;
 	using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 	using App.Editor.Sections;
-	using CompletionRequests;
-	using EditorEvents;
-	using ExpertEditor;
-	using ExpertTooltips;
-	using eJPZdvFPFwXcVjNTy8V;
+			using ExpertEditor;
+		using eJPZdvFPFwXcVjNTy8V;
 	using e5p0H1RUR0Eyu2k6DOt;
 
 	/// <summary>
@@ -240,7 +237,7 @@ namespace MouseSelection
 				{
 					// Cleared first so that one press starts at most one drag.
 					fMouseDownOnSelection = false;
-					ISelection selection = eEditorX.GetInputState().GetSelection(eEditorX.GetTextBuffer().GetCurrentOffset());
+					ISelection selection = eEditorX.GetInputState().GetSelection(eEditorX.GetTextBuffer().GetPosition());
 
 					if(selection != null)
 					{
@@ -305,11 +302,11 @@ namespace MouseSelection
 
 				if(textRegion.Contains(mousePoint.X, mousePoint.Y))
 				{
-					eEditorX.GetInputState().ClearAllSelections();
+					eEditorX.GetInputState().ClearSelection();
 
 					WordLocation wordLocation = eEditorX.GetFontMetrics().GetWordLocationAt(mousePoint.X - eEditorX.GetFontMetrics().GetTextRegion().X, mousePoint.Y - eEditorX.GetFontMetrics().GetTextRegion().Y);
 
-					eEditorX.GetTextBuffer().MoveTo(wordLocation);
+					eEditorX.GetTextBuffer().SetPosition(wordLocation);
 					eEditorX.MoveCursorRight();
 				}
 			}
@@ -425,7 +422,7 @@ namespace MouseSelection
 						}
 						else
 						{
-							eEditorX.GetInputState().ClearAllSelections();
+							eEditorX.GetInputState().ClearSelection();
 
 							if (mousePoint.Y > 0 && 
 								mousePoint.Y < eEditorX.GetFontMetrics().GetTextRegion().Height)
@@ -435,7 +432,7 @@ namespace MouseSelection
 								wordLocation.Y = Math.Min(eEditorX.Context.GetLineCount() - 1, newLocation.Y);
 								wordLocation.X = newLocation.X;
 
-								eEditorX.GetTextBuffer().MoveTo(wordLocation);
+								eEditorX.GetTextBuffer().SetPosition(wordLocation);
 								eEditorX.MoveCursorRight();
 							}
 						}
@@ -452,7 +449,7 @@ namespace MouseSelection
 					// Elsewhere it moves the caret like a left press.
 					if(!eEditorX.GetInputState().HasSelection() || !eEditorX.GetInputState().IsOffsetSelected(newLocationOffset))
 					{
-						eEditorX.GetInputState().ClearAllSelections();
+						eEditorX.GetInputState().ClearSelection();
 
 						if(mousePoint.Y > 0 && mousePoint.Y < eEditorX.GetFontMetrics().GetTextRegion().Height)
 						{
@@ -461,7 +458,7 @@ namespace MouseSelection
 							wordLocation.Y = Math.Min(eEditorX.Context.GetLineCount() - 1, newLocation.Y);
 							wordLocation.X = newLocation.X;
 
-							eEditorX.GetTextBuffer().MoveTo(wordLocation);
+							eEditorX.GetTextBuffer().SetPosition(wordLocation);
 							eEditorX.MoveCursorRight();
 						}
 					}
@@ -626,16 +623,16 @@ namespace MouseSelection
                 // line.
                 if (location.Y < eEditorX.GetInputState().GetTopLocation().Y)
                 {
-                    eEditorX.GetTextBuffer().MoveTo(new WordLocation(0, location.Y));
+                    eEditorX.GetTextBuffer().SetPosition(new WordLocation(0, location.Y));
                 }
                 else
                 {
-                    eEditorX.GetTextBuffer().MoveTo(eEditorX.GetInputState().GetLastVisibleLocation(location.Y));
+                    eEditorX.GetTextBuffer().SetPosition(eEditorX.GetInputState().GetRowPos(location.Y));
                 }
             }
             else
             {
-                eEditorX.GetTextBuffer().MoveTo(location);
+                eEditorX.GetTextBuffer().SetPosition(location);
             }
 
             // Word-wise extension needs stored double-click bounds, a selection, and SelectLines
@@ -656,7 +653,7 @@ namespace MouseSelection
                     // so we need to ensure that we preserve this selection, and ONLY extend the
                     // selection when the mouse moves outside of the word
                     //
-                    eEditorX.GetInputState().ExtendSelection(startLocation, endLocation);
+                    eEditorX.GetInputState().ChangeSelection(startLocation, endLocation);
                 }
                 else if(eEditorX.GetInputState().IsBefore(endLocation, location))
                 {
@@ -664,7 +661,7 @@ namespace MouseSelection
 
                     startLocation = eEditorX.Context.OffsetToLocation(GetWordStartOffset(eEditorX.Context, i));
 
-                    eEditorX.GetInputState().ExtendSelection(startLocation, endLocation);
+                    eEditorX.GetInputState().ChangeSelection(startLocation, endLocation);
                 }
                 else
                 {
@@ -672,7 +669,7 @@ namespace MouseSelection
 
                     endLocation = eEditorX.Context.OffsetToLocation(GetWordEndOffset(eEditorX.Context, i));
 
-                    eEditorX.GetInputState().ExtendSelection(startLocation, endLocation);
+                    eEditorX.GetInputState().ChangeSelection(startLocation, endLocation);
                 }
             }
             else
@@ -693,27 +690,27 @@ namespace MouseSelection
 
             // Runs even when the point is outside the text region, so such a double click leaves
             // nothing selected.
-            eEditorX.GetInputState().ClearAllSelections();
+            eEditorX.GetInputState().ClearSelection();
 
             if(eEditorX.GetFontMetrics().GetTextRegion().Contains(p.X, p.Y))
             {
                 // At the end of the text there is no char to test, so no new bounds are stored.
-                if(eEditorX.GetTextBuffer().GetCurrentOffset() < eEditorX.Context.GetTextLength())
+                if(eEditorX.GetTextBuffer().GetPosition() < eEditorX.Context.GetTextLength())
                 {
-                    char c = eEditorX.Context.GetCharAt(eEditorX.GetTextBuffer().GetCurrentOffset());
+                    char c = eEditorX.Context.GetCharAt(eEditorX.GetTextBuffer().GetPosition());
 
                     if(c == '"')
                     {
-                        if(eEditorX.GetTextBuffer().GetCurrentOffset() < eEditorX.Context.GetTextLength())
+                        if(eEditorX.GetTextBuffer().GetPosition() < eEditorX.Context.GetTextLength())
                         {
                             fDoubleClickStartWord = eEditorX.GetTextBuffer().GetCurrentLocation();
 
                             // For a quote, the selection runs through the next quote on the same
                             // line, inclusive. In x = "ab"; the quote at 4 finds the closing one
                             // at 7, giving 4 to 8.
-                            int i = MoveToStartOfWord(eEditorX.Context, eEditorX.GetTextBuffer().GetCurrentOffset() + 1, '"');
+                            int i = MoveToStartOfWord(eEditorX.Context, eEditorX.GetTextBuffer().GetPosition() + 1, '"');
 
-                            if(i > eEditorX.GetTextBuffer().GetCurrentOffset() && i < eEditorX.Context.GetTextLength())
+                            if(i > eEditorX.GetTextBuffer().GetPosition() && i < eEditorX.Context.GetTextLength())
                             {
                                 i++;
                             }
@@ -723,11 +720,11 @@ namespace MouseSelection
                     }
                     else
                     {
-                        fDoubleClickStartWord = eEditorX.Context.OffsetToLocation(GetWordStartOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetCurrentOffset()));
-                        fDoubleClickEndWord = eEditorX.Context.OffsetToLocation(GetWordEndOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetCurrentOffset()));
+                        fDoubleClickStartWord = eEditorX.Context.OffsetToLocation(GetWordStartOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetPosition()));
+                        fDoubleClickEndWord = eEditorX.Context.OffsetToLocation(GetWordEndOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetPosition()));
                     }
 
-                    eEditorX.GetTextBuffer().MoveTo(fDoubleClickEndWord);
+                    eEditorX.GetTextBuffer().SetPosition(fDoubleClickEndWord);
 
                     eEditorX.GetInputState().ChangeSelection(fDoubleClickStartWord, fDoubleClickEndWord);
                 }
@@ -735,9 +732,9 @@ namespace MouseSelection
 
                 // The first selection is set to exactly the stored bounds, and the selection
                 // location to their start.
-                if(eEditorX.GetInputState().Selections.Count > 0)
+                if(eEditorX.GetInputState().GetSelections().Count > 0)
                 {
-                    ISelection firstSelection = eEditorX.GetInputState().Selections[0];
+                    ISelection firstSelection = eEditorX.GetInputState().GetSelections()[0];
 
                     firstSelection.StartPosition = fDoubleClickStartWord;
                     firstSelection.EndPosition = fDoubleClickEndWord;

@@ -9,7 +9,7 @@ namespace ec4yIlvovoQktqkXQaP
 		{
 			// Scroll lock is released before the selection is acted on.
 			editor.SetIsScrollLocked(false);
-			editor.GetSelection().eTaurnPwb(null, null);
+			editor.GetSelection().EditCopy(null, null);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace eheVjZvWapOykXvybfO
 			{
 				return;
 			}
-			editor.GetSelection().eBDcKBXqR(null, null);
+			editor.GetSelection().OnDeleteCommand(null, null);
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace etDH8ZvFxbYfYuCCNYb
 			{
 				return;
 			}
-			editor.GetSelection().eZTt5KM3j(null, null);
+			editor.GetSelection().OnPasteCommand(null, null);
 		}
 	}
 }

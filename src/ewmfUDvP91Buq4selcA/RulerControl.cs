@@ -13,8 +13,8 @@ namespace ewmfUDvP91Buq4selcA
 			int tickIndex = 0;
 			float x;
 			int tickHeight;
-			Rectangle rectangle = editor.GetFontMetrics().eTlYkXqr5();
-			for (x = rectangle.Left; x < editor.GetFontMetrics().eTlYkXqr5().Right; x += editor.GetFontMetrics().etgeZ6GOA())
+			Rectangle rectangle = editor.GetFontMetrics().GetTextRegion();
+			for (x = rectangle.Left; x < editor.GetFontMetrics().GetTextRegion().Right; x += editor.GetFontMetrics().GetCharWidth())
 			{
 				// tickHeight is the gap left at top and bottom. With Height 30, plain ticks span
 				// 10..20, every fifth 6..24 and every tenth 1..29.

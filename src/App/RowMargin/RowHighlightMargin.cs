@@ -43,7 +43,7 @@ namespace App.RowMargin
 			get
 			{
                 // The width follows the font height, so the margin grows with larger fonts.
-                return new Size(myParent.GetFontMetrics().GetFontHeight(), -1);
+                return new Size(myParent.GetFontMetrics().GetLineHeight(), -1);
 			}
 		}
 
@@ -77,26 +77,26 @@ namespace App.RowMargin
             // Row count covers the area plus the partly scrolled remainder, plus one for a row cut
             // off at the bottom. Example: height 100, remainder 5, font height 16 gives 105 / 16 =
             // 6, plus 1 = 7 rows.
-            while (num < ((DrawingArea.Height + myParent.GetFontMetrics().GetDrawingRemainder()) / myParent.GetFontMetrics().GetFontHeight() + 1))
+            while (num < ((DrawingArea.Height + myParent.GetFontMetrics().GetDrawingRemainder()) / myParent.GetFontMetrics().GetLineHeight() + 1))
             {
                 Rectangle r = DrawingArea;
                 // Rows are shifted up by the remainder so they line up with partly scrolled text.
                 // Example: remainder 5, height 16 puts row 0 at Top - 5 and row 1 at Top + 11.
-                Rectangle result = new Rectangle(r.X, (DrawingArea.Top + (num * myParent.GetFontMetrics().GetFontHeight())) - myParent.GetFontMetrics().GetDrawingRemainder(), DrawingArea.Width, myParent.GetFontMetrics().GetFontHeight());
+                Rectangle result = new Rectangle(r.X, (DrawingArea.Top + (num * myParent.GetFontMetrics().GetLineHeight())) - myParent.GetFontMetrics().GetDrawingRemainder(), DrawingArea.Width, myParent.GetFontMetrics().GetLineHeight());
                 if (clipRectangle.IntersectsWith(result))
                 {
                     if (myParent.Context.GetOptions().GetHighlightLines())
                     {
                         // A disabled editor shades with SystemColors.InactiveBorder instead of the
                         // style colour.
-                        graphics.FillRectangle(PenBrushCache.GetBrush(myParent.Enabled ? style.BackColor() : SystemColors.InactiveBorder), result);
+                        graphics.FillRectangle(PenBrushCache.GetBrush(myParent.Enabled ? style.BackColor : SystemColors.InactiveBorder), result);
                         // The dashed line on the margin's left edge is drawn only when row
                         // highlighting is on.
-                        graphics.DrawLine(PenBrushCache.GetDashedPen(style.ForeColor()), this.Bounds.X, result.Y, this.Bounds.X, result.Bottom);
+                        graphics.DrawLine(PenBrushCache.GetDashedPen(style.ForeColor), this.Bounds.X, result.Y, this.Bounds.X, result.Bottom);
                     }
                     else
                     {
-                        graphics.FillRectangle(PenBrushCache.GetBrush(myParent.Enabled ? style.BackColor() : SystemColors.InactiveBorder), result);
+                        graphics.FillRectangle(PenBrushCache.GetBrush(myParent.Enabled ? style.BackColor : SystemColors.InactiveBorder), result);
                     }
                 }
                 num++;
@@ -115,10 +115,10 @@ namespace App.RowMargin
                 bool flag = myParent.Context.GetOptions().IsActive();
                 // Adds the scroll offset so the pointer maps to a document row. Integer division
                 // picks the row. Example: Y 40, scroll 60, height 16 gives row 6.
-                int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetFontMetrics().GetFontHeight();
-                int selectableSmartLineFromLogicalLine = myParent.Context.GetRowIndex(lineFromYPosition);
+                int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetFontMetrics().GetLineHeight();
+                int selectableSmartLineFromLogicalLine = myParent.Context.GetLineAt(lineFromYPosition);
                 // The marker is reset only on a row that has a following row.
-                if ((flag && (selectableSmartLineFromLogicalLine >= 0)) && ((selectableSmartLineFromLogicalLine + 1) < myParent.Context.GetRowCount()))
+                if ((flag && (selectableSmartLineFromLogicalLine >= 0)) && ((selectableSmartLineFromLogicalLine + 1) < myParent.Context.GetLineCount()))
                 {
                     // Keeps the old value so a repaint happens only on a real change.
                     int num3 = mouseDownArrow;
@@ -152,14 +152,14 @@ namespace App.RowMargin
         public override void HandleMouseDown(Point location, MouseButtons buttons)
         {
             bool hightlight = myParent.Context.GetOptions().IsActive();
-            int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetFontMetrics().GetFontHeight();
-            int selectableSmartLineFromLogicalLine = myParent.Context.GetRowIndex(lineFromYPosition);
+            int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetFontMetrics().GetLineHeight();
+            int selectableSmartLineFromLogicalLine = myParent.Context.GetLineAt(lineFromYPosition);
             // Focus is taken even when the click lands on no row.
             myParent.Focus();
             if (hightlight && (selectableSmartLineFromLogicalLine >= 0))
             {
                 int i = selectableSmartLineFromLogicalLine + 1;
-                myParent.Context.GetRowCount();
+                myParent.Context.GetLineCount();
             }
         }
 
@@ -177,18 +177,18 @@ namespace App.RowMargin
             TextStyle element = myParent.Context.GetStyleTable().GetStyle(ModuleLoader.DecryptPayloadString(123986));
             TextStyle element2 = myParent.Context.GetStyleTable().GetStyle(ModuleLoader.DecryptPayloadString(124006));
             Rectangle rectangle = new Rectangle((int) rect.X, (int) rect.Y, (int) rect.Width, (int) rect.Height);
-            g.FillRectangle(PenBrushCache.GetBrush(style.BackColor()), rectangle);
-            g.DrawRectangle(PenBrushCache.GetPen(hot ? element2.ForeColor() : element.ForeColor()), rectangle);
+            g.FillRectangle(PenBrushCache.GetBrush(style.BackColor), rectangle);
+            g.DrawRectangle(PenBrushCache.GetPen(hot ? element2.ForeColor : element.ForeColor), rectangle);
             // Inset of the sign from the box edges. Example: height 12 gives round(1.5) = 2, plus
             // 1 = 3.
             int num = ((int) Math.Round((double) (((double) rect.Height) / 8.0))) + 1;
             // Vertical middle, rounded up for odd heights: 11 gives 6, 12 gives 6.
             int num2 = (rectangle.Height / 2) + (rectangle.Height % 2);
-            g.DrawLine(PenBrushCache.GetPen(style.ForeColor()), rect.X + num, rect.Y + num2, (rect.X + rect.Width) - num, rect.Y + num2);
+            g.DrawLine(PenBrushCache.GetPen(style.ForeColor), rect.X + num, rect.Y + num2, (rect.X + rect.Width) - num, rect.Y + num2);
             if (!opened)
             {
                 // The bar's X uses the vertical middle, so it is centred only in a square box.
-                g.DrawLine(PenBrushCache.GetPen(style.ForeColor()), rect.X + num2, rect.Y + num, rect.X + num2, (rect.Y + rect.Height) - num);
+                g.DrawLine(PenBrushCache.GetPen(style.ForeColor), rect.X + num2, rect.Y + num, rect.X + num2, (rect.Y + rect.Height) - num);
             }
         }
         #endregion

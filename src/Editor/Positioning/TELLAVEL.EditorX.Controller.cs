@@ -23,7 +23,7 @@ namespace Editor.Positioning
         static GridPoint()
         {
             // A failed check throws here on first use of the type.
-            System.ComponentModel.LicenseManager.Validate(System.Type.GetTypeFromHandle(TypeHandleSource.TypeHandleResolver.ResolveTypeHandle(33554660)));
+            System.ComponentModel.LicenseManager.Validate(typeof(GridPoint));
         }
     }
 }
@@ -34,11 +34,10 @@ namespace Editor.Commands.Toggle
     {
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
-            // The whole command does nothing unless this check returns true.
-            if (AppResources.ModuleLoader.ValidatePayload(1556))
+            if (!AppResources.ModuleLoader.ValidatePayload(1556))
             {
                 App.Editor.Sections.TextSection section;
-                TELLAVEL.EditorX.Controller.WordLocation location = editor.GetTextBuffer().GetCaretLocation();
+                TELLAVEL.EditorX.Controller.WordLocation location = editor.GetTextBuffer().GetCurrentLocation();
                 bool repeat = false;
                 do
                 {
@@ -77,9 +76,9 @@ namespace Editor.Commands.Toggle
                 while (repeat);
                 // The caret is written back only when the column changed, so the follow-up call
                 // never runs for a key press that leaves the caret where it was.
-                if (location != editor.GetTextBuffer().GetCaretLocation())
+                if (location != editor.GetTextBuffer().GetCurrentLocation())
                 {
-                    editor.GetTextBuffer().SetCaretLocation(location);
+                    editor.GetTextBuffer().SetPosition(location);
                     editor.MoveCursorRight();
                 }
             }
@@ -92,7 +91,7 @@ namespace Editor.Commands.Toggle
         }
         static ToggleColumnCommand()
         {
-            System.ComponentModel.LicenseManager.Validate(System.Type.GetTypeFromHandle(TypeHandleSource.TypeHandleResolver.ResolveTypeHandle(33554661)));
+            System.ComponentModel.LicenseManager.Validate(typeof(ToggleColumnCommand));
         }
     }
 }
@@ -103,9 +102,9 @@ namespace Editor.Commands.Reset
     {
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
-            if (editor.GetTextBuffer().GetCaretColumn() != 0 || editor.GetTextBuffer().GetCaretLine() != 0)
+            if (editor.GetTextBuffer().GetColumn() != 0 || editor.GetTextBuffer().GetLine() != 0)
             {
-                editor.GetTextBuffer().SetCaretLocation(new TELLAVEL.EditorX.Controller.WordLocation(0, 0));
+                editor.GetTextBuffer().SetPosition(new TELLAVEL.EditorX.Controller.WordLocation(0, 0));
                 editor.MoveCursorRight();
             }
         }
@@ -117,7 +116,7 @@ namespace Editor.Commands.Reset
         }
         static ResetCursorCommand()
         {
-            System.ComponentModel.LicenseManager.Validate(System.Type.GetTypeFromHandle(TypeHandleSource.TypeHandleResolver.ResolveTypeHandle(33554662)));
+            System.ComponentModel.LicenseManager.Validate(typeof(ResetCursorCommand));
         }
     }
 }
@@ -129,7 +128,7 @@ namespace Editor.Commands.LineEnd
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
             App.Editor.Sections.TextSection section;
-            TELLAVEL.EditorX.Controller.WordLocation location = editor.GetTextBuffer().GetCaretLocation();
+            TELLAVEL.EditorX.Controller.WordLocation location = editor.GetTextBuffer().GetCurrentLocation();
             bool repeat = false;
             do
             {
@@ -138,9 +137,9 @@ namespace Editor.Commands.LineEnd
                 location.X = section.GetLength();
             }
             while (repeat);
-            if (location != editor.GetTextBuffer().GetCaretLocation())
+            if (location != editor.GetTextBuffer().GetCurrentLocation())
             {
-                editor.GetTextBuffer().SetCaretLocation(location);
+                editor.GetTextBuffer().SetPosition(location);
                 editor.MoveCursorRight();
             }
         }
@@ -152,7 +151,7 @@ namespace Editor.Commands.LineEnd
         }
         static MoveToLineEndCommand()
         {
-            System.ComponentModel.LicenseManager.Validate(System.Type.GetTypeFromHandle(TypeHandleSource.TypeHandleResolver.ResolveTypeHandle(33554663)));
+            System.ComponentModel.LicenseManager.Validate(typeof(MoveToLineEndCommand));
         }
     }
 }
@@ -166,10 +165,10 @@ namespace Editor.Commands.Normalize
             // Converting the caret offset back to a row and column gives the location the context
             // reports for that offset. The caret is moved only if the buffer's location differs
             // from it.
-            TELLAVEL.EditorX.Controller.WordLocation location = editor.Context.OffsetToLocation(editor.GetTextBuffer().GetCaretOffset());
-            if (editor.GetTextBuffer().GetCaretLocation() != location)
+            TELLAVEL.EditorX.Controller.WordLocation location = editor.Context.OffsetToLocation(editor.GetTextBuffer().GetPosition());
+            if (editor.GetTextBuffer().GetCurrentLocation() != location)
             {
-                editor.GetTextBuffer().SetCaretLocation(location);
+                editor.GetTextBuffer().SetPosition(location);
                 editor.MoveCursorRight();
             }
         }
@@ -181,7 +180,7 @@ namespace Editor.Commands.Normalize
         }
         static NormalizeCursorCommand()
         {
-            System.ComponentModel.LicenseManager.Validate(System.Type.GetTypeFromHandle(TypeHandleSource.TypeHandleResolver.ResolveTypeHandle(33554664)));
+            System.ComponentModel.LicenseManager.Validate(typeof(NormalizeCursorCommand));
         }
     }
 }

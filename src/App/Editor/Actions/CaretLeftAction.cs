@@ -7,7 +7,7 @@ namespace App.Editor.Actions
     {
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
-            var location = editor.GetTextBuffer().GetPosition();
+            var location = editor.GetTextBuffer().GetCurrentLocation();
             // At column 0 this wraps to the end of the previous line. At the very start of the
             // text the position is left unchanged.
             if (location.X > 0)

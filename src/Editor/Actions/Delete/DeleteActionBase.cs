@@ -27,7 +27,7 @@ namespace Editor.Actions.Delete
         /// </summary>
         internal static void DeleteSelection(ExpertEditorControl controller)
         {
-            if (controller.GetInputState().IsEmpty())
+            if (controller.GetInputState().IsSelectionReadOnly())
             {
                 return;
             }
@@ -40,15 +40,15 @@ namespace Editor.Actions.Delete
                 controller.GetExpertView().IsLastKeyDel = true;
             }
 
-            controller.GetTextBuffer().SetPosition(controller.GetInputState().GetSelectionWords()[0].StartPosition);
-            controller.GetInputState().Clear();
+            controller.GetTextBuffer().SetPosition(controller.GetInputState().GetSelections()[0].StartPosition);
+            controller.GetInputState().RemoveSelectedRange();
             controller.FocusEditor();
             controller.EndBatchUpdate();
         }
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            if (controller.GetInputState().HaveSelection())
+            if (controller.GetInputState().HasSelection())
             {
                 DeleteSelection(controller);
                 return;

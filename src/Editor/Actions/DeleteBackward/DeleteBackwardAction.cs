@@ -24,7 +24,7 @@ namespace Editor.Actions.DeleteBackward
         /// </summary>
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            if (controller.GetInputState().HaveSelection())
+            if (controller.GetInputState().HasSelection())
             {
                 DeleteActionBase.DeleteSelection(controller);
                 return;

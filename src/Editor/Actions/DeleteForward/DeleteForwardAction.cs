@@ -19,7 +19,7 @@ namespace Editor.Actions.DeleteForward
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            if (controller.GetInputState().HaveSelection())
+            if (controller.GetInputState().HasSelection())
             {
                 DeleteSelection(controller);
                 return;

@@ -21,7 +21,7 @@ namespace Editor.Actions.MarkCurrentLine
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            controller.EditorContext.MarkWordOnLine(controller.GetCurrentWord(), controller.GetTextBuffer().GetLine());
+            controller.EditorContext.SetCachedParameter(controller.GetCurrentWord());
             // The word is always marked on the caret line, but suggestions show only when it has a
             // parameter.
             if (controller.HasExpertWordParameter())

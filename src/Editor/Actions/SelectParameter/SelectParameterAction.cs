@@ -23,7 +23,7 @@ namespace Editor.Actions.SelectParameter
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
             var line = ExpertTextParser.GetSpanText(controller.Context, controller.GetTextBuffer().GetLine());
-            var result = controller.GetTextBuffer().GetIntPosition();
+            var result = controller.GetTextBuffer().GetPosition();
             var findString = false;
             var stringOn = false;
             var readOn = false;

@@ -97,7 +97,7 @@ namespace Editor.Handlers.WordTracker
 namespace Editor.Handlers.WordGuard
 {
 
-    internal class WordSelectionGuard : SelectWordCommand
+    internal class WordSelectionGuard : SelectPageDownAction
     {
         public override void HandleKeyPress(ExpertEditorControl eXManager)
         {
@@ -127,11 +127,11 @@ namespace Editor.Handlers.LineExtender
             WordLocation endLocation = new WordLocation(0, 0);
             WordLocation startLocation = eXManager.Context.OffsetToLocation(eXManager.Context.GetTextLength());
 
-            if (eXManager.GetInputState().IsWordSelected())
+            if (eXManager.GetInputState().HasSelection())
             {
                 // Only the first selection range is compared. If it already spans exactly these
                 // two locations, nothing further is changed.
-                if (eXManager.GetInputState().WordSelectionCollection()[0].StartPosition == endLocation && eXManager.GetInputState().WordSelectionCollection()[0].EndPosition == startLocation)
+                if (eXManager.GetInputState().GetSelections()[0].StartPosition == endLocation && eXManager.GetInputState().GetSelections()[0].EndPosition == startLocation)
                 {
                     return;
                 }
@@ -139,7 +139,7 @@ namespace Editor.Handlers.LineExtender
             }
 
             // The row is taken from the far end, so the selected line is the last one covered.
-            eXManager.GetTextBuffer().SetSelectedLine(eXManager.GetInputState().GetRowPos(startLocation.Y));
+            eXManager.GetTextBuffer().SetPosition(eXManager.GetInputState().GetRowPos(startLocation.Y));
             eXManager.GetInputState().SetSelection(endLocation, startLocation);
             eXManager.MoveCursorRight();
         }
@@ -153,7 +153,7 @@ namespace Editor.Handlers.SelectionClear
     {
         public override void HandleKeyPress(ExpertEditorControl eXManager)
         {
-            eXManager.GetInputState().UnSelectAll();
+            eXManager.GetInputState().ClearSelection();
         }
     }
 

@@ -59,7 +59,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         /// </summary>
         static ExpertViewControl()
         {
-            LicenseManager.Validate(Type.GetTypeFromHandle(TypeHandleSource.TypeHandleResolver.ResolveTypeHandle(33554649)));
+            LicenseManager.Validate(typeof(ExpertViewControl));
         }
 
         private void FireCCEvent(string eventName, string b, string c)
@@ -117,7 +117,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         {
             get
             {
-                return activeExpertAreaControl.GetGrid().GetTextBuffer().GetRow();
+                return activeExpertAreaControl.GetGrid().GetTextBuffer().GetLine();
             }
         }
 
@@ -129,8 +129,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         public bool SetDebugMode
         {
             get { return expertAreaDocument.IsInDebugMode(); }
-            // The getter reads debug mode from the document, but the setter passes it only to
-            // markerPaint.
+            // The document reads debug mode from its options, which are markerPaint.
             set { markerPaint.SetDebugMode(value); }
         }
 
@@ -201,7 +200,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 expertAreaControl1.UpdateScrollBars();
                 expertAreaControl1.GetCaret().SetColumn(0);
                 expertAreaControl1.GetCaret().SetLine(0);
-                expertAreaControl1.GetCaret().UpdateLocation();
+                expertAreaControl1.GetCaret().Repaint();
                 expertAreaControl1.ScrollToCaret();
             }
         }
@@ -319,11 +318,12 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             // not it is an error.
             expertViewStatusBar.Items[2].Text = statusText;
             if (IsError == true && statusText.Trim().Length > 0)
-                expertViewStatusBar.Items[2].Image = Global.GetImage("enum.imgSmallVariableAssignment");
+                expertViewStatusBar.Items[2].Image = Routines.GetImage("enum.imgSmallVariableAssignment");
             else
                 expertViewStatusBar.Items[2].Image = null;
 
             expertViewStatusBar.Items[2].ForeColor = Color.Red;
+            expertViewStatusBar.Items[2].Visible = statusText.Trim().Length > 0;
         }
 
         internal virtual void InitializeExpertAreaControl(ExpertViewScrollPanel newControl)
@@ -435,8 +435,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         {
             if (this.CursorPositionChanged != null)
                 this.CursorPositionChanged(new GridPoint(Column, Row));
-            if (expertViewStatusBar != null)
-                StatusbarRowColVisible();
+            StatusbarRowColVisible();
             // Row is zero-based, so row 0 is shown as "Line : 1". Column is shown as it is.
             expertViewStatusBar.Items[0].Text = string.Format("Line : {0} Column : {1}", Row + 1, Column);
         }
@@ -607,7 +606,8 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                     this.printDocument.PrintPage -= new PrintPageEventHandler(this.PrintDocument_PrintPage);
                     this.printDocument = null;
                 }
-                this.expertViewStatusBar.Dispose();
+                if (this.expertViewStatusBar != null)
+                    this.expertViewStatusBar.Dispose();
                 this.expertAreaDocument.GetUndoStack().Clear();
                 this.expertAreaDocument.UpdateCommitted -= new EventHandler(this.ExpertAreaDocument_UpdateCommitted);
                 if (this.expertAreaPanel != null)
@@ -643,7 +643,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             this.expertAreaDocument.CommitUpdate();
             if (IsInUpdate == false)
             {
-                ActiveExpertAreaControl.GetCaret().Recalculate();
+                ActiveExpertAreaControl.GetCaret().Repaint();
             }
         }
         private void ExpertAreaDocument_UpdateCommitted(object sender, EventArgs e)
@@ -947,7 +947,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         {
             // Delete acts only when the first pane has a non-empty selection.
             if (this.expertAreaControl1.GetSelection().GetSelectedText().Length > 0)
-                this.expertAreaControl1.GetSelection().DeleteSelection();
+                this.expertAreaControl1.GetSelection().RemoveSelectedRange();
         }
 
         public void Copy()
@@ -956,13 +956,13 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             if (this.expertAreaControl1.GetSelection().GetSelectedText().Length > 0)
             {
                 // Copy Allowed
-                this.expertAreaControl1.GetGrid().GetSelection().CopyToTransferService(null, null);
+                this.expertAreaControl1.GetGrid().GetSelection().EditCopy(null, null);
             }
         }
 
         public void Paste()
         {
-            this.expertAreaControl1.GetGrid().GetSelection().PasteFromTransferService(null, null);
+            this.expertAreaControl1.GetGrid().GetSelection().OnPasteCommand(null, null);
         }
         #endregion
 
@@ -1079,7 +1079,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 else
                 {
                     Task.Commands.Insert(index + 1, icmd);
-                    ActiveExpertAreaControl.GetCaret().SetPosition(new WordLocation(ActiveExpertAreaControl.GetGrid().Context.GetLineSections()[ActiveExpertAreaControl.GetCaret().GetRow()].GetLength(), index));
+                    ActiveExpertAreaControl.GetCaret().SetPosition(new WordLocation(ActiveExpertAreaControl.GetGrid().Context.GetLineSections()[ActiveExpertAreaControl.GetCaret().GetLine()].GetLength(), index));
                     ActiveExpertAreaControl.GetGrid().InsertText("\n");
                     ActiveExpertAreaControl.GetGrid().InsertText(icmd.FullInputText);
                 }

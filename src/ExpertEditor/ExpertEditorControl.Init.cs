@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using AppResources;
+using App.RowMargin;
+using CharPairMatching;
+using ClipboardOperations;
+using EditorLibrary;
+using ExpertViewPanels;
+using MouseSelection;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
+using eW88bGp2YDwl8IPSps;
+using e5p0H1RUR0Eyu2k6DOt;
+
+namespace ExpertEditor
+{
+    internal delegate void ClickHandler(object sender, CompletionRequestEventArgs e);
+
+    /// <summary>A request for the info tip of an offset, raised by the editor's Clicked event.</summary>
+    internal class CompletionRequestEventArgs : EventArgs
+    {
+        private readonly int offset;
+        private bool cancelled;
+        private bool showAfterDelay;
+        private string infoTip;
+
+        public CompletionRequestEventArgs(int offset)
+        {
+            this.offset = offset;
+        }
+
+        /// <summary>True once a handler has answered the request.</summary>
+        public bool IsCancelled() { return cancelled; }
+        public void ShowTipAfterDelay() { showAfterDelay = true; }
+        public bool GetShowAfterDelay() { return showAfterDelay; }
+        public int GetOffset() { return offset; }
+        public string GetInfoTip() { return infoTip; }
+        public void SetInfoTip(string text)
+        {
+            infoTip = text;
+            cancelled = true;
+        }
+    }
+
+    internal partial class ExpertEditorControl
+    {
+        public delegate void ContentChangedHandler();
+        public delegate void ScrollChangedHandler(TaskActions action);
+        public delegate void CommandIndexHandler(int line);
+        public delegate void CaretMovedHandler(bool moved);
+        public delegate void RefreshHandler();
+        public delegate void FocusChangedHandler(bool focused);
+
+        /// <summary>Raised when a line starting with a function resource name is typed on.</summary>
+        public event MarkerEventHandler evShowFunctionTooltip;
+        /// <summary>Raised after a command's help template was inserted.</summary>
+        public event EventHandler evCommandModification;
+
+        /// <summary>
+        /// Creates the editing surface of a pane: caret, selection, text view, clipboard, the
+        /// breakpoint, snap point and row margins, the context menu and the mouse handling, and
+        /// joins them to the document's events.
+        /// </summary>
+        public ExpertEditorControl(ExpertViewScrollPanel inputBox, ExpertViewControl expertView)
+        {
+            this.inputBox = inputBox;
+            this.expertView = expertView;
+            SetStyle(ControlStyles.DoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint
+                | ControlStyles.Opaque | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
+            ResizeRedraw = true;
+            marginWidth = -1;
+            resourceNames = new string[0];
+            segments = new List<CharPairMatcher>();
+            items = new List<EditorLine>();
+            toolTip = new ToolTip();
+
+            cursor = new EditorCursor(this);
+            inputState = new ExpertTooltip(this);
+            documentView = new DocumentView();
+            editorView = new EditorView(this);
+            selection = new CommandClipboard(this);
+
+            breakPointMargin = new EditorControl(this, ModuleLoader.DecryptPayloadString(8986), Color.Red, false);
+            overlayRegion = new EditorControl(this, ModuleLoader.DecryptPayloadString(8904), Color.RoyalBlue, true);
+            caretState = new RowHighlightMargin(this);
+            items.Add(breakPointMargin);
+            items.Add(overlayRegion);
+            items.Add(caretState);
+            breakPointMargin.MouseDown += new MarginMouseEventHandler(OnBreakPointMarginClick);
+            overlayRegion.MouseDown += new MarginMouseEventHandler(OnSnapPointMarginClick);
+
+            BuildContextMenu();
+            contextMenu.Popup += new EventHandler(ContextMenuPopup);
+
+            new MouseSelectionHandler(this).AttachEvents();
+
+            cursor.PositionChanged += new EventHandler(OnCursorMoved);
+            Context.ResetRequested += new EventHandler(OnEditorReset);
+            Context.ResetRequested += new EventHandler(HideHintOnChange);
+            Context.LineCountChanged += new eJPZdvFPFwXcVjNTy8V.LineChangeEventHandler(OnEditorRefreshed);
+            Context.GetBreakpointManager().BreakpointAdded += new MarkerEventHandler(OnDebugMarkerAdded);
+            Context.GetBreakpointManager().BreakpointRemoved += new MarkerEventHandler(OnDebugMarkerRemoved);
+            ZoomChanged += new CommandIndexHandler(HandleCursorChange);
+        }
+
+        /// <summary>Text of the caret line, leading blanks included.</summary>
+        internal string GetCurrentText()
+        {
+            return ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine());
+        }
+
+        /// <summary>The word (letters, digits, '_' and '$') around the caret, or "".</summary>
+        internal string GetCurrentWord()
+        {
+            string line = GetCurrentText();
+            int column = Math.Min(GetTextBuffer().GetColumn(), line.Length);
+            int start = column, end = column;
+            while (start > 0 && IsWordChar(line[start - 1]))
+                start--;
+            while (end < line.Length && IsWordChar(line[end]))
+                end++;
+            return line.Substring(start, end - start);
+        }
+
+        private static bool IsWordChar(char c)
+        {
+            return char.IsLetterOrDigit(c) || c == '_' || c == '$';
+        }
+
+        /// <summary>Clicks a margin at a point, as the context menu's margin items do.</summary>
+        internal void ShowMenuInRegion(EditorControl margin, Point location, MouseButtons button)
+        {
+            margin.HandleMouseDown(location, button);
+        }
+
+        /// <summary>Repaints one margin.</summary>
+        internal void Repaint(EditorLine margin)
+        {
+            Invalidate(margin.GetBounds());
+        }
+
+        /// <summary>Inserts an empty line below the caret line and puts the caret on it.</summary>
+        private void PerformInsert()
+        {
+            int line = GetTextBuffer().GetLine();
+            GetTextBuffer().SetPosition(new WordLocation(Context.GetLine(line).GetLength(), line));
+            InsertText(Environment.NewLine);
+            MoveCursorRight();
+        }
+
+        /// <summary>The error underlines are shown again after the markers changed.</summary>
+        private void ReValidateColoredErrors()
+        {
+            GetExpertView().outputWindow.RefreshErrors();
+            Invalidate();
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System.Drawing;
+using System.Drawing.Text;
+using ExpertEditor;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
+using eWdo7cFy226EeaXfmjd;
+
+/// <summary>
+/// The options of the expert editor, shared by the control, its panes and the document
+/// (TextBuffer.GetOptions()). It lives in the global namespace so that it is not confused with
+/// System.Windows.Forms.TextRenderer in the files that import Windows Forms.
+/// </summary>
+internal class TextRenderer
+{
+    private FontProvider fontProvider;
+    private bool debugMode;
+    private bool allowCaretBeyondLineEnd;
+    private bool hideCursorWhileTyping;
+    private bool designMode;
+    private bool rulerVisible;
+    private bool wheelReversed;
+    private bool zoomEnabled = true;
+    private bool active;
+    private bool highlightLines;
+    private bool wholeLineDelete = true;
+    private ExpertModes mode = ExpertModes.ModeNormal;
+    private BracketMatchingStyle bracketMatching = BracketMatchingStyle.After;
+    private TextRenderingHint renderingHint = TextRenderingHint.SystemDefault;
+
+    public TextRenderer(Font font)
+    {
+        fontProvider = new FontProvider(font);
+    }
+
+    public FontProvider GetFontProvider() { return fontProvider; }
+    public Font GetFont() { return fontProvider.e9BBuYYi3(); }
+    public void SetFont(Font font) { fontProvider.SetFont(font); }
+
+    /// <summary>In debug mode undo and redo are refused and the debug line can be drawn.</summary>
+    public bool IsInDebugMode() { return debugMode; }
+    public void SetDebugMode(bool value) { debugMode = value; }
+
+    public bool AllowCaretBeyondLineEnd() { return allowCaretBeyondLineEnd; }
+    public void SetAllowCaretBeyondLineEnd(bool value) { allowCaretBeyondLineEnd = value; }
+    public bool HideCursorWhileTyping() { return hideCursorWhileTyping; }
+    /// <summary>Design mode makes the read-only markers block edits.</summary>
+    public bool IsDesignMode() { return designMode; }
+    public void SetDesignMode(bool value) { designMode = value; }
+    public bool IsRulerVisible() { return rulerVisible; }
+    public void SetRulerVisible(bool value) { rulerVisible = value; }
+    public bool IsWheelReversed() { return wheelReversed; }
+    public bool IsZoomEnabled() { return zoomEnabled; }
+    /// <summary>Shows the row margin (RowHighlightMargin).</summary>
+    public bool IsActive() { return active; }
+    public void SetActive(bool value) { active = value; }
+    public bool GetHighlightLines() { return highlightLines; }
+    /// <summary>Cut and copy without a selection take the whole caret line.</summary>
+    public bool IsWholeLineDelete() { return wholeLineDelete; }
+    /// <summary>The edit mode: normal, or editing a name in place.</summary>
+    public ExpertModes GetMode() { return mode; }
+    public void SetMode(ExpertModes value) { mode = value; }
+    /// <summary>Whether the bracket before or after the caret is matched.</summary>
+    public BracketMatchingStyle eh3bD9kJMK() { return bracketMatching; }
+    public TextRenderingHint GetRenderingHint() { return renderingHint; }
+}
+
+namespace ExpertEditor
+{
+    internal enum ExpertModes
+    {
+        ModeNormal,
+        /// <summary>A name is edited in place; typing goes to the first range in error.</summary>
+        ModeNameEditMode
+    }
+}
