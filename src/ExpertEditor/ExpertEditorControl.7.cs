@@ -233,6 +233,8 @@ namespace ExpertEditor
 				
 				for (int i = 0; i < rgch.Length; i++) 
 				{
+					// Each string takes a line of its own: all but the last end with a line break.
+					if (i < rgch.Length - 1) rgch[i] = rgch[i] + "\n";
 					int lineBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
 					
 					TextSection line = Context.GetLine (GetTextBuffer().GetLine());

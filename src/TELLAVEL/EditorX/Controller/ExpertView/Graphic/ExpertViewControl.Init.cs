@@ -35,6 +35,9 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             SetStyle(ControlStyles.ContainerControl, true);
             expertAreaDocument = GetInternalExpertEditorView();
             expertAreaDocument.SetOptions(markerPaint);
+            // The text is highlighted with the syntax mode the assembly ships.
+            foreach (eUYUJvoLSPJd2RCRc9k.eaE0vFogk5Q2wgrwDw8 mode in new XmlResources.XmlResourceCatalog().Entries)
+                SetHighlighting(mode.Name);
 
             expertAreaPanel = new Panel();
             expertAreaPanel.Dock = DockStyle.Fill;
