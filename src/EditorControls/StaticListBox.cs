@@ -731,7 +731,7 @@ namespace EditorControls
         /// <param name="currentWord">current typing key press</param>
         private void checkStaticList(string currentWord)
         {
-            if (ModuleLoader.ValidatePayload(44))
+            if (!ModuleLoader.ValidatePayload(44))
             {
                 /* If The Text Clears */
                 if (currentWord.Trim().Length.Equals(0))
@@ -803,7 +803,7 @@ namespace EditorControls
         /// <param name="arr">string array includes all the words of filtered suggested items</param>
         private void loadByLearn(string[] arr)
         {
-            if (ModuleLoader.ValidatePayload(48))
+            if (!ModuleLoader.ValidatePayload(48))
             {
                 //add all words from the base parser to the intellisense of static list
                 List<ListEntry> temp = new List<ListEntry>();

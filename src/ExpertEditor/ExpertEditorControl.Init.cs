@@ -75,6 +75,7 @@ namespace ExpertEditor
             segments = new List<CharPairMatcher>();
             items = new List<EditorLine>();
             toolTip = new ToolTip();
+            EditorContext = new ExpertTextParser.ExpertContext("", "", new Dictionary<string, string>(), ExpertTextParser.CursorPositions.Group);
 
             cursor = new EditorCursor(this);
             inputState = new ExpertTooltip(this);
