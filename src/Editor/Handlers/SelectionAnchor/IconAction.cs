@@ -29,7 +29,7 @@ namespace Editor.Handlers.SelectionAnchor
             // Scroll lock is cleared on every key press, whatever the base command did.
             eXManager.SetIsScrollLocked(false);
             // If the base command did not move the caret, both ends are the same location.
-            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -44,7 +44,7 @@ namespace Editor.Handlers.SelectionRange
             WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
             base.HandleKeyPress(eXManager);
             eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -59,7 +59,7 @@ namespace Editor.Handlers.WordAnchor
             WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
             base.HandleKeyPress(eXManager);
             eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -74,7 +74,7 @@ namespace Editor.Handlers.WordRange
             WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
             base.HandleKeyPress(eXManager);
             eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -89,7 +89,7 @@ namespace Editor.Handlers.WordTracker
             WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
             base.HandleKeyPress(eXManager);
             eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -104,7 +104,7 @@ namespace Editor.Handlers.WordGuard
             WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
             base.HandleKeyPress(eXManager);
             eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().SetSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
