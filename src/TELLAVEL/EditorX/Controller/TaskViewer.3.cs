@@ -188,7 +188,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 return;
             }
-            Global.mSelectionControl.SelectionChanged(ExpertView.ActiveExpertAreaControl.SelectionControl);
+            ExpertView.ActiveExpertAreaControl.GetGrid().FocusEditor();
         }
 
         private void OnMenuButtonClick(object sender, EventArgs e)
@@ -223,7 +223,7 @@ namespace TELLAVEL.EditorX.Controller
             }
             else if (ExpertView.Visible)
             {
-                ExpertView.ActiveExpertAreaControl.SelectionControl.PropertiesGridViewFocus(null, null);
+                ExpertView.ActiveExpertAreaControl.GetGrid().OnEditCommandClick(null, null);
             }
         }
 
@@ -268,7 +268,7 @@ namespace TELLAVEL.EditorX.Controller
                     {
                         return;
                     }
-                    ExpertView.ActiveExpertAreaControl.SelectionControl.ExpertView_DeleteCommand(null, null);
+                    ExpertView.Delete();
                 }
             }
         }
@@ -288,7 +288,7 @@ namespace TELLAVEL.EditorX.Controller
                 }
                 else
                 {
-                    ExpertView.ActiveExpertAreaControl.SelectionControl.ExpertView_CopyCommands(null, null);
+                    ExpertView.Copy();
                 }               
             }
 
@@ -317,7 +317,7 @@ namespace TELLAVEL.EditorX.Controller
                     {
                         return;
                     }
-                    ExpertView.ActiveExpertAreaControl.SelectionControl.ExpertView_PasteCommands(null, null);
+                    ExpertView.Paste();
                 }
             }
         }
@@ -344,7 +344,7 @@ namespace TELLAVEL.EditorX.Controller
                     {
                         if (NormalView.IsDebugStarted)
                         {
-                            ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.EnableEditable(true);
+                            ExpertView.IsReadOnly = false;
                         }
 
                         ExpertView.DebugLineIndicate(line);
@@ -401,7 +401,7 @@ namespace TELLAVEL.EditorX.Controller
                     {
                         return;
                     }
-                    ExpertView.ActiveExpertAreaControl.SelectionControl.ExpertView_ToggleSnapPoint(null, null);
+                    ExpertView.ToggleSnapPoint();
                 }
             }
 
@@ -421,7 +421,7 @@ namespace TELLAVEL.EditorX.Controller
                     {
                         return;
                     }
-                    ExpertView.ActiveExpertAreaControl.SelectionControl.ExpertView_ToggleBreakPoint(null, null);
+                    ExpertView.ToggleBreakPoint();
                 }
             }
         }
@@ -435,7 +435,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 if (IsExpert)
                 {
-                    ExpertView.ActiveExpertAreaControl.SelectionControl.RunFromThisStep();
+                    ExpertView.ActiveExpertAreaControl.GetGrid().BringMyCommandButton();
                 }
                 else
                 {
@@ -458,7 +458,7 @@ namespace TELLAVEL.EditorX.Controller
                     {
                         // The expert view is refilled using the normal view's debug flag, so both
                         // views follow one debug setting.
-                        this.ExpertView.ActiveExpertAreaControl.SelectionControl.FillExpertViewDetails(NormalView.IsDebugEnabled);
+                        this.ExpertView.ActiveExpertAreaControl.GetGrid().RefreshDebugMarkers(NormalView.IsDebugEnabled);
                     }
                 }
             }
@@ -680,11 +680,11 @@ namespace TELLAVEL.EditorX.Controller
                     }
                     if (isUndo)
                     {
-                        ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.Undo();
+                        ExpertView.Undo();
                     }
                     else
                     {
-                        ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.Redo();
+                        ExpertView.Redo();
                     }
                 }
             }
@@ -696,11 +696,11 @@ namespace TELLAVEL.EditorX.Controller
                 }
                 if (isUndo)
                 {
-                    ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.Undo();
+                    ExpertView.Undo();
                 }
                 else
                 {
-                    ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.Redo();
+                    ExpertView.Redo();
                 }
             }
         }
@@ -730,7 +730,7 @@ namespace TELLAVEL.EditorX.Controller
 
                     return NormalView.CanUndo;
                 }
-                else if (ExpertView != null && ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.CanUndo() && ExpertView.Visible)
+                else if (ExpertView != null && ExpertView.EnableUndo && ExpertView.Visible)
                 {
                     ToolButton1.Enabled = true;
                     ToolButton1.ButtonEnabled = true;
@@ -739,9 +739,9 @@ namespace TELLAVEL.EditorX.Controller
 
                     if (ExpertView != null)
                     {
-                        ExpertView.ActiveExpertAreaControl.SelectionControl.ContextMenu.MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x3a9, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x375, 0x397, 0x36d, 0x335, 0x349, 0x339, 0x35b, 0x375, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = true;
+                        ExpertView.ActiveExpertAreaControl.GetGrid().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x3a9, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x375, 0x397, 0x36d, 0x335, 0x349, 0x339, 0x35b, 0x375, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = true;
                     }
-                    return ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.CanUndo();
+                    return ExpertView.EnableUndo;
                 }
                 else
                 {
@@ -751,7 +751,7 @@ namespace TELLAVEL.EditorX.Controller
                     ToolButton1.ButtonEnabled = false;
                     if (ExpertView != null)
                     {
-                        ExpertView.ActiveExpertAreaControl.SelectionControl.ContextMenu.MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x379, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x375, 0x33b, 0x34d, 0x33f, 0x337, 0x31f, 0x375, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
+                        ExpertView.ActiveExpertAreaControl.GetGrid().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x379, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x375, 0x33b, 0x34d, 0x33f, 0x337, 0x31f, 0x375, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
                     }
                 }
             }
@@ -766,16 +766,16 @@ namespace TELLAVEL.EditorX.Controller
 
                     return NormalView.CanRedo;
                 }
-                else if (ExpertView != null && ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.CanRedo() && ExpertView.Visible)
+                else if (ExpertView != null && ExpertView.EnableRedo && ExpertView.Visible)
                 {
                     ToolButton2.Enabled = true;
                     ToolButton2.ButtonEnabled = true;
                     ToolButton7.Enabled = true;
                     ToolButton7.ButtonEnabled = true;
 
-                    ExpertView.ActiveExpertAreaControl.SelectionControl.ContextMenu.MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x387, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x393, 0x33d, 0x341, 0x33f, 0x2f7, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
+                    ExpertView.ActiveExpertAreaControl.GetGrid().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x387, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x393, 0x33d, 0x341, 0x33f, 0x2f7, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
 
-                    return ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.CanRedo();
+                    return ExpertView.EnableRedo;
                 }
                 else
                 {
@@ -784,7 +784,7 @@ namespace TELLAVEL.EditorX.Controller
 
 					if(ExpertView != null)
 					{
-                    ExpertView.ActiveExpertAreaControl.SelectionControl.ContextMenu.MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x373, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x393, 0x33d, 0x341, 0x33f, 0x2f7, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
+                    ExpertView.ActiveExpertAreaControl.GetGrid().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x373, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x393, 0x33d, 0x341, 0x33f, 0x2f7, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
 					}
                 }
             }
@@ -808,7 +808,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 NormalView.LockVarManagerMenuItems = true;
             }
-            if (ExpertView != null) ExpertView.ActiveExpertAreaControl.SelectionControl._documentManager.CurrentDocument.DocViewControl.txtEditor.EnableEditable(debugStarted);
+            if (ExpertView != null) ExpertView.IsReadOnly = !debugStarted;
         }
 
         /// <summary>

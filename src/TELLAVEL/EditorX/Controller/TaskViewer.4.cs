@@ -132,15 +132,6 @@ namespace TELLAVEL.EditorX.Controller
                 this.PopupPanel.Visible = false;
 
                 NormalView.Task = this.Task;
-                if (this.ExpertView != null)
-                {
-                    // Zoom fitting is turned off when leaving for normal view, so the expert grid
-                    // starts unfitted the next time it is shown.
-                    if (this.ExpertView.ActiveExpertAreaControl.wrappingGrid.ZoomFitting)
-                    {
-                        this.ExpertView.ActiveExpertAreaControl.wrappingGrid.ZoomFitting = false;
-                    }
-                }
 
                 this.MainPanel.Visible = true;
                 this.MainPanel.Dock = DockStyle.Fill;
@@ -241,8 +232,7 @@ namespace TELLAVEL.EditorX.Controller
                 this.ExpertView.IsDebugMarkerVisible = this.IsDebugEnabled;
                 this.ExpertView.IsSnapBarVisible = this.IsDebugEnabled;
 
-                this.ExpertView.ActiveExpertAreaControl.wrappingGrid.DisplayVerticalDebugMarker(this.IsDebugEnabled);
-                this.ExpertView.ActiveExpertAreaControl.wrappingGrid.SelectRows();
+                this.ExpertView.ActiveExpertAreaControl.GetGrid().RefreshDebugMarkers(this.IsDebugEnabled);
                 this.ExpertView.PaintDisableCommands();
                 RegisterEVEvents();
                 RestorePanelPosition();

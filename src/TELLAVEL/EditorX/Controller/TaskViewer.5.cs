@@ -159,7 +159,7 @@ namespace TELLAVEL.EditorX.Controller
             try
             {
                 int lineIndex = 0;
-                lineIndex = this.ExpertView.ActiveExpertAreaControl.e9S5YAiRu().e8YhQjMWA();
+                lineIndex = this.ExpertView.ActiveExpertAreaControl.GetCaret().GetLine();
                 this.ExpertView.InsertCommand(lineIndex, command);
                 RaiseUpdateTaskEvent();
             }
