@@ -401,7 +401,7 @@ namespace TELLAVEL.EditorX.Controller
                     {
                         return;
                     }
-                    ExpertView.ToggleSnapPoint();
+                    ToggleExpertPoint(true);
                 }
             }
 
@@ -421,7 +421,7 @@ namespace TELLAVEL.EditorX.Controller
                     {
                         return;
                     }
-                    ExpertView.ToggleBreakPoint();
+                    ToggleExpertPoint(false);
                 }
             }
         }

@@ -5,6 +5,7 @@ namespace TELLAVEL.EditorX.Controller
     using System.Drawing;
     using System.Windows.Forms;
     using Automation.Common;
+    using Automation.Core.TaskModel.CommandModel;
     using TA.CustomControls;
     using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
     using TELLAVEL.EditorX.Controller.Normal_View;
@@ -195,6 +196,30 @@ namespace TELLAVEL.EditorX.Controller
             button.Click += click;
             this.ToolBarPanel.Controls.Add(button);
             return button;
+        }
+
+        /// <summary>
+        /// Toggles the snap point (snapPoint true) or the breakpoint of the command on the expert
+        /// view's caret line: the command's flag flips and the view rebuilds its markers from the
+        /// flags. A caret below the last command does nothing.
+        /// </summary>
+        private void ToggleExpertPoint(bool snapPoint)
+        {
+            int line = this.ExpertView.ActiveExpertAreaControl.GetCaret().GetLine();
+            if (line < 0 || line >= this.ExpertView.Task.Commands.Count)
+            {
+                return;
+            }
+            ICommand command = this.ExpertView.Task.Commands[line];
+            if (snapPoint)
+            {
+                command.HasSnapPoint = !command.HasSnapPoint;
+            }
+            else
+            {
+                command.HasBreakPoint = !command.HasBreakPoint;
+            }
+            this.ExpertView.ActiveExpertAreaControl.GetGrid().RefreshDebugMarkers(true);
         }
 
         /// <summary>
