@@ -79,7 +79,7 @@ namespace ExpertEditor
             {
                 if (txtValue.StartsWith(str))
                 {
-                    evShowFunctionTooltip(this, new MarkerEventArgs(new BreakpointMarker(Context, new WordLocation(GetTextBuffer().GetColumn(), GetTextBuffer().GetLine()))));
+                    evShowFunctionTooltip?.Invoke(this, new MarkerEventArgs(new BreakpointMarker(Context, new WordLocation(GetTextBuffer().GetColumn(), GetTextBuffer().GetLine()))));
                     base.OnKeyPress(e);
                     HandleCharInput(e.KeyChar);
                     return;
@@ -205,7 +205,7 @@ namespace ExpertEditor
                         if (bConditionCheck)
                         {
                             GetTextBuffer().SetPosition(new WordLocation(0, iTemp));
-                            evCommandModification(null, null);
+                            evCommandModification?.Invoke(null, null);
                         }
                         return;
 
