@@ -4,7 +4,7 @@ namespace eJPZdvFPFwXcVjNTy8V
     /// How the document is edited beyond inserting and removing text: the search for the bracket
     /// that matches another.
     /// </summary>
-    internal class HighlightingStrategyFactory
+    internal partial class HighlightingStrategyFactory
     {
         /// <summary>
         /// Searches back from offset for the open bracket that is not closed before offset;
@@ -60,30 +60,6 @@ namespace eJPZdvFPFwXcVjNTy8V
             }
 
             return -1;
-        }
-
-        /// <summary>
-        /// Called by the editor after a character was typed on a line. A line break gives the new
-        /// line the leading blanks of the line before it, when it has none of its own.
-        /// </summary>
-        public void OnCommandEdited(ExpertEditor.ExpertEditorControl editor, int line, int offset, char typed)
-        {
-            if (typed != '\n' || line <= 0 || line >= editor.Context.GetLineCount())
-            {
-                return;
-            }
-
-            string previous = editor.Context.GetText(editor.Context.GetLine(line - 1));
-            string indent = previous.Substring(0, previous.Length - previous.TrimStart(' ', '\t').Length);
-            App.Editor.Sections.TextSection current = editor.Context.GetLine(line);
-            string text = editor.Context.GetText(current);
-            if (indent.Length == 0 || (text.Length > 0 && (text[0] == ' ' || text[0] == '\t')))
-            {
-                return;
-            }
-
-            editor.Context.InsertString(current.GetOffset(), indent);
-            editor.GetTextBuffer().SetPosition(new TELLAVEL.EditorX.Controller.WordLocation(editor.GetTextBuffer().GetColumn() + indent.Length, line));
         }
     }
 }
