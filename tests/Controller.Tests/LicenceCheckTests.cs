@@ -1,4 +1,8 @@
+using System;
 using System.ComponentModel;
+using AdvancedDataGridView;
+using TELLAVEL.EditorX.Controller;
+using TELLAVEL.EditorX.Controller.Resources;
 using LicenseProviders;
 using Xunit;
 
@@ -15,6 +19,14 @@ namespace TA.EditorX.Controller.Tests
         public void CheckRefusesWithNoLicenceInstalled()
         {
             Assert.Throws<LicenseException>(() => LicenseManager.Validate(typeof(Licensed)));
+        }
+
+        [Fact]
+        public void ViewerPartsUnderTheCheckRefuseToStart()
+        {
+            Assert.IsType<LicenseException>(Assert.Throws<TypeInitializationException>(() => new VisualizePctBoxControl()).InnerException);
+            Assert.Throws<TypeInitializationException>(() => new TreeGridColumn());
+            Assert.Throws<TypeInitializationException>(() => Icons.Icon0);
         }
     }
 }

@@ -6,7 +6,6 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using AdvancedDataGridView;
 using Automation.Common;
 using Automation.Core.TaskModel;
 using TA.CustomControls;
@@ -114,14 +113,6 @@ namespace TA.EditorX.Controller.Tests
             PressViewStrip(10);
             Assert.False(viewer.IsVisualize);
             Assert.True(viewer.NormalView.Visible);
-        }
-
-        [Fact]
-        public void LicensedPartsRefuseToStartWithoutALicence()
-        {
-            Assert.ThrowsAny<Exception>(() => new VisualizePctBoxControl());
-            Assert.ThrowsAny<Exception>(() => new TreeGridColumn());
-            Assert.ThrowsAny<Exception>(() => TELLAVEL.EditorX.Controller.Resources.Icons.Icon0);
         }
 
         // ---- editing commands ----
