@@ -42,13 +42,41 @@ namespace LicenseProviders
 		/// </summary>
 		public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
 		{
+			return exOh5ZxSy(context, type, instance, allowExceptions, false, false, false, "", "", null, false, false, false);
+		}
+
+		/// <summary>
+		/// The check behind every licence operation. deactivate and reactivate ask the licence
+		/// server (stubs/LicenseServer.cs), which always refuses; licenseData given with
+		/// validateOnly is only verified, with store it also becomes the licence file; otherwise the
+		/// installed licence file is verified.
+		/// </summary>
+		internal License exOh5ZxSy(LicenseContext context, Type type, object instance, bool allowExceptions, bool silent, bool deactivate, bool reactivate, string activationKey, string serverAddress, byte[] licenseData, bool floating, bool validateOnly, bool store)
+		{
 			lock (LicenseLock)
 			{
+				if (deactivate || reactivate)
+				{
+					LicenseActivation.LicenseActivator.LastResult = LicenseServer.Request(activationKey, deactivate);
+					return null;
+				}
+				if (licenseData != null)
+				{
+					if (!new LicenseInfo().VerifyAndLoad(licenseData))
+						return null;
+					if (store)
+					{
+						File.WriteAllBytes(LicenseFilePath(), licenseData);
+						LicenseHashing.LicenseBytesStore.LicenseData = licenseData;
+						IsLoaded = false;
+					}
+					return new ActivationLicense(type.FullName);
+				}
 				if (!IsLoaded)
 				{
 					IsLoaded = true;
-					CachedPath = Path.ChangeExtension(typeof(ActivationKeyProvider).Assembly.Location, ".license");
-					if (File.Exists(CachedPath))
+					IsInitialized = false;
+					if (File.Exists(LicenseFilePath()))
 					{
 						KeyBlob = File.ReadAllBytes(CachedPath);
 						IsInitialized = new LicenseInfo().VerifyAndLoad(KeyBlob);
@@ -58,6 +86,24 @@ namespace LicenseProviders
 					return new ActivationLicense(type.FullName);
 			}
 			return null;
+		}
+
+		private static string LicenseFilePath()
+		{
+			CachedPath = Path.ChangeExtension(typeof(ActivationKeyProvider).Assembly.Location, ".license");
+			return CachedPath;
+		}
+
+		internal static void ShowMessage(string text)
+		{
+			System.Windows.Forms.MessageBox.Show(text);
+		}
+
+		/// <summary>The deactivation options as the key sent to the licence server: one digit each.</summary>
+		internal static string BuildActivationKey(bool option1, bool option2, bool option3, bool option4, bool option5, bool option6)
+		{
+			bool[] options = { option1, option2, option3, option4, option5, option6 };
+			return string.Concat(Array.ConvertAll(options, o => o ? "1" : "0"));
 		}
 
 		internal static RSACryptoServiceProvider LoadVerificationKey(string keyXml)

@@ -1,8 +1,5 @@
-using System;
 using System.ComponentModel;
-using AdvancedDataGridView;
-using TELLAVEL.EditorX.Controller;
-using TELLAVEL.EditorX.Controller.Resources;
+using LicenseHashing;
 using LicenseProviders;
 using Xunit;
 
@@ -22,11 +19,12 @@ namespace TA.EditorX.Controller.Tests
         }
 
         [Fact]
-        public void ViewerPartsUnderTheCheckRefuseToStart()
+        public void UnsignedLicenceDataIsNeitherAcceptedNorStored()
         {
-            Assert.IsType<LicenseException>(Assert.Throws<TypeInitializationException>(() => new VisualizePctBoxControl()).InnerException);
-            Assert.Throws<TypeInitializationException>(() => new TreeGridColumn());
-            Assert.Throws<TypeInitializationException>(() => Icons.Icon0);
+            byte[] data = { 4, 0, 0, 0, 1, 2, 3, 4, 5, 6, 7 };
+            Assert.False(LicenseBytesStore.ValidateLicenseData(data));
+            Assert.Empty(LicenseBytesStore.StoreLicenseData(data));
+            Assert.Throws<LicenseException>(() => LicenseManager.Validate(typeof(Licensed)));
         }
     }
 }
