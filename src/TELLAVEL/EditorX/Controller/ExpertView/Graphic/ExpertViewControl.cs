@@ -449,7 +449,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             this.expertViewStatusBar.SendToBack();
             // Items are added only when there are fewer than three, so repeated calls do not
             // duplicate them. Index 0 is the label later overwritten with line and column, 1 is a
-            // separator, and 2 is the hidden status text used by SetStatusText.
+            // separator, and 2 is the status text of SetStatusText, hidden while it is empty.
             if (expertViewStatusBar.Items.Count < 3)
             {
                 ToolStripStatusLabel statusBarPanel2 = new ToolStripStatusLabel();
