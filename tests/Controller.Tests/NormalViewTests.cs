@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Automation.Core.TaskModel;
@@ -138,6 +141,23 @@ namespace TA.EditorX.Controller.Tests
             Assert.Equal(1, managerUpdates);
             Assert.Equal(1, added);
             Assert.Equal(TaskActions.Update, Assert.Single(updates));
+        }
+
+        [Fact]
+        public void AvatarsOfTheTaskAreListedAndTheirLoadingEnds()
+        {
+            using (Bitmap bitmap = new Bitmap(4, 4))
+            using (MemoryStream stream = new MemoryStream())
+            {
+                bitmap.Save(stream, ImageFormat.Png);
+                task.LocalAvatar.Avatars.Add("Ok", stream.ToArray());
+            }
+            view.DisplayAvatarManager();
+            view.AvatarRepositoryIndex = 0;
+            Assert.Equal(0, view.AvatarRepositoryIndex);
+            view.StopAvatarLoading();
+            while (view.IsAvatarLoading())
+                Application.DoEvents();
         }
     }
 }

@@ -113,12 +113,20 @@ namespace TELLAVEL.EditorX.Controller.AvatarRepository
                     continue;
                 }
                 string key = avatar.Key;
-                BeginInvoke(new MethodInvoker(delegate()
+                try
                 {
-                    images.Images.Add(key, thumbnail);
-                    if (list.Items.ContainsKey(key))
-                        list.Items[key].ImageKey = key;
-                }));
+                    BeginInvoke(new MethodInvoker(delegate()
+                    {
+                        images.Images.Add(key, thumbnail);
+                        if (list.Items.ContainsKey(key))
+                            list.Items[key].ImageKey = key;
+                    }));
+                }
+                catch (InvalidOperationException)
+                {
+                    // The control was closed while loading.
+                    return;
+                }
             }
         }
 
