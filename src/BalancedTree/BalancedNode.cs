@@ -1,0 +1,20 @@
+namespace e9r2BMorb6pP0R6RcGn
+{
+	/// <summary>
+	/// A node of the red-black tree whose owner IBalancedTreeOps tells about rotations and changed
+	/// children.
+	/// </summary>
+	internal sealed class BalancedNode<T>
+	{
+		internal BalancedNode<T> Left;
+		internal BalancedNode<T> Right;
+		internal BalancedNode<T> Parent;
+		internal T Value;
+		internal bool IsRed;
+
+		internal BalancedNode(T value)
+		{
+			Value = value;
+		}
+	}
+}
