@@ -85,7 +85,9 @@ namespace TA.EditorX.Controller.Tests
         public void ShowsTheTaskReadFromTheFileInTheNormalView()
         {
             Assert.Equal(5, Count);
-            Assert.Equal("Keystrokes.Send(Keys=\"Hello from the sample task\")", viewer.Task.Commands[1].FullInputText);
+            string[] rows = viewer.GetSaveAsTextEventData();
+            Assert.Equal(5, rows.Length);
+            Assert.Contains("Keystrokes.Send(Keys=\"Hello from the sample task\")", rows[1]);
             Assert.Equal(string.Empty, viewer.OpenTask());
             Assert.True(viewer.NormalView.Visible);
             Assert.Equal(ViewModes.Normal, viewer.GetTaskViewerStatus().ViewMode);
