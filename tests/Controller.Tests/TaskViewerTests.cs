@@ -190,6 +190,20 @@ namespace TA.EditorX.Controller.Tests
         }
 
         [Fact]
+        public void SnapPointTogglesAndAsksTheHostToEnableDebugging()
+        {
+            List<bool> requests = new List<bool>();
+            viewer.onDebugEnabled += enable => requests.Add(enable);
+            viewer.Task.Commands[0].AllowSnap = true;
+            viewer.SelectErrorHandler(0, false);
+            viewer.ToggleSnapPoint();
+            Assert.True(viewer.Task.Commands[0].HasSnapPoint);
+            Assert.Equal(new[] { true }, requests);
+            viewer.ToggleSnapPoint();
+            Assert.False(viewer.Task.Commands[0].HasSnapPoint);
+        }
+
+        [Fact]
         public void RunFromThisStepTellsTheHostTheStep()
         {
             List<int> steps = new List<int>();
@@ -206,8 +220,22 @@ namespace TA.EditorX.Controller.Tests
             Assert.True(viewer.IsDebugEnabled);
             Assert.True(viewer.NormalView.IsDebugEnabled);
             viewer.RefreshDebugLine(2);
+            viewer.EnableDisableBreakPoints(false);
+            Assert.False(viewer.NormalView.IsShowBreakPoints);
             viewer.EnableDisableDebug(false);
             Assert.False(viewer.NormalView.IsDebugEnabled);
+        }
+
+        [Fact]
+        public void ManagersOpenBesideTheNormalView()
+        {
+            viewer.DisplayVariableManager();
+            Assert.True(viewer.NormalView.VariableManager.Visible);
+            viewer.DisplayErrorManager();
+            Assert.True(viewer.NormalView.ErrorManager.Visible);
+            Assert.False(viewer.NormalView.VariableManager.Visible);
+            viewer.DisplayAvatarManager();
+            Assert.True(viewer.NormalView.AvatarManager.Visible);
         }
 
         [Fact]
