@@ -10,7 +10,6 @@ namespace e9r2BMorb6pP0R6RcGn
 		internal BalancedNode<T> Right;
 		internal BalancedNode<T> Parent;
 		internal T Value;
-		internal bool IsRed;
 
 		internal BalancedNode(T value)
 		{

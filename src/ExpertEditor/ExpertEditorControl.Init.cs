@@ -34,9 +34,7 @@ namespace ExpertEditor
         /// <summary>True once a handler has answered the request.</summary>
         public bool IsCancelled() { return cancelled; }
         public void ShowTipAfterDelay() { showAfterDelay = true; }
-        public bool GetShowAfterDelay() { return showAfterDelay; }
         public int GetOffset() { return offset; }
-        public string GetInfoTip() { return infoTip; }
         public void SetInfoTip(string text)
         {
             infoTip = text;

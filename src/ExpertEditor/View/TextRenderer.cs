@@ -40,24 +40,19 @@ internal class TextRenderer
     public void SetDebugMode(bool value) { debugMode = value; }
 
     public bool AllowCaretBeyondLineEnd() { return allowCaretBeyondLineEnd; }
-    public void SetAllowCaretBeyondLineEnd(bool value) { allowCaretBeyondLineEnd = value; }
     public bool HideCursorWhileTyping() { return hideCursorWhileTyping; }
     /// <summary>Design mode makes the read-only markers block edits.</summary>
     public bool IsDesignMode() { return designMode; }
-    public void SetDesignMode(bool value) { designMode = value; }
     public bool IsRulerVisible() { return rulerVisible; }
-    public void SetRulerVisible(bool value) { rulerVisible = value; }
     public bool IsWheelReversed() { return wheelReversed; }
     public bool IsZoomEnabled() { return zoomEnabled; }
     /// <summary>Shows the row margin (RowHighlightMargin).</summary>
     public bool IsActive() { return active; }
-    public void SetActive(bool value) { active = value; }
     public bool GetHighlightLines() { return highlightLines; }
     /// <summary>Cut and copy without a selection take the whole caret line.</summary>
     public bool IsWholeLineDelete() { return wholeLineDelete; }
     /// <summary>The edit mode: normal, or editing a name in place.</summary>
     public ExpertModes GetMode() { return mode; }
-    public void SetMode(ExpertModes value) { mode = value; }
     /// <summary>Whether the bracket before or after the caret is matched.</summary>
     public BracketMatchingStyle eh3bD9kJMK() { return bracketMatching; }
     public TextRenderingHint GetRenderingHint() { return renderingHint; }

@@ -168,12 +168,6 @@ namespace Automation.Core.TaskModel
             return Save(filePath, password, whileEditingTask, whileRunningTask);
         }
 
-        /// <summary>True when the password is the one the task is protected with.</summary>
-        public bool CheckPassword(string password)
-        {
-            return string.IsNullOrEmpty(Properties.PasswordHash) || Properties.PasswordHash == HashPassword(password);
-        }
-
         /// <summary>Reads a task file written by Save.</summary>
         public static Task Load(string filePath)
         {
