@@ -11,12 +11,10 @@ namespace e5p0H1RUR0Eyu2k6DOt
     /// </summary>
     internal class MarkerCollection
     {
-        private readonly TextBuffer document;
         private readonly List<TextMarker> markers = new List<TextMarker>();
 
         public MarkerCollection(TextBuffer document)
         {
-            this.document = document;
         }
 
         public IList<TextMarker> GetMarkers() => markers.AsReadOnly();

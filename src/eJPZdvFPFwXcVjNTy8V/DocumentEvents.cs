@@ -14,14 +14,12 @@ namespace eJPZdvFPFwXcVjNTy8V
     /// </summary>
     internal class StyleChangedEventArgs : EventArgs
     {
-        private readonly TextBuffer document;
         private readonly int offset;
         private readonly int length;
         private readonly string text;
 
         public StyleChangedEventArgs(TextBuffer document, int offset, int length, string text)
         {
-            this.document = document;
             this.offset = offset;
             this.length = length;
             this.text = text;
@@ -40,15 +38,11 @@ namespace eJPZdvFPFwXcVjNTy8V
     /// </summary>
     internal class LocationChangedEventArgs : EventArgs
     {
-        private readonly TextBuffer document;
         private readonly TextSection section;
-        private readonly int moved;
 
         public LocationChangedEventArgs(TextBuffer document, TextSection section, int moved)
         {
-            this.document = document;
             this.section = section;
-            this.moved = moved;
         }
 
         public TextSection GetSection() => section;
@@ -60,13 +54,11 @@ namespace eJPZdvFPFwXcVjNTy8V
     /// </summary>
     internal class LineChangeEventArgs : EventArgs
     {
-        private readonly TextBuffer document;
         private readonly int firstLineIndex;
         private readonly int lines;
 
         public LineChangeEventArgs(TextBuffer document, int firstLineIndex, int lines)
         {
-            this.document = document;
             this.firstLineIndex = firstLineIndex;
             this.lines = lines;
         }

@@ -8,14 +8,10 @@ namespace eJPZdvFPFwXcVjNTy8V
     /// </summary>
     internal class ExpertController
     {
-        private readonly TextBuffer document;
-        private readonly ModelServices lines;
         private readonly List<BreakpointMarker> breakpoints = new List<BreakpointMarker>();
 
         public ExpertController(TextBuffer document, ModelServices lines)
         {
-            this.document = document;
-            this.lines = lines;
         }
 
         public event MarkerEventHandler BreakpointAdded;

@@ -15,7 +15,6 @@ namespace TELLAVEL.EditorX.UI
     /// </summary>
     public class BaseCommandUI : Form
     {
-        private readonly ICommand command;
         private readonly SaveFile saveFile;
         private readonly Dictionary<IParameter, Control> editors = new Dictionary<IParameter, Control>();
         private readonly Panel body = new Panel();
@@ -31,7 +30,6 @@ namespace TELLAVEL.EditorX.UI
 
         public BaseCommandUI(ICommand command)
         {
-            this.command = command;
             this.Text = Routines.GetActionName(command.Group, command.Name);
             int top = 8;
             foreach (IParameter parameter in command.Parameters)
