@@ -12,6 +12,9 @@ using TA.CustomControls;
 using TELLAVEL.EditorX.Controller;
 using Xunit;
 
+// Windows Forms under Mono is not safe for controls made on several threads at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TA.EditorX.Controller.Tests
 {
     /// <summary>
