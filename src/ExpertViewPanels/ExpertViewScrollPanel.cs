@@ -594,7 +594,8 @@ namespace ExpertViewPanels
                             catch (Exception ex)
                             {
                                 Log.Write(Log.Modules.WCKEYPEDITOR, Log.LogTypes.Error, "Unable to Get Word Count in Word Counter", string.Empty, ex);
-
+                                // Nothing was consumed, so the count reached so far is returned.
+                                return n;
                             }
                         }
                         else
