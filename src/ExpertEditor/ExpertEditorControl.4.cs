@@ -354,8 +354,8 @@ namespace ExpertEditor
 
             BeginBatchUpdate();
             // The insert and any edits made by the OnCommandEdited listeners form one undo step.
-            // EndGroup runs in the finally block so a throwing handler cannot leave the group
-            // open.
+            // EndBatchUpdate and EndGroup run in the finally block so a throwing handler cannot
+            // leave the update or the group open.
             Context.GetUndoStack().BeginGroup();
             try
             {
@@ -377,10 +377,10 @@ namespace ExpertEditor
                 int line = GetTextBuffer().GetLine();
                 // Raised even when a key handler consumed the character and nothing was inserted.
                 Context.HighlightingService.OnCommandEdited(this, line, Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation()), c);
-                EndBatchUpdate();
             }
             finally
             {
+                EndBatchUpdate();
                 Context.GetUndoStack().EndGroup();
             }
         }
