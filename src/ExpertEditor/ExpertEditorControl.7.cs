@@ -369,7 +369,9 @@ namespace ExpertEditor
 			int lineBefore = this.GetTextBuffer().GetLine();
 			TextSection line = Context.GetLine (lineBefore);
 			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
-			Context.InsertString (posBefore, s);
+			// As many characters of the line as s holds are replaced; what reaches past the line
+			// end is appended.
+			Context.Replace (posBefore, Math.Max(0, Math.Min(s.Length, line.GetOffset() + line.GetLength() - posBefore)), s);
 			if(!dontStartUpdate)
 			{				
 				EndBatchUpdate();
