@@ -663,7 +663,7 @@ namespace ExpertEditor
 			if (EditorContext.Parameters == null) return false;
 			if (EditorContext.Parameters.Count <= 0) return false;
 			if (GetExpertView().Task == null) return false;
-			if (GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Parameters == null) return false;
+			if (GetTextBuffer().GetLine() >= GetExpertView().Task.Commands.Count || GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Parameters == null) return false;
 			if(EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String)
 			{
 				// Only the last parameter key is compared, case-insensitively, and only in a
