@@ -336,7 +336,7 @@ namespace ExpertEditor
 			this.contextMenu.MenuItems[14].Enabled = !Context.IsReadOnly();
 			this.contextMenu.MenuItems[15].Enabled = !Context.IsReadOnly();
 			this.contextMenu.MenuItems[16].Enabled = !Context.IsReadOnly();
-			this.contextMenu.MenuItems[18].Enabled = !Context.IsReadOnly();
+			this.contextMenu.MenuItems[19].Enabled = !Context.IsReadOnly();
 		}
 
 		void AutoIndentClicked(Object sender, EventArgs e)
