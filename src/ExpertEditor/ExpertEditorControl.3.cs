@@ -414,7 +414,8 @@ namespace ExpertEditor
                 Context.GetBreakpointManager().AddBreakpoint(snapPoint);
                 // Paints the margin at once with the owner's graphics, so the new marker shows
                 // without waiting for a repaint.
-                control.Paint(control.GetOwner().CreateGraphics(), control.GetOwner().DisplayRectangle);
+                using (Graphics g = control.GetOwner().CreateGraphics())
+                    control.Paint(g, control.GetOwner().DisplayRectangle);
                 GetExpertView().Task.Commands[position.Line].HasSnapPoint = true;
                 BreakPointDisplay();
                 return;
@@ -494,7 +495,8 @@ namespace ExpertEditor
             BreakpointMarker CBreakPoint = new BreakpointMarker(Context, p);
             CBreakPoint.Kind = ModuleLoader.DecryptPayloadString(8986);
             Context.GetBreakpointManager().AddBreakpoint(CBreakPoint);
-            projectPointLimiter.Paint(projectPointLimiter.GetOwner().CreateGraphics(), projectPointLimiter.GetOwner().DisplayRectangle);
+            using (Graphics g = projectPointLimiter.GetOwner().CreateGraphics())
+                projectPointLimiter.Paint(g, projectPointLimiter.GetOwner().DisplayRectangle);
             GetExpertView().Task.Commands[p.Line].HasBreakPoint = true;
             Context.GetUndoStack().BeginGroup();
             Context.GetUndoStack().Push(new SetBreakPointAction(Context, p.Line, false));

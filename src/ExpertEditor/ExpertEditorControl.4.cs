@@ -89,7 +89,8 @@ namespace ExpertEditor
                             InvalidateLine(variableToCheck);
                             // Repaints the margin at once instead of waiting for the next paint
                             // message.
-                            breakPointMargin.Paint(breakPointMargin.GetOwner().CreateGraphics(), breakPointMargin.GetOwner().DisplayRectangle);
+                            using (Graphics g = breakPointMargin.GetOwner().CreateGraphics())
+                                breakPointMargin.Paint(g, breakPointMargin.GetOwner().DisplayRectangle);
                         }
                         catch (Exception ex) { Log.Write(Log.Modules.ProvidersModule, Log.LogTypes.Error, ModuleLoader.DecryptPayloadString(9034), string.Empty, ex); Console.WriteLine(ex); }
                     }
@@ -101,7 +102,8 @@ namespace ExpertEditor
                         snipserService.Kind = ModuleLoader.DecryptPayloadString(9078);
                         Context.GetBreakpointManager().AddBreakpoint(snipserService);
                         InvalidateLine(variableToCheck);
-                        overlayRegion.Paint(overlayRegion.GetOwner().CreateGraphics(), overlayRegion.GetOwner().DisplayRectangle);
+                        using (Graphics g = overlayRegion.GetOwner().CreateGraphics())
+                            overlayRegion.Paint(g, overlayRegion.GetOwner().DisplayRectangle);
                     }
 
                     if ((command.IsDisabled == true))
