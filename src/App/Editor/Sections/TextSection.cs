@@ -143,11 +143,11 @@ namespace App.Editor.Sections
         {
             if (IsEmpty)
             {
-                return "{-Invalid- length: " + GetLength() + " startOffset: " + SpanEnd + " endOffset: " + spanStart + "}";
+                return "{-Invalid- length: " + GetLength() + " startOffset: " + spanStart + " endOffset: " + SpanEnd + "}";
             }
             else
             {
-                return "{Type: " + GetStateStart() + " offset: " + GetOffset() + " length: " + GetLength() + " startOffset: " + SpanEnd + " endOffset: " + spanStart + "}";
+                return "{Type: " + GetStateStart() + " offset: " + GetOffset() + " length: " + GetLength() + " startOffset: " + spanStart + " endOffset: " + SpanEnd + "}";
             }
         }
 
