@@ -151,7 +151,7 @@ namespace TELLAVEL.EditorX.Controller
                         this.NormalView.RefreshView();
                         this.NormalView.RaiseUpdateTaskEvent();
                         this.thumbnailPanel.Refresh();
-                        this.isModified = false;
+                        this.isModified = true;
                         // After a delete, the first thumbnail is only recoloured, and
                         // pendingImageIndex keeps its earlier value.
                         if (this.thumbnailPanel.Controls.Count > 0)
