@@ -805,7 +805,7 @@ namespace TELLAVEL.EditorX.Controller
                     // The counter advances for every command, including those without a snap
                     // image, so LineNo keeps the command's 1-based position. For example, if only
                     // the third command has an image, its box shows "3" and its Tag is
-                    // "<EventData>|Command3".
+                    // "<EventData>|3".
                     counter++;
                     bmp_1 = com.GetSnapImage();
                     if (bmp_1 != null)
@@ -816,7 +816,7 @@ namespace TELLAVEL.EditorX.Controller
                         pctBox.VisualizeImage = bmp;
                         pctBox.LineNo = counter.ToString();
                         pctBox.Visible = true;
-                        pctBox.Tag = com.EventData + "|Command" + counter;
+                        pctBox.Tag = com.EventData + "|" + counter;
                         pctBox.Click += new EventHandler(SelectControl);
 
                         pctBox.Controls["pctVisualize"].Click += new EventHandler(OnPictureBoxClick);
