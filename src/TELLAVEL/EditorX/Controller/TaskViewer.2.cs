@@ -133,12 +133,13 @@ namespace TELLAVEL.EditorX.Controller
                                     visualizePctBoxControl3 = (VisualizePctBoxControl)this.thumbnailPanel.Controls[i];
                                     // Renumbers every thumbnail from this position to the end,
                                     // including the one about to be removed, so that each LineNo
-                                    // still matches its command's position after RemoveAt shifts
-                                    // the list. For example, with thumbnails 1 to 5 and number 3
-                                    // removed, the labels 3, 4 and 5 become 2, 3 and 4. Later red
-                                    // thumbnails in the same pass then resolve to the correct
-                                    // index.
+                                    // and the number ending its Tag still match their command's
+                                    // position after RemoveAt shifts the list. For example, with
+                                    // thumbnails 1 to 5 and number 3 removed, the labels 3, 4 and
+                                    // 5 become 2, 3 and 4. Later red thumbnails in the same pass
+                                    // then resolve to the correct index.
                                     visualizePctBoxControl3.LineNo = checked((Convert.ToInt16(visualizePctBoxControl3.LineNo.ToString().Substring(visualizePctBoxControl3.LineNo.IndexOf(ModuleLoader.DecryptPayloadString(64664)) + 1).Trim()) - 1).ToString());
+                                    visualizePctBoxControl3.Tag = visualizePctBoxControl3.Tag.ToString().Substring(0, visualizePctBoxControl3.Tag.ToString().LastIndexOf('|') + 1) + visualizePctBoxControl3.AbsoluteLineNo;
                                 }
                                 visualizePctBoxControl3 = (VisualizePctBoxControl)this.thumbnailPanel.Controls[num];
                                 this.thumbnailPanel.Controls.Remove(visualizePctBoxControl3);
