@@ -262,6 +262,7 @@ namespace TA.EditorX.Controller.Tests
             viewer.DeleteCommand();
             Assert.Equal(string.Empty, viewer.SaveTask(false, viewer.Task));
             Assert.Equal(4, Task.Load(viewer.Task.FilePath).Commands.Count);
+            Assert.True(Directory.Exists(Path.Combine(root, "Snap Images", "Tasks", "sample.task")));
         }
 
         [Fact]

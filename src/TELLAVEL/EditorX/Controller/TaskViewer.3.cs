@@ -38,11 +38,13 @@ namespace TELLAVEL.EditorX.Controller
                 }
 
                 // The target folder is rebuilt from FilePath on every call, so moving or renaming
-                // the task file changes where later images go.
+                // the task file changes where later images go. A "Snap Images" folder beside the
+                // first folder whose name starts with "Task" repeats the rest of the path, so
+                // "X\Tasks\a.task" saves into "X\Snap Images\Tasks\a.task".
                 string strPath = objTask.FilePath;
-                strPath = strPath.Substring(0, strPath.IndexOf("Task") + 1);
-                strPath += @"""Snap Images";
-                strPath += objTask.FilePath.Substring(objTask.FilePath.IndexOf("Task") + 1);
+                strPath = strPath.Substring(0, strPath.IndexOf("Task"));
+                strPath += "Snap Images" + Path.DirectorySeparatorChar;
+                strPath += objTask.FilePath.Substring(objTask.FilePath.IndexOf("Task"));
 
                 // Directory.CreateDirectory creates every missing level of the path, not only the
                 // last one.
