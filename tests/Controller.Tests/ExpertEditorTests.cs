@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Windows.Forms;
 using eJPZdvFPFwXcVjNTy8V;
 using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
 using Xunit;
@@ -37,6 +38,21 @@ namespace TA.EditorX.Controller.Tests
             options.SetDebugMode(true);
             Assert.True(document.IsInDebugMode());
             Assert.Same(options, document.GetOptions());
+        }
+
+        /// <summary>
+        /// A custom error shows the number after its line marker in the line column, which a
+        /// double-click reads to go to that line.
+        /// </summary>
+        [Fact]
+        public void CustomErrorShowsTheLineItNames()
+        {
+            using (OutputWindow window = new OutputWindow())
+            {
+                window.AddCustomError("Trigger", "Error in TriggerLine 12 of the task");
+                ListView list = (ListView)window.Controls.Find("lvErrors", false)[0];
+                Assert.Equal("12", list.Items[0].Text);
+            }
         }
     }
 }

@@ -164,11 +164,13 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 			{
 				if (errorDescription.IndexOf("TriggerLine") != -1)
 				{
+					// The row is the word between the space that ends the 11-letter marker and the
+					// next space.
 					row =
 						errorDescription.Substring(
-							errorDescription.IndexOf(' ', errorDescription.IndexOf("TriggerLine") + 4),
-							errorDescription.IndexOf(' ', errorDescription.IndexOf("TriggerLine") + 5) -
-							errorDescription.IndexOf(' ', errorDescription.IndexOf("TriggerLine") + 4)).Trim();
+							errorDescription.IndexOf(' ', errorDescription.IndexOf("TriggerLine") + 11),
+							errorDescription.IndexOf(' ', errorDescription.IndexOf("TriggerLine") + 12) -
+							errorDescription.IndexOf(' ', errorDescription.IndexOf("TriggerLine") + 11)).Trim();
 				}
 			}
 			catch
