@@ -1079,7 +1079,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 else
                 {
                     Task.Commands.Insert(index + 1, icmd);
-                    ActiveExpertAreaControl.GetCaret().SetPosition(new WordLocation(ActiveExpertAreaControl.GetGrid().Context.GetLineSections()[ActiveExpertAreaControl.GetCaret().GetLine()].GetLength(), index));
+                    ActiveExpertAreaControl.GetCaret().SetPosition(new WordLocation(ActiveExpertAreaControl.GetGrid().Context.GetLineSections()[index].GetLength(), index));
                     ActiveExpertAreaControl.GetGrid().InsertText("\n");
                     ActiveExpertAreaControl.GetGrid().InsertText(icmd.FullInputText);
                 }
