@@ -123,8 +123,8 @@ namespace TELLAVEL.EditorX.Controller
                     // breakpoints stay behind for text that is gone.
                     this.ExpertView.ActiveExpertAreaControl.GetGrid().ResetText();
                     ExpertView.ActiveExpertAreaControl.GetGrid().Text = "";
-                    ExpertView.ActiveExpertAreaControl.GetGrid().RefreshDebugMarkers(this.IsDebugEnabled);
                     ExpertView.ActiveExpertAreaControl.GetGrid().Context.GetBreakpointManager().GetBreakpoints().Clear();
+                    ExpertView.ActiveExpertAreaControl.GetGrid().RefreshDebugMarkers(this.IsDebugEnabled);
                     ExpertView.Refresh();
                     // Refreshes the error list so errors from the cleared text no longer show.
                     ExpertView.outputWindow.RefreshErrors();
