@@ -135,6 +135,7 @@ namespace TELLAVEL.EditorX.Controller
 
         private void SwitchWithLoading()
         {
+            frmLoading formLoading = null;
             try
             {
                 // Views are not switched while a debug session is running.
@@ -151,7 +152,7 @@ namespace TELLAVEL.EditorX.Controller
                     return;
                 }
 
-                frmLoading formLoading = new frmLoading();
+                formLoading = new frmLoading();
                 formLoading.Show();
                 // Lets the loading form paint before the view switch blocks the UI thread.
                 Application.DoEvents();
@@ -161,13 +162,18 @@ namespace TELLAVEL.EditorX.Controller
                 formLoading.Close();
                 formLoading.Dispose();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                if (formLoading != null) formLoading.Dispose();
+                Log.Write(Log.Modules.Controller, Log.LogTypes.Error, "Error in TaskViewer.SwitchWithLoading().", string.Empty, ex);
+            }
         }
 
         private void RefreshWithLoading() {
+            frmLoading formLoading = null;
             try
             {
-                frmLoading formLoading = new frmLoading();
+                formLoading = new frmLoading();
                 formLoading.Show();
                 Application.DoEvents();
                 ShowExpertView();
@@ -178,7 +184,11 @@ namespace TELLAVEL.EditorX.Controller
                 // take focus away from the editor.
                 this.ExpertView.ActiveExpertAreaControl.GetGrid().Focus();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                if (formLoading != null) formLoading.Dispose();
+                Log.Write(Log.Modules.Controller, Log.LogTypes.Error, "Error in TaskViewer.RefreshWithLoading().", string.Empty, ex);
+            }
         }
 
         private void TrySwitchView() {
