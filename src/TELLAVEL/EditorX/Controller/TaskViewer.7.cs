@@ -225,7 +225,10 @@ namespace TELLAVEL.EditorX.Controller
             this.ToolButton6.ButtonEnabled = false;
             this.ToolButton7.Enabled = true;
             this.ToolButton7.ButtonEnabled = true;
+            Control[] thumbnails = new Control[this.thumbnailPanel.Controls.Count];
+            this.thumbnailPanel.Controls.CopyTo(thumbnails, 0);
             this.thumbnailPanel.Controls.Clear();
+            foreach (Control thumbnail in thumbnails) thumbnail.Dispose();
             this.placeholderLabel.BringToFront();
             this.secondFilterBox.Checked = true;
             this.expertCheckBox.Checked = true;
