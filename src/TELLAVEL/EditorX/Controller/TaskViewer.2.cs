@@ -289,7 +289,7 @@ namespace TELLAVEL.EditorX.Controller
                 }
                 // The Tag is expected as "text|n", where n is the 1-based command number. Any
                 // other shape, including a null Tag, leaves pendingImageIndex unchanged.
-                String[] array = new String[2];
+                String[] array = new String[0];
                 if (selectedControl.Tag != null)
                 {
                     array = selectedControl.Tag.ToString().Split(new Char[]
@@ -351,7 +351,7 @@ namespace TELLAVEL.EditorX.Controller
                 foreach (Control item in this.thumbnailPanel.Controls)
                 {
                     VisualizePctBoxControl visualizePctBoxControl = item as VisualizePctBoxControl;
-                    String[] array = new String[2];
+                    String[] array = new String[0];
                     Boolean flag = visualizePctBoxControl.Tag != null;
                     Boolean flag2 = flag;
                     if (flag2)
@@ -420,7 +420,7 @@ namespace TELLAVEL.EditorX.Controller
                 foreach (Control item in this.thumbnailPanel.Controls)
                 {
                     VisualizePctBoxControl visualizePctBoxControl = item as VisualizePctBoxControl;
-                    String[] array = new String[2];
+                    String[] array = new String[0];
                     Boolean flag = visualizePctBoxControl.Tag != null;
                     Boolean flag2 = flag;
                     if (flag2)
@@ -487,7 +487,7 @@ namespace TELLAVEL.EditorX.Controller
                 foreach (Control item in this.thumbnailPanel.Controls)
                 {
                     VisualizePctBoxControl visualizePctBoxControl = item as VisualizePctBoxControl;
-                    String[] array = new String[2];
+                    String[] array = new String[0];
                     Boolean flag = visualizePctBoxControl.Tag != null;
                     Boolean flag2 = flag;
                     if (flag2)
