@@ -820,22 +820,23 @@ namespace TELLAVEL.EditorX.Controller
             {
                 // Nothing is adjusted while the watch is hidden.
                 if (!draggablePanel.Visible) return;
-                if ((draggablePanel.Left < this.Left) || (draggablePanel.Top < this.Top) || (draggablePanel.Left > (this.Left + this.Width)) || (draggablePanel.Top > (this.Top + this.Height)))
+                if ((draggablePanel.Left < 0) || (draggablePanel.Top < 0) || (draggablePanel.Left > this.Width) || (draggablePanel.Top > this.Height))
                 {
                     RestorePanelPosition();
                 }
 
-                // Pulls the panel back inside the right edge with a 30 pixel margin: with Left 0,
-                // Width 800 and a 271 wide panel, Left becomes 499.
+                // The panel's coordinates are within the viewer, not its parent, so the viewer's
+                // own offset takes no part. Pulls the panel back inside the right edge with a 30 pixel
+                // margin: with Width 800 and a 271 wide panel, Left becomes 499.
                 if ((draggablePanel.Left + draggablePanel.Width) > this.Width)
                 {
-                    draggablePanel.Left = this.Left + this.Width - draggablePanel.Width - 30;
+                    draggablePanel.Left = this.Width - draggablePanel.Width - 30;
                 }
-                // Same rule for the bottom edge: with Top 0, Height 600 and a 218 high panel, Top
-                // becomes 352.
+                // Same rule for the bottom edge: with Height 600 and a 218 high panel, Top becomes
+                // 352.
                 if ((draggablePanel.Top + draggablePanel.Height) > this.Height)
                 {
-                    draggablePanel.Top = this.Top + this.Height - draggablePanel.Height - 30;
+                    draggablePanel.Top = this.Height - draggablePanel.Height - 30;
                 }
             }
             catch (Exception ex)
