@@ -139,7 +139,7 @@ namespace ClipboardOperations
                         if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters[j].Memo)
                         {
                             text = Common.ConvertToNormalText(text);
-                            text = text.Replace("\r\n", "");
+                            text = text.Replace("\r\n", Environment.NewLine);
                             text = text.Replace(Environment.NewLine, Common.AARVANCHOR);
                             break;
                         }
@@ -412,9 +412,9 @@ namespace ClipboardOperations
                 }
                 if (TaskViewer.buffer.Length == 1)
                 {
-                    // An empty task gets a placeholder command so that index 0 exists for the
-                    // caret-line assignment.
-                    if (editorX.GetExpertView().Task.Commands.Count == 0)
+                    // A caret line past the last command, as in an empty task, gets a placeholder
+                    // command so that its index exists for the caret-line assignment.
+                    if (editorX.GetExpertView().Task.Commands.Count <= editorX.GetTextBuffer().GetLine())
                     {
                         ICommand c = new Command(editorX.GetExpertView().Task, "", "");
                         editorX.GetExpertView().Task.Commands.Add(c);
@@ -508,8 +508,25 @@ namespace ClipboardOperations
             }
             else
             {
-                IDataObject dataObject = System.Windows.Forms.Clipboard.GetDataObject();
-                if (dataObject == null) return;
+                IDataObject dataObject = null;
+                try
+                {
+                    dataObject = System.Windows.Forms.Clipboard.GetDataObject();
+                }
+                catch (ExternalException ex)
+                {
+                    Automation.Common.Log.Write(
+                        Automation.Common.Log.Modules.DataIntegrity,
+                        Automation.Common.Log.LogTypes.Error,
+                        "Querying Clipboard Text Operation", "",
+                        ex);
+                }
+                // The undo group begun above is closed on this early return too.
+                if (dataObject == null)
+                {
+                    editorX.Context.GetUndoStack().EndGroup();
+                    return;
+                }
 
                 if (dataObject.GetDataPresent(DataFormats.UnicodeText))
                 {
