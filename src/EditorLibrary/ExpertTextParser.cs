@@ -131,7 +131,7 @@ namespace EditorLibrary
             TextBuffer buffer = editor.Context;
             int pos = position;
 
-            while (pos - 1 > 0)
+            while (pos > 0)
             {
                 char current = buffer.GetCharAt(pos - 1);
                 if (current == '\n' || current == '\r' || current == '}')
@@ -176,7 +176,7 @@ namespace EditorLibrary
                 {
                     // A '>' continues the walk only as part of "->", and both characters are
                     // stepped over together.
-                    if (buffer.GetCharAt(pos - 2) != '-')
+                    if (pos < 2 || buffer.GetCharAt(pos - 2) != '-')
                         break;
                     pos -= 2;
                     continue;
@@ -211,7 +211,7 @@ namespace EditorLibrary
 
             // The result ends at the caret offset, not at position.
             int caret = editor.GetTextBuffer().GetPosition();
-            string text = buffer.GetText(pos, caret - pos).Trim();
+            string text = buffer.GetText(pos, caret - pos).TrimEnd();
             // Only the part after the last line break is kept, so the result stays on the caret's
             // line.
             int lineBreak = text.LastIndexOf('\n');
@@ -916,7 +916,7 @@ namespace EditorLibrary
                                 expectName = true;
                                 hasIndex = false;
                                 concatenation = false;
-                                CursorPosition = CursorPositions.Value_String;
+                                CursorPosition = ch == ',' ? CursorPositions.Parameter : CursorPositions.OutOfFunction;
                                 parameterName = "";
                                 token = "";
                                 continue;
@@ -978,12 +978,13 @@ namespace EditorLibrary
                                 stringClosed = false;
                                 continue;
                             }
+                            // A space or '+' after the closing quote is read again in the plain value
+                            // state, which skips spaces, joins with '+' and stores at ',' or ')'.
                             if (stringClosed && (ch == ' ' || ch == '+'))
                             {
                                 Parameters[parameterName] = token;
-                                token = "";
                                 inString = false;
-                                expectName = true;
+                                index--;
                                 continue;
                             }
                             // A ',' returns to name reading. A ')' sets OutOfFunction, and any
