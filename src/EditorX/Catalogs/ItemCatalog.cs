@@ -178,8 +178,8 @@ namespace EditorX.Catalogs
 			CurrentParameters.Clear();
 
 			// The map is loaded with an empty argument and cached in Workspace. It is fetched
-			// again only while the cached map is empty.
-			if (Workspace.Count.Equals(0))
+			// again only while the cached map is missing or empty.
+			if (Workspace == null || Workspace.Count.Equals(0))
 				Workspace = MyXmlMap.GetNewCollection("");
 			if (Workspace != null)
 			{
