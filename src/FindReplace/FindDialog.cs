@@ -27,13 +27,14 @@ namespace FindReplace
 		}
 
 		/// <summary>
-		/// Positions from a previous document are meaningless, so both are reset to (0,0).
+		/// Positions from a previous document are meaningless, so both are reset: the search start
+		/// to (0,0) and the last match to (-1,0), just before the first column.
 		/// </summary>
 		internal void SetDocument(ExpertEditorControl value)
 		{
 			this.document = value;
 			this.searchStart = new TELLAVEL.EditorX.Controller.WordLocation(0, 0);
-			this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(0, 0);
+			this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(-1, 0);
 		}
 
 		public FindDialog(ExpertEditorControl editor)
@@ -48,7 +49,7 @@ namespace FindReplace
 				this.findTextBox.SelectAll();
 			}
 			this.searchStart = new TELLAVEL.EditorX.Controller.WordLocation(0, 0);
-			this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(0, 0);
+			this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(-1, 0);
 		}
 
 		private void FindTextChanged(object sender, System.EventArgs e)
@@ -68,7 +69,7 @@ namespace FindReplace
 			}
 			// Changing the search text restarts searching from the top of the document.
 			this.searchStart = new TELLAVEL.EditorX.Controller.WordLocation(0, 0);
-			this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(0, 0);
+			this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(-1, 0);
 		}
 
 		private void FindNextClick(object sender, System.EventArgs e)
@@ -88,9 +89,9 @@ namespace FindReplace
 					{
 						// On the line of the previous match, search resumes one character past its
 						// start so the same hit is not returned again. Any other line, or the
-						// reset value (0,0), is searched from column 0.
+						// reset value (-1,0), is searched from column 0.
 						if (((this.lastMatch.Line != line) 
-									|| (this.lastMatch.Column == 0)))
+									|| (this.lastMatch.Column < 0)))
 						{
 							column = 0;
 						}
@@ -99,6 +100,8 @@ namespace FindReplace
 							column = (this.lastMatch.Column + 1);
 						}
 						find = ExpertTextParser.GetSpanText(this.GetDocument().Context, line);
+						// A replace or an edit since the previous match can leave it past the line's end.
+						column = Math.Min(column, find.Length);
 						if (this.matchCaseCheck.Checked)
 						{
 							column = find.IndexOf(this.findTextBox.Text, column, System.StringComparison.Ordinal);
@@ -108,6 +111,14 @@ namespace FindReplace
 							// Highlight All compares with OrdinalIgnoreCase instead, so for some
 							// culture-specific letters the two can disagree about what matches.
 							column = find.IndexOf(this.findTextBox.Text, column, System.StringComparison.CurrentCultureIgnoreCase);
+						}
+						// With Match whole word, a match inside a longer word is passed over and the
+						// same line is searched on from it.
+						if ((column >= 0) && this.matchWholeWordCheck.Checked && !this.IsWholeWord(find, column))
+						{
+							this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(column, line);
+							i = (i - 1);
+							continue;
 						}
 						if ((column >= 0))
 						{
@@ -173,7 +184,7 @@ namespace FindReplace
 							{
 								start = line.IndexOf(this.findTextBox.Text, (start + 1), System.StringComparison.OrdinalIgnoreCase);
 							}
-							if ((start >= 0))
+							if ((start >= 0) && (!this.matchWholeWordCheck.Checked || this.IsWholeWord(line, start)))
 							{
 								// Markers are placed by absolute offset, not by line and column.
 								int startChar = this.GetDocument().Context.GetOffsetFromWordLocation(new TELLAVEL.EditorX.Controller.WordLocation(start, idx));
@@ -250,6 +261,8 @@ namespace FindReplace
 				if ((this.GetDocument() != null))
 				{
 					this.GetDocument().GetInputState().ClearSelection();
+					// The whole document is searched, so a previous Find Next match holds back none of its line.
+					this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(-1, 0);
 					int i = 0;
 					int column = 0;
 					int idx = 0;
@@ -257,7 +270,7 @@ namespace FindReplace
 					for (i = 0; (i < this.GetDocument().Context.GetLineCount()); i = (i + 1))
 					{
 						if (((this.lastMatch.Line != idx) 
-									|| (this.lastMatch.Column == 0)))
+									|| (this.lastMatch.Column < 0)))
 						{
 							column = 0;
 						}
@@ -274,6 +287,12 @@ namespace FindReplace
 						{
 							column = line.IndexOf(this.findTextBox.Text, column, System.StringComparison.CurrentCultureIgnoreCase);
 						}
+						if ((column >= 0) && this.matchWholeWordCheck.Checked && !this.IsWholeWord(line, column))
+						{
+							this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(column, idx);
+							i = (i - 1);
+							continue;
+						}
 						if ((column >= 0))
 						{
 							this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(column, idx);
@@ -283,6 +302,11 @@ namespace FindReplace
 							// The number of replacements made, shown in the final message.
 							start = (start + 1);
 							found = true;
+							// The line is searched on after the replacement, so every occurrence on it
+							// is replaced.
+							this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation((column + this.replaceTextBox.Text.Length - 1), idx);
+							i = (i - 1);
+							continue;
 						}
 						if ((idx >= this.GetDocument().Context.GetLineCount() - 1))
 						{
@@ -545,6 +569,16 @@ namespace FindReplace
 				return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// True when the match of the search text at column is not part of a longer word.
+		/// </summary>
+		private bool IsWholeWord(string line, int column)
+		{
+			int end = (column + this.findTextBox.Text.Length);
+			return ((column == 0) || !ExpertTextParser.IsIdentifierChar(line[column - 1]))
+				&& ((end >= line.Length) || !ExpertTextParser.IsIdentifierChar(line[end]));
 		}
 
 		private void SelectFindText()
