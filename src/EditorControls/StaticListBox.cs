@@ -307,6 +307,7 @@ namespace EditorControls
         public void ClearItems()
         {
             mylist.Clear();
+            Items.Clear();
             Refresh();
         }
 
@@ -670,8 +671,8 @@ namespace EditorControls
                 if (SelectedItem == item)
                 {
                     /*Instead Of Making Two Colors I Design To Make Consitent Paining*/
-                    LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(0, 16), color, color2);
-                    e.Graphics.FillRectangle(brush, e.Bounds);
+                    using (LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(0, 16), color, color2))
+                        e.Graphics.FillRectangle(brush, e.Bounds);
 
                     /*Same Drawing From OutSide Better To Know About Specific Set Of Drawing*/
                     e.Graphics.DrawRectangle(Pens.LightGray, e.Bounds);
@@ -715,9 +716,11 @@ namespace EditorControls
                 // marking the insertion gap. Example: InsertionIndex 3 draws it under row 2.
                 if (InsertionIndex().Equals(e.Index + 1))
                 {
-                    Pen dashPen = new Pen(Color.Black, 1);
-                    dashPen.DashStyle = DashStyle.Dash;
-                    e.Graphics.DrawLine(dashPen, currentRectangle.X, currentRectangle.Y + ItemHeight + 2, currentRectangle.Width, currentRectangle.Y + ItemHeight + 2);
+                    using (Pen dashPen = new Pen(Color.Black, 1))
+                    {
+                        dashPen.DashStyle = DashStyle.Dash;
+                        e.Graphics.DrawLine(dashPen, currentRectangle.X, currentRectangle.Y + ItemHeight + 2, currentRectangle.Width, currentRectangle.Y + ItemHeight + 2);
+                    }
                 }
             }
             // Raises DrawItem for outside handlers after the custom painting.
@@ -811,8 +814,8 @@ namespace EditorControls
                 {
                     for (int i = 0; i < arr.Length; i++)
                     {
-                        //subtracting reason is to remove the <> Character
-                        temp.Add(new ListEntry(arr[i].Substring(1, arr[i].Length - 2), 32));
+                        // Trim removes surrounding <> characters; words without them are kept whole
+                        temp.Add(new ListEntry(arr[i].Trim('<', '>'), 32));
                     }
                 }
 
