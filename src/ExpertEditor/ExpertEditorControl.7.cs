@@ -147,8 +147,8 @@ namespace ExpertEditor
 			// The undo action groups the padding and the character, so one undo removes both.
 			this.Context.GetUndoStack().BeginGroup();
 
-			// In name edit mode with pending errors, the caret jumps to the first error's start
-			// and the errors are cleared before typing.
+			// A selection is replaced: the caret goes to its start and the selected text is
+			// removed before typing.
 			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
 				GetTextBuffer().SetPosition(GetInputState().ErrorList()[0].StartPosition);
@@ -369,9 +369,7 @@ namespace ExpertEditor
 			int lineBefore = this.GetTextBuffer().GetLine();
 			TextSection line = Context.GetLine (lineBefore);
 			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
-			// As many characters of the line as s holds are replaced; what reaches past the line
-			// end is appended.
-			Context.Replace (posBefore, Math.Max(0, Math.Min(s.Length, line.GetOffset() + line.GetLength() - posBefore)), s);
+			Context.InsertString (posBefore, s);
 			if(!dontStartUpdate)
 			{				
 				EndBatchUpdate();

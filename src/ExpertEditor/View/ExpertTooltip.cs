@@ -31,7 +31,6 @@ namespace ExpertEditor
     {
         private readonly ExpertEditorControl editor;
         private readonly List<ISelection> selections = new List<ISelection>();
-        private readonly List<ISelection> errors = new List<ISelection>();
         private WordLocation selectionStart;
         internal TextHighlighter eTextHighlighter = new TextHighlighter();
 
@@ -243,9 +242,10 @@ namespace ExpertEditor
             }
         }
 
-        /// <summary>The ranges in error while a name is edited.</summary>
-        public List<ISelection> ErrorList() { return errors; }
-        public void ClearErrors() { errors.Clear(); }
+        /// <summary>The selected ranges that typed or inserted text replaces.</summary>
+        public List<ISelection> ErrorList() { return selections; }
+        /// <summary>Removes the selected text before the text that replaces it goes in.</summary>
+        public void ClearErrors() { RemoveSelectedRange(); }
 
         private void OnSelectionChanged()
         {

@@ -22,7 +22,7 @@ internal class TextRenderer
     private bool active;
     private bool highlightLines;
     private bool wholeLineDelete = true;
-    private ExpertModes mode = ExpertModes.ModeNormal;
+    private ExpertModes mode = ExpertModes.ModeNameEditMode;
     private BracketMatchingStyle bracketMatching = BracketMatchingStyle.After;
     private TextRenderingHint renderingHint = TextRenderingHint.SystemDefault;
 
@@ -51,7 +51,7 @@ internal class TextRenderer
     public bool GetHighlightLines() { return highlightLines; }
     /// <summary>Cut and copy without a selection take the whole caret line.</summary>
     public bool IsWholeLineDelete() { return wholeLineDelete; }
-    /// <summary>The edit mode: normal, or editing a name in place.</summary>
+    /// <summary>The selection mode, in which typed or inserted text replaces the selection.</summary>
     public ExpertModes GetMode() { return mode; }
     /// <summary>Whether the bracket before or after the caret is matched.</summary>
     public BracketMatchingStyle eh3bD9kJMK() { return bracketMatching; }
@@ -62,8 +62,7 @@ namespace ExpertEditor
 {
     internal enum ExpertModes
     {
-        ModeNormal,
-        /// <summary>A name is edited in place; typing goes to the first range in error.</summary>
+        /// <summary>The usual mode (0): text typed or inserted over a selection replaces it.</summary>
         ModeNameEditMode
     }
 }
