@@ -109,6 +109,9 @@ namespace TA.EditorX.Controller.Tests
         public void VisualizeViewOpensFromTheStripAndNormalViewComesBack()
         {
             PressViewStrip(150);
+            // The thumbnails load on a thread of their own, which works on the viewer's controls.
+            Thread loader = (Thread)typeof(TaskViewer).GetField("workerThread", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(viewer);
+            while (loader.IsAlive) Pump();
             Assert.True(viewer.IsVisualize);
             Assert.Equal(ViewModes.Visualize, viewer.GetTaskViewerStatus().ViewMode);
             viewer.AddCommand("Delay", "Wait", string.Empty);
