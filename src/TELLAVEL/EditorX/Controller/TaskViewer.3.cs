@@ -942,7 +942,7 @@ namespace TELLAVEL.EditorX.Controller
             }
             if(comments.Length == 2)
             {
-                efZ4H8incx.Text = Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x30b, 0x357, 0x329, 0x32d, 0x375, 0x33b, 0x34f, 0x325, 0x365 })) + comments[0];
+                commentLabel.Text = Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x30b, 0x357, 0x329, 0x32d, 0x375, 0x33b, 0x34f, 0x325, 0x365 })) + comments[0];
                 descriptionLabel.Text = Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x345, 0x330, 0x37f, 0x375, 0x329, 0x32d, 0x33d, 0x341, 0x33f, 0x323 })) + comments[1];
             }
             // This colour is the same highlight that the previous/next selection applies. Leaving
@@ -970,7 +970,7 @@ namespace TELLAVEL.EditorX.Controller
             }
             if (comments.Length == 2)
             {
-                efZ4H8incx.Text = Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x30b, 0x357, 0x329, 0x32d, 0x375, 0x3bb, 0x349, 0x33d, 0x337, 0x315 })) + comments[0];
+                commentLabel.Text = Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x30b, 0x357, 0x329, 0x32d, 0x375, 0x3bb, 0x349, 0x33d, 0x337, 0x315 })) + comments[0];
                 descriptionLabel.Text = Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x345, 0x330, 0x37f, 0x375, 0x331, 0x33f, 0x345, 0x35b, 0x34d, 0x361, 0x357, 0x337, 0x353, 0x337, 0x333 })) + comments[1];
             }
         }
@@ -1078,12 +1078,12 @@ namespace TELLAVEL.EditorX.Controller
             Point pt;
             if (previewPictureBox.Width == 452)
             {
-                pt = new Point(eEh4SEBA6C.Width / 2 - 225, previewPictureBox.Location.Y);
+                pt = new Point(previewPanel.Width / 2 - 225, previewPictureBox.Location.Y);
                 previewPictureBox.Location = pt;
             }
             // Setting Size inside SizeChanged raises the event again only if the size actually
             // changes. The second pass computes the same size, so it stops there.
-            Size sz = new Size(previewPictureBox.Width, eEh4SEBA6C.Height - 10);
+            Size sz = new Size(previewPictureBox.Width, previewPanel.Height - 10);
             previewPictureBox.Size = sz;
         }
 
@@ -1100,7 +1100,7 @@ namespace TELLAVEL.EditorX.Controller
         private void pbxBigger_Click(object sender, EventArgs e)
         {
                         
-            if (previewPictureBox.Width + 100 < eEh4SEBA6C.Width)
+            if (previewPictureBox.Width + 100 < previewPanel.Width)
             {
                 previewPictureBox.Width = previewPictureBox.Width + 100;
                 Point location = previewPictureBox.Location;

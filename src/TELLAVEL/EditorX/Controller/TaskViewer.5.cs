@@ -307,46 +307,46 @@ namespace TELLAVEL.EditorX.Controller
                 this.debugCheckBox.UseVisualStyleBackColor = false;
                 this.debugCheckBox.CheckedChanged += new System.EventHandler(OnSelectAllCheckedChanged);
 
-                this.eVe4RarvAa = new AACommandButton();
-                this.eVe4RarvAa.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-                this.eVe4RarvAa.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(230)))));
-                this.eVe4RarvAa.ButtonDisableImage = null;
-                this.eVe4RarvAa.ButtonEnabled = true;
-                this.eVe4RarvAa.ButtonText = "Add";
-                this.eVe4RarvAa.ButtonTextFont = new System.Drawing.Font("SansSerif", 9F);
-                this.eVe4RarvAa.Cursor = System.Windows.Forms.Cursors.Hand;
-                this.eVe4RarvAa.Font = new System.Drawing.Font("SansSerif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-                this.eVe4RarvAa.IsDefault = false;
-                this.eVe4RarvAa.Location = new System.Drawing.Point(86, 3);
-                this.eVe4RarvAa.MousePointer = TA.CustomControls.AACommandButton.MouseSymbol.Hand;
-                this.eVe4RarvAa.Name = "AddToWatch";
-                this.eVe4RarvAa.Size = new System.Drawing.Size(53, 22);
-                this.eVe4RarvAa.TabIndex = 60;
-                this.eVe4RarvAa.Text = "Add";
-                this.eVe4RarvAa.ToolTip = "";
-                this.eVe4RarvAa.UseVisualStyleBackColor = false;
-                this.eVe4RarvAa.OnButtonClick += new EventHandler(OnAddVariableClick);
+                this.addToWatchButton = new AACommandButton();
+                this.addToWatchButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+                this.addToWatchButton.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(230)))));
+                this.addToWatchButton.ButtonDisableImage = null;
+                this.addToWatchButton.ButtonEnabled = true;
+                this.addToWatchButton.ButtonText = "Add";
+                this.addToWatchButton.ButtonTextFont = new System.Drawing.Font("SansSerif", 9F);
+                this.addToWatchButton.Cursor = System.Windows.Forms.Cursors.Hand;
+                this.addToWatchButton.Font = new System.Drawing.Font("SansSerif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+                this.addToWatchButton.IsDefault = false;
+                this.addToWatchButton.Location = new System.Drawing.Point(86, 3);
+                this.addToWatchButton.MousePointer = TA.CustomControls.AACommandButton.MouseSymbol.Hand;
+                this.addToWatchButton.Name = "AddToWatch";
+                this.addToWatchButton.Size = new System.Drawing.Size(53, 22);
+                this.addToWatchButton.TabIndex = 60;
+                this.addToWatchButton.Text = "Add";
+                this.addToWatchButton.ToolTip = "";
+                this.addToWatchButton.UseVisualStyleBackColor = false;
+                this.addToWatchButton.OnButtonClick += new EventHandler(OnAddVariableClick);
 
 
-                this.ecS4V9PARB = new AACommandButton();
-                this.ecS4V9PARB.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-                this.ecS4V9PARB.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(230)))));
-                this.ecS4V9PARB.ButtonDisableImage = null;
-                this.ecS4V9PARB.ButtonEnabled = false;
-                this.ecS4V9PARB.ButtonText = "Remove";
-                this.ecS4V9PARB.ButtonTextFont = new System.Drawing.Font("SansSerif", 9F);
-                this.ecS4V9PARB.Cursor = System.Windows.Forms.Cursors.Hand;
-                this.ecS4V9PARB.Font = new System.Drawing.Font("SansSerif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-                this.ecS4V9PARB.IsDefault = false;
-                this.ecS4V9PARB.Location = new System.Drawing.Point(146, 3);
-                this.ecS4V9PARB.MousePointer = TA.CustomControls.AACommandButton.MouseSymbol.Hand;
-                this.ecS4V9PARB.Name = "RemoveFromWatch";
-                this.ecS4V9PARB.Size = new System.Drawing.Size(53, 22);
-                this.ecS4V9PARB.TabIndex = 61;
-                this.ecS4V9PARB.Text = "Remove";
-                this.ecS4V9PARB.ToolTip = "";
-                this.ecS4V9PARB.UseVisualStyleBackColor = false;
-                this.ecS4V9PARB.OnButtonClick += new EventHandler(OnRemoveVariableClick);
+                this.removeFromWatchButton = new AACommandButton();
+                this.removeFromWatchButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+                this.removeFromWatchButton.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(230)))));
+                this.removeFromWatchButton.ButtonDisableImage = null;
+                this.removeFromWatchButton.ButtonEnabled = false;
+                this.removeFromWatchButton.ButtonText = "Remove";
+                this.removeFromWatchButton.ButtonTextFont = new System.Drawing.Font("SansSerif", 9F);
+                this.removeFromWatchButton.Cursor = System.Windows.Forms.Cursors.Hand;
+                this.removeFromWatchButton.Font = new System.Drawing.Font("SansSerif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+                this.removeFromWatchButton.IsDefault = false;
+                this.removeFromWatchButton.Location = new System.Drawing.Point(146, 3);
+                this.removeFromWatchButton.MousePointer = TA.CustomControls.AACommandButton.MouseSymbol.Hand;
+                this.removeFromWatchButton.Name = "RemoveFromWatch";
+                this.removeFromWatchButton.Size = new System.Drawing.Size(53, 22);
+                this.removeFromWatchButton.TabIndex = 61;
+                this.removeFromWatchButton.Text = "Remove";
+                this.removeFromWatchButton.ToolTip = "";
+                this.removeFromWatchButton.UseVisualStyleBackColor = false;
+                this.removeFromWatchButton.OnButtonClick += new EventHandler(OnRemoveVariableClick);
 
                 //
                 // errorColumn
@@ -365,8 +365,8 @@ namespace TELLAVEL.EditorX.Controller
                 // 
                 this.buttonBarPanel = new Panel();
                 this.buttonBarPanel.Controls.Add(this.debugCheckBox);
-                this.buttonBarPanel.Controls.Add(this.eVe4RarvAa);
-                this.buttonBarPanel.Controls.Add(this.ecS4V9PARB);
+                this.buttonBarPanel.Controls.Add(this.addToWatchButton);
+                this.buttonBarPanel.Controls.Add(this.removeFromWatchButton);
                 this.buttonBarPanel.Dock = System.Windows.Forms.DockStyle.Bottom;
                 this.buttonBarPanel.Location = new System.Drawing.Point(0, 0);
                 this.buttonBarPanel.Name = "panel1";
@@ -449,10 +449,10 @@ namespace TELLAVEL.EditorX.Controller
         /// </summary>
         public void EnableDisableVarWatchAddRemove(bool isenabled)
         {
-            this.eVe4RarvAa.Enabled = isenabled;
-            this.ecS4V9PARB.Enabled = isenabled;
-            this.eVe4RarvAa.ButtonEnabled = isenabled;
-            this.ecS4V9PARB.ButtonEnabled = isenabled;
+            this.addToWatchButton.Enabled = isenabled;
+            this.removeFromWatchButton.Enabled = isenabled;
+            this.addToWatchButton.ButtonEnabled = isenabled;
+            this.removeFromWatchButton.ButtonEnabled = isenabled;
         }
 
         /// <summary>
@@ -584,12 +584,12 @@ namespace TELLAVEL.EditorX.Controller
         {
             if (errorList.Items.Count > 0)
             {
-                ecS4V9PARB.ButtonEnabled = true;
+                removeFromWatchButton.ButtonEnabled = true;
                 debugCheckBox.Enabled = true;
             }
             else
             {
-                ecS4V9PARB.ButtonEnabled = false;
+                removeFromWatchButton.ButtonEnabled = false;
                 // Unchecking here fires OnSelectAllCheckedChanged, which then finds no items to
                 // clear.
                 debugCheckBox.Checked = false;

@@ -79,8 +79,8 @@ namespace TELLAVEL.EditorX.Controller
         private Panel footerHostPanel;
         private Panel buttonBarPanel;
         private AACheckBox debugCheckBox;
-        private AACommandButton ecS4V9PARB;
-        private AACommandButton eVe4RarvAa;
+        private AACommandButton removeFromWatchButton;
+        private AACommandButton addToWatchButton;
         private Dictionary<string, bool> variablesDictionary;
         private string fallbackFilePath;
         private System.ComponentModel.IContainer components;
@@ -95,13 +95,13 @@ namespace TELLAVEL.EditorX.Controller
         private TabPage normalTab;
         private Button runStepButton;
         private Button stepOverButton;
-        private Panel eEh4SEBA6C;
+        private Panel previewPanel;
         private PictureBox previewPictureBox;
         private Button continueButton;
         private Button stopDebugButton;
         private Panel watchPanel;
         private Label descriptionLabel;
-        private Label efZ4H8incx;
+        private Label commentLabel;
         private Splitter filmStripSplitter;
         private FlowLayoutPanel commandFlow;
         private AALabel infoLabel;
