@@ -20,16 +20,16 @@ namespace Editor.Handlers.SelectionAnchor
     /// </summary>
     internal class SelectionAnchorKeeper : ToggleColumnCommand
     {
-        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        public override void HandleKeyPress(ExpertEditorControl editor)
         {
             // Must be read before base.HandleKeyPress; read afterwards it would already be the
             // moved position and the selection would be empty.
-            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
-            base.HandleKeyPress(eXManager);
+            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(editor);
             // Scroll lock is cleared on every key press, whatever the base command did.
-            eXManager.SetIsScrollLocked(false);
+            editor.SetIsScrollLocked(false);
             // If the base command did not move the caret, both ends are the same location.
-            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -39,12 +39,12 @@ namespace Editor.Handlers.SelectionRange
 
     internal class SelectionRangeKeeper : MoveToLineEndCommand
     {
-        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
-            base.HandleKeyPress(eXManager);
-            eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(editor);
+            editor.SetIsScrollLocked(false);
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -54,12 +54,12 @@ namespace Editor.Handlers.WordAnchor
 
     internal class WordAnchorSelector : ResetCursorCommand
     {
-        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
-            base.HandleKeyPress(eXManager);
-            eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(editor);
+            editor.SetIsScrollLocked(false);
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -69,12 +69,12 @@ namespace Editor.Handlers.WordRange
 
     internal class WordRangeSelector : SelectPageUpAction
     {
-        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
-            base.HandleKeyPress(eXManager);
-            eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(editor);
+            editor.SetIsScrollLocked(false);
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -84,12 +84,12 @@ namespace Editor.Handlers.WordTracker
 
     internal class WordSelectionTracker : NormalizeCursorCommand
     {
-        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
-            base.HandleKeyPress(eXManager);
-            eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(editor);
+            editor.SetIsScrollLocked(false);
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -99,12 +99,12 @@ namespace Editor.Handlers.WordGuard
 
     internal class WordSelectionGuard : SelectPageDownAction
     {
-        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = eXManager.GetTextBuffer().GetCurrentLocation();
-            base.HandleKeyPress(eXManager);
-            eXManager.SetIsScrollLocked(false);
-            eXManager.GetInputState().ChangeSelection(wordLocation, eXManager.GetTextBuffer().GetCurrentLocation());
+            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            base.HandleKeyPress(editor);
+            editor.SetIsScrollLocked(false);
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
         }
     }
 }
@@ -118,20 +118,20 @@ namespace Editor.Handlers.LineExtender
     /// </summary>
     internal class SelectionLineExtender : ShortcutHandlerBase
     {
-        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        public override void HandleKeyPress(ExpertEditorControl editor)
         {
             // Done before the early return, so scroll lock is cleared even when the selection is
             // left as it is.
-            eXManager.SetIsScrollLocked(false);
+            editor.SetIsScrollLocked(false);
 
             WordLocation endLocation = new WordLocation(0, 0);
-            WordLocation startLocation = eXManager.Context.OffsetToLocation(eXManager.Context.GetTextLength());
+            WordLocation startLocation = editor.Context.OffsetToLocation(editor.Context.GetTextLength());
 
-            if (eXManager.GetInputState().HasSelection())
+            if (editor.GetInputState().HasSelection())
             {
                 // Only the first selection range is compared. If it already spans exactly these
                 // two locations, nothing further is changed.
-                if (eXManager.GetInputState().GetSelections()[0].StartPosition == endLocation && eXManager.GetInputState().GetSelections()[0].EndPosition == startLocation)
+                if (editor.GetInputState().GetSelections()[0].StartPosition == endLocation && editor.GetInputState().GetSelections()[0].EndPosition == startLocation)
                 {
                     return;
                 }
@@ -139,9 +139,9 @@ namespace Editor.Handlers.LineExtender
             }
 
             // The row is taken from the far end, so the selected line is the last one covered.
-            eXManager.GetTextBuffer().SetPosition(eXManager.GetInputState().GetRowPos(startLocation.Y));
-            eXManager.GetInputState().SetSelection(endLocation, startLocation);
-            eXManager.MoveCursorRight();
+            editor.GetTextBuffer().SetPosition(editor.GetInputState().GetRowPos(startLocation.Y));
+            editor.GetInputState().SetSelection(endLocation, startLocation);
+            editor.MoveCursorRight();
         }
     }
 }
@@ -151,9 +151,9 @@ namespace Editor.Handlers.SelectionClear
 
     internal class SelectionClearer : ShortcutHandlerBase
     {
-        public override void HandleKeyPress(ExpertEditorControl eXManager)
+        public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            eXManager.GetInputState().ClearSelection();
+            editor.GetInputState().ClearSelection();
         }
     }
 
