@@ -17,7 +17,7 @@ namespace MouseSelection
 	/// </summary>
 	internal class MouseSelectionHandler
 	{
-		private ExpertEditorControl eEditorX;
+		private ExpertEditorControl editor;
 
 		/// <summary>
 		/// Set by a double click. The next mouse-down is then ignored, unless a mouse move clears
@@ -65,7 +65,7 @@ namespace MouseSelection
 		public MouseSelectionHandler(ExpertEditorControl editorX)
 		{
 			// Store the reference to the parent editor control
-			eEditorX = editorX;
+			editor = editorX;
 
 			fMouseDownPoint = kInvalidPoint;
 			fDoubleClickPoint = kInvalidPoint;
@@ -79,20 +79,20 @@ namespace MouseSelection
 		{
 			// Add the mouse event listeners to the editor control
 			//
-			eEditorX.Click += OnMouseClick;
-			eEditorX.MouseMove += OnMouseMove;
-			eEditorX.MouseDown += OnMouseDown;
-			eEditorX.DoubleClick += OnDoubleClick;
-			eEditorX.MouseLeave += OnMouseLeave;
-			eEditorX.MouseUp += OnMouseUp;
+			editor.Click += OnMouseClick;
+			editor.MouseMove += OnMouseMove;
+			editor.MouseDown += OnMouseDown;
+			editor.DoubleClick += OnDoubleClick;
+			editor.MouseLeave += OnMouseLeave;
+			editor.MouseUp += OnMouseUp;
 
 			// Add the focus event listeners to the editor control
 			//
-			eEditorX.LostFocus += OnLostFocus;
+			editor.LostFocus += OnLostFocus;
 
 			// Attach to control events so that we can show info tips
 			//
-			eEditorX.Clicked += new ClickHandler(eEditorX_onEditorInfoQuery);
+			editor.Clicked += new ClickHandler(OnEditorInfoQuery);
 		}
 
 
@@ -127,7 +127,7 @@ namespace MouseSelection
 				return;
 			}
 
-			eEditorX.GetInputState().eTextHighlighter.fMouseCaretMode = MouseCaretMode.SelectLines;
+			editor.GetInputState().eTextHighlighter.fMouseCaretMode = MouseCaretMode.SelectLines;
 			fPretendWindowFocused = true;
 		}
 
@@ -140,14 +140,14 @@ namespace MouseSelection
 			{
 				MethodInvoker mi = new MethodInvoker(CheckFocus);
 
-				eEditorX.BeginInvoke(mi);
+				editor.BeginInvoke(mi);
 			}
 		}
 
 		private void CheckFocus()
 		{
 			// Passes true when the control lacks focus or the pointer is outside its client area.
-			eEditorX.RestoreCursor(!eEditorX.Focused || !eEditorX.ClientRectangle.Contains(eEditorX.PointToClient(Cursor.Position)));
+			editor.RestoreCursor(!editor.Focused || !editor.ClientRectangle.Contains(editor.PointToClient(Cursor.Position)));
 		}
 
 
@@ -155,7 +155,7 @@ namespace MouseSelection
         /// Cancelled requests get nothing. Otherwise the tip is shown after a delay, using the text
         /// of the first marker at the offset whose text is not null; later markers are ignored.
         /// </summary>
-        private void eEditorX_onEditorInfoQuery(object sender, CompletionRequestEventArgs e)
+        private void OnEditorInfoQuery(object sender, CompletionRequestEventArgs e)
         {
             if (e.IsCancelled())
             {
@@ -164,7 +164,7 @@ namespace MouseSelection
 
             e.ShowTipAfterDelay();
 
-            List<TextMarker> markers = eEditorX.Context.GetTextMarkers().GetMarkersForOffset(e.GetOffset());
+            List<TextMarker> markers = editor.Context.GetTextMarkers().GetMarkersForOffset(e.GetOffset());
 
             string text = null;
 
@@ -187,7 +187,7 @@ namespace MouseSelection
 		{
 			// Ends drag selection. With fMouseDown false, later moves no longer extend the
 			// selection.
-			eEditorX.GetInputState().eTextHighlighter.fMouseCaretMode = MouseCaretMode.Normal;
+			editor.GetInputState().eTextHighlighter.fMouseCaretMode = MouseCaretMode.Normal;
  
 			fMouseDown = false;
 			fMouseDownPoint = kInvalidPoint;
@@ -199,11 +199,11 @@ namespace MouseSelection
 		{
 			// Save away mouse point
 			//
-			eEditorX.CaretLocation = e.Location;
+			editor.CaretLocation = e.Location;
 
 			// Now check to see if we're drag selecting.
 			//
-			switch(eEditorX.GetInputState().eTextHighlighter.fMouseCaretMode)
+			switch(editor.GetInputState().eTextHighlighter.fMouseCaretMode)
 			{
 				// Auto-scroll extends the selection on every move, whatever the buttons, and skips
 				// the rest of this handler.
@@ -212,7 +212,7 @@ namespace MouseSelection
 					return;
 			}
 
-			eEditorX.RestoreCursor(false);
+			editor.RestoreCursor(false);
 
 			// Ignore the first move after a drag/drop
 			//
@@ -226,7 +226,7 @@ namespace MouseSelection
 
 			// Save away mouse point
 			//
-			eEditorX.CaretLocation = new Point(e.X, e.Y);
+			editor.CaretLocation = new Point(e.X, e.Y);
 
 			if(fMouseDownOnSelection)
 			{
@@ -237,12 +237,12 @@ namespace MouseSelection
 				{
 					// Cleared first so that one press starts at most one drag.
 					fMouseDownOnSelection = false;
-					ISelection selection = eEditorX.GetInputState().GetSelection(eEditorX.GetTextBuffer().GetPosition());
+					ISelection selection = editor.GetInputState().GetSelection(editor.GetTextBuffer().GetPosition());
 
 					if(selection != null)
 					{
 						string text = selection.SelectedText;
-						bool copyOnly = ExpertTooltip.IsCopyOnlySelection(eEditorX.Context, selection);
+						bool copyOnly = ExpertTooltip.IsCopyOnlySelection(editor.Context, selection);
 
 						if((text != null) && (text.Length > 0))
 						{
@@ -258,7 +258,7 @@ namespace MouseSelection
 							fIsMouseDragDown = true;
 
 							// Copy-only selections offer Copy but never Move.
-							eEditorX.DoDragDrop(dataObject, copyOnly ? (DragDropEffects.Scroll | DragDropEffects.Copy) : (DragDropEffects.Scroll | DragDropEffects.Copy | DragDropEffects.Move));
+							editor.DoDragDrop(dataObject, copyOnly ? (DragDropEffects.Scroll | DragDropEffects.Copy) : (DragDropEffects.Scroll | DragDropEffects.Copy | DragDropEffects.Move));
 						}
 					}
 				}
@@ -268,7 +268,7 @@ namespace MouseSelection
 			}
 
 			// Extends only while the left button is down after a press inside the text region.
-			if((e.Button == MouseButtons.Left) && fMouseDown && eEditorX.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.SelectLines)
+			if((e.Button == MouseButtons.Left) && fMouseDown && editor.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.SelectLines)
 			{
 				DragSelectLines();
 			}
@@ -282,7 +282,7 @@ namespace MouseSelection
 		/// </summary>
 		private void OnMouseClick(object sender, System.EventArgs e)
 		{
-			Point mousePoint = eEditorX.CaretLocation;
+			Point mousePoint = editor.CaretLocation;
 
 
 			if(fIsMouseDragDown)
@@ -298,16 +298,16 @@ namespace MouseSelection
 				// is out of view. To avoid this, we check whether the
 				// point is in the text region
 				//
-				Rectangle textRegion = eEditorX.GetFontMetrics().GetTextRegion();
+				Rectangle textRegion = editor.GetFontMetrics().GetTextRegion();
 
 				if(textRegion.Contains(mousePoint.X, mousePoint.Y))
 				{
-					eEditorX.GetInputState().ClearSelection();
+					editor.GetInputState().ClearSelection();
 
-					WordLocation wordLocation = eEditorX.GetFontMetrics().GetWordLocationAt(mousePoint.X - eEditorX.GetFontMetrics().GetTextRegion().X, mousePoint.Y - eEditorX.GetFontMetrics().GetTextRegion().Y);
+					WordLocation wordLocation = editor.GetFontMetrics().GetWordLocationAt(mousePoint.X - editor.GetFontMetrics().GetTextRegion().X, mousePoint.Y - editor.GetFontMetrics().GetTextRegion().Y);
 
-					eEditorX.GetTextBuffer().SetPosition(wordLocation);
-					eEditorX.MoveCursorRight();
+					editor.GetTextBuffer().SetPosition(wordLocation);
+					editor.MoveCursorRight();
 				}
 			}
 		}
@@ -320,7 +320,7 @@ namespace MouseSelection
 		/// </summary>
 		private void OnMouseDown(object sender, MouseEventArgs e)
 		{
-			eEditorX.CaretLocation = e.Location;
+			editor.CaretLocation = e.Location;
 
 			Point mousePoint = e.Location;
 
@@ -349,12 +349,12 @@ namespace MouseSelection
 
 
 			// Presses outside the text region only focus the control.
-			Rectangle textRegion = eEditorX.GetFontMetrics().GetTextRegion();
+			Rectangle textRegion = editor.GetFontMetrics().GetTextRegion();
 
 			if(textRegion.Contains(mousePoint.X, mousePoint.Y))
 			{
 				fMouseDown = true;
-				eEditorX.GetInputState().eTextHighlighter.fMouseCaretMode = MouseCaretMode.SelectLines;
+				editor.GetInputState().eTextHighlighter.fMouseCaretMode = MouseCaretMode.SelectLines;
 				fMouseButton = e.Button;
 
 				// Check for a double click using the system metrics
@@ -374,15 +374,15 @@ namespace MouseSelection
 
 						fDoubleClickPoint = new Point(e.X, e.Y);
 
-						if (eEditorX.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.AutoScroll &&
+						if (editor.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.AutoScroll &&
 							fDoubleClickStartWord.IsEmpty == false &&
 							fDoubleClickEndWord.IsEmpty == false &&
-							eEditorX.GetInputState().GetSelections().Count > 0)
+							editor.GetInputState().GetSelections().Count > 0)
 						{
-							eEditorX.GetInputState().GetSelections()[0].StartPosition = fDoubleClickStartWord;
-							eEditorX.GetInputState().GetSelections()[0].EndPosition = fDoubleClickEndWord;
+							editor.GetInputState().GetSelections()[0].StartPosition = fDoubleClickStartWord;
+							editor.GetInputState().GetSelections()[0].EndPosition = fDoubleClickEndWord;
 
-							eEditorX.GetInputState().SetSelectionLocation(fDoubleClickStartWord);
+							editor.GetInputState().SetSelectionLocation(fDoubleClickStartWord);
 
 							fDoubleClickStartWord = WordLocation.Empty;
 							fDoubleClickEndWord = WordLocation.Empty;
@@ -407,59 +407,59 @@ namespace MouseSelection
 					}
 					else
 					{
-						WordLocation newLocation = eEditorX.GetFontMetrics().GetWordLocationAt(mousePoint.X - eEditorX.GetFontMetrics().GetTextRegion().X, mousePoint.Y - eEditorX.GetFontMetrics().GetTextRegion().Y);
+						WordLocation newLocation = editor.GetFontMetrics().GetWordLocationAt(mousePoint.X - editor.GetFontMetrics().GetTextRegion().X, mousePoint.Y - editor.GetFontMetrics().GetTextRegion().Y);
 
 						fMouseDownOnSelection = false;
 
-						int i = eEditorX.Context.GetOffsetFromWordLocation(newLocation);
+						int i = editor.Context.GetOffsetFromWordLocation(newLocation);
 
 						// A press inside the selection keeps it. The next move (drag out) or click
 						// (collapse) decides what happens.
-						if (eEditorX.GetInputState().HasSelection() &&
-							eEditorX.GetInputState().IsOffsetSelected(i))
+						if (editor.GetInputState().HasSelection() &&
+							editor.GetInputState().IsOffsetSelected(i))
 						{
 							fMouseDownOnSelection = true;  
 						}
 						else
 						{
-							eEditorX.GetInputState().ClearSelection();
+							editor.GetInputState().ClearSelection();
 
 							if (mousePoint.Y > 0 && 
-								mousePoint.Y < eEditorX.GetFontMetrics().GetTextRegion().Height)
+								mousePoint.Y < editor.GetFontMetrics().GetTextRegion().Height)
 							{
 								WordLocation wordLocation = default(WordLocation);
 
-								wordLocation.Y = Math.Min(eEditorX.Context.GetLineCount() - 1, newLocation.Y);
+								wordLocation.Y = Math.Min(editor.Context.GetLineCount() - 1, newLocation.Y);
 								wordLocation.X = newLocation.X;
 
-								eEditorX.GetTextBuffer().SetPosition(wordLocation);
-								eEditorX.MoveCursorRight();
+								editor.GetTextBuffer().SetPosition(wordLocation);
+								editor.MoveCursorRight();
 							}
 						}
 					}
 				}
 				else if(fMouseButton == MouseButtons.Right)
 				{
-					WordLocation newLocation = eEditorX.GetFontMetrics().GetWordLocationAt(
-						mousePoint.X - eEditorX.GetFontMetrics().GetTextRegion().X, mousePoint.Y - eEditorX.GetFontMetrics().GetTextRegion().Y);
+					WordLocation newLocation = editor.GetFontMetrics().GetWordLocationAt(
+						mousePoint.X - editor.GetFontMetrics().GetTextRegion().X, mousePoint.Y - editor.GetFontMetrics().GetTextRegion().Y);
 
-					int newLocationOffset = eEditorX.Context.GetOffsetFromWordLocation(newLocation);
+					int newLocationOffset = editor.Context.GetOffsetFromWordLocation(newLocation);
 
 					// A right press inside the selection leaves the selection and caret unchanged.
 					// Elsewhere it moves the caret like a left press.
-					if(!eEditorX.GetInputState().HasSelection() || !eEditorX.GetInputState().IsOffsetSelected(newLocationOffset))
+					if(!editor.GetInputState().HasSelection() || !editor.GetInputState().IsOffsetSelected(newLocationOffset))
 					{
-						eEditorX.GetInputState().ClearSelection();
+						editor.GetInputState().ClearSelection();
 
-						if(mousePoint.Y > 0 && mousePoint.Y < eEditorX.GetFontMetrics().GetTextRegion().Height)
+						if(mousePoint.Y > 0 && mousePoint.Y < editor.GetFontMetrics().GetTextRegion().Height)
 						{
 							WordLocation wordLocation = default(WordLocation);
 
-							wordLocation.Y = Math.Min(eEditorX.Context.GetLineCount() - 1, newLocation.Y);
+							wordLocation.Y = Math.Min(editor.Context.GetLineCount() - 1, newLocation.Y);
 							wordLocation.X = newLocation.X;
 
-							eEditorX.GetTextBuffer().SetPosition(wordLocation);
-							eEditorX.MoveCursorRight();
+							editor.GetTextBuffer().SetPosition(wordLocation);
+							editor.MoveCursorRight();
 						}
 					}
 				}
@@ -467,7 +467,7 @@ namespace MouseSelection
 
 			// Reached by every press not swallowed above, including presses outside the text
 			// region.
-			eEditorX.Focus();
+			editor.Focus();
 		}
 
 
@@ -599,85 +599,85 @@ namespace MouseSelection
         /// </summary>
         private void DragSelectLines()
         {
-            Point p = eEditorX.CaretLocation;
+            Point p = editor.CaretLocation;
 
-            WordLocation location = eEditorX.GetFontMetrics().GetWordLocationAt(Math.Max(0, p.X - eEditorX.GetFontMetrics().GetTextRegion().X), p.Y - eEditorX.GetFontMetrics().GetTextRegion().Y);
+            WordLocation location = editor.GetFontMetrics().GetWordLocationAt(Math.Max(0, p.X - editor.GetFontMetrics().GetTextRegion().X), p.Y - editor.GetFontMetrics().GetTextRegion().Y);
 
-            location = eEditorX.GetTextBuffer().ClampLocation(location);
+            location = editor.GetTextBuffer().ClampLocation(location);
 
             // The caret before the move. With no stored word bounds, it and the new caret are
             // passed to ChangeSelection.
-            WordLocation caretLocation = eEditorX.GetTextBuffer().GetCurrentLocation();
+            WordLocation caretLocation = editor.GetTextBuffer().GetCurrentLocation();
 
             // An unchanged location means nothing to do, except in auto-scroll, which must keep
             // moving.
-            if (caretLocation == location && eEditorX.GetInputState().eTextHighlighter.fMouseCaretMode != MouseCaretMode.AutoScroll)
+            if (caretLocation == location && editor.GetInputState().eTextHighlighter.fMouseCaretMode != MouseCaretMode.AutoScroll)
             {
                 return;
             }
 
-            if (eEditorX.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.AutoScroll)
+            if (editor.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.AutoScroll)
             {
                 // Auto-scroll ignores the column. Above the top visible line it goes to the start
                 // of the pointer's line; otherwise it goes to GetLastVisibleLocation for that
                 // line.
-                if (location.Y < eEditorX.GetInputState().GetTopLocation().Y)
+                if (location.Y < editor.GetInputState().GetTopLocation().Y)
                 {
-                    eEditorX.GetTextBuffer().SetPosition(new WordLocation(0, location.Y));
+                    editor.GetTextBuffer().SetPosition(new WordLocation(0, location.Y));
                 }
                 else
                 {
-                    eEditorX.GetTextBuffer().SetPosition(eEditorX.GetInputState().GetRowPos(location.Y));
+                    editor.GetTextBuffer().SetPosition(editor.GetInputState().GetRowPos(location.Y));
                 }
             }
             else
             {
-                eEditorX.GetTextBuffer().SetPosition(location);
+                editor.GetTextBuffer().SetPosition(location);
             }
 
             // Word-wise extension needs stored double-click bounds, a selection, and SelectLines
             // mode.
             if((fDoubleClickStartWord.IsEmpty == false) &&
-                eEditorX.GetInputState().GetSelections().Count > 0 &&
-                eEditorX.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.SelectLines)
+                editor.GetInputState().GetSelections().Count > 0 &&
+                editor.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.SelectLines)
             {
                 // The two word bounds are ordered by IsBefore, so the branches below do not depend
                 // on the order in which they were stored.
-                WordLocation startLocation = eEditorX.GetInputState().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickEndWord : fDoubleClickStartWord;
-                WordLocation endLocation = eEditorX.GetInputState().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickStartWord : fDoubleClickEndWord;
+                WordLocation startLocation = editor.GetInputState().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickEndWord : fDoubleClickStartWord;
+                WordLocation endLocation = editor.GetInputState().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickStartWord : fDoubleClickEndWord;
 
-                if(eEditorX.GetInputState().IsBefore(endLocation, location) &&
-                    eEditorX.GetInputState().IsBefore(location, startLocation))
+                if(editor.GetInputState().IsBefore(endLocation, location) &&
+                    editor.GetInputState().IsBefore(location, startLocation))
                 {
                     // The current mouse position is inside the selection made from the double click,
                     // so we need to ensure that we preserve this selection, and ONLY extend the
                     // selection when the mouse moves outside of the word
                     //
-                    eEditorX.GetInputState().ChangeSelection(startLocation, endLocation);
+                    editor.GetInputState().ChangeSelection(startLocation, endLocation);
                 }
-                else if(eEditorX.GetInputState().IsBefore(endLocation, location))
+                else if(editor.GetInputState().IsBefore(endLocation, location))
                 {
-                    int i = eEditorX.Context.GetOffsetFromWordLocation(location);
+                    int i = editor.Context.GetOffsetFromWordLocation(location);
 
-                    startLocation = eEditorX.Context.OffsetToLocation(GetWordStartOffset(eEditorX.Context, i));
+                    startLocation = editor.Context.OffsetToLocation(GetWordStartOffset(editor.Context, i));
 
-                    eEditorX.GetInputState().ChangeSelection(startLocation, endLocation);
+                    editor.GetInputState().ChangeSelection(startLocation, endLocation);
                 }
                 else
                 {
-                    int i = eEditorX.Context.GetOffsetFromWordLocation(location);
+                    int i = editor.Context.GetOffsetFromWordLocation(location);
 
-                    endLocation = eEditorX.Context.OffsetToLocation(GetWordEndOffset(eEditorX.Context, i));
+                    endLocation = editor.Context.OffsetToLocation(GetWordEndOffset(editor.Context, i));
 
-                    eEditorX.GetInputState().ChangeSelection(startLocation, endLocation);
+                    editor.GetInputState().ChangeSelection(startLocation, endLocation);
                 }
             }
             else
             {
-                eEditorX.GetInputState().ChangeSelection(caretLocation, eEditorX.GetTextBuffer().GetCurrentLocation());
+                editor.GetInputState().ChangeSelection(caretLocation, editor.GetTextBuffer().GetCurrentLocation());
             }
 
-            eEditorX.MoveCursorRight();
+            editor.MoveCursorRight();
         }
 
         /// <summary>
@@ -686,64 +686,64 @@ namespace MouseSelection
         /// </summary>
         private void DragSelectWords()
         {
-            Point p = eEditorX.CaretLocation;
+            Point p = editor.CaretLocation;
 
             // Runs even when the point is outside the text region, so such a double click leaves
             // nothing selected.
-            eEditorX.GetInputState().ClearSelection();
+            editor.GetInputState().ClearSelection();
 
-            if(eEditorX.GetFontMetrics().GetTextRegion().Contains(p.X, p.Y))
+            if(editor.GetFontMetrics().GetTextRegion().Contains(p.X, p.Y))
             {
                 // At the end of the text there is no char to test, so no new bounds are stored.
-                if(eEditorX.GetTextBuffer().GetPosition() < eEditorX.Context.GetTextLength())
+                if(editor.GetTextBuffer().GetPosition() < editor.Context.GetTextLength())
                 {
-                    char c = eEditorX.Context.GetCharAt(eEditorX.GetTextBuffer().GetPosition());
+                    char c = editor.Context.GetCharAt(editor.GetTextBuffer().GetPosition());
 
                     if(c == '"')
                     {
-                        if(eEditorX.GetTextBuffer().GetPosition() < eEditorX.Context.GetTextLength())
+                        if(editor.GetTextBuffer().GetPosition() < editor.Context.GetTextLength())
                         {
-                            fDoubleClickStartWord = eEditorX.GetTextBuffer().GetCurrentLocation();
+                            fDoubleClickStartWord = editor.GetTextBuffer().GetCurrentLocation();
 
                             // For a quote, the selection runs through the next quote on the same
                             // line, inclusive. In x = "ab"; the quote at 4 finds the closing one
                             // at 7, giving 4 to 8.
-                            int i = MoveToStartOfWord(eEditorX.Context, eEditorX.GetTextBuffer().GetPosition() + 1, '"');
+                            int i = MoveToStartOfWord(editor.Context, editor.GetTextBuffer().GetPosition() + 1, '"');
 
-                            if(i > eEditorX.GetTextBuffer().GetPosition() && i < eEditorX.Context.GetTextLength())
+                            if(i > editor.GetTextBuffer().GetPosition() && i < editor.Context.GetTextLength())
                             {
                                 i++;
                             }
 
-                            fDoubleClickEndWord = eEditorX.Context.OffsetToLocation(i);
+                            fDoubleClickEndWord = editor.Context.OffsetToLocation(i);
                         }
                     }
                     else
                     {
-                        fDoubleClickStartWord = eEditorX.Context.OffsetToLocation(GetWordStartOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetPosition()));
-                        fDoubleClickEndWord = eEditorX.Context.OffsetToLocation(GetWordEndOffset(eEditorX.Context, eEditorX.GetTextBuffer().GetPosition()));
+                        fDoubleClickStartWord = editor.Context.OffsetToLocation(GetWordStartOffset(editor.Context, editor.GetTextBuffer().GetPosition()));
+                        fDoubleClickEndWord = editor.Context.OffsetToLocation(GetWordEndOffset(editor.Context, editor.GetTextBuffer().GetPosition()));
                     }
 
-                    eEditorX.GetTextBuffer().SetPosition(fDoubleClickEndWord);
+                    editor.GetTextBuffer().SetPosition(fDoubleClickEndWord);
 
-                    eEditorX.GetInputState().ChangeSelection(fDoubleClickStartWord, fDoubleClickEndWord);
+                    editor.GetInputState().ChangeSelection(fDoubleClickStartWord, fDoubleClickEndWord);
                 }
 
 
                 // The first selection is set to exactly the stored bounds, and the selection
                 // location to their start.
-                if(eEditorX.GetInputState().GetSelections().Count > 0)
+                if(editor.GetInputState().GetSelections().Count > 0)
                 {
-                    ISelection firstSelection = eEditorX.GetInputState().GetSelections()[0];
+                    ISelection firstSelection = editor.GetInputState().GetSelections()[0];
 
                     firstSelection.StartPosition = fDoubleClickStartWord;
                     firstSelection.EndPosition = fDoubleClickEndWord;
 
-                    eEditorX.GetInputState().SetSelectionLocation(fDoubleClickStartWord);
+                    editor.GetInputState().SetSelectionLocation(fDoubleClickStartWord);
                 }
 
-                eEditorX.MoveCursorRight();
-                eEditorX.Refresh();
+                editor.MoveCursorRight();
+                editor.Refresh();
             }
         }
     }
