@@ -127,7 +127,7 @@ namespace MouseSelection
 				return;
 			}
 
-			editor.GetInputState().eTextHighlighter.fMouseCaretMode = MouseCaretMode.SelectLines;
+			editor.GetInputState().mouseState.fMouseCaretMode = MouseCaretMode.SelectLines;
 			fPretendWindowFocused = true;
 		}
 
@@ -187,7 +187,7 @@ namespace MouseSelection
 		{
 			// Ends drag selection. With fMouseDown false, later moves no longer extend the
 			// selection.
-			editor.GetInputState().eTextHighlighter.fMouseCaretMode = MouseCaretMode.Normal;
+			editor.GetInputState().mouseState.fMouseCaretMode = MouseCaretMode.Normal;
  
 			fMouseDown = false;
 			fMouseDownPoint = kInvalidPoint;
@@ -203,7 +203,7 @@ namespace MouseSelection
 
 			// Now check to see if we're drag selecting.
 			//
-			switch(editor.GetInputState().eTextHighlighter.fMouseCaretMode)
+			switch(editor.GetInputState().mouseState.fMouseCaretMode)
 			{
 				// Auto-scroll extends the selection on every move, whatever the buttons, and skips
 				// the rest of this handler.
@@ -268,7 +268,7 @@ namespace MouseSelection
 			}
 
 			// Extends only while the left button is down after a press inside the text region.
-			if((e.Button == MouseButtons.Left) && fMouseDown && editor.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.SelectLines)
+			if((e.Button == MouseButtons.Left) && fMouseDown && editor.GetInputState().mouseState.fMouseCaretMode == MouseCaretMode.SelectLines)
 			{
 				DragSelectLines();
 			}
@@ -354,7 +354,7 @@ namespace MouseSelection
 			if(textRegion.Contains(mousePoint.X, mousePoint.Y))
 			{
 				fMouseDown = true;
-				editor.GetInputState().eTextHighlighter.fMouseCaretMode = MouseCaretMode.SelectLines;
+				editor.GetInputState().mouseState.fMouseCaretMode = MouseCaretMode.SelectLines;
 				fMouseButton = e.Button;
 
 				// Check for a double click using the system metrics
@@ -374,7 +374,7 @@ namespace MouseSelection
 
 						fDoubleClickPoint = new Point(e.X, e.Y);
 
-						if (editor.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.AutoScroll &&
+						if (editor.GetInputState().mouseState.fMouseCaretMode == MouseCaretMode.AutoScroll &&
 							fDoubleClickStartWord.IsEmpty == false &&
 							fDoubleClickEndWord.IsEmpty == false &&
 							editor.GetInputState().GetSelections().Count > 0)
@@ -611,12 +611,12 @@ namespace MouseSelection
 
             // An unchanged location means nothing to do, except in auto-scroll, which must keep
             // moving.
-            if (caretLocation == location && editor.GetInputState().eTextHighlighter.fMouseCaretMode != MouseCaretMode.AutoScroll)
+            if (caretLocation == location && editor.GetInputState().mouseState.fMouseCaretMode != MouseCaretMode.AutoScroll)
             {
                 return;
             }
 
-            if (editor.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.AutoScroll)
+            if (editor.GetInputState().mouseState.fMouseCaretMode == MouseCaretMode.AutoScroll)
             {
                 // Auto-scroll ignores the column. Above the top visible line it goes to the start
                 // of the pointer's line; otherwise it goes to GetLastVisibleLocation for that
@@ -639,7 +639,7 @@ namespace MouseSelection
             // mode.
             if((fDoubleClickStartWord.IsEmpty == false) &&
                 editor.GetInputState().GetSelections().Count > 0 &&
-                editor.GetInputState().eTextHighlighter.fMouseCaretMode == MouseCaretMode.SelectLines)
+                editor.GetInputState().mouseState.fMouseCaretMode == MouseCaretMode.SelectLines)
             {
                 // The two word bounds are ordered by IsBefore, so the branches below do not depend
                 // on the order in which they were stored.

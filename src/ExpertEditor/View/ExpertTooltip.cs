@@ -32,7 +32,7 @@ namespace ExpertEditor
         private readonly ExpertEditorControl editor;
         private readonly List<ISelection> selections = new List<ISelection>();
         private WordLocation selectionStart;
-        internal TextHighlighter eTextHighlighter = new TextHighlighter();
+        internal TextHighlighter mouseState = new TextHighlighter();
 
         public event EventHandler SelectionChanged;
 
