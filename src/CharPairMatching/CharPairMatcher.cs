@@ -45,7 +45,7 @@ namespace CharPairMatching
 			int index;
 			// With the After style the character at the position is examined; otherwise the one
 			// after it is.
-			if (buffer.GetOptions().eh3bD9kJMK() == BracketMatchingStyle.After)
+			if (buffer.GetOptions().GetBracketMatchingStyle() == BracketMatchingStyle.After)
 			{
 				index = position;
 			}

@@ -54,7 +54,7 @@ internal class TextRenderer
     /// <summary>The selection mode, in which typed or inserted text replaces the selection.</summary>
     public ExpertModes GetMode() { return mode; }
     /// <summary>Whether the bracket before or after the caret is matched.</summary>
-    public BracketMatchingStyle eh3bD9kJMK() { return bracketMatching; }
+    public BracketMatchingStyle GetBracketMatchingStyle() { return bracketMatching; }
     public TextRenderingHint GetRenderingHint() { return renderingHint; }
 }
 
