@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using App.Editor.Sections;
-using eJPZdvFPFwXcVjNTy8V;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using LicenseProviders;
 namespace Caching
 {

@@ -40,7 +40,7 @@ namespace CharPairMatching
 		/// Returns the matched location as Start and the examined character as End. Returns null if
 		/// that character is neither bracket or has no match.
 		/// </summary>
-		public global::WordPairs.WordPair FindMatch(global::eJPZdvFPFwXcVjNTy8V.TextBuffer buffer, int position)
+		public global::WordPairs.WordPair FindMatch(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextBuffer buffer, int position)
 		{
 			int index;
 			// With the After style the character at the position is examined; otherwise the one

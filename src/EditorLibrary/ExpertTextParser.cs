@@ -23,7 +23,7 @@ using App.Editor.Sections;
 using EditorX.Catalogs;
 using ExpertEditor;
 using LicenseProviders;
-using eJPZdvFPFwXcVjNTy8V;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace EditorLibrary
 {

@@ -98,7 +98,7 @@ namespace ExpertEditor
             cursor.PositionChanged += new EventHandler(OnCursorMoved);
             Context.ResetRequested += new EventHandler(OnEditorReset);
             Context.ResetRequested += new EventHandler(HideHintOnChange);
-            Context.LineCountChanged += new eJPZdvFPFwXcVjNTy8V.LineChangeEventHandler(OnEditorRefreshed);
+            Context.LineCountChanged += new TELLAVEL.EditorX.Controller.ExpertView.DOM.LineChangeEventHandler(OnEditorRefreshed);
             Context.GetBreakpointManager().BreakpointAdded += new MarkerEventHandler(OnDebugMarkerAdded);
             Context.GetBreakpointManager().BreakpointRemoved += new MarkerEventHandler(OnDebugMarkerRemoved);
             ZoomChanged += new CommandIndexHandler(HandleCursorChange);

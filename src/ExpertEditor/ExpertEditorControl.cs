@@ -1,6 +1,6 @@
 using eW88bGp2YDwl8IPSps;
 using e5p0H1RUR0Eyu2k6DOt;
-using eJPZdvFPFwXcVjNTy8V;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 namespace ExpertEditor {
 	[System.ComponentModel.ToolboxItem(false)]
 	[System.ComponentModel.LicenseProviderAttribute(typeof(LicenseProviders.ActivationKeyProvider))]

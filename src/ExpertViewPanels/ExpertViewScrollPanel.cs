@@ -9,7 +9,7 @@ using Automation.Core.TaskModel.VariableModel;
 using TELLAVEL.EditorX.Controller;
 using TA.Recorder.Standard;
 using App.Editor.Sections;
-using eJPZdvFPFwXcVjNTy8V;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using EditorLibrary;
 using ExpertEditor;
 using FindReplace;

@@ -8,7 +8,6 @@ namespace MouseSelection
 	using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 	using App.Editor.Sections;
 			using ExpertEditor;
-		using eJPZdvFPFwXcVjNTy8V;
 	using e5p0H1RUR0Eyu2k6DOt;
 
 	/// <summary>

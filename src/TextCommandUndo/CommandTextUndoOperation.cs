@@ -21,7 +21,7 @@ namespace TextCommandUndo
         /// <summary>
         /// The text buffer the operation works on.
         /// </summary>
-        private eJPZdvFPFwXcVjNTy8V.TextBuffer textBuffer;
+        private TELLAVEL.EditorX.Controller.ExpertView.DOM.TextBuffer textBuffer;
         private int offset;
         private string text;
         /// <summary>
@@ -33,7 +33,7 @@ namespace TextCommandUndo
         /// commands holds, for each line of the removed text from the one at offset, the command
         /// to put back on undo; null puts none back.
         /// </summary>
-        public CommandTextUndoOperation(eJPZdvFPFwXcVjNTy8V.TextBuffer textBuffer, int offset, string text, List<ICommand> commands)
+        public CommandTextUndoOperation(TELLAVEL.EditorX.Controller.ExpertView.DOM.TextBuffer textBuffer, int offset, string text, List<ICommand> commands)
         {
             this.textBuffer = textBuffer;
             this.offset = offset;

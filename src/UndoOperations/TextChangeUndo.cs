@@ -4,7 +4,7 @@ namespace UndoOperations
     using System.ComponentModel;
     using LicenseProviders;
     using TELLAVEL.EditorX.Controller.ExpertView.Undo;
-    using eJPZdvFPFwXcVjNTy8V;
+    using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
     [LicenseProvider(typeof(ActivationKeyProvider))]
     internal class TextChangeUndo : IUndoOperation

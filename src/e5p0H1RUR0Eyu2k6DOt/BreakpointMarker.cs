@@ -1,5 +1,4 @@
 using App.Editor.Sections;
-using eJPZdvFPFwXcVjNTy8V;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 

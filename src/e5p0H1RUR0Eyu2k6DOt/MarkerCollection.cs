@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using eJPZdvFPFwXcVjNTy8V;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace e5p0H1RUR0Eyu2k6DOt
 {

@@ -1,4 +1,4 @@
-using eJPZdvFPFwXcVjNTy8V;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace euMWyUo9EjZK101iuYx
 {

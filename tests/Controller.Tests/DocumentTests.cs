@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Drawing;
 using e5p0H1RUR0Eyu2k6DOt;
-using eJPZdvFPFwXcVjNTy8V;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using Xunit;

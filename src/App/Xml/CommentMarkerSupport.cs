@@ -5,7 +5,6 @@ using LicenseProviders;
 using TextStyles;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
-using eJPZdvFPFwXcVjNTy8V;
 
 namespace App.Xml
 {

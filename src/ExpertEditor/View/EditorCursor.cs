@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
-using eJPZdvFPFwXcVjNTy8V;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace ExpertEditor
 {

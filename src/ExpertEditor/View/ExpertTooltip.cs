@@ -5,7 +5,6 @@ using App.Editor;
 using e5p0H1RUR0Eyu2k6DOt;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
-using eJPZdvFPFwXcVjNTy8V;
 
 namespace ExpertEditor
 {

@@ -1,5 +1,4 @@
 using System.Drawing;
-using eJPZdvFPFwXcVjNTy8V;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using TextStyles;
 

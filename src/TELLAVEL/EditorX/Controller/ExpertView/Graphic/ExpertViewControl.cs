@@ -24,7 +24,6 @@ using EditorLibrary;
 using LicenseProviders;
 using App.Drawing;
 using e5p0H1RUR0Eyu2k6DOt;
-using eJPZdvFPFwXcVjNTy8V;
 using eWdo7cFy226EeaXfmjd;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic

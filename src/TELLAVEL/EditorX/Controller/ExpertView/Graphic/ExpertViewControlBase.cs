@@ -39,7 +39,7 @@ using ExpertViewPanels;
 using FormHandlers;
 using KeyboardShortcuts;
 using SelectionRestore;
-using eJPZdvFPFwXcVjNTy8V;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using ec4yIlvovoQktqkXQaP;
 using eheVjZvWapOykXvybfO;
 using etDH8ZvFxbYfYuCCNYb;

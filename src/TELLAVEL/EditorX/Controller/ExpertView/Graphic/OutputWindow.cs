@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using e5p0H1RUR0Eyu2k6DOt;
-using eJPZdvFPFwXcVjNTy8V;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 {

@@ -1,4 +1,4 @@
-namespace eJPZdvFPFwXcVjNTy8V
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// How the document is edited beyond inserting and removing text: the search for the bracket

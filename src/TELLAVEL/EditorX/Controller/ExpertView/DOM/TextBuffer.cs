@@ -7,13 +7,12 @@ using Automation.Core.TaskModel.CommandModel;
 using e5p0H1RUR0Eyu2k6DOt;
 using ExpertAreaUpdates;
 using TELLAVEL.EditorX.Controller;
-using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using TELLAVEL.EditorX.Controller.ExpertView.Undo;
 using eS8UdgvsuSO56RCcKwt;
 using TextCommandUndo;
 using UndoOperations;
 
-namespace eJPZdvFPFwXcVjNTy8V
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// The text document of the expert view: the characters (DocumentModelService), their lines

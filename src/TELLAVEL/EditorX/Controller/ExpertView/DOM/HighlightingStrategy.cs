@@ -8,7 +8,7 @@ using evt60SR6PTgBfqkf2qZ;
 using SearchConfig;
 using TextStyles;
 
-namespace eJPZdvFPFwXcVjNTy8V
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// The highlighting of a document: cuts every line into spaces, tabs and words and gives each

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using e5p0H1RUR0Eyu2k6DOt;
 
-namespace eJPZdvFPFwXcVjNTy8V
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// The breakpoints, snap points and debug-line marks of a document.

@@ -1,4 +1,4 @@
-namespace eJPZdvFPFwXcVjNTy8V
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// The part of the formatting strategy that works through the editing surface.

@@ -1,7 +1,6 @@
 using System.Text;
-using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
-namespace eJPZdvFPFwXcVjNTy8V
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// The character storage of a document.

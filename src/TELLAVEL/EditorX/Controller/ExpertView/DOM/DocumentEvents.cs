@@ -1,7 +1,7 @@
 using System;
 using App.Editor.Sections;
 
-namespace eJPZdvFPFwXcVjNTy8V
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     internal delegate void StyleChangedEventHandler(object sender, StyleChangedEventArgs e);
 

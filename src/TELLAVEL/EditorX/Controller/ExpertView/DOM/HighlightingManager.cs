@@ -3,7 +3,7 @@ using System.Xml;
 using eUYUJvoLSPJd2RCRc9k;
 using XmlResources;
 
-namespace eJPZdvFPFwXcVjNTy8V
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// Gives the highlighting for a syntax mode name. The definitions are the syntax modes of the
