@@ -23,7 +23,6 @@ using EditorLibrary;
 using ExpertAreaUpdates;
 using ExpertEditor;
 using RtfExport;
-using e5p0H1RUR0Eyu2k6DOt;
 using Task = Automation.Core.TaskModel.Task;
 
 namespace ClipboardOperations

@@ -11,7 +11,6 @@ using TELLAVEL.EditorX.Controller.ExpertView.Undo;
 using AppResources;
 using EditorLibrary;
 using App.Editor.Sections;
-using e5p0H1RUR0Eyu2k6DOt;
 using eW88bGp2YDwl8IPSps;
 
 namespace ExpertEditor

@@ -1,6 +1,5 @@
 using App.Editor.Sections;
 using eW88bGp2YDwl8IPSps;
-using e5p0H1RUR0Eyu2k6DOt;
 using AppResources;
 using Automation.Common;
 using Automation.Core.TaskModel.CommandModel;

@@ -16,7 +16,7 @@ using AppResources;
 using EditorControls;
 using EditorLibrary;
 using KeyboardShortcuts;
-using e5p0H1RUR0Eyu2k6DOt;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace ExpertEditor
 {

@@ -11,7 +11,6 @@ using Automation.Core.TaskModel.CommandModel.ParameterModel;
 using App.Editor.Sections;
 using AppResources;
 using EditorLibrary;
-using e5p0H1RUR0Eyu2k6DOt;
 
 namespace ExpertEditor
 {

@@ -215,17 +215,17 @@ namespace ExpertEditor
 		/// <summary>
 		/// A marker counts only when both of its colours match one of the two bracket colour pairs.
 		/// </summary>
-		private static bool IsBracketHighlight(global::e5p0H1RUR0Eyu2k6DOt.TextMarker marker)
+		private static bool IsBracketHighlight(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
 		{
 			return (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.ef6SqyZg9 && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.eCKgjuCId) || (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.eIONf57xq && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.eTlYkXqr5);
 		}
 		
-		private static bool IsEnabledToken(global::e5p0H1RUR0Eyu2k6DOt.TextMarker marker)
+		private static bool IsEnabledToken(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
 		{
 			return marker.em7O16mgg();
 		}
 		
-		private static bool IsActiveToken(global::e5p0H1RUR0Eyu2k6DOt.TextMarker marker)
+		private static bool IsActiveToken(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
 		{
 			return marker.em7O16mgg();
 		}

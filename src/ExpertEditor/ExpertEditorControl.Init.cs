@@ -12,7 +12,7 @@ using MouseSelection;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
 using eW88bGp2YDwl8IPSps;
-using e5p0H1RUR0Eyu2k6DOt;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace ExpertEditor
 {

@@ -1,5 +1,4 @@
 using eW88bGp2YDwl8IPSps;
-using e5p0H1RUR0Eyu2k6DOt;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 namespace ExpertEditor {
 	[System.ComponentModel.ToolboxItem(false)]

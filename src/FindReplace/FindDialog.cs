@@ -12,7 +12,6 @@ using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using TELLAVEL.EditorX.UI;
-using e5p0H1RUR0Eyu2k6DOt;
 namespace FindReplace
 {
 	/// <summary>

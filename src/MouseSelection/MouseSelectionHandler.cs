@@ -8,7 +8,6 @@ namespace MouseSelection
 	using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 	using App.Editor.Sections;
 			using ExpertEditor;
-	using e5p0H1RUR0Eyu2k6DOt;
 
 	/// <summary>
 	/// This class is used to process mouse input to the expert editor

@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using Automation.Core.TaskModel.CommandModel;
 using System.ComponentModel;
 using App.Editor.Sections;
-using e5p0H1RUR0Eyu2k6DOt;
 using LicenseProviders;
 
 namespace TextCommandUndo

@@ -5,7 +5,6 @@ using Automation.Core.TaskModel.CommandModel;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using TELLAVEL.EditorX.Controller.ExpertView.Undo;
-using e5p0H1RUR0Eyu2k6DOt;
 using App.Editor.Sections;
 
 namespace eS8UdgvsuSO56RCcKwt

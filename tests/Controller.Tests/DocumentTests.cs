@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Drawing;
-using e5p0H1RUR0Eyu2k6DOt;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using Xunit;

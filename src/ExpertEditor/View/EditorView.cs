@@ -6,7 +6,6 @@ using App.Drawing;
 using App.Editor.Sections;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
-using e5p0H1RUR0Eyu2k6DOt;
 
 namespace ExpertEditor
 {

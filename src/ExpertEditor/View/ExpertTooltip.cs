@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using App.Editor;
-using e5p0H1RUR0Eyu2k6DOt;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using e5p0H1RUR0Eyu2k6DOt;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {

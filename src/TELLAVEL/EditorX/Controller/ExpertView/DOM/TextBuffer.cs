@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using App.Editor.Sections;
 using Automation.Core.TaskModel;
 using Automation.Core.TaskModel.CommandModel;
-using e5p0H1RUR0Eyu2k6DOt;
 using ExpertAreaUpdates;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.Undo;

@@ -23,7 +23,6 @@ using Editor.Positioning;
 using EditorLibrary;
 using LicenseProviders;
 using App.Drawing;
-using e5p0H1RUR0Eyu2k6DOt;
 using eWdo7cFy226EeaXfmjd;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic

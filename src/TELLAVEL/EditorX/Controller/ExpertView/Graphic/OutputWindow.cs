@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using e5p0H1RUR0Eyu2k6DOt;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic

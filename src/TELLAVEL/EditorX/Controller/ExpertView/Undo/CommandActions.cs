@@ -1,7 +1,6 @@
 using App.Editor.Sections;
 using AppResources;
 using Automation.Core.TaskModel.CommandModel;
-using e5p0H1RUR0Eyu2k6DOt;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.Undo

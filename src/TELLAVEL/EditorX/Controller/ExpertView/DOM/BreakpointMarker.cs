@@ -1,8 +1,7 @@
 using App.Editor.Sections;
 using TELLAVEL.EditorX.Controller;
-using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
-namespace e5p0H1RUR0Eyu2k6DOt
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// A mark on a line of the document: a breakpoint, a snap point or the debugger's current

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
-namespace e5p0H1RUR0Eyu2k6DOt
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// The text markers of a document. Markers follow the edits: text inserted before a marker

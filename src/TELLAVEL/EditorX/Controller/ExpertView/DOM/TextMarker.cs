@@ -1,7 +1,6 @@
 using System.Drawing;
-using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
-namespace e5p0H1RUR0Eyu2k6DOt
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// Marks a range of the document: a block colour, an underline or a wave line, with an
