@@ -1,7 +1,6 @@
 using TELLAVEL.EditorX.Controller;
-using eUYUJvoLSPJd2RCRc9k;
 using TextStyles;
-using evt60SR6PTgBfqkf2qZ;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace SearchConfig
 {

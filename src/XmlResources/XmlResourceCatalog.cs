@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Xml;
 using TELLAVEL.EditorX.Controller;
 using System.Reflection;
-using eUYUJvoLSPJd2RCRc9k;
+using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace XmlResources
 {

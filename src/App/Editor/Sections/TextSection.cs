@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
-using ePDU98vc2ZxuNBgw6Is;
 
 namespace App.Editor.Sections
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml;
-using eUYUJvoLSPJd2RCRc9k;
 using XmlResources;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.DOM

@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Xml;
 using App.Editor.Sections;
-using ePDU98vc2ZxuNBgw6Is;
-using evt60SR6PTgBfqkf2qZ;
 using SearchConfig;
 using TextStyles;
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SearchConfig;
 
-namespace ePDU98vc2ZxuNBgw6Is
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
 	/// <summary>
 	/// Only top changes; nodes are never modified, so a copy shares the chain and is unaffected by

@@ -1,4 +1,4 @@
-namespace eUYUJvoLSPJd2RCRc9k
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// A syntax mode: a named syntax definition and the resource file that holds it.

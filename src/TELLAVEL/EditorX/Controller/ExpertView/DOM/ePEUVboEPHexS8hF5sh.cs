@@ -1,6 +1,4 @@
-using TELLAVEL.EditorX.Controller.ExpertView.DOM;
-
-namespace euMWyUo9EjZK101iuYx
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// Compares a region of a document with a word.

@@ -5,7 +5,7 @@ using Caching;
 using SearchConfig;
 using TextStyles;
 
-namespace evt60SR6PTgBfqkf2qZ
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// A rule set of a syntax definition: the characters that end a word, the spans (text between
