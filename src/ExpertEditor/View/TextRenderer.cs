@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Text;
 using ExpertEditor;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
-using eWdo7cFy226EeaXfmjd;
 
 /// <summary>
 /// The options of the expert editor, shared by the control, its panes and the document

@@ -60,7 +60,7 @@ namespace App.Editor.Sections
 
         public Color GetColor() => style == null ? Color.Black : style.ForeColor;
 
-        public Font GetFont(eWdo7cFy226EeaXfmjd.FontProvider fontProvider)
+        public Font GetFont(TELLAVEL.EditorX.Controller.ExpertView.DOM.FontProvider fontProvider)
         {
             return style == null ? fontProvider.e9BBuYYi3() : style.SelectFont(fontProvider);
         }

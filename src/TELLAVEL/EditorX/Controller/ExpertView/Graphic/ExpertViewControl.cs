@@ -23,7 +23,6 @@ using Editor.Positioning;
 using EditorLibrary;
 using LicenseProviders;
 using App.Drawing;
-using eWdo7cFy226EeaXfmjd;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 {

@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace eWdo7cFy226EeaXfmjd
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// The four faces of the editor font: regular, bold, italic and bold italic.
