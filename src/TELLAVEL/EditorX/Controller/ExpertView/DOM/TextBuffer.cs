@@ -7,7 +7,6 @@ using Automation.Core.TaskModel.CommandModel;
 using ExpertAreaUpdates;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.Undo;
-using eS8UdgvsuSO56RCcKwt;
 using TextCommandUndo;
 using UndoOperations;
 

@@ -4,10 +4,9 @@ using System.Text.RegularExpressions;
 using Automation.Core.TaskModel.CommandModel;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
-using TELLAVEL.EditorX.Controller.ExpertView.Undo;
 using App.Editor.Sections;
 
-namespace eS8UdgvsuSO56RCcKwt
+namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
 {
 	/// <summary>
 	/// Undo entry for text inserted at offset, with the commands to restore for its lines.
