@@ -1,4 +1,4 @@
-namespace e9r2BMorb6pP0R6RcGn
+namespace BalancedTree
 {
 	/// <summary>
 	/// A node of the red-black tree whose owner IBalancedTreeOps tells about rotations and changed

@@ -9,8 +9,8 @@ namespace BalancedTree
 		/// Equals is separate from Compare, so two items may compare as 0 and still not be equal.
 		/// </summary>
 		bool Equals(T a, T b);
-		void UpdateAfterChildrenChange(e9r2BMorb6pP0R6RcGn.BalancedNode<T> node);
-		void UpdateAfterRotateLeft(e9r2BMorb6pP0R6RcGn.BalancedNode<T> node);
-		void UpdateAfterRotateRight(e9r2BMorb6pP0R6RcGn.BalancedNode<T> node);
+		void UpdateAfterChildrenChange(BalancedNode<T> node);
+		void UpdateAfterRotateLeft(BalancedNode<T> node);
+		void UpdateAfterRotateRight(BalancedNode<T> node);
 	}
 }
