@@ -29,7 +29,7 @@ namespace TELLAVEL.EditorX.Controller
             }
             else if (e.Y > 143 && e.Y <= 284)
             {
-                ShowExpertView2();
+                ShowVariableManagerView();
             }
             else
             {
@@ -65,7 +65,7 @@ namespace TELLAVEL.EditorX.Controller
             }
         }
 
-        private void ShowExpertView2()
+        private void ShowVariableManagerView()
         {
             try
             {
@@ -111,11 +111,11 @@ namespace TELLAVEL.EditorX.Controller
         /// Index 0 opens the variable manager, 2 the avatar view, and 1 only shows the button
         /// layout; any other index does nothing.
         /// </summary>
-        private void SelectViewFromMenu(int index)
+        private void SelectVariableOrAvatarView(int index)
         {
             if (index == 0)
             {
-                ShowExpertView2();
+                ShowVariableManagerView();
                 return;
             }
             if (index == 2)
@@ -130,13 +130,13 @@ namespace TELLAVEL.EditorX.Controller
         }
 
         /// <summary>
-        /// Same mapping as SelectViewFromMenu, except index 2 opens the error manager.
+        /// Same mapping as SelectVariableOrAvatarView, except index 2 opens the error manager.
         /// </summary>
-        private void SelectExpertOrErrorView(int index)
+        private void SelectVariableOrErrorView(int index)
         {
             if (index == 0)
             {
-                ShowExpertView2();
+                ShowVariableManagerView();
                 return;
             }
             if (index == 2)
@@ -292,20 +292,20 @@ namespace TELLAVEL.EditorX.Controller
         {
             try
             {
-                this.debugCheckBox = new AACheckBox();
-                this.debugCheckBox.AutoSize = true;
-                this.debugCheckBox.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(230)))));
+                this.selectAllCheckBox = new AACheckBox();
+                this.selectAllCheckBox.AutoSize = true;
+                this.selectAllCheckBox.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(230)))));
                 // Select All and Remove start disabled; UpdateButtonStates enables them once the
                 // list has items.
-                this.debugCheckBox.Enabled = false;
-                this.debugCheckBox.Font = new System.Drawing.Font("SansSerif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-                this.debugCheckBox.Location = new System.Drawing.Point(1, 6);
-                this.debugCheckBox.Name = "deselectAllBtn";
-                this.debugCheckBox.Size = new System.Drawing.Size(70, 18);
-                this.debugCheckBox.TabIndex = 59;
-                this.debugCheckBox.Text = "Select All";
-                this.debugCheckBox.UseVisualStyleBackColor = false;
-                this.debugCheckBox.CheckedChanged += new System.EventHandler(OnSelectAllCheckedChanged);
+                this.selectAllCheckBox.Enabled = false;
+                this.selectAllCheckBox.Font = new System.Drawing.Font("SansSerif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+                this.selectAllCheckBox.Location = new System.Drawing.Point(1, 6);
+                this.selectAllCheckBox.Name = "deselectAllBtn";
+                this.selectAllCheckBox.Size = new System.Drawing.Size(70, 18);
+                this.selectAllCheckBox.TabIndex = 59;
+                this.selectAllCheckBox.Text = "Select All";
+                this.selectAllCheckBox.UseVisualStyleBackColor = false;
+                this.selectAllCheckBox.CheckedChanged += new System.EventHandler(OnSelectAllCheckedChanged);
 
                 this.addToWatchButton = new AACommandButton();
                 this.addToWatchButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
@@ -349,22 +349,22 @@ namespace TELLAVEL.EditorX.Controller
                 this.removeFromWatchButton.OnButtonClick += new EventHandler(OnRemoveVariableClick);
 
                 //
-                // errorColumn
+                // variableNameColumn
                 // 
-                this.errorColumn = new System.Windows.Forms.ColumnHeader();
-                this.errorColumn.Text = "Variable Name";
-                this.errorColumn.Width = 128;
+                this.variableNameColumn = new System.Windows.Forms.ColumnHeader();
+                this.variableNameColumn.Text = "Variable Name";
+                this.variableNameColumn.Width = 128;
                 // 
-                // descriptionColumn
+                // valueColumn
                 // 
-                this.descriptionColumn = new System.Windows.Forms.ColumnHeader();
-                this.descriptionColumn.Text = "Value";
-                this.descriptionColumn.Width = 119;
+                this.valueColumn = new System.Windows.Forms.ColumnHeader();
+                this.valueColumn.Text = "Value";
+                this.valueColumn.Width = 119;
                 // 
                 // buttonBarPanel
                 // 
                 this.buttonBarPanel = new Panel();
-                this.buttonBarPanel.Controls.Add(this.debugCheckBox);
+                this.buttonBarPanel.Controls.Add(this.selectAllCheckBox);
                 this.buttonBarPanel.Controls.Add(this.addToWatchButton);
                 this.buttonBarPanel.Controls.Add(this.removeFromWatchButton);
                 this.buttonBarPanel.Dock = System.Windows.Forms.DockStyle.Bottom;
@@ -386,24 +386,24 @@ namespace TELLAVEL.EditorX.Controller
                 this.footerHostPanel.Size = new System.Drawing.Size(263, 39);
                 this.footerHostPanel.TabIndex = 1;
 
-                this.errorList = new ListView();
+                this.watchListView = new ListView();
                 // Item checkboxes drive Remove, which removes the checked items, and Select All,
                 // which checks or clears them all.
-                this.errorList.CheckBoxes = true;
-                this.errorList.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
-        this.errorColumn,
-        this.descriptionColumn});
-                this.errorList.Dock = System.Windows.Forms.DockStyle.Fill;
-                this.errorList.Font = new System.Drawing.Font("SansSerif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-                this.errorList.GridLines = true;
-                this.errorList.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
-                this.errorList.Location = new System.Drawing.Point(3, 3);
-                this.errorList.Margin = new System.Windows.Forms.Padding(0);
-                this.errorList.Name = "variableWatchListView";
-                this.errorList.Size = new System.Drawing.Size(263, 210);
-                this.errorList.TabIndex = 58;
-                this.errorList.UseCompatibleStateImageBehavior = false;
-                this.errorList.View = System.Windows.Forms.View.Details;
+                this.watchListView.CheckBoxes = true;
+                this.watchListView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+        this.variableNameColumn,
+        this.valueColumn});
+                this.watchListView.Dock = System.Windows.Forms.DockStyle.Fill;
+                this.watchListView.Font = new System.Drawing.Font("SansSerif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+                this.watchListView.GridLines = true;
+                this.watchListView.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
+                this.watchListView.Location = new System.Drawing.Point(3, 3);
+                this.watchListView.Margin = new System.Windows.Forms.Padding(0);
+                this.watchListView.Name = "variableWatchListView";
+                this.watchListView.Size = new System.Drawing.Size(263, 210);
+                this.watchListView.TabIndex = 58;
+                this.watchListView.UseCompatibleStateImageBehavior = false;
+                this.watchListView.View = System.Windows.Forms.View.Details;
                 // 
                 // draggablePanel
                 // 
@@ -413,7 +413,7 @@ namespace TELLAVEL.EditorX.Controller
                 this.draggablePanel.AAdragLabel.Name = "btnVariablewatchSample";
                 this.draggablePanel.setLabelCaption("Variable Watch");
                 this.PopupPanel.Controls.Add(this.draggablePanel);
-                draggablePanel.Controls.Add(this.errorList);
+                draggablePanel.Controls.Add(this.watchListView);
                 this.draggablePanel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(230)))));
                 this.draggablePanel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 this.draggablePanel.Font = new System.Drawing.Font("SansSerif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
@@ -433,7 +433,7 @@ namespace TELLAVEL.EditorX.Controller
                 // what is left.
                 footerHostPanel.BringToFront();
                 buttonBarPanel.BringToFront();
-                errorList.BringToFront();
+                watchListView.BringToFront();
                 RestorePanelPosition();
             } catch (Exception) { throw; }
         }
@@ -492,18 +492,18 @@ namespace TELLAVEL.EditorX.Controller
         /// </summary>
         private void OnSelectAllCheckedChanged(object sender, EventArgs e)
         {
-            if (this.debugCheckBox.Checked)
+            if (this.selectAllCheckBox.Checked)
             {
-                for (int iCntr = 0; iCntr < errorList.Items.Count; iCntr++)
+                for (int iCntr = 0; iCntr < watchListView.Items.Count; iCntr++)
                 {
-                    errorList.Items[iCntr].Checked = true;
+                    watchListView.Items[iCntr].Checked = true;
                 }
             }
             else
             {
-                for (int iCntr = 0; iCntr < errorList.Items.Count; iCntr++)
+                for (int iCntr = 0; iCntr < watchListView.Items.Count; iCntr++)
                 {
-                    errorList.Items[iCntr].Checked = false;
+                    watchListView.Items[iCntr].Checked = false;
                 }
             }
         }
@@ -517,7 +517,7 @@ namespace TELLAVEL.EditorX.Controller
                 // showing what is already watched.
                 frmAddVariableInWatch objfrmAdd = new frmAddVariableInWatch();
                 objfrmAdd.MyTask = Task;
-                foreach (ListViewItem variable in errorList.Items)
+                foreach (ListViewItem variable in watchListView.Items)
                 {
                     // Dictionary.Add throws on a repeated name; the outer catch then swallows it
                     // and the dialog is never shown.
@@ -542,7 +542,7 @@ namespace TELLAVEL.EditorX.Controller
                         // "Count" is not added again while "count(2)" is shown.
                         if (variableInWatchListView == false && value != false)
                         {
-                            errorList.Items.Add(item.Key, item.Key, -1);
+                            watchListView.Items.Add(item.Key, item.Key, -1);
                         }
                         else if (!value)
                         {
@@ -557,15 +557,15 @@ namespace TELLAVEL.EditorX.Controller
                     }
                     // Setting Sorting keeps later inserts ordered as well; Sort reorders the items
                     // added above.
-                    errorList.Sorting = SortOrder.Ascending;
-                    errorList.Sort();
+                    watchListView.Sorting = SortOrder.Ascending;
+                    watchListView.Sort();
                     // When Select All is on, newly added items are checked too, so the checkbox
                     // stays true to the list.
-                    if (this.debugCheckBox.Checked)
+                    if (this.selectAllCheckBox.Checked)
                     {
-                        for (int iCntr = 0; iCntr < errorList.Items.Count; iCntr++)
+                        for (int iCntr = 0; iCntr < watchListView.Items.Count; iCntr++)
                         {
-                            errorList.Items[iCntr].Checked = true;
+                            watchListView.Items[iCntr].Checked = true;
                         }
                     }
                     NotifyWatchChanged();
@@ -582,18 +582,18 @@ namespace TELLAVEL.EditorX.Controller
         /// </summary>
         private void UpdateButtonStates()
         {
-            if (errorList.Items.Count > 0)
+            if (watchListView.Items.Count > 0)
             {
                 removeFromWatchButton.ButtonEnabled = true;
-                debugCheckBox.Enabled = true;
+                selectAllCheckBox.Enabled = true;
             }
             else
             {
                 removeFromWatchButton.ButtonEnabled = false;
                 // Unchecking here fires OnSelectAllCheckedChanged, which then finds no items to
                 // clear.
-                debugCheckBox.Checked = false;
-                debugCheckBox.Enabled = false;
+                selectAllCheckBox.Checked = false;
+                selectAllCheckBox.Enabled = false;
             }
         }
 
@@ -603,10 +603,10 @@ namespace TELLAVEL.EditorX.Controller
         /// </summary>
         private void RemoveWatchItem(string str)
         {
-            for (int iCounter = errorList.Items.Count - 1; iCounter >= 0; iCounter--)
+            for (int iCounter = watchListView.Items.Count - 1; iCounter >= 0; iCounter--)
             {
-                if (errorList.Items[iCounter].Text == str)
-                    errorList.Items.Remove(errorList.Items[iCounter]);
+                if (watchListView.Items[iCounter].Text == str)
+                    watchListView.Items.Remove(watchListView.Items[iCounter]);
             }
         }
 
@@ -620,10 +620,10 @@ namespace TELLAVEL.EditorX.Controller
         /// </summary>
         private void NotifyWatchChanged()
         {
-            string[] items = new string[errorList.Items.Count];
-            for (int iCounter = 0; iCounter < errorList.Items.Count; iCounter++)
+            string[] items = new string[watchListView.Items.Count];
+            for (int iCounter = 0; iCounter < watchListView.Items.Count; iCounter++)
             {
-                items[iCounter] = errorList.Items[iCounter].Text;
+                items[iCounter] = watchListView.Items[iCounter].Text;
             }
             string variables = string.Empty;
 
@@ -652,7 +652,7 @@ namespace TELLAVEL.EditorX.Controller
             bool flag;
             try
             {
-                foreach (ListViewItem item in errorList.Items)
+                foreach (ListViewItem item in watchListView.Items)
                 {
                     // Both sides carrying "(" are compared in full, so "Count(2)" matches
                     // "count(2)" but not "Count(3)".
@@ -704,13 +704,13 @@ namespace TELLAVEL.EditorX.Controller
             {
                 string str;
 
-                foreach (ListViewItem item in errorList.Items)
+                foreach (ListViewItem item in watchListView.Items)
                 {
                     // Checked items are removed from the list and marked false in VariablesDct, so
                     // subscribers learn of the removal.
                     if (item.Checked)
                     {
-                        errorList.Items.Remove(item);
+                        watchListView.Items.Remove(item);
                         str = item.Text;
                         // The indexer adds the name if it is missing; a null VariablesDct throws
                         // and the error is logged.
@@ -733,7 +733,7 @@ namespace TELLAVEL.EditorX.Controller
         /// </summary>
         public void SetVariableManagerList()
         {
-            errorList.Items.Clear();
+            watchListView.Items.Clear();
 
             foreach (KeyValuePair<string, bool> item in VariablesDct)
             {
@@ -742,7 +742,7 @@ namespace TELLAVEL.EditorX.Controller
 
                 if (variableInWatchListView == false && value != false)
                 {
-                    errorList.Items.Add(item.Key, item.Key, -1);
+                    watchListView.Items.Add(item.Key, item.Key, -1);
                 }
                 else if (!value)
                 {
@@ -752,8 +752,8 @@ namespace TELLAVEL.EditorX.Controller
                     }
                 }
             }
-            errorList.Sorting = SortOrder.Ascending;
-            errorList.Sort();
+            watchListView.Sorting = SortOrder.Ascending;
+            watchListView.Sort();
             UpdateButtonStates();
         }
 
@@ -767,7 +767,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 if (values != null)
                 {
-                    errorList.Items.Clear();
+                    watchListView.Items.Clear();
                     foreach (KeyValuePair<string, string> keyVal in values)
                     {
                         try
@@ -776,8 +776,8 @@ namespace TELLAVEL.EditorX.Controller
                             itm.Text = keyVal.Key;
                             // The value fills the second column, "Value".
                             itm.SubItems.Add(keyVal.Value);
-                            errorList.Items.Add(itm);
-                            errorList.Refresh();
+                            watchListView.Items.Add(itm);
+                            watchListView.Refresh();
                         }
                         catch (Exception ex)
                         {
@@ -802,7 +802,7 @@ namespace TELLAVEL.EditorX.Controller
             get
             {
                 List<string> dummy = new List<string>();
-                foreach (ListViewItem variables in errorList.Items)
+                foreach (ListViewItem variables in watchListView.Items)
                 {
                     dummy.Add(variables.Text);
                 }

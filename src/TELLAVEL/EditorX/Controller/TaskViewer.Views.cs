@@ -217,16 +217,16 @@ namespace TELLAVEL.EditorX.Controller
 
                 this.PopupPanel.Visible = true;
                 this.PopupPanel.Dock = DockStyle.Fill;
-                this.statusLabel.Visible = true;
-                this.hintLabel.Visible = true;
+                this.spacerLabel.Visible = true;
+                this.splitLineLabel.Visible = true;
 
                 // WinForms docks controls from the back of the z-order forward. After these calls
-                // hintLabel is furthest back, then contentPanel2, then statusLabel, and that is
+                // splitLineLabel is furthest back, then contentPanel2, then spacerLabel, and that is
                 // the order in which they claim their edges of PopupPanel.
                 this.PopupPanel.BringToFront();
-                this.statusLabel.SendToBack();
+                this.spacerLabel.SendToBack();
                 this.contentPanel2.SendToBack();
-                this.hintLabel.SendToBack(); 
+                this.splitLineLabel.SendToBack(); 
 
                 // The debug marker and the snap bar are shown only while debugging is enabled.
                 this.ExpertView.IsDebugMarkerVisible = this.IsDebugEnabled;
@@ -546,7 +546,7 @@ namespace TELLAVEL.EditorX.Controller
         {
             if (IsExpert == true)
             {
-                ShowExpertView2();
+                ShowVariableManagerView();
             }
             else
             {
@@ -597,27 +597,27 @@ namespace TELLAVEL.EditorX.Controller
                 this.contentPanel = new Panel();
                 this.footerPanel = new Panel();
                 this.buttonLayout = new TableLayoutPanel();
-                this.statusLabel = new Label();
-                this.hintLabel = new Label();
+                this.spacerLabel = new Label();
+                this.splitLineLabel = new Label();
                 this.contentPanel2.SuspendLayout();
                 this.footerPanel.SuspendLayout();
 
                 /*Split line*/
-                hintLabel.BackColor = Color.FromArgb(190, 190, 160);
-                hintLabel.Dock = DockStyle.Top;
-                hintLabel.Location = new System.Drawing.Point(10, 10);
-                hintLabel.Name = "panelSpLine";
-                hintLabel.Size = new System.Drawing.Size(1500, 1);
-                hintLabel.TabIndex = 48;
+                splitLineLabel.BackColor = Color.FromArgb(190, 190, 160);
+                splitLineLabel.Dock = DockStyle.Top;
+                splitLineLabel.Location = new System.Drawing.Point(10, 10);
+                splitLineLabel.Name = "panelSpLine";
+                splitLineLabel.Size = new System.Drawing.Size(1500, 1);
+                splitLineLabel.TabIndex = 48;
 
                 /*Split line*/
-                statusLabel.BackColor = Color.White;
-                statusLabel.Dock = DockStyle.Top;
-                statusLabel.Location = new Point(10, 10);
-                statusLabel.Name = "panelSpLine";
-                statusLabel.Size = new System.Drawing.Size(1016, 5);
-                statusLabel.TabIndex = 48;
-                statusLabel.SendToBack();
+                spacerLabel.BackColor = Color.White;
+                spacerLabel.Dock = DockStyle.Top;
+                spacerLabel.Location = new Point(10, 10);
+                spacerLabel.Name = "panelSpLine";
+                spacerLabel.Size = new System.Drawing.Size(1016, 5);
+                spacerLabel.TabIndex = 48;
+                spacerLabel.SendToBack();
 
                 contentPanel2.AutoSize = true;
                 contentPanel2.BackColor = Color.White;
@@ -668,8 +668,8 @@ namespace TELLAVEL.EditorX.Controller
                 this.buttonLayout.TabIndex = 49;
 
                 this.PopupPanel.Controls.Add(this.contentPanel2);
-                this.PopupPanel.Controls.Add(this.hintLabel);
-                this.PopupPanel.Controls.Add(this.statusLabel);
+                this.PopupPanel.Controls.Add(this.splitLineLabel);
+                this.PopupPanel.Controls.Add(this.spacerLabel);
                 contentPanel2.ResumeLayout(false);
                 contentPanel2.PerformLayout();
                 this.footerPanel.ResumeLayout(false);
@@ -682,7 +682,7 @@ namespace TELLAVEL.EditorX.Controller
                 this.avatarRepository.Visible = false;
                 // Each side panel raises a view-change event that the viewer handles by showing
                 // one of the other panels.
-                this.avatarRepository.OnAvatarViewChange += new TELLAVEL.EditorX.Controller.AvatarRepository.UsrCntAvatarRepositoryControl.AvatarRepositoryDel(this.SelectExpertOrErrorView);
+                this.avatarRepository.OnAvatarViewChange += new TELLAVEL.EditorX.Controller.AvatarRepository.UsrCntAvatarRepositoryControl.AvatarRepositoryDel(this.SelectVariableOrErrorView);
                 this.avatarRepository.OnCommandAdded += new TELLAVEL.EditorX.Controller.AvatarRepository.UsrCntAvatarRepositoryControl.CommandAddedDel(this.InsertCommandIntoExpertView);
                 this.avatarRepository.OnRepositoryChanged += new TELLAVEL.EditorX.Controller.AvatarRepository.UsrCntAvatarRepositoryControl.RepositoryChanged(this.OnAvatarRepositoryChanged);
 
@@ -695,7 +695,7 @@ namespace TELLAVEL.EditorX.Controller
 
                 this.errorManager.OnEditErrorHandling += new ErrorManagerControl.EditErrorHandling(this.errorManager_OnEditErrorHandling);
                 this.errorManager.OnSelectErrorHandling += new ErrorManagerControl.SelectErrorHandling(this.errorManager_OnSelectErrorHandling);
-                this.errorManager.OnErrorViewChange += new ErrorManagerControl.ErrorViewChange(this.SelectViewFromMenu);
+                this.errorManager.OnErrorViewChange += new ErrorManagerControl.ErrorViewChange(this.SelectVariableOrAvatarView);
                 this.buttonLayout.MouseClick += new System.Windows.Forms.MouseEventHandler(this.OnSelectorMouseClick);
 
 
