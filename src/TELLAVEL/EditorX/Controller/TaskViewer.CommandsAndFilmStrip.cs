@@ -1001,7 +1001,7 @@ namespace TELLAVEL.EditorX.Controller
                 int index = 0;
                 FilmStripItemControl tmp;
 
-                foreach (Control c in commandFlow.Controls)
+                foreach (Control c in filmStripFlow.Controls)
                 {
                     tmp = c as FilmStripItemControl;
 
@@ -1014,13 +1014,13 @@ namespace TELLAVEL.EditorX.Controller
 
                 if (index != 0)
                 {
-                    commandFlow.Controls[index - 1].Select();
-                    commandFlow.Controls[index - 1].BackColor = Color.FromArgb(210, 210, 190);
+                    filmStripFlow.Controls[index - 1].Select();
+                    filmStripFlow.Controls[index - 1].BackColor = Color.FromArgb(210, 210, 190);
                 }
                 else
                 {
-                    commandFlow.Controls[0].Select();
-                    commandFlow.Controls[0].BackColor = Color.FromArgb(210, 210, 190);
+                    filmStripFlow.Controls[0].Select();
+                    filmStripFlow.Controls[0].BackColor = Color.FromArgb(210, 210, 190);
                 }
             }
             catch (Exception err)
@@ -1040,7 +1040,7 @@ namespace TELLAVEL.EditorX.Controller
                 int index = 0;
                 FilmStripItemControl tmp;
 
-                foreach (Control c in commandFlow.Controls)
+                foreach (Control c in filmStripFlow.Controls)
                 {
                     tmp = c as FilmStripItemControl;
 
@@ -1051,15 +1051,15 @@ namespace TELLAVEL.EditorX.Controller
 
                 }
 
-                if (index < commandFlow.Controls.Count - 1)
+                if (index < filmStripFlow.Controls.Count - 1)
                 {
-                    commandFlow.Controls[index + 1].Select();
-                    commandFlow.Controls[index + 1].BackColor = Color.FromArgb(210, 210, 190);
+                    filmStripFlow.Controls[index + 1].Select();
+                    filmStripFlow.Controls[index + 1].BackColor = Color.FromArgb(210, 210, 190);
                 }
                 else
                 {
-                    commandFlow.Controls[commandFlow.Controls.Count - 1].Select();
-                    commandFlow.Controls[commandFlow.Controls.Count - 1].BackColor = Color.FromArgb(210, 210, 190);
+                    filmStripFlow.Controls[filmStripFlow.Controls.Count - 1].Select();
+                    filmStripFlow.Controls[filmStripFlow.Controls.Count - 1].BackColor = Color.FromArgb(210, 210, 190);
                 }
             }
             catch (Exception err)
@@ -1089,7 +1089,7 @@ namespace TELLAVEL.EditorX.Controller
 
         private void OnFilmStripResize(object sender, EventArgs e)
         {
-            filmStripSplitter.Width = commandFlow.Width;
+            filmStripSplitter.Width = filmStripFlow.Width;
         }
 
         /// <summary>

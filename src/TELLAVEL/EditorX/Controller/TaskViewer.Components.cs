@@ -57,9 +57,9 @@ namespace TELLAVEL.EditorX.Controller
                 this.PopupPanel = new Panel();
                 this.OverlayPanel = new Panel();
                 this.NormalView = new NormalViewControl();
-                this.watchPanel = new Panel();
+                this.filmStripPanel = new Panel();
                 this.filmStripSplitter = new Splitter();
-                this.commandFlow = new FlowLayoutPanel();
+                this.filmStripFlow = new FlowLayoutPanel();
                 this.previewPanel = new Panel();
                 this.previewPictureBox = new PictureBox();
                 this.commentLabel = new Label();
@@ -90,18 +90,18 @@ namespace TELLAVEL.EditorX.Controller
                 this.ToolButton7 = this.CreateToolButton("Menu", 6, new EventHandler(this.OnMenuButtonClick));
 
                 // The film strip's buttons stay hidden until SetToolbarmenubar shows them.
-                this.runStepButton = this.CreateStripButton("<", 7, new EventHandler(this.SelectPreviousFilmStripItem));
-                this.stepOverButton = this.CreateStripButton(">", 8, new EventHandler(this.SelectNextFilmStripItem));
-                this.continueButton = this.CreateStripButton("+", 9, new EventHandler(this.pbxBigger_Click));
-                this.stopDebugButton = this.CreateStripButton("-", 10, new EventHandler(this.ShrinkWidthAndShift));
+                this.previousItemButton = this.CreateStripButton("<", 7, new EventHandler(this.SelectPreviousFilmStripItem));
+                this.nextItemButton = this.CreateStripButton(">", 8, new EventHandler(this.SelectNextFilmStripItem));
+                this.enlargePreviewButton = this.CreateStripButton("+", 9, new EventHandler(this.pbxBigger_Click));
+                this.shrinkPreviewButton = this.CreateStripButton("-", 10, new EventHandler(this.ShrinkWidthAndShift));
 
                 // The film strip: thumbnails above, the selected one enlarged below with its
                 // comment and description.
-                this.commandFlow.Dock = DockStyle.Top;
-                this.commandFlow.AutoScroll = true;
-                this.commandFlow.Name = "flpFilmStrip";
-                this.commandFlow.Size = new Size(900, 120);
-                this.commandFlow.Resize += new EventHandler(this.OnFilmStripResize);
+                this.filmStripFlow.Dock = DockStyle.Top;
+                this.filmStripFlow.AutoScroll = true;
+                this.filmStripFlow.Name = "flpFilmStrip";
+                this.filmStripFlow.Size = new Size(900, 120);
+                this.filmStripFlow.Resize += new EventHandler(this.OnFilmStripResize);
                 this.filmStripSplitter.Dock = DockStyle.Top;
                 this.filmStripSplitter.Name = "splFilmStrip";
                 this.previewPictureBox.BackgroundImageLayout = ImageLayout.Stretch;
@@ -124,18 +124,18 @@ namespace TELLAVEL.EditorX.Controller
                 this.previewPanel.Controls.Add(this.descriptionLabel);
                 this.previewPanel.Dock = DockStyle.Fill;
                 this.previewPanel.Name = "pnlPreview";
-                this.watchPanel.Controls.Add(this.previewPanel);
-                this.watchPanel.Controls.Add(this.filmStripSplitter);
-                this.watchPanel.Controls.Add(this.commandFlow);
-                this.watchPanel.Dock = DockStyle.Bottom;
-                this.watchPanel.Name = "pnlFilmStrip";
-                this.watchPanel.Size = new Size(900, 320);
-                this.watchPanel.Visible = false;
+                this.filmStripPanel.Controls.Add(this.previewPanel);
+                this.filmStripPanel.Controls.Add(this.filmStripSplitter);
+                this.filmStripPanel.Controls.Add(this.filmStripFlow);
+                this.filmStripPanel.Dock = DockStyle.Bottom;
+                this.filmStripPanel.Name = "pnlFilmStrip";
+                this.filmStripPanel.Size = new Size(900, 320);
+                this.filmStripPanel.Visible = false;
 
                 this.NormalView.Dock = DockStyle.Fill;
                 this.NormalView.Name = "NormalView";
                 this.MainPanel.Controls.Add(this.NormalView);
-                this.MainPanel.Controls.Add(this.watchPanel);
+                this.MainPanel.Controls.Add(this.filmStripPanel);
                 this.MainPanel.Dock = DockStyle.Fill;
                 this.MainPanel.Name = "pnlMain";
 

@@ -216,13 +216,13 @@ namespace TELLAVEL.EditorX.Controller
             Boolean flag2 = this.thumbnailPanel.Controls.Count <= 0;
             if (flag2)
             {
-                this.clearMenuItem.Enabled = false;
-                this.deleteMenuItem.Enabled = false;
+                this.deleteCommandsMenuItem.Enabled = false;
+                this.clearImagesMenuItem.Enabled = false;
             }
             else
             {
-                this.clearMenuItem.Enabled = true;
-                this.deleteMenuItem.Enabled = true;
+                this.deleteCommandsMenuItem.Enabled = true;
+                this.clearImagesMenuItem.Enabled = true;
             }
         }
 
@@ -371,7 +371,7 @@ namespace TELLAVEL.EditorX.Controller
                         Boolean flag6 = flag5;
                         if (flag6)
                         {
-                            Boolean checkState = ((CheckBox)this.secondFilterBox).Checked;
+                            Boolean checkState = ((CheckBox)this.setFilterCheckBox).Checked;
                             Boolean flag7 = checkState;
                             if (flag7)
                             {
@@ -388,7 +388,7 @@ namespace TELLAVEL.EditorX.Controller
                             Boolean flag9 = flag8;
                             if (flag9)
                             {
-                                Boolean checkState2 = ((CheckBox)this.secondFilterBox).Checked;
+                                Boolean checkState2 = ((CheckBox)this.setFilterCheckBox).Checked;
                                 Boolean flag10 = checkState2;
                                 if (flag10)
                                 {
@@ -438,7 +438,7 @@ namespace TELLAVEL.EditorX.Controller
                         Boolean flag6 = flag5;
                         if (flag6)
                         {
-                            Boolean checkState = ((CheckBox)this.expertCheckBox).Checked;
+                            Boolean checkState = ((CheckBox)this.loopFilterCheckBox).Checked;
                             Boolean flag7 = checkState;
                             if (flag7)
                             {
@@ -455,7 +455,7 @@ namespace TELLAVEL.EditorX.Controller
                             Boolean flag9 = flag8;
                             if (flag9)
                             {
-                                Boolean checkState2 = ((CheckBox)this.expertCheckBox).Checked;
+                                Boolean checkState2 = ((CheckBox)this.loopFilterCheckBox).Checked;
                                 Boolean flag10 = checkState2;
                                 if (flag10)
                                 {
@@ -516,7 +516,7 @@ namespace TELLAVEL.EditorX.Controller
                                 Boolean flag10 = flag9;
                                 if (flag10)
                                 {
-                                    Boolean checkState = ((CheckBox)this.autoSaveCheckBox).Checked;
+                                    Boolean checkState = ((CheckBox)this.generalFilterCheckBox).Checked;
                                     Boolean flag11 = checkState;
                                     if (flag11)
                                     {
@@ -530,7 +530,7 @@ namespace TELLAVEL.EditorX.Controller
                             }
                             else
                             {
-                                Boolean checkState2 = ((CheckBox)this.autoSaveCheckBox).Checked;
+                                Boolean checkState2 = ((CheckBox)this.generalFilterCheckBox).Checked;
                                 Boolean flag12 = checkState2;
                                 if (flag12)
                                 {

@@ -61,12 +61,12 @@ namespace TELLAVEL.EditorX.Controller
         private void SetToolbarmenubar(bool visible)
         {
             //Toolbar buttons
-            this.watchPanel.Visible = visible;
+            this.filmStripPanel.Visible = visible;
             this.filmStripSplitter.Visible = visible;
-            this.stepOverButton.Visible = visible;
-            this.runStepButton.Visible = visible;
-            this.stopDebugButton.Visible = visible;
-            this.continueButton.Visible = visible;
+            this.nextItemButton.Visible = visible;
+            this.previousItemButton.Visible = visible;
+            this.shrinkPreviewButton.Visible = visible;
+            this.enlargePreviewButton.Visible = visible;
         }
 
         private void HandleViewMouseDown(object sender, MouseEventArgs e)
@@ -391,9 +391,9 @@ namespace TELLAVEL.EditorX.Controller
                 }
                 // These three visualize filters are restored in every mode. The
                 // checkbox-to-property mapping must match the one in GetTaskViewerStatus exactly.
-                secondFilterBox.Checked = taskstatus.FiltersVisualizeView.IsKeystrokes;
-                expertCheckBox.Checked = taskstatus.FiltersVisualizeView.IsMouseClicks;
-                autoSaveCheckBox.Checked = taskstatus.FiltersVisualizeView.IsOthers;
+                setFilterCheckBox.Checked = taskstatus.FiltersVisualizeView.IsKeystrokes;
+                loopFilterCheckBox.Checked = taskstatus.FiltersVisualizeView.IsMouseClicks;
+                generalFilterCheckBox.Checked = taskstatus.FiltersVisualizeView.IsOthers;
                 if (taskstatus.ViewMode == ViewModes.Expert)
                 {
                     RefreshManagers();
@@ -458,9 +458,9 @@ namespace TELLAVEL.EditorX.Controller
                 taskstatus.FiltersNormalView.IsCheckpoint = NormalView.chkFilterCheckPoint.Checked;
                 // This mapping is the reverse of the one in SetTaskviewer. Changing one side
                 // without the other swaps the saved filters.
-                taskstatus.FiltersVisualizeView.IsKeystrokes = secondFilterBox.Checked;
-                taskstatus.FiltersVisualizeView.IsMouseClicks = expertCheckBox.Checked;
-                taskstatus.FiltersVisualizeView.IsOthers = autoSaveCheckBox.Checked;
+                taskstatus.FiltersVisualizeView.IsKeystrokes = setFilterCheckBox.Checked;
+                taskstatus.FiltersVisualizeView.IsMouseClicks = loopFilterCheckBox.Checked;
+                taskstatus.FiltersVisualizeView.IsOthers = generalFilterCheckBox.Checked;
                 taskstatus.VariablesDct = VariablesDct;
                 if (IsVisualize == false && IsExpert == false)
                 {
