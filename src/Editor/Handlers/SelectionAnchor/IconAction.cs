@@ -9,7 +9,7 @@ using Editor.Commands.LineEnd;
 using Editor.Commands.Reset;
 using Editor.Commands.Normalize;
 using Editor.Actions.SelectPageUp;
-using etPJnLR5viXRo3Y0uka;
+using Editor.Actions.SelectPageDown;
 
 namespace Editor.Handlers.SelectionAnchor
 {

@@ -40,10 +40,10 @@ using FormHandlers;
 using KeyboardShortcuts;
 using SelectionRestore;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
-using ec4yIlvovoQktqkXQaP;
-using eheVjZvWapOykXvybfO;
-using etDH8ZvFxbYfYuCCNYb;
-using etPJnLR5viXRo3Y0uka;
+using Editor.Actions.Copy;
+using Editor.Actions.Cut;
+using Editor.Actions.Paste;
+using Editor.Actions.SelectPageDown;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 {

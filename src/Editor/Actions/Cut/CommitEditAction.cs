@@ -1,7 +1,7 @@
 using ShortcutHandlers;
 using ExpertEditor;
 
-namespace eheVjZvWapOykXvybfO
+namespace Editor.Actions.Cut
 {
 	internal class CommitEditAction : ShortcutHandlerBase
 	{

@@ -1,7 +1,7 @@
 using ShortcutHandlers;
 using ExpertEditor;
 
-namespace ec4yIlvovoQktqkXQaP
+namespace Editor.Actions.Copy
 {
 	internal class ToggleEditAction : ShortcutHandlerBase
 	{

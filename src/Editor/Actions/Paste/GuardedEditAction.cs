@@ -1,7 +1,7 @@
 using ShortcutHandlers;
 using ExpertEditor;
 
-namespace etDH8ZvFxbYfYuCCNYb
+namespace Editor.Actions.Paste
 {
 	/// <summary>
 	/// Does nothing while editor.Context.IsReadOnly() returns true.

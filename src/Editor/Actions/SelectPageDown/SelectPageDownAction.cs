@@ -4,7 +4,7 @@ using LicenseProviders;
 using ShortcutHandlers;
 using TELLAVEL.EditorX.Controller;
 
-namespace etPJnLR5viXRo3Y0uka
+namespace Editor.Actions.SelectPageDown
 {
     [LicenseProvider(typeof(ActivationKeyProvider))]
     internal class SelectPageDownAction : ShortcutHandlerBase
