@@ -7,7 +7,7 @@ namespace Editor.Actions.Cut
 	{
 		public override void HandleKeyPress(ExpertEditorControl editor)
 		{
-			// Leaves the selection untouched whenever eaiTmDMWP() returns true.
+			// Leaves the selection untouched whenever editor.Context.IsReadOnly() returns true.
 			if (editor.Context.IsReadOnly())
 			{
 				return;
