@@ -13,7 +13,6 @@ using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 using EditorLibrary;
 using ExpertEditor;
 using FindReplace;
-using ewmfUDvP91Buq4selcA;
 using Editor.Input;
 using LicenseProviders;
 namespace ExpertViewPanels

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ExpertEditor;
 
-namespace ewmfUDvP91Buq4selcA
+namespace ExpertViewPanels
 {
 	internal class RulerControl : Control
 	{
