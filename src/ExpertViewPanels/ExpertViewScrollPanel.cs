@@ -28,7 +28,7 @@ namespace ExpertViewPanels
         #region declaration(s)
         private const int MaxLinesWidthCache = 100;
         private TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl txtLines;
-        private RulerControl _DocumentOutlineMap;
+        private RulerControl ruler;
         private FindDialog findDialog;
         private VScrollBar vScrollBar;
         private HScrollBar hScrollBar;
@@ -722,10 +722,10 @@ namespace ExpertViewPanels
                     hScrollBar.Dispose();
                     hScrollBar = null;
                 }
-                if (_DocumentOutlineMap != null)
+                if (ruler != null)
                 {
-                    _DocumentOutlineMap.Dispose();
-                    _DocumentOutlineMap = null;
+                    ruler.Dispose();
+                    ruler = null;
                 }
             }
             base.Dispose(disposing);
@@ -749,12 +749,12 @@ namespace ExpertViewPanels
         {
             int headerBottom = 0;
             int headerHeight = 0;
-            if (_DocumentOutlineMap != null)
+            if (ruler != null)
             {
-                _DocumentOutlineMap.Bounds = new Rectangle(0, 0, Width - SystemInformation.HorizontalScrollBarArrowWidth, bufferView.GetFontMetrics().GetLineHeight());
+                ruler.Bounds = new Rectangle(0, 0, Width - SystemInformation.HorizontalScrollBarArrowWidth, bufferView.GetFontMetrics().GetLineHeight());
 
-                headerBottom = _DocumentOutlineMap.Bounds.Bottom;
-                headerHeight = _DocumentOutlineMap.Bounds.Height;
+                headerBottom = ruler.Bounds.Bottom;
+                headerHeight = ruler.Bounds.Height;
             }
             bufferView.Bounds = new Rectangle(0,
                 headerBottom,
@@ -831,22 +831,22 @@ namespace ExpertViewPanels
             bufferView.ResetAndRefresh();
             if (bufferView.GetTextRenderer().IsRulerVisible())
             {
-                if (_DocumentOutlineMap == null)
+                if (ruler == null)
                 {
-                    _DocumentOutlineMap = new RulerControl(bufferView);
-                    this.Controls.Add(_DocumentOutlineMap);
+                    ruler = new RulerControl(bufferView);
+                    this.Controls.Add(ruler);
                     LayoutControls();
                 }
                 else
-                    _DocumentOutlineMap.Invalidate();
+                    ruler.Invalidate();
             }
             else
             {
-                if (_DocumentOutlineMap != null)
+                if (ruler != null)
                 {
-                    this.Controls.Remove(_DocumentOutlineMap);
-                    _DocumentOutlineMap.Dispose();
-                    _DocumentOutlineMap = null;
+                    this.Controls.Remove(ruler);
+                    ruler.Dispose();
+                    ruler = null;
                     LayoutControls();
                 }
             }
