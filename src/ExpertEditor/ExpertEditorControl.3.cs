@@ -11,7 +11,6 @@ using TELLAVEL.EditorX.Controller.ExpertView.Undo;
 using AppResources;
 using EditorLibrary;
 using App.Editor.Sections;
-using eW88bGp2YDwl8IPSps;
 
 namespace ExpertEditor
 {

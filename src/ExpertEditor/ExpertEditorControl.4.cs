@@ -1,5 +1,4 @@
 using App.Editor.Sections;
-using eW88bGp2YDwl8IPSps;
 using AppResources;
 using Automation.Common;
 using Automation.Core.TaskModel.CommandModel;

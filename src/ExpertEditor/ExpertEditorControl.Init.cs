@@ -11,7 +11,6 @@ using ExpertViewPanels;
 using MouseSelection;
 using TELLAVEL.EditorX.Controller;
 using TELLAVEL.EditorX.Controller.ExpertView.Graphic;
-using eW88bGp2YDwl8IPSps;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace ExpertEditor

@@ -1,4 +1,3 @@
-using eW88bGp2YDwl8IPSps;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 namespace ExpertEditor {
 	[System.ComponentModel.ToolboxItem(false)]

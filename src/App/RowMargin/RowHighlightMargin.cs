@@ -7,7 +7,6 @@ using AppResources;
 using ExpertEditor;
 using LicenseProviders;
 using TextStyles;
-using eW88bGp2YDwl8IPSps;
 
 namespace App.RowMargin
 {

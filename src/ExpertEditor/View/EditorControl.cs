@@ -1,5 +1,4 @@
 using System.Drawing;
-using eW88bGp2YDwl8IPSps;
 using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
 namespace ExpertEditor

@@ -1,9 +1,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using ExpertEditor;
 
-namespace eW88bGp2YDwl8IPSps
+namespace ExpertEditor
 {
     internal delegate void MarginMouseEventHandler(EditorLine margin, Point location, MouseButtons button);
 
