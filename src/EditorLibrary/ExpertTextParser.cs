@@ -501,7 +501,7 @@ namespace EditorLibrary
 
         static public string TranslateText(string text, string language)
         {
-            return TELLAVEL.EditorX.Controller.Global.eIONf57xq(text, language);
+            return TELLAVEL.EditorX.Controller.Global.Translate(text, language);
         }
 
         static public bool IsLetterDigitOrUnderscore(char c)

@@ -217,7 +217,7 @@ namespace ExpertEditor
 		/// </summary>
 		private static bool IsBracketHighlight(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
 		{
-			return (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.ef6SqyZg9 && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.eCKgjuCId) || (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.eIONf57xq && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.eTlYkXqr5);
+			return (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.DisabledBlockBackColor && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.DisabledBlockForeColor) || (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.DisabledCommandBackColor && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.DisabledCommandForeColor);
 		}
 		
 		private static bool IsEnabledToken(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)

@@ -81,7 +81,7 @@ namespace TextCommandUndo
                         if (commands[i].IsDisabled)
                         {
                             TextSection section = textBuffer.GetLine(lineIndex);
-                            textBuffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+                            textBuffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.DisabledCommandBackColor, EditorColours.DisabledCommandForeColor));
                         }
                         lineIndex++;
                     }
@@ -93,7 +93,7 @@ namespace TextCommandUndo
                     if (commands[0].IsDisabled)
                     {
                         TextSection section = textBuffer.GetLine(lineIndex);
-                        textBuffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+                        textBuffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.DisabledCommandBackColor, EditorColours.DisabledCommandForeColor));
                     }
                 }
             }

@@ -20,10 +20,10 @@ namespace TELLAVEL.EditorX.Controller
         /// </summary>
         public static readonly Color BreakPointBgColor = DisabledBackColor;
         public static readonly Color BreakPointFgColor = DisabledForeColor;
-        public static readonly Color eIONf57xq = DisabledBackColor;
-        public static readonly Color eTlYkXqr5 = DisabledForeColor;
-        public static readonly Color ef6SqyZg9 = DisabledBackColor;
-        public static readonly Color eCKgjuCId = DisabledForeColor;
+        public static readonly Color DisabledCommandBackColor = DisabledBackColor;
+        public static readonly Color DisabledCommandForeColor = DisabledForeColor;
+        public static readonly Color DisabledBlockBackColor = DisabledBackColor;
+        public static readonly Color DisabledBlockForeColor = DisabledForeColor;
 
         /// <summary>
         /// The debugger's marks: the current line, and the lines it reports on (back, fore).

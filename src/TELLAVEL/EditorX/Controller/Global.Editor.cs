@@ -17,7 +17,7 @@ namespace TELLAVEL.EditorX.Controller
         /// The text of a help entry in a language. No translation tables ship with this library,
         /// so the text is shown as it is written.
         /// </summary>
-        internal static string eIONf57xq(string text, string language)
+        internal static string Translate(string text, string language)
         {
             return text;
         }

@@ -59,7 +59,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
 						if (commands[index].IsDisabled)
 						{
 							TextSection section = buffer.GetLine(line);
-							buffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+							buffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.DisabledCommandBackColor, EditorColours.DisabledCommandForeColor));
 						}
 						line++;
 					}
@@ -70,7 +70,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
 					if (commands[0].IsDisabled)
 					{
 						TextSection section = buffer.GetLine(line);
-						buffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.eIONf57xq, EditorColours.eTlYkXqr5));
+						buffer.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.DisabledCommandBackColor, EditorColours.DisabledCommandForeColor));
 					}
 				}
 			}
