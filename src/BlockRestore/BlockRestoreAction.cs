@@ -1,3 +1,4 @@
+using App.Editor.Actions;
 using ExpertEditor;
 using TELLAVEL.EditorX.Controller;
 

@@ -1,0 +1,14 @@
+using System;
+
+namespace App.Editor.Actions
+{
+    internal class PageUpAction : ShortcutHandlers.ShortcutHandlerBase
+    {
+        public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
+        {
+            editor.SetIsScrollLocked(false);
+            // Clamped because ScrollBar.Value throws when set below Minimum.
+            editor.GetVerticalScrollBar().GetVerticalScroll().Value = Math.Max(editor.GetVerticalScrollBar().GetVerticalScroll().Minimum, editor.GetScrollPosition().Y - editor.GetFontMetrics().GetLineHeight());
+        }
+    }
+}
