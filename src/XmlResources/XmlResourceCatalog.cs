@@ -9,9 +9,9 @@ namespace XmlResources
 	internal class XmlResourceCatalog
 	{
 		
-		private List<eaE0vFogk5Q2wgrwDw8> entries;
+		private List<SyntaxMode> entries;
 		
-		public ICollection<eaE0vFogk5Q2wgrwDw8> Entries
+		public ICollection<SyntaxMode> Entries
 		{
 			get
 			{
@@ -24,17 +24,17 @@ namespace XmlResources
 		/// </summary>
 		public XmlResourceCatalog()
 		{
-			this.entries = new List<eaE0vFogk5Q2wgrwDw8>();
-			this.entries.Add(new eaE0vFogk5Q2wgrwDw8(AppResources.ModuleLoader.DecryptPayloadString(13380), AppResources.ModuleLoader.DecryptPayloadString(13436), AppResources.ModuleLoader.DecryptPayloadString(13472)));
+			this.entries = new List<SyntaxMode>();
+			this.entries.Add(new SyntaxMode(AppResources.ModuleLoader.DecryptPayloadString(13380), AppResources.ModuleLoader.DecryptPayloadString(13436), AppResources.ModuleLoader.DecryptPayloadString(13472)));
 		}
 		
 		/// <summary>
 		/// The caller owns the returned reader and must close it.
 		/// </summary>
-		public XmlTextReader OpenResourceReader(eaE0vFogk5Q2wgrwDw8 resource)
+		public XmlTextReader OpenResourceReader(SyntaxMode resource)
 		{
 			Assembly assembly = typeof(XmlResourceCatalog).Assembly;
-			XmlTextReader reader = new XmlTextReader(assembly.GetManifestResourceStream(AppResources.ModuleLoader.DecryptPayloadString(13486) + resource.etARUkHlF()));
+			XmlTextReader reader = new XmlTextReader(assembly.GetManifestResourceStream(AppResources.ModuleLoader.DecryptPayloadString(13486) + resource.GetFileName()));
 			// With no resolver, external entities and DTD references are not fetched.
 			reader.XmlResolver = null;
 			return reader;

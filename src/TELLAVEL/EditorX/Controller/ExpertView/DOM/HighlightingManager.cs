@@ -21,7 +21,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             if (!loaded.TryGetValue(name, out var strategy))
             {
                 var catalog = new XmlResourceCatalog();
-                foreach (eaE0vFogk5Q2wgrwDw8 mode in catalog.Entries)
+                foreach (SyntaxMode mode in catalog.Entries)
                 {
                     if (mode.Name == name)
                     {

@@ -36,7 +36,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             expertAreaDocument = GetInternalExpertEditorView();
             expertAreaDocument.SetOptions(markerPaint);
             // The text is highlighted with the syntax mode the assembly ships.
-            foreach (TELLAVEL.EditorX.Controller.ExpertView.DOM.eaE0vFogk5Q2wgrwDw8 mode in new XmlResources.XmlResourceCatalog().Entries)
+            foreach (TELLAVEL.EditorX.Controller.ExpertView.DOM.SyntaxMode mode in new XmlResources.XmlResourceCatalog().Entries)
                 SetHighlighting(mode.Name);
 
             expertAreaPanel = new Panel();

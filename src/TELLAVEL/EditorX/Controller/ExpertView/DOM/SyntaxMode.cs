@@ -3,12 +3,12 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// <summary>
     /// A syntax mode: a named syntax definition and the resource file that holds it.
     /// </summary>
-    internal class eaE0vFogk5Q2wgrwDw8
+    internal class SyntaxMode
     {
         private readonly string fileName;
         private readonly string name;
 
-        public eaE0vFogk5Q2wgrwDw8(string fileName, string name, string extensions)
+        public SyntaxMode(string fileName, string name, string extensions)
         {
             this.fileName = fileName;
             this.name = name;
@@ -19,6 +19,6 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// <summary>
         /// The file name of the definition.
         /// </summary>
-        public string etARUkHlF() => fileName;
+        public string GetFileName() => fileName;
     }
 }
