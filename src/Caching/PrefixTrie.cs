@@ -139,7 +139,7 @@ namespace Caching
                     }
                     // The first stored word along the path that passes the check is returned, so a
                     // shorter word wins over a longer one sharing its prefix.
-                    if (node.value != null && TELLAVEL.EditorX.Controller.ExpertView.DOM.ePEUVboEPHexS8hF5sh.eQnG2YoTR(buffer, offset, length, node.key))
+                    if (node.value != null && TextUtility.RegionMatches(buffer, offset, length, node.key))
                     {
                         return node.value;
                     }
@@ -157,7 +157,7 @@ namespace Caching
                     {
                         return null;
                     }
-                    if (node.value != null && TELLAVEL.EditorX.Controller.ExpertView.DOM.ePEUVboEPHexS8hF5sh.etARUkHlF(buffer, caseSensitive, offset, length, node.key))
+                    if (node.value != null && TextUtility.RegionMatches(buffer, caseSensitive, offset, length, node.key))
                     {
                         return node.value;
                     }

@@ -3,21 +3,21 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// <summary>
     /// Compares a region of a document with a word.
     /// </summary>
-    internal static class ePEUVboEPHexS8hF5sh
+    internal static class TextUtility
     {
         /// <summary>
         /// True when the length characters at offset are exactly word.
         /// </summary>
-        public static bool eQnG2YoTR(TextBuffer buffer, int offset, int length, string word)
+        public static bool RegionMatches(TextBuffer buffer, int offset, int length, string word)
         {
-            return etARUkHlF(buffer, true, offset, length, word);
+            return RegionMatches(buffer, true, offset, length, word);
         }
 
         /// <summary>
         /// True when the length characters at offset are word; without caseSensitive the
         /// characters are compared upper-cased, as a case-insensitive key is stored.
         /// </summary>
-        public static bool etARUkHlF(TextBuffer buffer, bool caseSensitive, int offset, int length, string word)
+        public static bool RegionMatches(TextBuffer buffer, bool caseSensitive, int offset, int length, string word)
         {
             if (length != word.Length || offset + length > buffer.GetTextLength())
             {
