@@ -26,7 +26,7 @@ namespace SearchConfig
 		
 		private string extraText;
 		
-		private eUaBD2R3PnEML2bqbD7 scope;
+		private RuleSet scope;
 		
 		private char escapeChar;
 		
@@ -41,7 +41,7 @@ namespace SearchConfig
 		
 		private bool isEnabled;
 		
-		internal eUaBD2R3PnEML2bqbD7 Scope
+		internal RuleSet Scope
 		{
 			get
 			{

@@ -18,7 +18,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     internal class HighlightingStrategy
     {
         private readonly Dictionary<string, TextStyle> styles = new Dictionary<string, TextStyle>();
-        private readonly List<eUaBD2R3PnEML2bqbD7> ruleSets = new List<eUaBD2R3PnEML2bqbD7>();
+        private readonly List<RuleSet> ruleSets = new List<RuleSet>();
         private TextStyle defaultStyle = new TextStyle(Color.Black, false, false);
         private TextStyle digitStyle;
         private readonly string name;
@@ -59,7 +59,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
                     case "RuleSets":
                         foreach (XmlElement ruleSet in child.ChildNodes.OfType<XmlElement>())
                         {
-                            ruleSets.Add(new eUaBD2R3PnEML2bqbD7(ruleSet));
+                            ruleSets.Add(new RuleSet(ruleSet));
                         }
 
                         break;

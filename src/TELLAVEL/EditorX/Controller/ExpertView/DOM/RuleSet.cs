@@ -11,7 +11,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// A rule set of a syntax definition: the characters that end a word, the spans (text between
     /// an open and a close character) and the keywords with their styles.
     /// </summary>
-    internal class eUaBD2R3PnEML2bqbD7
+    internal class RuleSet
     {
         private readonly bool[] delimiters = new bool[256];
         private readonly List<SearchOptions> spans = new List<SearchOptions>();
@@ -23,7 +23,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// End holding one character each) and KeyWords (style attributes; Key children with
         /// attribute word).
         /// </summary>
-        public eUaBD2R3PnEML2bqbD7(XmlElement element)
+        public RuleSet(XmlElement element)
         {
             Name = element.GetAttribute("name");
             IgnoreCase = element.GetAttribute("ignorecase") == "true";
