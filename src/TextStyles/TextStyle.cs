@@ -206,19 +206,19 @@ namespace TextStyles
             {
                 if (!this.IsItalic)
                 {
-                    return fontProvider.ejaZoP164();
+                    return fontProvider.GetBoldFont();
                 }
                 else
-                    return fontProvider.ePPGufG3R();
+                    return fontProvider.GetBoldItalicFont();
             }
             else
             {
                 if (!this.IsItalic)
                 {
-                    return fontProvider.e9BBuYYi3();
+                    return fontProvider.GetRegularFont();
                 }
                 else
-                    return fontProvider.etoth8bkk();
+                    return fontProvider.GetItalicFont();
             }
         }
 

@@ -31,7 +31,7 @@ internal class TextRenderer
     }
 
     public FontProvider GetFontProvider() { return fontProvider; }
-    public Font GetFont() { return fontProvider.e9BBuYYi3(); }
+    public Font GetFont() { return fontProvider.GetRegularFont(); }
     public void SetFont(Font font) { fontProvider.SetFont(font); }
 
     /// <summary>In debug mode undo and redo are refused and the debug line can be drawn.</summary>

@@ -62,7 +62,7 @@ namespace App.Editor.Sections
 
         public Font GetFont(TELLAVEL.EditorX.Controller.ExpertView.DOM.FontProvider fontProvider)
         {
-            return style == null ? fontProvider.e9BBuYYi3() : style.SelectFont(fontProvider);
+            return style == null ? fontProvider.GetRegularFont() : style.SelectFont(fontProvider);
         }
 
     }

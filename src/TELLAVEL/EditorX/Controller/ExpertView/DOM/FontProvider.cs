@@ -31,21 +31,21 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// <summary>
         /// The regular face.
         /// </summary>
-        public Font e9BBuYYi3() => regular;
+        public Font GetRegularFont() => regular;
 
         /// <summary>
         /// The bold face.
         /// </summary>
-        public Font ejaZoP164() => bold;
+        public Font GetBoldFont() => bold;
 
         /// <summary>
         /// The italic face.
         /// </summary>
-        public Font etoth8bkk() => italic;
+        public Font GetItalicFont() => italic;
 
         /// <summary>
         /// The bold italic face.
         /// </summary>
-        public Font ePPGufG3R() => boldItalic;
+        public Font GetBoldItalicFont() => boldItalic;
     }
 }
