@@ -222,12 +222,12 @@ namespace ExpertEditor
 		
 		private static bool IsEnabledToken(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
 		{
-			return marker.em7O16mgg();
+			return marker.IsReadOnly();
 		}
 		
 		private static bool IsActiveToken(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
 		{
-			return marker.em7O16mgg();
+			return marker.IsReadOnly();
 		}
 	}
 }

@@ -74,7 +74,7 @@ namespace ExpertEditor
             if (document.IsReadOnly())
                 return true;
             if (document.GetOptions().IsDesignMode())
-                return document.GetTextMarkers().GetMarkersInRange(selection.Offset, selection.Length).Exists(m => m.em7O16mgg());
+                return document.GetTextMarkers().GetMarkersInRange(selection.Offset, selection.Length).Exists(m => m.IsReadOnly());
             return false;
         }
 

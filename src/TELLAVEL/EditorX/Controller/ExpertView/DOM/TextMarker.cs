@@ -55,6 +55,6 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// True when the marked text may not be edited. No marker of this program is made
         /// read-only, so this stays false.
         /// </summary>
-        public bool em7O16mgg() => readOnly;
+        public bool IsReadOnly() => readOnly;
     }
 }
