@@ -81,7 +81,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// <summary>
         /// The task whose commands the lines show.
         /// </summary>
-        public ITask eUJNoKsNr() => task;
+        public ITask GetTask() => task;
 
         public bool IsReadOnly() => readOnly;
 

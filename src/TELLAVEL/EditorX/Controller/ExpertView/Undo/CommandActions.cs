@@ -28,7 +28,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
 
         private void SetEnabled(bool value)
         {
-            var task = document.eUJNoKsNr();
+            var task = document.GetTask();
             if (task == null || line >= task.Commands.Count || line >= document.GetLineCount())
             {
                 return;
@@ -84,7 +84,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
                 }
             }
 
-            var task = document.eUJNoKsNr();
+            var task = document.GetTask();
             if (task != null && line < task.Commands.Count)
             {
                 task.Commands[line].HasBreakPoint = value;
@@ -108,7 +108,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
             this.document = document;
             this.line = line;
             this.command = command;
-            var task = document.eUJNoKsNr();
+            var task = document.GetTask();
             if (task != null && line < task.Commands.Count)
             {
                 replacement = task.Commands[line];
@@ -121,7 +121,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
 
         private void Put(ICommand value)
         {
-            var task = document.eUJNoKsNr();
+            var task = document.GetTask();
             if (value != null && task != null && line < task.Commands.Count)
             {
                 task.Commands[line] = value;
