@@ -35,7 +35,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
 
 		public void Undo()
 		{
-			// ehvb6eHWG stays false while the buffer changes, in both Undo and Redo.
+			// Enabled stays false while the buffer changes, in both Undo and Redo.
 			buffer.GetUndoStack().Enabled = false;
 			buffer.Delete(offset, text.Length);
 			buffer.GetUndoStack().Enabled = true;
