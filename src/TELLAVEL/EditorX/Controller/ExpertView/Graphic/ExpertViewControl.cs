@@ -496,7 +496,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 this.expertAreaControl2.Dock = System.Windows.Forms.DockStyle.Bottom;
                 this.expertAreaControl2.Height = this.Height / 2;
                 // Focusing the second pane's grid makes it the active pane.
-                this.expertAreaControl2.GetGrid().GotFocus += new EventHandler(expertAreaControl3_StaticInvisibleCaretCreated);
+                this.expertAreaControl2.GetGrid().GotFocus += new EventHandler(expertAreaControl2_GotFocus);
                 this.expertAreaSplitter = new Splitter();
                 this.expertAreaSplitter.BorderStyle = BorderStyle.FixedSingle;
                 this.expertAreaSplitter.Height = 8;
@@ -1097,11 +1097,11 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             }
         }
 
-        private void expertAreaControl3_StaticInvisibleCaretCreated(object sender, EventArgs e)
+        private void expertAreaControl2_GotFocus(object sender, EventArgs e)
         {
             SetActiveExpertAreaControl(expertAreaControl2);
         }
-        private void expertAreaControl1_StaticInvisibleCaretCreated(object sender, EventArgs e)
+        private void expertAreaControl1_GotFocus(object sender, EventArgs e)
         {
             SetActiveExpertAreaControl(expertAreaControl1);
         }
