@@ -49,7 +49,7 @@ if (name != null && text == AppResources.ModuleLoader.DecryptPayloadString(14747
 {
 if (objType != BaseObjectsTypes.InputValidator)
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 else
 {
@@ -58,7 +58,7 @@ F2Support.ShowVaribleSelector(null, command, true, false, false, false, false, f
 }
 else
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 }
 else if (command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(147482)))
@@ -69,7 +69,7 @@ if (name2 != null && text2 == AppResources.ModuleLoader.DecryptPayloadString(147
 {
 if (objType != BaseObjectsTypes.InputValidator)
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 else
 {
@@ -78,7 +78,7 @@ F2Support.ShowVaribleSelector(null, command, true, false, false, false, false, f
 }
 else
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 }
 else if (command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(147516)))
@@ -88,7 +88,7 @@ if (a1 == AppResources.ModuleLoader.DecryptPayloadString(147554))
 {
 if (objType != BaseObjectsTypes.InputValidator)
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 else
 {
@@ -99,12 +99,12 @@ else if (a1 == AppResources.ModuleLoader.DecryptPayloadString(147590))
 {
 if (objType != BaseObjectsTypes.InputValidator)
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 else
 {
 F2Support.isReadFromTextFile = false;
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 F2Support.isReadFromTextFile = true;
 }
 }
@@ -112,7 +112,7 @@ else if (a1 == AppResources.ModuleLoader.DecryptPayloadString(147628))
 {
 if (objType != BaseObjectsTypes.InputValidator)
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 else
 {
@@ -121,7 +121,7 @@ F2Support.FillVariableCombo(command, null, AppResources.ModuleLoader.DecryptPayl
 }
 else
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 }
 else if (command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(147788)))
@@ -159,7 +159,7 @@ F2Support.isSpecialCharacter = true;
 }
 if (objType != BaseObjectsTypes.InputValidator)
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 else
 {
@@ -181,11 +181,11 @@ F2Support.ShowVaribleSelector(null, command, true, false, false, false, false, f
 }
 else if (objType == BaseObjectsTypes.InputValidator)
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 else
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 break;
 case 2:
@@ -193,31 +193,31 @@ if (listTypeVariable == AppResources.ModuleLoader.DecryptPayloadString(147976) |
 {
 F2Support.isSpecialCharacter = true;
 }
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 break;
 case 3:
 if (listTypeVariable == AppResources.ModuleLoader.DecryptPayloadString(148030))
 {
 F2Support.isSpecialCharacter = true;
 }
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 break;
 case 4:
 if (listTypeVariable == AppResources.ModuleLoader.DecryptPayloadString(148048))
 {
 F2Support.isSpecialCharacter = true;
 }
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 break;
 case 5:
 if (listTypeVariable == AppResources.ModuleLoader.DecryptPayloadString(148066) || listTypeVariable == AppResources.ModuleLoader.DecryptPayloadString(148084))
 {
 F2Support.isSpecialCharacter = true;
 }
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 break;
 default:
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 break;
 }
 // Reset after the picker has run, so the special-character mode does not carry over to the next
@@ -237,7 +237,7 @@ F2Support.ShowVaribleSelector(null, command, false, true, true, true, false, fal
 }
 else
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 }
 else if (command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(148140)) || command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(148172)))
@@ -250,11 +250,11 @@ if (listTypeVariable == AppResources.ModuleLoader.DecryptPayloadString(148200))
 {
 F2Support.isSpecialCharacter = true;
 }
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 else
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 // Reset for the same reason as in the indexed group above.
 F2Support.isSpecialCharacter = false;
@@ -281,12 +281,12 @@ F2Support.ShowVaribleSelector(null, command, true, false, false, false, false, f
 }
 else
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 }
 else
 {
-this.ShowVaribalDropDown(command, objType);
+this.ShowVariableDropDown(command, objType);
 }
 return F2Support.SelectedVariable;
 }
@@ -294,7 +294,7 @@ return F2Support.SelectedVariable;
 /// This is the default picker for an object type. Task managers and input validators get their own
 /// flag sets, and every other type gets the last one.
 /// </summary>
-private void ShowVaribalDropDown(ICommand command, BaseObjectsTypes objType)
+private void ShowVariableDropDown(ICommand command, BaseObjectsTypes objType)
 {
 if (objType == BaseObjectsTypes.TaskManager)
 {
