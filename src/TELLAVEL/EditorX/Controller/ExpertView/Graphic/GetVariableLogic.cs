@@ -44,8 +44,7 @@ F2Support.ShowVaribleSelector(null, command, true, false, true, true, false, fal
 else if (command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(147456)))
 {
 string name = command.Name;
-string text = name;
-if (name != null && text == AppResources.ModuleLoader.DecryptPayloadString(147470))
+if (name != null && name == AppResources.ModuleLoader.DecryptPayloadString(147470))
 {
 if (objType != BaseObjectsTypes.InputValidator)
 {
@@ -64,8 +63,7 @@ this.ShowVariableDropDown(command, objType);
 else if (command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(147482)))
 {
 string name2 = command.Name;
-string text2 = name2;
-if (name2 != null && text2 == AppResources.ModuleLoader.DecryptPayloadString(147498))
+if (name2 != null && name2 == AppResources.ModuleLoader.DecryptPayloadString(147498))
 {
 if (objType != BaseObjectsTypes.InputValidator)
 {
@@ -243,8 +241,7 @@ this.ShowVariableDropDown(command, objType);
 else if (command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(148140)) || command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(148172)))
 {
 string b2 = command.Name;
-string text3 = b2;
-if (b2 != null && text3 == AppResources.ModuleLoader.DecryptPayloadString(148180))
+if (b2 != null && b2 == AppResources.ModuleLoader.DecryptPayloadString(148180))
 {
 if (listTypeVariable == AppResources.ModuleLoader.DecryptPayloadString(148200))
 {
@@ -262,8 +259,7 @@ F2Support.isSpecialCharacter = false;
 else if (command.Group.Equals(AppResources.ModuleLoader.DecryptPayloadString(148214)))
 {
 string b3 = command.Name;
-string text4 = b3;
-if (b3 != null && text4 == AppResources.ModuleLoader.DecryptPayloadString(148226))
+if (b3 != null && b3 == AppResources.ModuleLoader.DecryptPayloadString(148226))
 {
 // The same non-null rule for listTypeVariable applies here.
 if (listTypeVariable.ToLower() == AppResources.ModuleLoader.DecryptPayloadString(148244))
