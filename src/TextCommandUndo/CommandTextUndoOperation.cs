@@ -20,7 +20,7 @@ namespace TextCommandUndo
         /// <summary>
         /// The text buffer the operation works on.
         /// </summary>
-        private TELLAVEL.EditorX.Controller.ExpertView.DOM.TextBuffer textBuffer;
+        private TextBuffer textBuffer;
         private int offset;
         private string text;
         /// <summary>
@@ -32,7 +32,7 @@ namespace TextCommandUndo
         /// commands holds, for each line of the removed text from the one at offset, the command
         /// to put back on undo; null puts none back.
         /// </summary>
-        public CommandTextUndoOperation(TELLAVEL.EditorX.Controller.ExpertView.DOM.TextBuffer textBuffer, int offset, string text, List<ICommand> commands)
+        public CommandTextUndoOperation(TextBuffer textBuffer, int offset, string text, List<ICommand> commands)
         {
             this.textBuffer = textBuffer;
             this.offset = offset;

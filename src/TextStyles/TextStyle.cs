@@ -198,7 +198,7 @@ namespace TextStyles
         /// </summary>
         /// <param name="fontProvider">The font provider.</param>
         /// <returns></returns>
-        public System.Drawing.Font SelectFont(TELLAVEL.EditorX.Controller.ExpertView.DOM.FontProvider fontProvider)
+        public System.Drawing.Font SelectFont(FontProvider fontProvider)
         {
             // Each of the four IsBold and IsItalic combinations maps to exactly one fontProvider
             // member.

@@ -60,7 +60,7 @@ namespace App.Editor.Sections
 
         public Color GetColor() => style == null ? Color.Black : style.ForeColor;
 
-        public Font GetFont(TELLAVEL.EditorX.Controller.ExpertView.DOM.FontProvider fontProvider)
+        public Font GetFont(FontProvider fontProvider)
         {
             return style == null ? fontProvider.GetRegularFont() : style.SelectFont(fontProvider);
         }
