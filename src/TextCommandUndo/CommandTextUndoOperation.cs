@@ -76,7 +76,7 @@ namespace TextCommandUndo
                     for (int i = 0; i < lines.Length; i++)
                     {
                         // The Clone result is stored, not the instance kept by this operation.
-                        textBuffer.GetTask().Commands[lineIndex] = (ICommand)commands[i].Clone();
+                        textBuffer.GetTask().Commands[lineIndex] = commands[i].Clone();
                         // A disabled command has its restored line marked again as a solid block.
                         if (commands[i].IsDisabled)
                         {
@@ -89,7 +89,7 @@ namespace TextCommandUndo
                 else
                 {
                     // Single-line text uses only commands[0].
-                    textBuffer.GetTask().Commands[lineIndex] = (ICommand)commands[0].Clone();
+                    textBuffer.GetTask().Commands[lineIndex] = commands[0].Clone();
                     if (commands[0].IsDisabled)
                     {
                         TextSection section = textBuffer.GetLine(lineIndex);

@@ -55,7 +55,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
 					// commands needs one entry per piece: "a\nb\nc" uses three.
 					for (int index = 0; index < lines.Length; index++)
 					{
-						buffer.GetTask().Commands[line] = (ICommand)commands[index].Clone();
+						buffer.GetTask().Commands[line] = commands[index].Clone();
 						if (commands[index].IsDisabled)
 						{
 							TextSection section = buffer.GetLine(line);
@@ -66,7 +66,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
 				}
 				else
 				{
-					buffer.GetTask().Commands[line] = (ICommand)commands[0].Clone();
+					buffer.GetTask().Commands[line] = commands[0].Clone();
 					if (commands[0].IsDisabled)
 					{
 						TextSection section = buffer.GetLine(line);
