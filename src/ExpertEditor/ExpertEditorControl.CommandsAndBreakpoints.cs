@@ -66,7 +66,7 @@ namespace ExpertEditor
                                 }
                                 // The flag records the direction: true when enabling, false in the
                                 // disable branches.
-                                Context.GetUndoStack().Push(new SetSnapPointAction(Context, line, true));
+                                Context.GetUndoStack().Push(new SetCommandEnabledAction(Context, line, true));
                                 InvalidateLine(line);
                             }
                             line++;
@@ -93,7 +93,7 @@ namespace ExpertEditor
                             }
                         }
                     }
-                    Context.GetUndoStack().Push(new SetSnapPointAction(Context, cursor.GetLine(), true));
+                    Context.GetUndoStack().Push(new SetCommandEnabledAction(Context, cursor.GetLine(), true));
                     InvalidateLine(GetTextBuffer().GetLine());
                 }
             }
@@ -145,7 +145,7 @@ namespace ExpertEditor
                             // section. The enable branch removes it by matching the same colour
                             // pair.
                             Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointBgColor, EditorColours.BreakPointFgColor));
-                            Context.GetUndoStack().Push(new SetSnapPointAction(Context, line, false));
+                            Context.GetUndoStack().Push(new SetCommandEnabledAction(Context, line, false));
                             InvalidateLine(line);
                         }
                         line++;
@@ -179,7 +179,7 @@ namespace ExpertEditor
                 }
                 TextSection section = Context.GetLine(GetTextBuffer().GetLine());
                 Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointBgColor, EditorColours.BreakPointFgColor));
-                Context.GetUndoStack().Push(new SetSnapPointAction(Context, cursor.GetLine(), false));
+                Context.GetUndoStack().Push(new SetCommandEnabledAction(Context, cursor.GetLine(), false));
                 InvalidateLine(GetTextBuffer().GetLine());
             }
             Context.GetUndoStack().EndGroup();

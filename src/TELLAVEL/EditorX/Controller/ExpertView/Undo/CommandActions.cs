@@ -9,13 +9,13 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Undo
     /// Undo entry for enabling (enabled true) or disabling a line's command. A disabled line is
     /// covered by the disabled-line block marker.
     /// </summary>
-    internal class SetSnapPointAction : IUndoOperation
+    internal class SetCommandEnabledAction : IUndoOperation
     {
         private readonly TextBuffer document;
         private readonly int line;
         private readonly bool enabled;
 
-        public SetSnapPointAction(TextBuffer document, int line, bool enabled)
+        public SetCommandEnabledAction(TextBuffer document, int line, bool enabled)
         {
             this.document = document;
             this.line = line;
