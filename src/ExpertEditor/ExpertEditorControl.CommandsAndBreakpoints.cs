@@ -421,19 +421,19 @@ namespace ExpertEditor
             MessageBox.Show(Resources.Msg_SetSnapPoint, ControllerConstants.ElveRoTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         private void OnBreakPointMarginClick(
-            EditorLine pTextBox,
+            EditorLine line,
             Point
-                    oPoint,
-            MouseButtons eMouseButtons)
+                    location,
+            MouseButtons button)
         {
-            if (eMouseButtons != System.Windows.Forms.MouseButtons.Left)
+            if (button != System.Windows.Forms.MouseButtons.Left)
             {
                 return;
             }
             EditorControl
-                projectPointLimiter = (EditorControl)(object)pTextBox;
-            Rectangle pRectangle = projectPointLimiter.GetOwner().GetFontMetrics().GetTextRegion();
-            WordLocation p = projectPointLimiter.GetOwner().editorView.GetWordLocationAt(0, oPoint.Y - pRectangle.Top);
+                control = (EditorControl)(object)line;
+            Rectangle pRectangle = control.GetOwner().GetFontMetrics().GetTextRegion();
+            WordLocation p = control.GetOwner().editorView.GetWordLocationAt(0, location.Y - pRectangle.Top);
             string pCommand = ExpertTextParser.GetSpanText(Context, p.Line);
             // Ignored when there are no commands or the click falls below the last command.
             if (GetExpertView().Task.Commands.Count <= 0)
@@ -493,8 +493,8 @@ namespace ExpertEditor
             BreakpointMarker CBreakPoint = new BreakpointMarker(Context, p);
             CBreakPoint.Kind = ModuleLoader.DecryptPayloadString(8986);
             Context.GetBreakpointManager().AddBreakpoint(CBreakPoint);
-            using (Graphics g = projectPointLimiter.GetOwner().CreateGraphics())
-                projectPointLimiter.Paint(g, projectPointLimiter.GetOwner().DisplayRectangle);
+            using (Graphics g = control.GetOwner().CreateGraphics())
+                control.Paint(g, control.GetOwner().DisplayRectangle);
             GetExpertView().Task.Commands[p.Line].HasBreakPoint = true;
             Context.GetUndoStack().BeginGroup();
             Context.GetUndoStack().Push(new SetBreakPointAction(Context, p.Line, false));
