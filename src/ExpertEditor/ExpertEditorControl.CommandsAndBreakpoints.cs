@@ -367,7 +367,7 @@ namespace ExpertEditor
             {
                 return;
             }
-            EditorControl control = (EditorControl)(object)line;
+            EditorControl control = (EditorControl)line;
             Rectangle bounds = control.GetOwner().GetFontMetrics().GetTextRegion();
             // X is fixed at 0 and Y is taken relative to the font bounds, so only the clicked line
             // matters.
@@ -431,7 +431,7 @@ namespace ExpertEditor
                 return;
             }
             EditorControl
-                control = (EditorControl)(object)line;
+                control = (EditorControl)line;
             Rectangle pRectangle = control.GetOwner().GetFontMetrics().GetTextRegion();
             WordLocation p = control.GetOwner().editorView.GetWordLocationAt(0, location.Y - pRectangle.Top);
             string pCommand = ExpertTextParser.GetSpanText(Context, p.Line);
