@@ -442,16 +442,14 @@ namespace ExpertEditor
             {
                 if (suggestionList.Visible)
                 {
-                    // Key codes are Windows virtual keys: 38 Up, 33 PageUp, 40 Down, 34 PageDown,
-                    // 37 Left, 39 Right, 13 Enter, 9 Tab and 27 Escape. Each applies only without
-                    // Ctrl, Alt or Shift, except Escape.
-                    if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyValue == 38 || a.KeyValue == 33))
+                    // Each key applies only without Ctrl, Alt or Shift, except Escape.
+                    if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyCode == Keys.Up || a.KeyCode == Keys.PageUp))
                     {
                         if (suggestionList.Items.Count > 0)
                         {
                             if (suggestionList.HasSelection())
                             {
-                                if (a.KeyValue == 38)
+                                if (a.KeyCode == Keys.Up)
                                 {
                                     suggestionList.SelectPrevious();
                                 }
@@ -479,11 +477,11 @@ namespace ExpertEditor
                         a.Handled = true;
                         return;
                     }
-                    else if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyValue == 40 || a.KeyValue == 34))
+                    else if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyCode == Keys.Down || a.KeyCode == Keys.PageDown))
                     {
                         if (suggestionList.Items.Count > 0)
                         {
-                            if (a.KeyValue == 40)
+                            if (a.KeyCode == Keys.Down)
                             {
                                 suggestionList.SelectNext();
                             }
@@ -499,7 +497,7 @@ namespace ExpertEditor
                         a.Handled = true;
                         return;
                     }
-                    else if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyValue == 37 || a.KeyValue == 39))
+                    else if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyCode == Keys.Left || a.KeyCode == Keys.Right))
                     {
                         // Left and Right close the list and tooltip but stay unhandled, so the
                         // caret still moves.
@@ -513,7 +511,7 @@ namespace ExpertEditor
                         }
                         return;
                     }
-                    else if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyValue == 13 || a.KeyValue == 9))
+                    else if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyCode == Keys.Enter || a.KeyCode == Keys.Tab))
                     {
                         if (suggestionList.HasSelection() == true)
                         {
@@ -533,7 +531,7 @@ namespace ExpertEditor
                             return;
                         }
                     }
-                    else if (a.KeyValue == 27)
+                    else if (a.KeyCode == Keys.Escape)
                     {
                         suggestionList.DisposeEntries();
                         toolTip.Hide(this);
@@ -544,7 +542,7 @@ namespace ExpertEditor
                 }
                 else
                 {
-                    if (a.Control == false && a.Alt == false && a.Shift == false && a.KeyValue == 13 && GetTextBuffer().GetLine() >= 0)   //  enter key is pressed
+                    if (a.Control == false && a.Alt == false && a.Shift == false && a.KeyCode == Keys.Enter && GetTextBuffer().GetLine() >= 0)   //  enter key is pressed
                     {
                         String sResult = "";
                         GetIndentedText(out sResult);
