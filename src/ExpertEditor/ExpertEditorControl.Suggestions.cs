@@ -158,7 +158,7 @@ namespace ExpertEditor
                 this.Focus();
             }
 
-            /*****Added for Automatic Function Signature Display******/
+            /*****Automatic Function Signature Display******/
             if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Function)
             {
 
@@ -220,7 +220,7 @@ namespace ExpertEditor
                     }
                 }
             }
-            /*****Added for Automatic Function Signature Display Ends******/
+            /*****Automatic Function Signature Display Ends******/
 
             base.OnKeyPress(e);
             HandleCharInput(e.KeyChar);
