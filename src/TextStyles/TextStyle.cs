@@ -36,10 +36,10 @@ namespace TextStyles
             // Every constructor starts from WhiteSmoke, and only the two-colour constructors
             // replace it.
             this.backColor = Color.WhiteSmoke;
-            Color n4n9g5 = default(Color);
+            Color color = default(Color);
             // Looks up the Color property named by value, such as "Red". The name is
             // case-sensitive, and an unknown name makes InvokeMember throw.
-            this.foreColor = (Color)(n4n9g5.GetType().InvokeMember(value, BindingFlags.GetProperty, null, n4n9g5, null));
+            this.foreColor = (Color)(color.GetType().InvokeMember(value, BindingFlags.GetProperty, null, color, null));
             this.hasForeColor = true;
             this.isBold = isSolid;
             this.isItalic = isBold;
