@@ -24,9 +24,9 @@ namespace ImageStyles
         /// </summary>
         /// <param name="value">The value.</param>
         /// <param name="backColor">Color of the back.</param>
-        /// <param name="isSolid">if set to <c>true</c> [is solid].</param>
-        public ImageTextStyle(Color value, Color backColor, Boolean isSolid, Boolean isBold)
-            : base(value, backColor, isSolid, isBold)
+        /// <param name="isBold">if set to <c>true</c> [is bold].</param>
+        public ImageTextStyle(Color value, Color backColor, Boolean isBold, Boolean isItalic)
+            : base(value, backColor, isBold, isItalic)
         {
         }
 
@@ -35,9 +35,9 @@ namespace ImageStyles
         /// </summary>
         /// <param name="value">The value.</param>
         /// <param name="backColor">Color of the back.</param>
-        /// <param name="isSolid">if set to <c>true</c> [is solid].</param>
-        public ImageTextStyle(String value, String backColor, Boolean isSolid, Boolean isBold)
-            : base(value, backColor, isSolid, isBold)
+        /// <param name="isBold">if set to <c>true</c> [is bold].</param>
+        public ImageTextStyle(String value, String backColor, Boolean isBold, Boolean isItalic)
+            : base(value, backColor, isBold, isItalic)
         {
         }
 

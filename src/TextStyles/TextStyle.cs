@@ -16,8 +16,7 @@ namespace TextStyles
     internal class TextStyle
     {
         /// <summary>
-        /// Each constructor fills isBold from its isSolid parameter and isItalic from its isBold
-        /// parameter. isGradient is true only for the two-colour constructors.
+        /// isGradient is true only for the two-colour constructors.
         /// </summary>
         private Color foreColor;
         private Color backColor;
@@ -30,8 +29,8 @@ namespace TextStyles
         /// Initializes a new instance of the <see cref="TextStyle"/> class.
         /// </summary>
         /// <param name="value">The value.</param>
-        /// <param name="isSolid">if set to <c>true</c> [is solid].</param>
-        public TextStyle(String value, Boolean isSolid, Boolean isBold, Boolean isUnderline)
+        /// <param name="isBold">if set to <c>true</c> [is bold].</param>
+        public TextStyle(String value, Boolean isBold, Boolean isItalic, Boolean isUnderline)
         {
             // Every constructor starts from WhiteSmoke, and only the two-colour constructors
             // replace it.
@@ -41,22 +40,22 @@ namespace TextStyles
             // case-sensitive, and an unknown name makes InvokeMember throw.
             this.foreColor = (Color)(color.GetType().InvokeMember(value, BindingFlags.GetProperty, null, color, null));
             this.hasForeColor = true;
-            this.isBold = isSolid;
-            this.isItalic = isBold;
+            this.isBold = isBold;
+            this.isItalic = isItalic;
         }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="TextStyle"/> class.
         /// </summary>
         /// <param name="value">The value.</param>
-        /// <param name="isSolid">if set to <c>true</c> [is solid].</param>
-        public TextStyle(Color value, Boolean isSolid, Boolean isBold)
+        /// <param name="isBold">if set to <c>true</c> [is bold].</param>
+        public TextStyle(Color value, Boolean isBold, Boolean isItalic)
         {
             this.backColor = Color.WhiteSmoke;
             this.hasForeColor = true;
             this.foreColor = value;
-            this.isBold = isSolid;
-            this.isItalic = isBold;
+            this.isBold = isBold;
+            this.isItalic = isItalic;
         }
 
         /// <summary>
@@ -80,8 +79,8 @@ namespace TextStyles
         /// </summary>
         /// <param name="value">The value.</param>
         /// <param name="backColor">Color of the back.</param>
-        /// <param name="isSolid">if set to <c>true</c> [is solid].</param>
-        public TextStyle(Color value, Color backColor, Boolean isSolid, Boolean isBold)
+        /// <param name="isBold">if set to <c>true</c> [is bold].</param>
+        public TextStyle(Color value, Color backColor, Boolean isBold, Boolean isItalic)
         {
             // WhiteSmoke is overwritten a few lines below by the backColor argument.
             this.backColor = Color.WhiteSmoke;
@@ -89,8 +88,8 @@ namespace TextStyles
             this.isGradient = true;
             this.foreColor = value;
             this.backColor = backColor;
-            this.isBold = isSolid;
-            this.isItalic = isBold;
+            this.isBold = isBold;
+            this.isItalic = isItalic;
         }
 
         /// <summary>
@@ -98,8 +97,8 @@ namespace TextStyles
         /// </summary>
         /// <param name="value">The value.</param>
         /// <param name="backColor">Color of the back.</param>
-        /// <param name="isSolid">if set to <c>true</c> [is solid].</param>
-        public TextStyle(String value, String backColor, Boolean isSolid, Boolean isBold)
+        /// <param name="isBold">if set to <c>true</c> [is bold].</param>
+        public TextStyle(String value, String backColor, Boolean isBold, Boolean isItalic)
         {
             this.backColor = Color.WhiteSmoke;
             this.hasForeColor = true;
@@ -107,23 +106,23 @@ namespace TextStyles
             // Both strings go through ParseColor, so each may carry a "*percent" suffix.
             this.foreColor = ParseColor(value);
             this.backColor = ParseColor(backColor);
-            this.isBold = isSolid;
-            this.isItalic = isBold;
+            this.isBold = isBold;
+            this.isItalic = isItalic;
         }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="TextStyle"/> class.
         /// </summary>
         /// <param name="value">The value.</param>
-        /// <param name="isSolid">if set to <c>true</c> [is solid].</param>
-        public TextStyle(string value, bool isSolid, bool isBold)
+        /// <param name="isBold">if set to <c>true</c> [is bold].</param>
+        public TextStyle(string value, bool isBold, bool isItalic)
         {
             this.backColor = Color.WhiteSmoke;
             this.hasForeColor = true;
             // value may carry a "*percent" suffix, as handled by ParseColor.
             this.foreColor = ParseColor(value);
-            this.isBold = isSolid;
-            this.isItalic = isBold;
+            this.isBold = isBold;
+            this.isItalic = isItalic;
         }
 
         /// <summary>
