@@ -115,7 +115,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             for (int i = 0; i < length; i++)
             {
                 char c = document.GetCharAt(offset + i);
-                SearchOptions span = stack.IsEmpty() ? null : stack.Peek();
+                SyntaxSpan span = stack.IsEmpty() ? null : stack.Peek();
                 if (c == ' ' || c == '\t')
                 {
                     AddWord(document, line, spans, start, i, span);
@@ -162,7 +162,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// Adds the word from start to end (relative to the line), styled by the open span, a
         /// keyword, as digits, or by default.
         /// </summary>
-        private void AddWord(TextBuffer document, TextSection line, List<TextSpan> spans, int start, int end, SearchOptions span)
+        private void AddWord(TextBuffer document, TextSection line, List<TextSpan> spans, int start, int end, SyntaxSpan span)
         {
             if (end <= start)
             {

@@ -9,21 +9,21 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 	/// Only top changes; nodes are never modified, so a copy shares the chain and is unaffected by
 	/// the other's Push and Pop.
 	/// </summary>
-	internal sealed class ImmutableStack : ICloneable, IEnumerable<SearchOptions>
+	internal sealed class ImmutableStack : ICloneable, IEnumerable<SyntaxSpan>
 	{
 		internal sealed class StackNode
 		{
 			public readonly StackNode previous;
 
-			public readonly SearchOptions value;
-			public StackNode(StackNode previousNode, SearchOptions options)
+			public readonly SyntaxSpan value;
+			public StackNode(StackNode previousNode, SyntaxSpan options)
 			{
 				previous = previousNode;
 				value = options;
 			}
 		}
 
-		public struct StackEnumerator : global::System.Collections.Generic.IEnumerator<SearchOptions>, global::System.IDisposable, global::System.Collections.IEnumerator
+		public struct StackEnumerator : global::System.Collections.Generic.IEnumerator<SyntaxSpan>, global::System.IDisposable, global::System.Collections.IEnumerator
 		{
 			private ImmutableStack.StackNode node;
 			internal StackEnumerator(StackNode start)
@@ -31,7 +31,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 				node = start;
 			}
 
-			public SearchOptions Current
+			public SyntaxSpan Current
 			{
 				get
 				{
@@ -67,18 +67,18 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 		/// On an empty stack top is null and this throws NullReferenceException, as Peek does;
 		/// check IsEmpty first.
 		/// </summary>
-		public SearchOptions Pop()
+		public SyntaxSpan Pop()
 		{
-			SearchOptions result = top.value;
+			SyntaxSpan result = top.value;
 			top = top.previous;
 			return result;
 		}
 
-		public SearchOptions Peek()
+		public SyntaxSpan Peek()
 		{
 			return top.value;
 		}
-		public void Push(SearchOptions options)
+		public void Push(SyntaxSpan options)
 		{
 			top = new StackNode(top, options);
 		}
@@ -109,7 +109,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 			// newest first.
 			return new StackEnumerator(new StackNode(top, null));
 		}
-		IEnumerator<SearchOptions> IEnumerable<SearchOptions>.GetEnumerator()
+		IEnumerator<SyntaxSpan> IEnumerable<SyntaxSpan>.GetEnumerator()
 		{
 			return this.GetStackEnumerator();
 		}

@@ -14,7 +14,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     internal class RuleSet
     {
         private readonly bool[] delimiters = new bool[256];
-        private readonly List<SearchOptions> spans = new List<SearchOptions>();
+        private readonly List<SyntaxSpan> spans = new List<SyntaxSpan>();
         private readonly PrefixTrie keyWords;
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
                         break;
                     case "Span":
                         string escape = child.GetAttribute("escapecharacter");
-                        spans.Add(new SearchOptions(
+                        spans.Add(new SyntaxSpan(
                             child.GetAttribute("name"),
                             child.GetAttribute("bold") == "true",
                             child.GetAttribute("italic") == "true",
@@ -67,7 +67,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 
         public bool IgnoreCase { get; }
 
-        public List<SearchOptions> Spans => spans;
+        public List<SyntaxSpan> Spans => spans;
 
         public PrefixTrie KeyWords => keyWords;
 

@@ -7,7 +7,7 @@ namespace SearchConfig
 	/// <summary>
 	/// Highlight and bracket settings for one kind of text.
 	/// </summary>
-	internal sealed class SearchOptions
+	internal sealed class SyntaxSpan
 	{
 		
 		private bool ignoreCase;
@@ -180,7 +180,7 @@ namespace SearchConfig
 		/// <summary>
 		/// Open and close characters are each stored as a one-element array.
 		/// </summary>
-		public SearchOptions(string displayName, bool bold, bool italic, string color, bool ignoreCase, char escapeChar, char openChar, char closeChar)
+		public SyntaxSpan(string displayName, bool bold, bool italic, string color, bool ignoreCase, char escapeChar, char openChar, char closeChar)
 		{
 			this.basePattern = new TextStyle(color, bold, italic, true);
 			this.escapeChar = escapeChar;
