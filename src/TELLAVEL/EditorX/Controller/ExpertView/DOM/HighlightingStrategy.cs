@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Xml;
 using App.Editor.Sections;
-using SearchConfig;
 using TextStyles;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.DOM

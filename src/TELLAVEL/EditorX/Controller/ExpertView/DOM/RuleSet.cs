@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Caching;
-using SearchConfig;
 using TextStyles;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.DOM

@@ -1,8 +1,7 @@
 using TELLAVEL.EditorX.Controller;
 using TextStyles;
-using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 
-namespace SearchConfig
+namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
 	/// <summary>
 	/// Highlight and bracket settings for one kind of text.
