@@ -15,10 +15,10 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 			public readonly StackNode previous;
 
 			public readonly SyntaxSpan value;
-			public StackNode(StackNode previousNode, SyntaxSpan options)
+			public StackNode(StackNode previousNode, SyntaxSpan span)
 			{
 				previous = previousNode;
-				value = options;
+				value = span;
 			}
 		}
 
@@ -77,9 +77,9 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 		{
 			return top.value;
 		}
-		public void Push(SyntaxSpan options)
+		public void Push(SyntaxSpan span)
 		{
-			top = new StackNode(top, options);
+			top = new StackNode(top, span);
 		}
 
 		public bool IsEmpty()
