@@ -3,7 +3,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// <summary>
     /// The part of the formatting strategy that works through the editing surface.
     /// </summary>
-    internal partial class HighlightingStrategyFactory
+    internal partial class FormattingStrategy
     {
         /// <summary>
         /// Called by the editor after a character was typed on a line. A line break gives the new

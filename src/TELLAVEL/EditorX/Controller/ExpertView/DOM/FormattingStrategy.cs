@@ -4,7 +4,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// How the document is edited beyond inserting and removing text: the search for the bracket
     /// that matches another.
     /// </summary>
-    internal partial class HighlightingStrategyFactory
+    internal partial class FormattingStrategy
     {
         /// <summary>
         /// Searches back from offset for the open bracket that is not closed before offset;
