@@ -348,12 +348,12 @@ namespace EditorLibrary
 
         static public int FindMatchingBracket(TextBuffer l, int pos, char f, char b)
         {
-            return l.HighlightingService.BackBrace(l, pos, f, b);
+            return l.FormattingService.BackBrace(l, pos, f, b);
         }
 
         static public int FindMatchingDelimiter(TextBuffer l, int pos, char f, char b)
         {
-            return l.HighlightingService.ForeBrace(l, pos, f, b);
+            return l.FormattingService.ForeBrace(l, pos, f, b);
         }
 
         /// <summary>The offset of the first character at or after offset that is not a space or tab.</summary>

@@ -376,7 +376,7 @@ namespace ExpertEditor
 
                 int line = GetTextBuffer().GetLine();
                 // Raised even when a key handler consumed the character and nothing was inserted.
-                Context.HighlightingService.OnCommandEdited(this, line, Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation()), c);
+                Context.FormattingService.OnCommandEdited(this, line, Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation()), c);
             }
             finally
             {

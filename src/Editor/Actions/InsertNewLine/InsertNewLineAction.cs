@@ -39,7 +39,7 @@ namespace Editor.Actions.InsertNewLine
 
                 controller.InsertText(Environment.NewLine);
                 var curLine = controller.GetTextBuffer().GetLine();
-                controller.Context.HighlightingService.OnCommandEdited(controller, curLine, controller.GetTextBuffer().GetPosition(), '\n');
+                controller.Context.FormattingService.OnCommandEdited(controller, curLine, controller.GetTextBuffer().GetPosition(), '\n');
                 controller.MoveCursorRight();
                 controller.Context.GetPendingUpdates().Clear();
                 // The refresh starts one line above the caret, at the line that was split, because

@@ -29,7 +29,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         public TextBuffer()
         {
             DocumentModelService = new DocumentModel();
-            HighlightingService = new FormattingStrategy();
+            FormattingService = new FormattingStrategy();
             ModelService = new ModelServices(this, null);
             MarkerService = new MarkerCollection(this);
             ControllerService = new ExpertController(this, ModelService);
@@ -46,7 +46,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// <summary>
         /// What the editing does besides the text itself: finding the bracket that matches another.
         /// </summary>
-        public FormattingStrategy HighlightingService { get; set; }
+        public FormattingStrategy FormattingService { get; set; }
 
         /// <summary>
         /// The whole text was replaced.

@@ -291,7 +291,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             // let us construct the expert editor view;
             TextBuffer view = new TextBuffer();
             view.DocumentModelService = new DocumentModel();
-            view.HighlightingService = new FormattingStrategy();
+            view.FormattingService = new FormattingStrategy();
             view.ModelService = new ModelServices(view, null);
             view.MarkerService = new MarkerCollection(view);
             view.ControllerService = new ExpertController(view, view.ModelService);
