@@ -129,13 +129,13 @@ namespace ClipboardOperations
             else
             {
                 ExpertTextParser.ExpertContext s = new ExpertTextParser.ExpertContext();
-                s.ParseCommandText(editorX.TEXTRTB(), editorX.GetTextBuffer().GetLine());
+                s.ParseCommandText(editorX.TEXTRTB(), editorX.GetCaret().GetLine());
                 // Only a Memo parameter that matches the last parameter name at the caret changes
                 // the text. A non-Memo match keeps the loop searching.
-                for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters.Count; j++)
-                    if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters[j].ExpertWord.ToLower().Equals(s.GetLastParameterName().ToLower()))
+                for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters.Count; j++)
+                    if (editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters[j].ExpertWord.ToLower().Equals(s.GetLastParameterName().ToLower()))
                     {
-                        if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters[j].Memo)
+                        if (editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters[j].Memo)
                         {
                             text = Common.ConvertToNormalText(text);
                             text = text.Replace("\r\n", Environment.NewLine);
@@ -286,7 +286,7 @@ namespace ClipboardOperations
                     if (editorX.GetInputState().IsSelectionReadOnly())
                         return;
                     editorX.BeginBatchUpdate();
-                    editorX.GetTextBuffer().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
+                    editorX.GetCaret().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
                     editorX.GetInputState().RemoveSelectedRange();
                     editorX.EndBatchUpdate();
                     // Only the first pass runs. Removal always starts at the first selection's
@@ -296,7 +296,7 @@ namespace ClipboardOperations
             }
             else if (editorX.Context.GetOptions().IsWholeLineDelete())
             {
-                line = editorX.Context.GetLineByPosition(editorX.GetTextBuffer().GetPosition());
+                line = editorX.Context.GetLineByPosition(editorX.GetCaret().GetPosition());
                 section = editorX.Context.GetLine(line);
                 editorX.Context.GetText(section.GetOffset(), section.SpanEnd);
                 editorX.GetInputState().SetSelection(editorX.Context.OffsetToLocation(section.GetOffset()), editorX.Context.OffsetToLocation(section.GetOffset() + section.SpanEnd));
@@ -313,7 +313,7 @@ namespace ClipboardOperations
                     editorX.BeginBatchUpdate();
                     editorX.GetExpertView().IsLastKeyDel = true;
                     editorX.GetExpertView().IsLastKeyShiftDel = true;
-                    editorX.GetTextBuffer().SetPosition(editorX.Context.OffsetToLocation(section.GetOffset()));
+                    editorX.GetCaret().SetPosition(editorX.Context.OffsetToLocation(section.GetOffset()));
                     editorX.GetInputState().RemoveSelectedRange();
                     // Tells the view that everything from the deleted line to the end has shifted.
                     editorX.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line)));
@@ -329,10 +329,10 @@ namespace ClipboardOperations
             // Three cases. With no selection and a command that validates with no message, only
             // the caret command is buffered. A single-line partial selection goes to the system
             // clipboard as text. Anything else buffers every selected line.
-            if (editorX.GetInputState().GetSelections().Count == 0 && string.IsNullOrEmpty(editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Validate()))
+            if (editorX.GetInputState().GetSelections().Count == 0 && string.IsNullOrEmpty(editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Validate()))
             {
                 TaskViewer.buffer = new ICommand[1];
-                TaskViewer.buffer[0] = editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Clone();
+                TaskViewer.buffer[0] = editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Clone();
                 return;
             }
             else if (editorX.GetInputState().GetSelections().Count == 1)
@@ -380,7 +380,7 @@ namespace ClipboardOperations
             {
                 if (editorX.GetInputState().HasSelection())
                 {
-                    editorX.GetTextBuffer().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
+                    editorX.GetCaret().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
                     editorX.GetInputState().RemoveSelectedRange();
                 }
 
@@ -413,16 +413,16 @@ namespace ClipboardOperations
                 {
                     // A caret line past the last command, as in an empty task, gets a placeholder
                     // command so that its index exists for the caret-line assignment.
-                    if (editorX.GetExpertView().Task.Commands.Count <= editorX.GetTextBuffer().GetLine())
+                    if (editorX.GetExpertView().Task.Commands.Count <= editorX.GetCaret().GetLine())
                     {
                         ICommand c = new Command(editorX.GetExpertView().Task, "", "");
                         editorX.GetExpertView().Task.Commands.Add(c);
                     }
-                    editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()] = (Command)commands[0];
+                    editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()] = (Command)commands[0];
                     editorX.InsertText(commands[0].FullInputText);
-                    if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].IsDisabled)
+                    if (editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].IsDisabled)
                     {
-                        TextSection linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetTextBuffer().GetLine());
+                        TextSection linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetCaret().GetLine());
                         editorX.GetExpertView().expertAreaDocument.GetTextMarkers().AddMarker(new TextMarker(
                                            linee.GetOffset(), linee.GetLength(), TextMarkerType.SolidBlock, EditorColours.BackgroundColour,
                                            EditorColours.DisabledLineColor));
@@ -438,16 +438,16 @@ namespace ClipboardOperations
                         // line, which has moved down one line with each inserted line break.
                         if (j.Equals(0))
                         {
-                            if (editorX.GetExpertView().Task.Commands.Count <= editorX.GetTextBuffer().GetLine())
+                            if (editorX.GetExpertView().Task.Commands.Count <= editorX.GetCaret().GetLine())
                                 editorX.GetExpertView().Task.Commands.Add((Command)commands[j]);
-                            editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()] = (Command)commands[j];
+                            editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()] = (Command)commands[j];
                             editorX.InsertText(commands[j].FullInputText);
                             // The line break moves the caret to the next line, so the disabled
                             // marker uses the caret line minus one.
                             editorX.InsertText("\r\n");
                             if (commands[j].IsDisabled)
                             {
-                                TextSection linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetTextBuffer().GetLine() - 1);
+                                TextSection linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetCaret().GetLine() - 1);
                                 editorX.GetExpertView().expertAreaDocument.GetTextMarkers().AddMarker(new TextMarker(
                                             linee.GetOffset(), linee.GetLength(), TextMarkerType.SolidBlock, EditorColours.BackgroundColour,
                                             EditorColours.DisabledLineColor));
@@ -455,9 +455,9 @@ namespace ClipboardOperations
                         }
                         else
                         {
-                            if (editorX.GetTextBuffer().GetLine() < editorX.GetExpertView().Task.Commands.Count)
+                            if (editorX.GetCaret().GetLine() < editorX.GetExpertView().Task.Commands.Count)
                             {
-                                editorX.GetExpertView().Task.Commands.Insert(editorX.GetTextBuffer().GetLine(), commands[j]);
+                                editorX.GetExpertView().Task.Commands.Insert(editorX.GetCaret().GetLine(), commands[j]);
                             }
                             else
                             {
@@ -477,9 +477,9 @@ namespace ClipboardOperations
                             {
                                 TextSection linee;
                                 if (j != commands.Length - 1)
-                                    linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetTextBuffer().GetLine() - 1);
+                                    linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetCaret().GetLine() - 1);
                                 else
-                                    linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetTextBuffer().GetLine());
+                                    linee = editorX.GetExpertView().expertAreaDocument.GetLine(editorX.GetCaret().GetLine());
                                 editorX.GetExpertView().expertAreaDocument.GetTextMarkers().AddMarker(new TextMarker(
                                             linee.GetOffset(), linee.GetLength(), TextMarkerType.SolidBlock, EditorColours.BackgroundColour,
                                             EditorColours.DisabledLineColor));
@@ -533,13 +533,13 @@ namespace ClipboardOperations
                     if (!string.IsNullOrEmpty(clipboardValue))
                     {
                         ExpertTextParser.ExpertContext DefaultTypePosition = new ExpertTextParser.ExpertContext();
-                        DefaultTypePosition.ParseCommandText(editorX.TEXTRTB(), editorX.GetTextBuffer().GetLine());
-                        if (editorX.GetExpertView().Task.Commands.Count > editorX.GetTextBuffer().GetLine() && editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters != null && editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters.Count > 0)
+                        DefaultTypePosition.ParseCommandText(editorX.TEXTRTB(), editorX.GetCaret().GetLine());
+                        if (editorX.GetExpertView().Task.Commands.Count > editorX.GetCaret().GetLine() && editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters != null && editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters.Count > 0)
                         {
-                            for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters.Count; j++)
-                                if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters[j].ExpertWord.ToLower().Equals(DefaultTypePosition.GetLastParameterName().ToLower()))
+                            for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters.Count; j++)
+                                if (editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters[j].ExpertWord.ToLower().Equals(DefaultTypePosition.GetLastParameterName().ToLower()))
                                 {
-                                    if (editorX.GetExpertView().Task.Commands[editorX.GetTextBuffer().GetLine()].Parameters[j].Memo)
+                                    if (editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters[j].Memo)
                                     {
                                         // Text pasted into a Memo parameter is converted to the
                                         // editor's form before the line breaks are normalized.
@@ -552,7 +552,7 @@ namespace ClipboardOperations
                         clipboardValue = clipboardValue.Replace("\r\n", Environment.NewLine);
                         if (editorX.GetInputState().HasSelection())
                         {
-                            editorX.GetTextBuffer().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
+                            editorX.GetCaret().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
                             editorX.GetInputState().RemoveSelectedRange();
                         }
                         editorX.InsertText(clipboardValue);

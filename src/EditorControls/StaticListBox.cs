@@ -256,7 +256,7 @@ namespace EditorControls
                 CommandParser pbg = new CommandParser();
 
                 // Suggestions depend on the command at the caret's command address.
-                List<string> ts = pbg.getSuggestion(editor.GetExpertView().Task.Commands[editor.GetTextBuffer().GetLine()]);
+                List<string> ts = pbg.getSuggestion(editor.GetExpertView().Task.Commands[editor.GetCaret().GetLine()]);
 
                 if (commands == null)
                 {
@@ -429,7 +429,7 @@ namespace EditorControls
                 // editor.
                 Rectangle prefBound = new Rectangle(0, 0, editor.Width, editor.Height);
 
-                WordLocation pos = editor.GetTextBuffer().GetCurrentLocation();
+                WordLocation pos = editor.GetCaret().GetCurrentLocation();
                 int xCoordinate = editor.GetFontMetrics().GetColumnX(pos.Y, pos.X);
 
                 int difference = editor.GetTextRenderer().IsRulerVisible() ?

@@ -210,7 +210,7 @@ namespace EditorLibrary
                 return string.Empty;
 
             // The result ends at the caret offset, not at position.
-            int caret = editor.GetTextBuffer().GetPosition();
+            int caret = editor.GetCaret().GetPosition();
             string text = buffer.GetText(pos, caret - pos).TrimEnd();
             // Only the part after the last line break is kept, so the result stays on the caret's
             // line.

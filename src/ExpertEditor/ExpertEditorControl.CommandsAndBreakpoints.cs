@@ -73,14 +73,14 @@ namespace ExpertEditor
                         }
                     }
                 }
-                else if (GetExpertView().Task.Commands.Count > GetTextBuffer().GetLine())
+                else if (GetExpertView().Task.Commands.Count > GetCaret().GetLine())
                 {
-                    GetExpertView().Task.Commands[GetTextBuffer().GetLine()].IsDisabled = false;
-                    if (!hasErrorHandling && GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group.ToLower().Contains(ModuleLoader.DecryptPayloadString(8522)))
+                    GetExpertView().Task.Commands[GetCaret().GetLine()].IsDisabled = false;
+                    if (!hasErrorHandling && GetExpertView().Task.Commands[GetCaret().GetLine()].Group.ToLower().Contains(ModuleLoader.DecryptPayloadString(8522)))
                     {
                         hasErrorHandling = true;
                     }
-                    TextSection section = Context.GetLine(GetTextBuffer().GetLine());
+                    TextSection section = Context.GetLine(GetCaret().GetLine());
                     List<TextMarker> markers = Context.GetTextMarkers().GetMarkersForOffset(section.GetOffset());
                     for (int i = markers.Count - 1; i >= 0; i--)
                     {
@@ -94,7 +94,7 @@ namespace ExpertEditor
                         }
                     }
                     Context.GetUndoStack().Push(new SetCommandEnabledAction(Context, cursor.GetLine(), true));
-                    InvalidateLine(GetTextBuffer().GetLine());
+                    InvalidateLine(GetCaret().GetLine());
                 }
             }
             else if (GetInputState().GetSelections().Count != 0)
@@ -152,35 +152,35 @@ namespace ExpertEditor
                     }
                 }
             }
-            else if (GetExpertView().Task.Commands.Count > GetTextBuffer().GetLine())
+            else if (GetExpertView().Task.Commands.Count > GetCaret().GetLine())
             {
-                GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Clone();
-                GetExpertView().Task.Commands[GetTextBuffer().GetLine()].IsDisabled = true;
-                if (!hasErrorHandling && GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group.ToLower().Contains(ModuleLoader.DecryptPayloadString(8628)))
+                GetExpertView().Task.Commands[GetCaret().GetLine()].Clone();
+                GetExpertView().Task.Commands[GetCaret().GetLine()].IsDisabled = true;
+                if (!hasErrorHandling && GetExpertView().Task.Commands[GetCaret().GetLine()].Group.ToLower().Contains(ModuleLoader.DecryptPayloadString(8628)))
                 {
                     hasErrorHandling = true;
                 }
-                if (GetExpertView().Task.Commands[GetTextBuffer().GetLine()].HasBreakPoint || GetExpertView().Task.Commands[GetTextBuffer().GetLine()].HasSnapPoint)
+                if (GetExpertView().Task.Commands[GetCaret().GetLine()].HasBreakPoint || GetExpertView().Task.Commands[GetCaret().GetLine()].HasSnapPoint)
                 {
                     for (int i = Context.GetBreakpointManager().GetBreakpoints().Count - 1; i >= 0; i--)
                     {
                         int markerLine = Context.GetBreakpointManager().GetBreakpoints()[i].GetLine();
-                        if (markerLine.Equals(GetTextBuffer().GetLine()) && Context.GetBreakpointManager().GetBreakpoints()[i].Kind.Equals(ModuleLoader.DecryptPayloadString(8658)))
+                        if (markerLine.Equals(GetCaret().GetLine()) && Context.GetBreakpointManager().GetBreakpoints()[i].Kind.Equals(ModuleLoader.DecryptPayloadString(8658)))
                         {
                             Context.GetBreakpointManager().RemoveBreakpoint(Context.GetBreakpointManager().GetBreakpoints()[i]);
-                            GetExpertView().Task.Commands[GetTextBuffer().GetLine()].HasBreakPoint = false;
+                            GetExpertView().Task.Commands[GetCaret().GetLine()].HasBreakPoint = false;
                         }
-                        else if (Context.GetBreakpointManager().GetBreakpoints()[i].GetLine().Equals(GetTextBuffer().GetLine()) && Context.GetBreakpointManager().GetBreakpoints()[i].Kind.Equals(ModuleLoader.DecryptPayloadString(8682)))
+                        else if (Context.GetBreakpointManager().GetBreakpoints()[i].GetLine().Equals(GetCaret().GetLine()) && Context.GetBreakpointManager().GetBreakpoints()[i].Kind.Equals(ModuleLoader.DecryptPayloadString(8682)))
                         {
                             Context.GetBreakpointManager().RemoveBreakpoint(Context.GetBreakpointManager().GetBreakpoints()[i]);
-                            GetExpertView().Task.Commands[GetTextBuffer().GetLine()].HasSnapPoint = false;
+                            GetExpertView().Task.Commands[GetCaret().GetLine()].HasSnapPoint = false;
                         }
                     }
                 }
-                TextSection section = Context.GetLine(GetTextBuffer().GetLine());
+                TextSection section = Context.GetLine(GetCaret().GetLine());
                 Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointBgColor, EditorColours.BreakPointFgColor));
                 Context.GetUndoStack().Push(new SetCommandEnabledAction(Context, cursor.GetLine(), false));
-                InvalidateLine(GetTextBuffer().GetLine());
+                InvalidateLine(GetCaret().GetLine());
             }
             Context.GetUndoStack().EndGroup();
             // Requested after EndGroup, so the undo group is already closed when the ErrorHandling
@@ -199,26 +199,26 @@ namespace ExpertEditor
             }
             try
             {
-                if (IsEditableCommand(GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group, GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Name))
+                if (IsEditableCommand(GetExpertView().Task.Commands[GetCaret().GetLine()].Group, GetExpertView().Task.Commands[GetCaret().GetLine()].Name))
                 {
                     // The clone is taken before the dialog can change the live command. It is used
                     // both as the undo state and as the value restored on cancel.
-                    ICommand original = GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Clone();
-                    BaseCommandUI commandUI = new BaseCommandUI(GetExpertView().Task.Commands[GetTextBuffer().GetLine()]);
-                    GetExpertView().Task.Commands[GetTextBuffer().GetLine()].IsModified = true;
+                    ICommand original = GetExpertView().Task.Commands[GetCaret().GetLine()].Clone();
+                    BaseCommandUI commandUI = new BaseCommandUI(GetExpertView().Task.Commands[GetCaret().GetLine()]);
+                    GetExpertView().Task.Commands[GetCaret().GetLine()].IsModified = true;
                     if (commandUI.ShowUI() == System.Windows.Forms.DialogResult.OK)
                     {
                         IsEditingCommand = true;
                         SelectCurrentLine();
                         Context.GetUndoStack().BeginGroup();
-                        ICommand[] commands = commandUI.GetIcmdArray(GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group, GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Name);
+                        ICommand[] commands = commandUI.GetIcmdArray(GetExpertView().Task.Commands[GetCaret().GetLine()].Group, GetExpertView().Task.Commands[GetCaret().GetLine()].Name);
                         // A null or empty array means the dialog edited the command in place. Undo
                         // then gets the pre-edit clone, and the line text is rewritten from the
                         // command.
                         if (commands == null || commands.Length <= 0)
                         {
                             Context.GetUndoStack().Push(new ReplaceCommandAction(Context, cursor.GetLine(), original));
-                            OverwriteText(GetExpertView().Task.Commands[GetTextBuffer().GetLine()].FullInputText);
+                            OverwriteText(GetExpertView().Task.Commands[GetCaret().GetLine()].FullInputText);
                         }
                         else
                         {
@@ -255,9 +255,9 @@ namespace ExpertEditor
                         IsEditingCommand = false;
                         // A disabled command gets its solid block marker again after its text is
                         // rewritten.
-                        if (GetExpertView().Task.Commands[GetTextBuffer().GetLine()].IsDisabled)
+                        if (GetExpertView().Task.Commands[GetCaret().GetLine()].IsDisabled)
                         {
-                            TextSection section = Context.GetLine(GetTextBuffer().GetLine());
+                            TextSection section = Context.GetLine(GetCaret().GetLine());
                             Context.GetTextMarkers().AddMarker(new TextMarker(section.GetOffset(), section.GetLength(), TextMarkerType.SolidBlock, EditorColours.BreakPointBgColor, EditorColours.BreakPointFgColor));
                         }
                     }
@@ -510,9 +510,9 @@ namespace ExpertEditor
         public void BringMyCommandButton()
         {
             // Fires only when a handler is attached and the caret line is non-negative.
-            if (commandActivated != null && GetTextBuffer().GetLine() >= 0)
+            if (commandActivated != null && GetCaret().GetLine() >= 0)
             {
-                commandActivated(GetTextBuffer().GetLine());
+                commandActivated(GetCaret().GetLine());
             }
         }
         private void RaiseCaretMoved()

@@ -86,17 +86,17 @@ namespace ExpertEditor
 
 						// Commands whose group matches the key in IsCommandGroupMatch get both
 						// toggle items disabled, whatever their disabled flag says.
-						if (this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].IsDisabled && !this.IsCommandGroupMatch(this.GetTextBuffer().GetLine()))
+						if (this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].IsDisabled && !this.IsCommandGroupMatch(this.GetCaret().GetLine()))
 						{
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7218)].Enabled = true;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7234)].Enabled = false;
 						}
-						else if (!this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].IsDisabled && !this.IsCommandGroupMatch(this.GetTextBuffer().GetLine()))
+						else if (!this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].IsDisabled && !this.IsCommandGroupMatch(this.GetCaret().GetLine()))
 						{
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7252)].Enabled = false;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7268)].Enabled = true;
 						}
-						else if (this.IsCommandGroupMatch(this.GetTextBuffer().GetLine()))
+						else if (this.IsCommandGroupMatch(this.GetCaret().GetLine()))
 						{
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7286)].Enabled = false;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7302)].Enabled = false;
@@ -221,11 +221,11 @@ namespace ExpertEditor
 		{
 			// This selects only when there is a current line and the focused area is the empty
 			// string. Otherwise the selection is left as it is.
-			if ((this.GetTextBuffer().GetLine() >= 0) && (this.GetInputState().GetSelectedText() == ""))
+			if ((this.GetCaret().GetLine() >= 0) && (this.GetInputState().GetSelectedText() == ""))
 			{
-				WordLocation _start_word_location = new WordLocation(0, this.GetTextBuffer().GetLine());
-				WordLocation _end_word_location = new WordLocation(this.Context.GetLine(this.GetTextBuffer().GetLine()).GetLength(),
-																   this.GetTextBuffer().GetLine());
+				WordLocation _start_word_location = new WordLocation(0, this.GetCaret().GetLine());
+				WordLocation _end_word_location = new WordLocation(this.Context.GetLine(this.GetCaret().GetLine()).GetLength(),
+																   this.GetCaret().GetLine());
 				this.GetInputState().SetSelection(_start_word_location, _end_word_location);
 			}
 		}
@@ -422,7 +422,7 @@ namespace ExpertEditor
 			// The x coordinate is fixed at 7 and only y follows the caret, so the menu opens at
 			// the left edge of the caret's line.
 			this.ShowMenuInRegion(this.GetScrollRegion(),
-						   new System.Drawing.Point(7, this.GetTextBuffer().GetCaretPoint().Y),
+						   new System.Drawing.Point(7, this.GetCaret().GetCaretPoint().Y),
 						   MouseButtons.Left);
 			
 		}
@@ -430,7 +430,7 @@ namespace ExpertEditor
 		public void ShowMenuAtPointer(Object sender, EventArgs e)
 		{
 			this.ShowMenuInRegion(this.GetOverlayRegion(),
-						   new System.Drawing.Point(7, this.GetTextBuffer().GetCaretPoint().Y),
+						   new System.Drawing.Point(7, this.GetCaret().GetCaretPoint().Y),
 						   MouseButtons.Left);
 		}
     }

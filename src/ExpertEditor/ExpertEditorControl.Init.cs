@@ -106,14 +106,14 @@ namespace ExpertEditor
         /// <summary>Text of the caret line, leading blanks included.</summary>
         internal string GetCurrentText()
         {
-            return ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine());
+            return ExpertTextParser.GetSpanText(Context, GetCaret().GetLine());
         }
 
         /// <summary>The word (letters, digits, '_' and '$') around the caret, or "".</summary>
         internal string GetCurrentWord()
         {
             string line = GetCurrentText();
-            int column = Math.Min(GetTextBuffer().GetColumn(), line.Length);
+            int column = Math.Min(GetCaret().GetColumn(), line.Length);
             int start = column, end = column;
             while (start > 0 && IsWordChar(line[start - 1]))
                 start--;
@@ -142,8 +142,8 @@ namespace ExpertEditor
         /// <summary>Inserts an empty line below the caret line and puts the caret on it.</summary>
         private void PerformInsert()
         {
-            int line = GetTextBuffer().GetLine();
-            GetTextBuffer().SetPosition(new WordLocation(Context.GetLine(line).GetLength(), line));
+            int line = GetCaret().GetLine();
+            GetCaret().SetPosition(new WordLocation(Context.GetLine(line).GetLength(), line));
             InsertText(Environment.NewLine);
             MoveCursorRight();
         }

@@ -329,7 +329,7 @@ namespace ExpertEditor
                     return;
                 }
             }
-            else if (HasMarkerOnLine(GetTextBuffer().GetPosition()))
+            else if (HasMarkerOnLine(GetCaret().GetPosition()))
             {
                 return;
             }
@@ -362,7 +362,7 @@ namespace ExpertEditor
 
                 if (HandleKeyPress(c) == false)
                 {
-                    switch (GetTextBuffer().GetEditorMode())
+                    switch (GetCaret().GetEditorMode())
                     {
                         case CaretMode.InsertMode:
                             InsertChar(c);
@@ -374,9 +374,9 @@ namespace ExpertEditor
                     }
                 }
 
-                int line = GetTextBuffer().GetLine();
+                int line = GetCaret().GetLine();
                 // Raised even when a key handler consumed the character and nothing was inserted.
-                Context.FormattingService.OnCommandEdited(this, line, Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation()), c);
+                Context.FormattingService.OnCommandEdited(this, line, Context.GetOffsetFromWordLocation(GetCaret().GetCurrentLocation()), c);
             }
             finally
             {
@@ -394,13 +394,13 @@ namespace ExpertEditor
             string line = string.Empty;
             int startLoc = 0;
             // Returns an empty string for empty text or a caret at offset 0.
-            if (GetVerticalScrollBar().Document.GetText().Length > 0 && GetTextBuffer().GetPosition() > 0)
+            if (GetVerticalScrollBar().Document.GetText().Length > 0 && GetCaret().GetPosition() > 0)
             {
                 // Scans back from the character before the caret to the last newline. Index 0 is
                 // never tested, so with no newline the text starts at offset 0. For example, with
                 // "ab\ncd" and the caret at 5, startLoc is 2 and the result is "\ncd", including
                 // the newline.
-                for (int i = GetTextBuffer().GetPosition() - 1; i > 0; i--)
+                for (int i = GetCaret().GetPosition() - 1; i > 0; i--)
                 {
                     if (GetVerticalScrollBar().Document.GetText()[i] == '\n')
                     {
@@ -409,7 +409,7 @@ namespace ExpertEditor
                     }
                 }
 
-                for (int i = startLoc; i < GetTextBuffer().GetPosition(); i++)
+                for (int i = startLoc; i < GetCaret().GetPosition(); i++)
                 {
                     line += GetVerticalScrollBar().Document.GetText()[i];
                 }
@@ -541,7 +541,7 @@ namespace ExpertEditor
         private bool ValidateCurrentCommand()
         {
             ExpertTextParser.ExpertContext info = default(ExpertTextParser.ExpertContext);
-            info.ParseCommandText(ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine()), Convert.ToInt32(GetTextBuffer().GetLine()));
+            info.ParseCommandText(ExpertTextParser.GetSpanText(Context, GetCaret().GetLine()), Convert.ToInt32(GetCaret().GetLine()));
             // An open string literal overrides any parser message. Each later check runs only
             // while no message has been set.
             if (info.IsInsideString)
@@ -553,18 +553,18 @@ namespace ExpertEditor
             {
                 // The caret line number is used as an index into Commands, so line and command
                 // indexes must match.
-                info.ErrorMessage = GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Validate();
+                info.ErrorMessage = GetExpertView().Task.Commands[GetCaret().GetLine()].Validate();
             }
 
             if (string.IsNullOrEmpty(info.ErrorMessage))
             {
-                info.ValidateCommand(GetExpertView().Task.Commands[GetTextBuffer().GetLine()]);
+                info.ValidateCommand(GetExpertView().Task.Commands[GetCaret().GetLine()]);
             }
 
             // Old wave markers are cleared first, so a fixed line loses its underline even when
             // the message is now empty.
-            ClearWaveMarkers(GetTextBuffer().GetLine());
-            SetLineError(info.ErrorMessage, GetTextBuffer().GetLine(), true);
+            ClearWaveMarkers(GetCaret().GetLine());
+            SetLineError(info.ErrorMessage, GetCaret().GetLine(), true);
 
             GetExpertView().outputWindow.RefreshErrors();
             return string.IsNullOrEmpty(info.ErrorMessage);
@@ -769,9 +769,9 @@ namespace ExpertEditor
             {
                 // A caret past the last command skips the lookup. A missing match or a caught
                 // exception returns the fallback below.
-                if (GetExpertView().Task.Commands.Count > GetTextBuffer().GetLine())
+                if (GetExpertView().Task.Commands.Count > GetCaret().GetLine())
                 {
-                    foreach (IParameter param in GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Parameters)
+                    foreach (IParameter param in GetExpertView().Task.Commands[GetCaret().GetLine()].Parameters)
                     {
                         // The first parameter matched case-insensitively by name is used.
                         if (param.ExpertWord.ToLower().Equals(EditorContext.GetLastParameterName().ToLower()))

@@ -150,14 +150,14 @@ namespace ExpertEditor
 			// removed before typing.
 			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
-				GetTextBuffer().SetPosition(GetInputState().ErrorList()[0].StartPosition);
+				GetCaret().SetPosition(GetInputState().ErrorList()[0].StartPosition);
 				GetInputState().ClearErrors();
 			}
 
-			TextSection l = Context.GetLine (GetTextBuffer().GetLine());
+			TextSection l = Context.GetLine (GetCaret().GetLine());
 
-			int position = GetTextBuffer().GetPosition();
-			int columnNumber = GetTextBuffer().GetColumn();
+			int position = GetCaret().GetPosition();
+			int columnNumber = GetCaret().GetColumn();
 
 			if(c == System.Convert.ToChar('*'))
 			{
@@ -185,9 +185,9 @@ namespace ExpertEditor
 						TELLAVEL.EditorX.UI.Window window = new TELLAVEL.EditorX.UI.Window();
 						if (suggestionList.ObjectType() == Automation.Core.Shared.Enums.BaseObjectsTypes.OBJECTS_FUNCTION_PARAMETER_STRING)
 						{
-							window.GetCurrentWinStructure(GetExpertView().Task.Commands[GetTextBuffer().GetLine()], false);
+							window.GetCurrentWinStructure(GetExpertView().Task.Commands[GetCaret().GetLine()], false);
 							suggestionList.Visible = false;
-							window.SetWindowIndicator(GetExpertView().Task.Commands[GetTextBuffer().GetLine()], strValue, false, suggestionList.commands.ToArray(), suggestionList.SelectedIndex, suggestionList.optionList, suggestionList.InsertionIndex());
+							window.SetWindowIndicator(GetExpertView().Task.Commands[GetCaret().GetLine()], strValue, false, suggestionList.commands.ToArray(), suggestionList.SelectedIndex, suggestionList.optionList, suggestionList.InsertionIndex());
 						}
 					}
 				}
@@ -207,12 +207,12 @@ namespace ExpertEditor
 			
 			// The column already counts any padding position, so it moves by one even when spaces
 			// were inserted ahead of the character.
-			GetTextBuffer().SetColumn (GetTextBuffer().GetColumn() + 1);
+			GetCaret().SetColumn (GetCaret().GetColumn() + 1);
 			
 			if(!dontStartUpdate)
 			{
 				EndBatchUpdate();
-				InvalidateCaretLine( GetTextBuffer().GetLine(),GetTextBuffer().GetColumn());
+				InvalidateCaretLine( GetCaret().GetLine(),GetCaret().GetColumn());
 			}
 		}
 
@@ -234,24 +234,24 @@ namespace ExpertEditor
 				{
 					// Each string takes a line of its own: all but the last end with a line break.
 					if (i < rgch.Length - 1) rgch[i] = rgch[i] + "\n";
-					int lineBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
+					int lineBefore = Context.GetOffsetFromWordLocation(GetCaret().GetCurrentLocation());
 					
-					TextSection line = Context.GetLine (GetTextBuffer().GetLine());
+					TextSection line = Context.GetLine (GetCaret().GetLine());
 					
-					if (line.GetLength() < GetTextBuffer().GetColumn()) 
+					if (line.GetLength() < GetCaret().GetColumn()) 
 					{
-						int nSpaces = GetTextBuffer().GetColumn() - line.GetLength();
+						int nSpaces = GetCaret().GetColumn() - line.GetLength();
 						Context.InsertString (lineBefore, MakeSpaces(nSpaces) + rgch[i]);
 						// The caret lands after the padding and the text. For example, position 20
 						// with 2 spaces and "abc" puts it at 25.
-						GetTextBuffer().SetPosition (Context.OffsetToLocation(lineBefore + (rgch[i].Length + nSpaces)));
+						GetCaret().SetPosition (Context.OffsetToLocation(lineBefore + (rgch[i].Length + nSpaces)));
 					} 
 					else 
 					{
 						Context.InsertString(lineBefore, rgch[i]);
-						GetTextBuffer().SetPosition (Context.OffsetToLocation(lineBefore + rgch[i].Length));
+						GetCaret().SetPosition (Context.OffsetToLocation(lineBefore + rgch[i].Length));
 					}
-					InvalidateCaretLine( GetTextBuffer().GetLine(),GetTextBuffer().GetColumn());
+					InvalidateCaretLine( GetCaret().GetLine(),GetCaret().GetColumn());
 				}
 			} 
 			finally 
@@ -279,33 +279,33 @@ namespace ExpertEditor
 
 				if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 				{
-					GetTextBuffer().SetPosition(GetInputState().ErrorList()[0].StartPosition);
+					GetCaret().SetPosition(GetInputState().ErrorList()[0].StartPosition);
 					GetInputState().ClearErrors();
 				}
 
-				int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
-				int lineBefore = GetTextBuffer().GetLine();
-				TextSection line = Context.GetLine (GetTextBuffer().GetLine());
+				int posBefore = Context.GetOffsetFromWordLocation(GetCaret().GetCurrentLocation());
+				int lineBefore = GetCaret().GetLine();
+				TextSection line = Context.GetLine (GetCaret().GetLine());
 
-				if (line.GetLength() < GetTextBuffer().GetColumn()) 
+				if (line.GetLength() < GetCaret().GetColumn()) 
 				{
-					int nSpaces = GetTextBuffer().GetColumn() - line.GetLength();
+					int nSpaces = GetCaret().GetColumn() - line.GetLength();
 					Context.InsertString (posBefore, MakeSpaces(nSpaces) + s);
-					GetTextBuffer().SetPosition (Context.OffsetToLocation(posBefore + s.Length + nSpaces));
+					GetCaret().SetPosition (Context.OffsetToLocation(posBefore + s.Length + nSpaces));
 				} 
 				else 
 				{
 					Context.InsertString (posBefore , s);
-					GetTextBuffer().SetPosition (Context.OffsetToLocation(posBefore + s.Length));
+					GetCaret().SetPosition (Context.OffsetToLocation(posBefore + s.Length));
 				}
 				this.Context.GetUndoStack().EndGroup();
 				
 				// A different caret line means the text held a line break, so every line from the
 				// original one down is repainted.
-				if(lineBefore != GetTextBuffer().GetLine())
+				if(lineBefore != GetCaret().GetLine())
 					InvalidateFromLine(lineBefore);
 				else
-					InvalidateCaretLine( GetTextBuffer().GetLine(),GetTextBuffer().GetColumn());
+					InvalidateCaretLine( GetCaret().GetLine(),GetCaret().GetColumn());
 			} 
 			finally 
 			{
@@ -327,13 +327,13 @@ namespace ExpertEditor
 
 			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
-				GetTextBuffer().SetPosition(GetInputState().ErrorList()[0].StartPosition);
+				GetCaret().SetPosition(GetInputState().ErrorList()[0].StartPosition);
 				GetInputState().ClearErrors();
 			}
 
-			int lineBefore = this.GetTextBuffer().GetLine();
+			int lineBefore = this.GetCaret().GetLine();
 			TextSection line = Context.GetLine (lineBefore);
-			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
+			int posBefore = Context.GetOffsetFromWordLocation(GetCaret().GetCurrentLocation());
 			// Inside the line one character is replaced. At or past the end it is appended
 			// instead.
 			if (posBefore < line.GetOffset() + line.GetLength())
@@ -345,9 +345,9 @@ namespace ExpertEditor
 			{				
 				EndBatchUpdate();
 				// Invalidation uses the column before it is advanced below.
-				InvalidateCaretLine( lineBefore,GetTextBuffer().GetColumn());
+				InvalidateCaretLine( lineBefore,GetCaret().GetColumn());
 			}
-			GetTextBuffer().SetColumn( GetTextBuffer().GetColumn()+1);
+			GetCaret().SetColumn( GetCaret().GetColumn()+1);
 		}//end method public OverwriteChar
 
 		
@@ -361,20 +361,20 @@ namespace ExpertEditor
 
 			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetInputState().ErrorList().Count > 0)
 			{
-				GetTextBuffer().SetPosition(GetInputState().ErrorList()[0].StartPosition);
+				GetCaret().SetPosition(GetInputState().ErrorList()[0].StartPosition);
 				GetInputState().ClearErrors();
 			}
 
-			int lineBefore = this.GetTextBuffer().GetLine();
+			int lineBefore = this.GetCaret().GetLine();
 			TextSection line = Context.GetLine (lineBefore);
-			int posBefore = Context.GetOffsetFromWordLocation(GetTextBuffer().GetCurrentLocation());
+			int posBefore = Context.GetOffsetFromWordLocation(GetCaret().GetCurrentLocation());
 			Context.InsertString (posBefore, s);
 			if(!dontStartUpdate)
 			{				
 				EndBatchUpdate();
-				InvalidateCaretLine( lineBefore,GetTextBuffer().GetColumn());
+				InvalidateCaretLine( lineBefore,GetCaret().GetColumn());
 			}
-			GetTextBuffer().SetColumn(GetTextBuffer().GetColumn() + s.Length);
+			GetCaret().SetColumn(GetCaret().GetColumn() + s.Length);
 		}//end method public OverwriteText
 		
 		
@@ -411,12 +411,12 @@ namespace ExpertEditor
 
 		public void MoveCursorRight()
 		{
-			GetTextBuffer().SetPixelColumn(GetFontMetrics().GetColumnX(GetTextBuffer().GetLine(), GetTextBuffer().GetColumn())+ (this.GetScrollPosition().X));
+			GetCaret().SetPixelColumn(GetFontMetrics().GetColumnX(GetCaret().GetLine(), GetCaret().GetColumn())+ (this.GetScrollPosition().X));
 		}//end method public void MoveCursorRight()
 	
 		public void MoveCursorDown()
 		{
-			GetTextBuffer().SetPosition(editorView.FindPreviousWindow(GetTextBuffer().GetLine(),GetTextBuffer().GetPixelColumn()+ (this.GetScrollPosition().X)));
+			GetCaret().SetPosition(editorView.FindPreviousWindow(GetCaret().GetLine(),GetCaret().GetPixelColumn()+ (this.GetScrollPosition().X)));
 		}//end method public void MoveCursorDown()
 
 		public void ResetAndRefresh()
@@ -501,7 +501,7 @@ namespace ExpertEditor
 			// marginWidth holds the line the caret was last on (set at the end of this method).
 			// Checks run only when the caret has left that line, and a negative value means there
 			// is no previous line.
-			if(marginWidth >= 0 && marginWidth != GetTextBuffer().GetLine() )
+			if(marginWidth >= 0 && marginWidth != GetCaret().GetLine() )
 			{
 				// A previous line beyond the command list has no command to check, so only its
 				// markers are cleared.
@@ -551,7 +551,7 @@ namespace ExpertEditor
 					GetExpertView().outputWindow.RefreshErrors();
 				}
 
-				this.marginWidth = this.GetTextBuffer().GetLine();
+				this.marginWidth = this.GetCaret().GetLine();
 			}
 		}
 
@@ -660,7 +660,7 @@ namespace ExpertEditor
 			if (EditorContext.Parameters == null) return false;
 			if (EditorContext.Parameters.Count <= 0) return false;
 			if (GetExpertView().Task == null) return false;
-			if (GetTextBuffer().GetLine() >= GetExpertView().Task.Commands.Count || GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Parameters == null) return false;
+			if (GetCaret().GetLine() >= GetExpertView().Task.Commands.Count || GetExpertView().Task.Commands[GetCaret().GetLine()].Parameters == null) return false;
 			if(EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String)
 			{
 				// Only the last parameter key is compared, case-insensitively, and only in a
@@ -669,9 +669,9 @@ namespace ExpertEditor
 				string[] keys = new string[EditorContext.Parameters.Count];
 				EditorContext.Parameters.Keys.CopyTo(keys, 0);
 				
-				if(GetTextBuffer().GetLine() < GetExpertView().Task.Commands.Count)
+				if(GetCaret().GetLine() < GetExpertView().Task.Commands.Count)
 				{
-					foreach (IParameter p in GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Parameters)
+					foreach (IParameter p in GetExpertView().Task.Commands[GetCaret().GetLine()].Parameters)
 					{
 						if (p.ExpertWord.ToUpper().Equals(keys[index].ToUpper()) && p.F2Support)
 							return true;	

@@ -110,7 +110,7 @@ namespace ExpertEditor
 			}
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			string text = string.Empty;
-			IEnumerator<IParameter> enumerator = this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].Parameters.GetEnumerator();
+			IEnumerator<IParameter> enumerator = this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].Parameters.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
@@ -166,7 +166,7 @@ namespace ExpertEditor
 				{
 					foreach (KeyValuePair<string, string> current3 in dictionary)
 					{
-						this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].SetParameter(current3.Key, current3.Value);
+						this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].SetParameter(current3.Key, current3.Value);
 					}
 					return true;
 				}
@@ -187,18 +187,18 @@ namespace ExpertEditor
 			bool result;
 			try
 			{
-				if (this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].Group.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13270)) && this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].Name.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13284)))
+				if (this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].Group.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13270)) && this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].Name.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13284)))
 				{
 					result = false;
 					return result;
 				}
-				if (this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].Group.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13296)) && this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].Name.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13316)))
+				if (this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].Group.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13296)) && this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].Name.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13316)))
 				{
 					result = false;
 					return result;
 				}
 				// The middle test matches any group containing the text, not only an equal one.
-				if (this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].Group.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13332)) || this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].Group.ToLower().Contains(AppResources.ModuleLoader.DecryptPayloadString(13340)) || this.GetExpertView().Task.Commands[this.GetTextBuffer().GetLine()].Group.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13356)))
+				if (this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].Group.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13332)) || this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].Group.ToLower().Contains(AppResources.ModuleLoader.DecryptPayloadString(13340)) || this.GetExpertView().Task.Commands[this.GetCaret().GetLine()].Group.ToLower().Equals(AppResources.ModuleLoader.DecryptPayloadString(13356)))
 				{
 					result = false;
 					return result;

@@ -39,7 +39,7 @@ namespace ExpertEditor
         {
             // After a refresh the buffer is repainted, the control invalidated and the scroll bars
             // updated to the new content.
-            GetTextBuffer().Repaint();
+            GetCaret().Repaint();
             Invalidate();
             inputBox.UpdateScrollBars();
         }
@@ -48,7 +48,7 @@ namespace ExpertEditor
         {
             // After a reset the cursor moves to the origin and the expression handles are cleared,
             // so none remain from before the reset.
-            GetTextBuffer().SetPosition(new WordLocation(0, 0));
+            GetCaret().SetPosition(new WordLocation(0, 0));
             GetInputState().GetSelections().Clear();
         }
         #endregion Event Handlers
@@ -79,7 +79,7 @@ namespace ExpertEditor
             {
                 if (txtValue.StartsWith(str))
                 {
-                    evShowFunctionTooltip?.Invoke(this, new MarkerEventArgs(new BreakpointMarker(Context, new WordLocation(GetTextBuffer().GetColumn(), GetTextBuffer().GetLine()))));
+                    evShowFunctionTooltip?.Invoke(this, new MarkerEventArgs(new BreakpointMarker(Context, new WordLocation(GetCaret().GetColumn(), GetCaret().GetLine()))));
                     base.OnKeyPress(e);
                     HandleCharInput(e.KeyChar);
                     return;
@@ -89,7 +89,7 @@ namespace ExpertEditor
             // Trimming comes after the prefix check, so the resourceNames prefixes are matched
             // against the line with its leading whitespace.
             txtValue = txtValue.Trim();
-            EditorContext.ParseCommandText(txtValue, GetTextBuffer().GetLine());
+            EditorContext.ParseCommandText(txtValue, GetCaret().GetLine());
             BaseObjectsTypes e2 = BaseObjectsTypes.None;
             bool bHasType = DetermineContextType(out e2);
 
@@ -99,7 +99,7 @@ namespace ExpertEditor
             // narrows the filter.
             if (((suggestionList == null) || (suggestionList.Visible == false)))
             {
-                if (bHasType && (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String || EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_Variable || ExpertTextParser.ShouldAutoInsertSpace(txtValue, ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine()), e.KeyChar)))
+                if (bHasType && (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String || EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_Variable || ExpertTextParser.ShouldAutoInsertSpace(txtValue, ExpertTextParser.GetSpanText(Context, GetCaret().GetLine()), e.KeyChar)))
                 {
                     // The pressed key is not in the buffer yet, since base.OnKeyPress runs later,
                     // so it is appended to build the filter. For example, line "x = ab" with key
@@ -131,7 +131,7 @@ namespace ExpertEditor
                     string TempValue = ExpertTextParser.GetTrailingWord(txtValue);
                     PickAndInsertValue(TempValue, false);
                     txtValue = TEXTRTB();
-                    EditorContext.ParseCommandText(txtValue, GetTextBuffer().GetLine());
+                    EditorContext.ParseCommandText(txtValue, GetCaret().GetLine());
                 }
                 suggestionList.DisposeEntries();
                 toolTip.Hide(this);
@@ -178,7 +178,7 @@ namespace ExpertEditor
                         this.Focus();
                         // The line is saved before the template inserts text, because for special
                         // pairs the cursor goes back to column 0 of this same line.
-                        int iTemp = GetTextBuffer().GetLine();
+                        int iTemp = GetCaret().GetLine();
                         // True means the command gets a help template, the cursor returns to the
                         // line start and a command modification is raised. False means the cursor
                         // is put at the end of the argument list.
@@ -190,12 +190,12 @@ namespace ExpertEditor
                         if (!bConditionCheck)
                         {
                             int index = -1;
-                            index = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLineSections()[GetTextBuffer().GetLine()].GetOffset());
+                            index = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLineSections()[GetCaret().GetLine()].GetOffset());
                             // A negative index means no argument end was found, and the cursor
                             // stays where the insertion left it.
                             if (index >= 0)
                             {
-                                GetTextBuffer().SetPosition(new WordLocation(index, GetTextBuffer().GetLine()));
+                                GetCaret().SetPosition(new WordLocation(index, GetCaret().GetLine()));
                             }
                         }
                         Context.GetUndoStack().EndGroup();
@@ -204,7 +204,7 @@ namespace ExpertEditor
                         e.Handled = true;
                         if (bConditionCheck)
                         {
-                            GetTextBuffer().SetPosition(new WordLocation(0, iTemp));
+                            GetCaret().SetPosition(new WordLocation(0, iTemp));
                             evCommandModification?.Invoke(null, null);
                         }
                         return;
@@ -327,7 +327,7 @@ namespace ExpertEditor
         public void UpdateExpertWord()
         {
             /****For AutoComplete Methods****/
-            EditorContext.ParseCommandText(TEXTRTB().Trim(), GetTextBuffer().GetLine());
+            EditorContext.ParseCommandText(TEXTRTB().Trim(), GetCaret().GetLine());
             BaseObjectsTypes var1 = BaseObjectsTypes.None;
 
             if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_Constant || EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String)
@@ -355,7 +355,7 @@ namespace ExpertEditor
             // Commands are indexed by the buffer line, so this relies on one command per line.
             // Variables for a non-variable command are inserted directly, never shown as a popup,
             // and only when the cursor is inside a string.
-            if (baseObjectsTypes == BaseObjectsTypes.Variable && GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Name != Value.CMD_VARIABLE)
+            if (baseObjectsTypes == BaseObjectsTypes.Variable && GetExpertView().Task.Commands[GetCaret().GetLine()].Name != Value.CMD_VARIABLE)
             {
                 if (!EditorContext.IsInsideString)
                     return;
@@ -367,7 +367,7 @@ namespace ExpertEditor
                 DetermineContextType(out e);
 
                 GetVariableLogic g = new GetVariableLogic();
-                string p = g.GetVariableList(GetExpertView().Task.Commands[GetTextBuffer().GetLine()], e, EditorContext.GetLastParameterName().ToLower());
+                string p = g.GetVariableList(GetExpertView().Task.Commands[GetCaret().GetLine()], e, EditorContext.GetLastParameterName().ToLower());
 
                 // A non-empty list for a variable context goes through PickAndInsertValue.
                 // Otherwise the text, possibly empty, is inserted as is.
@@ -381,10 +381,10 @@ namespace ExpertEditor
                 {
                     TELLAVEL.EditorX.UI.Window oTemp = new TELLAVEL.EditorX.UI.Window();
                     CommandParser t = new CommandParser();
-                    List<string> variableNames = t.extractObjectTypes(GetExpertView().Task.Commands[GetTextBuffer().GetLine()]);
+                    List<string> variableNames = t.extractObjectTypes(GetExpertView().Task.Commands[GetCaret().GetLine()]);
                     if (!variableNames.Contains(GetCurrentParameterValue()))
                     {
-                        oTemp.SetVariableAsWindowIndicator(GetExpertView().Task.Commands[GetTextBuffer().GetLine()], GetCurrentParameterValue(), t.aliasDict);
+                        oTemp.SetVariableAsWindowIndicator(GetExpertView().Task.Commands[GetCaret().GetLine()], GetCurrentParameterValue(), t.aliasDict);
                     }
                 }
             }
@@ -464,8 +464,8 @@ namespace ExpertEditor
                     // This also runs after the return inside try. The batch update ends before the
                     // repaint, and F2 skips the suggestion refresh.
                     EndBatchUpdate();
-                    GetTextBuffer().Repaint();
-                    GetTextBuffer().Repaint();
+                    GetCaret().Repaint();
+                    GetCaret().Repaint();
                     if (key != System.Windows.Forms.Keys.F2)
                     {
                         RefreshValueSuggestions();
@@ -479,9 +479,9 @@ namespace ExpertEditor
         {
             // Returns empty when the line has no command or no parameter's expert word matches the
             // cached name, ignoring case.
-            if (GetTextBuffer().GetLine() < GetExpertView().Task.Commands.Count)
+            if (GetCaret().GetLine() < GetExpertView().Task.Commands.Count)
             {
-                foreach (IParameter parameter in GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Parameters)
+                foreach (IParameter parameter in GetExpertView().Task.Commands[GetCaret().GetLine()].Parameters)
                 {
                     if (parameter.ExpertWord.ToLower().Equals(EditorContext.GetCachedParameter().ToLower()))
                     {
@@ -494,9 +494,9 @@ namespace ExpertEditor
 
         internal BaseObjectsTypes GetCurrentParameterType()
         {
-            if (!string.IsNullOrEmpty(EditorContext.GetCachedParameter()) && expertView.Task.Commands[GetTextBuffer().GetLine()] != null)
+            if (!string.IsNullOrEmpty(EditorContext.GetCachedParameter()) && expertView.Task.Commands[GetCaret().GetLine()] != null)
             {
-                foreach (IParameter parameter in expertView.Task.Commands[GetTextBuffer().GetLine()].Parameters)
+                foreach (IParameter parameter in expertView.Task.Commands[GetCaret().GetLine()].Parameters)
                 {
                     if (parameter.ExpertWord.ToLower().Equals(EditorContext.GetCachedParameter().ToLower()))
                     {
@@ -520,7 +520,7 @@ namespace ExpertEditor
             }
 
             txtValue = txtValue.Trim();
-            EditorContext.ParseCommandText(txtValue, GetTextBuffer().GetLine());
+            EditorContext.ParseCommandText(txtValue, GetCaret().GetLine());
 
             BaseObjectsTypes e2 = BaseObjectsTypes.None;
 
@@ -532,7 +532,7 @@ namespace ExpertEditor
                     // Only non-variable types inside a string value, or positions where a space
                     // would be inserted, open the list, and only while no popup is visible.
                     if ((e2 != BaseObjectsTypes.Variable && EditorContext.IsInsideString && EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String) ||
-                            ExpertTextParser.ShouldAutoInsertSpace(txtValue, ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine()), Convert.ToChar(10)))
+                            ExpertTextParser.ShouldAutoInsertSpace(txtValue, ExpertTextParser.GetSpanText(Context, GetCaret().GetLine()), Convert.ToChar(10)))
                     {
                         // Character 10 is passed in place of a typed key for the space check and
                         // the filter.

@@ -42,7 +42,7 @@ namespace ExpertEditor
 
                 ofd.Title = Resources.tgtSelectFileDialogBoxTitle + EditorContext.FunctionName + Resources.For + EditorContext.GetLastParameterName();
                 ofd.InitialDirectory = GetInitialFolder();
-                ofd.Filter = MyXmlMap.GetFileFilter(GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group, GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Name, EditorContext.GetCachedParameter(), true, GetExpertView().Task.Commands[GetTextBuffer().GetLine()].API);
+                ofd.Filter = MyXmlMap.GetFileFilter(GetExpertView().Task.Commands[GetCaret().GetLine()].Group, GetExpertView().Task.Commands[GetCaret().GetLine()].Name, EditorContext.GetCachedParameter(), true, GetExpertView().Task.Commands[GetCaret().GetLine()].API);
                 // The list is emptied and the tooltip hidden before the modal dialog opens, so
                 // neither stays on screen over it.
                 suggestionList.DisposeEntries();
@@ -132,14 +132,14 @@ namespace ExpertEditor
             else
             {
                 Int32 wordLength = ExpertTextParser.GetTrailingWord(text).Length;
-                GetTextBuffer().GetPosition();
+                GetCaret().GetPosition();
                 if (wordLength > 0)
                 {
                     // Replaces the partly typed trailing word with the value, counting back from
                     // the caret. For example, with the caret at offset 20 and "Fil" typed, offsets
                     // 17 to 19 become the value.
-                    Context.Replace(GetTextBuffer().GetPosition() - wordLength, wordLength, value);
-                    GetTextBuffer().SetColumn(GetTextBuffer().GetColumn() + value.Length);
+                    Context.Replace(GetCaret().GetPosition() - wordLength, wordLength, value);
+                    GetCaret().SetColumn(GetCaret().GetColumn() + value.Length);
                 }
 
                 else
@@ -152,8 +152,8 @@ namespace ExpertEditor
             if (suggestionList.ObjectType() != BaseObjectsTypes.handlerId && GetCurrentParameterType() == BaseObjectsTypes.windowId)
             {
                 TELLAVEL.EditorX.UI.Window w = new TELLAVEL.EditorX.UI.Window();
-                w.GetCurrentWinStructure(GetExpertView().Task.Commands[GetTextBuffer().GetLine()], false);
-                w.SetWindowIndicator(GetExpertView().Task.Commands[GetTextBuffer().GetLine()], suggestionList.Text, false, suggestionList.commands.ToArray(),
+                w.GetCurrentWinStructure(GetExpertView().Task.Commands[GetCaret().GetLine()], false);
+                w.SetWindowIndicator(GetExpertView().Task.Commands[GetCaret().GetLine()], suggestionList.Text, false, suggestionList.commands.ToArray(),
                  suggestionList.SelectedIndex, suggestionList.optionList, suggestionList.InsertionIndex());
                 return;
             }
@@ -162,8 +162,8 @@ namespace ExpertEditor
                 ServiceNameResolver resolver = new ServiceNameResolver();
                 // Both service parameters come from the list text: one holds the resolved name and
                 // one holds the raw text.
-                GetExpertView().Task.Commands[GetTextBuffer().GetLine()].SetParameter(ModuleLoader.DecryptPayloadString(9690), resolver.FindServiceName(suggestionList.Text));
-                GetExpertView().Task.Commands[GetTextBuffer().GetLine()].SetParameter(ModuleLoader.DecryptPayloadString(9716), suggestionList.Text);
+                GetExpertView().Task.Commands[GetCaret().GetLine()].SetParameter(ModuleLoader.DecryptPayloadString(9690), resolver.FindServiceName(suggestionList.Text));
+                GetExpertView().Task.Commands[GetCaret().GetLine()].SetParameter(ModuleLoader.DecryptPayloadString(9716), suggestionList.Text);
             }
         }
 
@@ -174,14 +174,14 @@ namespace ExpertEditor
             {
                 sGrp = string.Empty;
                 // ReSharper disable once RedundantAssignment
-                switch (GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Group.ToLower())
+                switch (GetExpertView().Task.Commands[GetCaret().GetLine()].Group.ToLower())
                 {
                     case "directory":
                     case "file":
                     case "folder":
                         {
                             // ReSharper disable once RedundantAssignment
-                            switch (GetExpertView().Task.Commands[GetTextBuffer().GetLine()].Name.ToLower())
+                            switch (GetExpertView().Task.Commands[GetCaret().GetLine()].Name.ToLower())
                             {
                                 case "delete":
                                 case "exists":
@@ -230,8 +230,8 @@ namespace ExpertEditor
                 {
                     // The argument end and the leading indent are both taken from the current line
                     // before any template text is added.
-                    iPos = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLineSections()[GetTextBuffer().GetLine()].GetOffset());
-                    currentValue = ExpertTextParser.GetLeadingIndent(ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine()));
+                    iPos = ExpertTextParser.CountCharsUntilArgumentEnd(Context, Context.GetLineSections()[GetCaret().GetLine()].GetOffset());
+                    currentValue = ExpertTextParser.GetLeadingIndent(ExpertTextParser.GetSpanText(Context, GetCaret().GetLine()));
                     if (EditorContext.GetGroupName().ToUpper() == ModuleLoader.DecryptPayloadString(10026))
                     {
                         InsertText(ModuleLoader.DecryptPayloadString(10034));
@@ -270,16 +270,16 @@ namespace ExpertEditor
                         {
                             // The caret moves back up into the template body. How many lines it
                             // moves depends on which template was inserted.
-                            GetTextBuffer().SetPosition(new WordLocation(iPos, GetTextBuffer().GetLine() - 2));
+                            GetCaret().SetPosition(new WordLocation(iPos, GetCaret().GetLine() - 2));
                         }
                         else
                         {
-                            GetTextBuffer().SetPosition(new WordLocation(iPos, GetTextBuffer().GetLine() - 3));
+                            GetCaret().SetPosition(new WordLocation(iPos, GetCaret().GetLine() - 3));
                         }
                     }
                     else if (!bGetSelection && iPos >= 0)
                     {
-                        GetTextBuffer().SetPosition(new WordLocation(iPos, GetTextBuffer().GetLine() - 1));
+                        GetCaret().SetPosition(new WordLocation(iPos, GetCaret().GetLine() - 1));
                     }
                     // Only the first matching operator is handled. One operator instead requests
                     // error handling and leaves the method.
@@ -347,15 +347,15 @@ namespace ExpertEditor
             {
                 // Parses again so that CursorPosition matches the current line before the check
                 // below.
-                EditorContext.ParseCommandText(TEXTRTB(), GetTextBuffer().GetLine());
-                string sLine = ExpertTextParser.GetSpanText(Context, GetTextBuffer().GetLine());
+                EditorContext.ParseCommandText(TEXTRTB(), GetCaret().GetLine());
+                string sLine = ExpertTextParser.GetSpanText(Context, GetCaret().GetLine());
                 if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String)
                 {
                     int iStart = 0;
                     int iEnd = 0;
                     // Scans back from the character before the caret for the opening quote. The
                     // loop stops above index 0, so a quote in the first column is never found.
-                    for (int i = GetTextBuffer().GetColumn() - 1; i > 0; i--)
+                    for (int i = GetCaret().GetColumn() - 1; i > 0; i--)
                     {
                         if (sLine[i] == '"')
                         {
@@ -363,7 +363,7 @@ namespace ExpertEditor
                             break;
                         }
                     }
-                    for (int i = GetTextBuffer().GetColumn(); i < sLine.Length; i++)
+                    for (int i = GetCaret().GetColumn(); i < sLine.Length; i++)
                     {
                         if (sLine[i] == '"')
                         {
@@ -377,7 +377,7 @@ namespace ExpertEditor
                     // selection is columns 3 to 6.
                     if (iStart < iEnd)
                     {
-                        GetInputState().SetSelection(new TextSelection(Context, new WordLocation(iStart, GetTextBuffer().GetLine()), new WordLocation(iEnd, GetTextBuffer().GetLine())));
+                        GetInputState().SetSelection(new TextSelection(Context, new WordLocation(iStart, GetCaret().GetLine()), new WordLocation(iEnd, GetCaret().GetLine())));
                     }
                 }
             }
@@ -394,7 +394,7 @@ namespace ExpertEditor
             // After inserting, the line is parsed again so the next prompt follows the new cursor
             // position.
             PickAndInsertValue(ExpertTextParser.GetTrailingWord(TEXTRTB()), false);
-            EditorContext.ParseCommandText(TEXTRTB(), GetTextBuffer().GetLine());
+            EditorContext.ParseCommandText(TEXTRTB(), GetCaret().GetLine());
             if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Member)
             {
                 // At a member position a '.' is simulated to open member suggestions. Backspace is
@@ -542,7 +542,7 @@ namespace ExpertEditor
                 }
                 else
                 {
-                    if (a.Control == false && a.Alt == false && a.Shift == false && a.KeyCode == Keys.Enter && GetTextBuffer().GetLine() >= 0)   //  enter key is pressed
+                    if (a.Control == false && a.Alt == false && a.Shift == false && a.KeyCode == Keys.Enter && GetCaret().GetLine() >= 0)   //  enter key is pressed
                     {
                         String sResult = "";
                         GetIndentedText(out sResult);

@@ -121,7 +121,7 @@ namespace ExpertEditor {
 		public ExpertTooltip GetInputState() {
 			return inputState;
 		}
-		public EditorCursor GetTextBuffer() {
+		public EditorCursor GetCaret() {
 			return cursor;
 		}
 		public EditorView GetFontMetrics() {
@@ -180,7 +180,7 @@ namespace ExpertEditor {
 			else if (GetInputState().HasSelection())
 				return !GetInputState().IsSelectionReadOnly();
 			else
-				return !HasMarkerOnLine(GetTextBuffer().GetPosition());
+				return !HasMarkerOnLine(GetCaret().GetPosition());
 		}
 		public bool GetIsScrollLocked() {
 			return isScrollLocked;

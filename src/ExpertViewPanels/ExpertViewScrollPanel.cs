@@ -93,7 +93,7 @@ namespace ExpertViewPanels
         }
         public EditorCursor GetCaret()
         {
-            return bufferView.GetTextBuffer();
+            return bufferView.GetCaret();
         }
         [System.ComponentModel.Browsable(false)]
         public TextBuffer Document
@@ -963,7 +963,7 @@ namespace ExpertViewPanels
         }
         public void ScrollToCaret()
         {
-            ScrollToPosition(bufferView.GetTextBuffer().GetLine(), bufferView.GetTextBuffer().GetColumn());
+            ScrollToPosition(bufferView.GetCaret().GetLine(), bufferView.GetCaret().GetColumn());
         }
         /// <summary>
         /// witdh is a column. During an update the position is stored as (column, line) and
@@ -1074,7 +1074,7 @@ namespace ExpertViewPanels
         {
             bufferView.Focus();
             bufferView.GetInputState().ClearSelection();
-            bufferView.GetTextBuffer().SetPosition(new WordLocation(col, line));
+            bufferView.GetCaret().SetPosition(new WordLocation(col, line));
             bufferView.MoveCursorRight();
             ScrollToCaret();
         }

@@ -235,7 +235,7 @@ namespace MouseSelection
 				{
 					// Cleared first so that one press starts at most one drag.
 					fMouseDownOnSelection = false;
-					ISelection selection = editor.GetInputState().GetSelection(editor.GetTextBuffer().GetPosition());
+					ISelection selection = editor.GetInputState().GetSelection(editor.GetCaret().GetPosition());
 
 					if(selection != null)
 					{
@@ -304,7 +304,7 @@ namespace MouseSelection
 
 					WordLocation wordLocation = editor.GetFontMetrics().GetWordLocationAt(mousePoint.X - editor.GetFontMetrics().GetTextRegion().X, mousePoint.Y - editor.GetFontMetrics().GetTextRegion().Y);
 
-					editor.GetTextBuffer().SetPosition(wordLocation);
+					editor.GetCaret().SetPosition(wordLocation);
 					editor.MoveCursorRight();
 				}
 			}
@@ -430,7 +430,7 @@ namespace MouseSelection
 								wordLocation.Y = Math.Min(editor.Context.GetLineCount() - 1, newLocation.Y);
 								wordLocation.X = newLocation.X;
 
-								editor.GetTextBuffer().SetPosition(wordLocation);
+								editor.GetCaret().SetPosition(wordLocation);
 								editor.MoveCursorRight();
 							}
 						}
@@ -456,7 +456,7 @@ namespace MouseSelection
 							wordLocation.Y = Math.Min(editor.Context.GetLineCount() - 1, newLocation.Y);
 							wordLocation.X = newLocation.X;
 
-							editor.GetTextBuffer().SetPosition(wordLocation);
+							editor.GetCaret().SetPosition(wordLocation);
 							editor.MoveCursorRight();
 						}
 					}
@@ -601,11 +601,11 @@ namespace MouseSelection
 
             WordLocation location = editor.GetFontMetrics().GetWordLocationAt(Math.Max(0, p.X - editor.GetFontMetrics().GetTextRegion().X), p.Y - editor.GetFontMetrics().GetTextRegion().Y);
 
-            location = editor.GetTextBuffer().ClampLocation(location);
+            location = editor.GetCaret().ClampLocation(location);
 
             // The caret before the move. With no stored word bounds, it and the new caret are
             // passed to ChangeSelection.
-            WordLocation caretLocation = editor.GetTextBuffer().GetCurrentLocation();
+            WordLocation caretLocation = editor.GetCaret().GetCurrentLocation();
 
             // An unchanged location means nothing to do, except in auto-scroll, which must keep
             // moving.
@@ -621,16 +621,16 @@ namespace MouseSelection
                 // line.
                 if (location.Y < editor.GetInputState().GetTopLocation().Y)
                 {
-                    editor.GetTextBuffer().SetPosition(new WordLocation(0, location.Y));
+                    editor.GetCaret().SetPosition(new WordLocation(0, location.Y));
                 }
                 else
                 {
-                    editor.GetTextBuffer().SetPosition(editor.GetInputState().GetRowPos(location.Y));
+                    editor.GetCaret().SetPosition(editor.GetInputState().GetRowPos(location.Y));
                 }
             }
             else
             {
-                editor.GetTextBuffer().SetPosition(location);
+                editor.GetCaret().SetPosition(location);
             }
 
             // Word-wise extension needs stored double-click bounds, a selection, and SelectLines
@@ -672,7 +672,7 @@ namespace MouseSelection
             }
             else
             {
-                editor.GetInputState().ChangeSelection(caretLocation, editor.GetTextBuffer().GetCurrentLocation());
+                editor.GetInputState().ChangeSelection(caretLocation, editor.GetCaret().GetCurrentLocation());
             }
 
             editor.MoveCursorRight();
@@ -693,22 +693,22 @@ namespace MouseSelection
             if(editor.GetFontMetrics().GetTextRegion().Contains(p.X, p.Y))
             {
                 // At the end of the text there is no char to test, so no new bounds are stored.
-                if(editor.GetTextBuffer().GetPosition() < editor.Context.GetTextLength())
+                if(editor.GetCaret().GetPosition() < editor.Context.GetTextLength())
                 {
-                    char c = editor.Context.GetCharAt(editor.GetTextBuffer().GetPosition());
+                    char c = editor.Context.GetCharAt(editor.GetCaret().GetPosition());
 
                     if(c == '"')
                     {
-                        if(editor.GetTextBuffer().GetPosition() < editor.Context.GetTextLength())
+                        if(editor.GetCaret().GetPosition() < editor.Context.GetTextLength())
                         {
-                            fDoubleClickStartWord = editor.GetTextBuffer().GetCurrentLocation();
+                            fDoubleClickStartWord = editor.GetCaret().GetCurrentLocation();
 
                             // For a quote, the selection runs through the next quote on the same
                             // line, inclusive. In x = "ab"; the quote at 4 finds the closing one
                             // at 7, giving 4 to 8.
-                            int i = MoveToStartOfWord(editor.Context, editor.GetTextBuffer().GetPosition() + 1, '"');
+                            int i = MoveToStartOfWord(editor.Context, editor.GetCaret().GetPosition() + 1, '"');
 
-                            if(i > editor.GetTextBuffer().GetPosition() && i < editor.Context.GetTextLength())
+                            if(i > editor.GetCaret().GetPosition() && i < editor.Context.GetTextLength())
                             {
                                 i++;
                             }
@@ -718,11 +718,11 @@ namespace MouseSelection
                     }
                     else
                     {
-                        fDoubleClickStartWord = editor.Context.OffsetToLocation(GetWordStartOffset(editor.Context, editor.GetTextBuffer().GetPosition()));
-                        fDoubleClickEndWord = editor.Context.OffsetToLocation(GetWordEndOffset(editor.Context, editor.GetTextBuffer().GetPosition()));
+                        fDoubleClickStartWord = editor.Context.OffsetToLocation(GetWordStartOffset(editor.Context, editor.GetCaret().GetPosition()));
+                        fDoubleClickEndWord = editor.Context.OffsetToLocation(GetWordEndOffset(editor.Context, editor.GetCaret().GetPosition()));
                     }
 
-                    editor.GetTextBuffer().SetPosition(fDoubleClickEndWord);
+                    editor.GetCaret().SetPosition(fDoubleClickEndWord);
 
                     editor.GetInputState().ChangeSelection(fDoubleClickStartWord, fDoubleClickEndWord);
                 }

@@ -11,10 +11,10 @@ namespace SelectionRestore
     /// </summary>
     public override void HandleKeyPress(ExpertEditorControl editor)
     {
-      WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+      WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
       base.HandleKeyPress(editor);
       editor.SetIsScrollLocked(false);
-      editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+      editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
     }
   }
 }

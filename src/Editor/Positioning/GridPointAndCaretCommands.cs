@@ -37,7 +37,7 @@ namespace Editor.Commands.Toggle
             if (!AppResources.ModuleLoader.ValidatePayload(1556))
             {
                 App.Editor.Sections.TextSection section;
-                TELLAVEL.EditorX.Controller.WordLocation location = editor.GetTextBuffer().GetCurrentLocation();
+                TELLAVEL.EditorX.Controller.WordLocation location = editor.GetCaret().GetCurrentLocation();
                 bool repeat = false;
                 do
                 {
@@ -76,9 +76,9 @@ namespace Editor.Commands.Toggle
                 while (repeat);
                 // The caret is written back only when the column changed, so the follow-up call
                 // never runs for a key press that leaves the caret where it was.
-                if (location != editor.GetTextBuffer().GetCurrentLocation())
+                if (location != editor.GetCaret().GetCurrentLocation())
                 {
-                    editor.GetTextBuffer().SetPosition(location);
+                    editor.GetCaret().SetPosition(location);
                     editor.MoveCursorRight();
                 }
             }
@@ -102,9 +102,9 @@ namespace Editor.Commands.Reset
     {
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
-            if (editor.GetTextBuffer().GetColumn() != 0 || editor.GetTextBuffer().GetLine() != 0)
+            if (editor.GetCaret().GetColumn() != 0 || editor.GetCaret().GetLine() != 0)
             {
-                editor.GetTextBuffer().SetPosition(new TELLAVEL.EditorX.Controller.WordLocation(0, 0));
+                editor.GetCaret().SetPosition(new TELLAVEL.EditorX.Controller.WordLocation(0, 0));
                 editor.MoveCursorRight();
             }
         }
@@ -128,7 +128,7 @@ namespace Editor.Commands.LineEnd
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
             App.Editor.Sections.TextSection section;
-            TELLAVEL.EditorX.Controller.WordLocation location = editor.GetTextBuffer().GetCurrentLocation();
+            TELLAVEL.EditorX.Controller.WordLocation location = editor.GetCaret().GetCurrentLocation();
             bool repeat = false;
             do
             {
@@ -137,9 +137,9 @@ namespace Editor.Commands.LineEnd
                 location.X = section.GetLength();
             }
             while (repeat);
-            if (location != editor.GetTextBuffer().GetCurrentLocation())
+            if (location != editor.GetCaret().GetCurrentLocation())
             {
-                editor.GetTextBuffer().SetPosition(location);
+                editor.GetCaret().SetPosition(location);
                 editor.MoveCursorRight();
             }
         }
@@ -165,10 +165,10 @@ namespace Editor.Commands.Normalize
             // Converting the caret offset back to a row and column gives the location the context
             // reports for that offset. The caret is moved only if the buffer's location differs
             // from it.
-            TELLAVEL.EditorX.Controller.WordLocation location = editor.Context.OffsetToLocation(editor.GetTextBuffer().GetPosition());
-            if (editor.GetTextBuffer().GetCurrentLocation() != location)
+            TELLAVEL.EditorX.Controller.WordLocation location = editor.Context.OffsetToLocation(editor.GetCaret().GetPosition());
+            if (editor.GetCaret().GetCurrentLocation() != location)
             {
-                editor.GetTextBuffer().SetPosition(location);
+                editor.GetCaret().SetPosition(location);
                 editor.MoveCursorRight();
             }
         }

@@ -138,7 +138,7 @@ namespace ExpertEditor
                 if (lineRect.IntersectsWith(clip))
                     PaintLine(g, line, lineRect, font);
             }
-            editor.GetTextBuffer().Paint(g);
+            editor.GetCaret().Paint(g);
         }
 
         private int X(int line, int column)

@@ -231,7 +231,7 @@ namespace ExpertEditor
                 }
                 Document.GetUndoStack().EndGroup();
                 ClearSelection();
-                editor.GetTextBuffer().SetPosition(start);
+                editor.GetCaret().SetPosition(start);
                 editor.InvalidateFromLine(start.Y);
             }
             finally

@@ -7,19 +7,19 @@ namespace App.Editor.Actions
     {
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
-            editor.GetTextBuffer().GetCurrentLocation();
+            editor.GetCaret().GetCurrentLocation();
             // At column 0 this acts as a plain left move. Otherwise it jumps back over whitespace
             // before the caret.
-            if (editor.GetTextBuffer().GetColumn() == 0)
+            if (editor.GetCaret().GetColumn() == 0)
             {
                 base.HandleKeyPress(editor);
                 return;
             }
 
-            editor.Context.GetLine(editor.GetTextBuffer().GetCurrentLocation().Y);
-            var offset = EditorLibrary.ExpertTextParser.SkipWhitespaceBackward(editor.Context, editor.GetTextBuffer().GetPosition());
+            editor.Context.GetLine(editor.GetCaret().GetCurrentLocation().Y);
+            var offset = EditorLibrary.ExpertTextParser.SkipWhitespaceBackward(editor.Context, editor.GetCaret().GetPosition());
             var location = editor.Context.OffsetToLocation(offset);
-            editor.GetTextBuffer().SetPosition(location);
+            editor.GetCaret().SetPosition(location);
             editor.MoveCursorRight();
         }
     }

@@ -7,7 +7,7 @@ namespace App.Editor.Actions
     {
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
-            var location = editor.GetTextBuffer().GetCurrentLocation();
+            var location = editor.GetCaret().GetCurrentLocation();
             // At column 0 this wraps to the end of the previous line. At the very start of the
             // text the position is left unchanged.
             if (location.X > 0)
@@ -20,7 +20,7 @@ namespace App.Editor.Actions
                 location = new TELLAVEL.EditorX.Controller.WordLocation(previousSection.GetLength(), location.Y - 1);
             }
 
-            editor.GetTextBuffer().SetPosition(location);
+            editor.GetCaret().SetPosition(location);
             editor.MoveCursorRight();
         }
     }

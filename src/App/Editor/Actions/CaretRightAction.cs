@@ -6,8 +6,8 @@ namespace App.Editor.Actions
     {
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
-            var section = editor.Context.GetLine(editor.GetTextBuffer().GetLine());
-            var location = editor.GetTextBuffer().GetCurrentLocation();
+            var section = editor.Context.GetLine(editor.GetCaret().GetLine());
+            var location = editor.GetCaret().GetCurrentLocation();
             // When the renderer allows the caret past the line end, X keeps growing. Otherwise it
             // wraps to column 0 of the next line, unless this is the last line.
             if (location.X < section.GetLength() || editor.GetTextRenderer().AllowCaretBeyondLineEnd())
@@ -20,7 +20,7 @@ namespace App.Editor.Actions
                 location.X = 0;
             }
 
-            editor.GetTextBuffer().SetPosition(location);
+            editor.GetCaret().SetPosition(location);
             editor.MoveCursorRight();
         }
     }

@@ -28,11 +28,11 @@ namespace Editor.Actions.Backspace
                 DeleteActionBase.DeleteSelection(controller);
                 return;
             }
-            int position = controller.GetTextBuffer().GetPosition();
+            int position = controller.GetCaret().GetPosition();
             if (position <= 0 || controller.HasMarkerOnLine(position - 1))
                 return;
             controller.BeginBatchUpdate();
-            int line = controller.GetTextBuffer().GetLine();
+            int line = controller.GetCaret().GetLine();
             var section = controller.Context.GetLine(line);
             if (position == section.GetOffset())
             {
@@ -40,13 +40,13 @@ namespace Editor.Actions.Backspace
                 var previous = controller.Context.GetLine(line - 1);
                 int start = previous.GetOffset() + previous.GetLength();
                 controller.Context.Delete(start, position - start);
-                controller.GetTextBuffer().SetPosition(controller.Context.OffsetToLocation(start));
+                controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(start));
                 controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line - 1)));
             }
             else
             {
                 controller.Context.Delete(position - 1, 1);
-                controller.GetTextBuffer().SetPosition(controller.Context.OffsetToLocation(position - 1));
+                controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(position - 1));
                 controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.SingleLine, new WordLocation(0, line)));
             }
             controller.MoveCursorRight();

@@ -35,12 +35,12 @@ namespace Editor.Actions.Delete
             controller.BeginBatchUpdate();
             // A selection ending exactly one line below the caret line marks the last key as a
             // delete.
-            if (controller.GetInputState().GetSelectionRange().Line - controller.GetTextBuffer().GetLine() == 1)
+            if (controller.GetInputState().GetSelectionRange().Line - controller.GetCaret().GetLine() == 1)
             {
                 controller.GetExpertView().IsLastKeyDel = true;
             }
 
-            controller.GetTextBuffer().SetPosition(controller.GetInputState().GetSelections()[0].StartPosition);
+            controller.GetCaret().SetPosition(controller.GetInputState().GetSelections()[0].StartPosition);
             controller.GetInputState().RemoveSelectedRange();
             controller.FocusEditor();
             controller.EndBatchUpdate();
@@ -55,33 +55,33 @@ namespace Editor.Actions.Delete
             }
 
             // A marker on the caret's line blocks the delete.
-            if (controller.HasMarkerOnLine(controller.GetTextBuffer().GetPosition()))
+            if (controller.HasMarkerOnLine(controller.GetCaret().GetPosition()))
             {
                 return;
             }
 
             // At the end of the text there is nothing ahead to delete.
-            if (controller.GetTextBuffer().GetPosition() < controller.Context.GetTextLength())
+            if (controller.GetCaret().GetPosition() < controller.Context.GetTextLength())
             {
                 controller.BeginBatchUpdate();
-                int index = controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition());
+                int index = controller.Context.GetLineByPosition(controller.GetCaret().GetPosition());
                 var line = controller.Context.GetLine(index);
                 // At a line end the gap up to the next line's offset is removed, which joins the
                 // two lines. For example, line end 10 and next offset 12 removes 2 characters. On
                 // the last line nothing is removed.
-                if (line.GetOffset() + line.GetLength() == controller.GetTextBuffer().GetPosition())
+                if (line.GetOffset() + line.GetLength() == controller.GetCaret().GetPosition())
                 {
                     if (index + 1 < controller.Context.GetLineCount())
                     {
                         var nextLine = controller.Context.GetLine(index + 1);
                         controller.GetExpertView().IsLastKeyDel = true;
-                        controller.Context.Delete(controller.GetTextBuffer().GetPosition(), nextLine.GetOffset() - controller.GetTextBuffer().GetPosition());
+                        controller.Context.Delete(controller.GetCaret().GetPosition(), nextLine.GetOffset() - controller.GetCaret().GetPosition());
                         controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, index)));
                     }
                 }
                 else
                 {
-                    controller.Context.Delete(controller.GetTextBuffer().GetPosition(), 1);
+                    controller.Context.Delete(controller.GetCaret().GetPosition(), 1);
                 }
 
                 controller.EndBatchUpdate();

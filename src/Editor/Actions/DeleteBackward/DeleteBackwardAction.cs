@@ -31,28 +31,28 @@ namespace Editor.Actions.DeleteBackward
             }
 
             controller.BeginBatchUpdate();
-            var curLine = controller.Context.GetChunkForOffset(controller.GetTextBuffer().GetPosition());
+            var curLine = controller.Context.GetChunkForOffset(controller.GetCaret().GetPosition());
             // Only applies when the caret is past the line start; SkipWhitespaceBackward gives the
             // start of the run to remove.
-            if (controller.GetTextBuffer().GetPosition() > curLine.GetOffset())
+            if (controller.GetCaret().GetPosition() > curLine.GetOffset())
             {
-                var StartPosition = ExpertTextParser.SkipWhitespaceBackward(controller.Context, controller.GetTextBuffer().GetPosition());
-                if (StartPosition < controller.GetTextBuffer().GetPosition())
+                var StartPosition = ExpertTextParser.SkipWhitespaceBackward(controller.Context, controller.GetCaret().GetPosition());
+                if (StartPosition < controller.GetCaret().GetPosition())
                 {
                     // A range holding a marker is never deleted.
-                    if (!controller.HasMarkerInRange(StartPosition, controller.GetTextBuffer().GetPosition() - StartPosition))
+                    if (!controller.HasMarkerInRange(StartPosition, controller.GetCaret().GetPosition() - StartPosition))
                     {
-                        controller.Context.Delete(StartPosition, controller.GetTextBuffer().GetPosition() - StartPosition);
-                        controller.GetTextBuffer().SetPosition(controller.Context.OffsetToLocation(StartPosition));
+                        controller.Context.Delete(StartPosition, controller.GetCaret().GetPosition() - StartPosition);
+                        controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(StartPosition));
                     }
                 }
             }
 
             // curLine was read before the first deletion, so if that deletion reached the line
             // start, the join below runs in the same key press.
-            if (controller.GetTextBuffer().GetPosition() == curLine.GetOffset())
+            if (controller.GetCaret().GetPosition() == curLine.GetOffset())
             {
-                var index = controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition());
+                var index = controller.Context.GetLineByPosition(controller.GetCaret().GetPosition());
                 // The first line has nothing above to join.
                 if (index > 0)
                 {
@@ -60,11 +60,11 @@ namespace Editor.Actions.DeleteBackward
                     // The end of the previous line; count covers the line break. For example, end
                     // 20 and position 22 removes 2.
                     var startWord = newline.GetOffset() + newline.GetLength();
-                    var count = controller.GetTextBuffer().GetPosition() - startWord;
+                    var count = controller.GetCaret().GetPosition() - startWord;
                     if (!controller.HasMarkerInRange(startWord, count))
                     {
                         controller.Context.Delete(startWord, count);
-                        controller.GetTextBuffer().SetPosition(controller.Context.OffsetToLocation(startWord));
+                        controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(startWord));
                     }
                 }
             }
@@ -72,7 +72,7 @@ namespace Editor.Actions.DeleteBackward
             controller.MoveCursorRight();
             controller.EndBatchUpdate();
             // Raised after EndBatchUpdate, from the caret's current line to the end.
-            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition()))));
+            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetCaret().GetPosition()))));
             controller.Context.CommitUpdate();
         }
     }

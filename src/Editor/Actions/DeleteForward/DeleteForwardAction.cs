@@ -26,10 +26,10 @@ namespace Editor.Actions.DeleteForward
             }
 
             controller.BeginBatchUpdate();
-            var curLine = controller.Context.GetChunkForOffset(controller.GetTextBuffer().GetPosition());
+            var curLine = controller.Context.GetChunkForOffset(controller.GetCaret().GetPosition());
             // At a line end the base handler joins the next line, opening its own batch update
             // inside this one.
-            if (controller.GetTextBuffer().GetPosition() == curLine.GetOffset() + curLine.GetLength())
+            if (controller.GetCaret().GetPosition() == curLine.GetOffset() + curLine.GetLength())
             {
                 base.HandleKeyPress(controller);
             }
@@ -37,15 +37,15 @@ namespace Editor.Actions.DeleteForward
             {
                 // Otherwise the run of same-category characters from the caret is removed, unless
                 // a marker lies in it.
-                var endPosition = ExpertTextParser.SkipSameCategoryRun(controller.Context, controller.GetTextBuffer().GetPosition());
-                if (endPosition > controller.GetTextBuffer().GetPosition() && !controller.HasMarkerInRange(controller.GetTextBuffer().GetPosition(), endPosition - controller.GetTextBuffer().GetPosition()))
+                var endPosition = ExpertTextParser.SkipSameCategoryRun(controller.Context, controller.GetCaret().GetPosition());
+                if (endPosition > controller.GetCaret().GetPosition() && !controller.HasMarkerInRange(controller.GetCaret().GetPosition(), endPosition - controller.GetCaret().GetPosition()))
                 {
-                    controller.Context.Delete(controller.GetTextBuffer().GetPosition(), endPosition - controller.GetTextBuffer().GetPosition());
+                    controller.Context.Delete(controller.GetCaret().GetPosition(), endPosition - controller.GetCaret().GetPosition());
                 }
             }
 
             controller.EndBatchUpdate();
-            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetTextBuffer().GetPosition()))));
+            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetCaret().GetPosition()))));
             controller.Context.CommitUpdate();
         }
     }

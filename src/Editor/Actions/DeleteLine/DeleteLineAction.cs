@@ -18,7 +18,7 @@ namespace Editor.Actions.DeleteLine
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            var lineIndex = controller.GetTextBuffer().GetLine();
+            var lineIndex = controller.GetCaret().GetLine();
             var curLine = controller.Context.GetLine(lineIndex);
             // A marker anywhere in the line cancels the delete.
             if (controller.HasMarkerInRange(curLine.GetOffset(), curLine.GetLength()))
@@ -29,7 +29,7 @@ namespace Editor.Actions.DeleteLine
             controller.Context.Delete(curLine.GetOffset(), curLine.SpanEnd);
             // The caret moves to where the line began, and lines from lineIndex on are refreshed
             // because the following lines shift up.
-            controller.GetTextBuffer().SetPosition(controller.Context.OffsetToLocation(curLine.GetOffset()));
+            controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(curLine.GetOffset()));
             controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, lineIndex)));
             controller.Context.CommitUpdate();
         }

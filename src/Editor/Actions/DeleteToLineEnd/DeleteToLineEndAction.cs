@@ -18,14 +18,14 @@ namespace Editor.Actions.DeleteToLineEnd
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            var lineIndex = controller.GetTextBuffer().GetLine();
+            var lineIndex = controller.GetCaret().GetLine();
             var curLine = controller.Context.GetLine(lineIndex);
             // Characters between the caret and the line end. For example, offset 40, length 15 and
             // caret 48 give 7. Zero or less means nothing is deleted.
-            var delCount = curLine.GetOffset() + curLine.GetLength() - controller.GetTextBuffer().GetPosition();
-            if ((delCount > 0) && !controller.HasMarkerInRange(controller.GetTextBuffer().GetPosition(), delCount))
+            var delCount = curLine.GetOffset() + curLine.GetLength() - controller.GetCaret().GetPosition();
+            if ((delCount > 0) && !controller.HasMarkerInRange(controller.GetCaret().GetPosition(), delCount))
             {
-                controller.Context.Delete(controller.GetTextBuffer().GetPosition(), delCount);
+                controller.Context.Delete(controller.GetCaret().GetPosition(), delCount);
                 // Only this line is refreshed because no line break is removed.
                 controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.SingleLine, new WordLocation(0, lineIndex)));
                 controller.Context.CommitUpdate();

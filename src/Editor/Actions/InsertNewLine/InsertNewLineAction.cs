@@ -38,8 +38,8 @@ namespace Editor.Actions.InsertNewLine
                 }
 
                 controller.InsertText(Environment.NewLine);
-                var curLine = controller.GetTextBuffer().GetLine();
-                controller.Context.FormattingService.OnCommandEdited(controller, curLine, controller.GetTextBuffer().GetPosition(), '\n');
+                var curLine = controller.GetCaret().GetLine();
+                controller.Context.FormattingService.OnCommandEdited(controller, curLine, controller.GetCaret().GetPosition(), '\n');
                 controller.MoveCursorRight();
                 controller.Context.GetPendingUpdates().Clear();
                 // The refresh starts one line above the caret, at the line that was split, because

@@ -16,7 +16,7 @@ namespace Editor.Actions.SelectPageDown
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            var curLine = controller.GetTextBuffer().GetLine();
+            var curLine = controller.GetCaret().GetLine();
             // Clamped to the last line index, so paging past the end stops there.
             var destLine = System.Math.Min(controller.Context.GetPageDownLine(curLine, controller.GetFontMetrics().GetLineHeight()), controller.Context.GetLineCount() - 1);
             // Already on the target line, for example the last one, so the caret stays where it
@@ -26,7 +26,7 @@ namespace Editor.Actions.SelectPageDown
                 return;
             }
 
-            controller.GetTextBuffer().SetPosition(new WordLocation(0, destLine));
+            controller.GetCaret().SetPosition(new WordLocation(0, destLine));
             controller.MoveCursorDown();
         }
     }

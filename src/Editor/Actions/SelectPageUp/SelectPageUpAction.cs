@@ -16,7 +16,7 @@ namespace Editor.Actions.SelectPageUp
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            var curLine = controller.GetTextBuffer().GetLine();
+            var curLine = controller.GetCaret().GetLine();
             var destLine = System.Math.Max(controller.Context.GetPageUpLine(curLine, controller.GetFontMetrics().GetLineHeight()), 0);
             if (curLine == destLine)
             {
@@ -24,7 +24,7 @@ namespace Editor.Actions.SelectPageUp
             }
 
             // The caret lands at column 0 of the target line, the same as in page down.
-            controller.GetTextBuffer().SetPosition(new WordLocation(0, destLine));
+            controller.GetCaret().SetPosition(new WordLocation(0, destLine));
             controller.MoveCursorDown();
         }
     }

@@ -22,8 +22,8 @@ namespace Editor.Actions.SelectParameter
         /// </summary>
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            var line = ExpertTextParser.GetSpanText(controller.Context, controller.GetTextBuffer().GetLine());
-            var result = controller.GetTextBuffer().GetPosition();
+            var line = ExpertTextParser.GetSpanText(controller.Context, controller.GetCaret().GetLine());
+            var result = controller.GetCaret().GetPosition();
             var findString = false;
             var stringOn = false;
             var readOn = false;
@@ -101,7 +101,7 @@ namespace Editor.Actions.SelectParameter
                                             // value moves on to a later one.
                                             if (curLexem > result)
                                             {
-                                                controller.GetTextBuffer().SetPosition(new WordLocation(curLexem + 1, controller.GetTextBuffer().GetLine()));
+                                                controller.GetCaret().SetPosition(new WordLocation(curLexem + 1, controller.GetCaret().GetLine()));
                                                 return;
                                             }
 
@@ -213,7 +213,7 @@ namespace Editor.Actions.SelectParameter
 
             // With no quoted value after the caret, it goes to the first one, or to column 0 if
             // the line has none.
-            controller.GetTextBuffer().SetPosition(new WordLocation(startResult, controller.GetTextBuffer().GetLine()));
+            controller.GetCaret().SetPosition(new WordLocation(startResult, controller.GetCaret().GetLine()));
         }
     }
 }

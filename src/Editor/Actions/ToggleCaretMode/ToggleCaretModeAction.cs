@@ -25,13 +25,13 @@ namespace Editor.Actions.ToggleCaretMode
                 return;
             }
 
-            switch (controller.GetTextBuffer().GetEditorMode())
+            switch (controller.GetCaret().GetEditorMode())
             {
                 case CaretMode.InsertMode:
-                    controller.GetTextBuffer().SetEditorMode(CaretMode.OverwriteMode);
+                    controller.GetCaret().SetEditorMode(CaretMode.OverwriteMode);
                     break;
                 case CaretMode.OverwriteMode:
-                    controller.GetTextBuffer().SetEditorMode(CaretMode.InsertMode);
+                    controller.GetCaret().SetEditorMode(CaretMode.InsertMode);
                     break;
             }
         }

@@ -24,12 +24,12 @@ namespace Editor.Handlers.SelectionAnchor
         {
             // Must be read before base.HandleKeyPress; read afterwards it would already be the
             // moved position and the selection would be empty.
-            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             // Scroll lock is cleared on every key press, whatever the base command did.
             editor.SetIsScrollLocked(false);
             // If the base command did not move the caret, both ends are the same location.
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -41,10 +41,10 @@ namespace Editor.Handlers.SelectionRange
     {
         public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -56,10 +56,10 @@ namespace Editor.Handlers.WordAnchor
     {
         public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -71,10 +71,10 @@ namespace Editor.Handlers.WordRange
     {
         public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -86,10 +86,10 @@ namespace Editor.Handlers.WordTracker
     {
         public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -101,10 +101,10 @@ namespace Editor.Handlers.WordGuard
     {
         public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            WordLocation wordLocation = editor.GetTextBuffer().GetCurrentLocation();
+            WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetTextBuffer().GetCurrentLocation());
+            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -139,7 +139,7 @@ namespace Editor.Handlers.LineExtender
             }
 
             // The row is taken from the far end, so the selected line is the last one covered.
-            editor.GetTextBuffer().SetPosition(editor.GetInputState().GetRowPos(startLocation.Y));
+            editor.GetCaret().SetPosition(editor.GetInputState().GetRowPos(startLocation.Y));
             editor.GetInputState().SetSelection(endLocation, startLocation);
             editor.MoveCursorRight();
         }

@@ -26,7 +26,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             }
 
             editor.Context.InsertString(current.GetOffset(), indent);
-            editor.GetTextBuffer().SetPosition(new TELLAVEL.EditorX.Controller.WordLocation(editor.GetTextBuffer().GetColumn() + indent.Length, line));
+            editor.GetCaret().SetPosition(new TELLAVEL.EditorX.Controller.WordLocation(editor.GetCaret().GetColumn() + indent.Length, line));
         }
     }
 }

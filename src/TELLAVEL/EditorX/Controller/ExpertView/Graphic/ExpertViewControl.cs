@@ -82,7 +82,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             {
                 // Column and Row come from the active pane, which can be the second pane of a
                 // split.
-                return activeExpertAreaControl.GetGrid().GetTextBuffer().GetColumn();
+                return activeExpertAreaControl.GetGrid().GetCaret().GetColumn();
             }
         }
 
@@ -114,7 +114,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         {
             get
             {
-                return activeExpertAreaControl.GetGrid().GetTextBuffer().GetLine();
+                return activeExpertAreaControl.GetGrid().GetCaret().GetLine();
             }
         }
 
@@ -325,7 +325,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 
         internal virtual void InitializeExpertAreaControl(ExpertViewScrollPanel newControl)
         {
-            newControl.GetGrid().GetTextBuffer().PositionChanged += new EventHandler(Caret_PositionChanged);
+            newControl.GetGrid().GetCaret().PositionChanged += new EventHandler(Caret_PositionChanged);
         }
 
         public void OpenTask()
