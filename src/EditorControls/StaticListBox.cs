@@ -430,13 +430,13 @@ namespace EditorControls
                 Rectangle prefBound = new Rectangle(0, 0, editor.Width, editor.Height);
 
                 WordLocation pos = editor.GetCaret().GetCurrentLocation();
-                int xCoordinate = editor.GetFontMetrics().GetColumnX(pos.Y, pos.X);
+                int xCoordinate = editor.GetEditorView().GetColumnX(pos.Y, pos.X);
 
                 int difference = editor.GetTextRenderer().IsRulerVisible() ?
-                        editor.GetFontMetrics().GetLineHeight() : 0;
+                        editor.GetEditorView().GetLineHeight() : 0;
 
-                Point touchingPoint = new Point(editor.GetFontMetrics().GetTextRegion().Left + xCoordinate,
-                    editor.GetFontMetrics().GetTextRegion().Top + editor.Context.GetVisibleRow(pos.Y) * editor.GetFontMetrics().GetLineHeight() - editor.GetFontMetrics().GetEditor().GetScrollPosition().Y + editor.GetFontMetrics().GetLineHeight() + difference);
+                Point touchingPoint = new Point(editor.GetEditorView().GetTextRegion().Left + xCoordinate,
+                    editor.GetEditorView().GetTextRegion().Top + editor.Context.GetVisibleRow(pos.Y) * editor.GetEditorView().GetLineHeight() - editor.GetEditorView().GetEditor().GetScrollPosition().Y + editor.GetEditorView().GetLineHeight() + difference);
 
                 Rectangle prefLocation = new Rectangle(touchingPoint, prefSize);
 
@@ -466,7 +466,7 @@ namespace EditorControls
                     {
                         // Flips the popup above the caret line by its own height plus one line.
                         // Example: Y 300, height 176 and line height 14 move it to Y 110.
-                        prefLocation.Y -= prefLocation.Height + editor.GetFontMetrics().GetLineHeight();
+                        prefLocation.Y -= prefLocation.Height + editor.GetEditorView().GetLineHeight();
 
                         // If it still does not fit, it is pinned to the editor's bottom edge.
                         if (prefLocation.Bottom > prefBound.Bottom)

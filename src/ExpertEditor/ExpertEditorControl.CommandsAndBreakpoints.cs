@@ -368,7 +368,7 @@ namespace ExpertEditor
                 return;
             }
             EditorControl control = (EditorControl)line;
-            Rectangle bounds = control.GetOwner().GetFontMetrics().GetTextRegion();
+            Rectangle bounds = control.GetOwner().GetEditorView().GetTextRegion();
             // X is fixed at 0 and Y is taken relative to the font bounds, so only the clicked line
             // matters.
             WordLocation position = control.GetOwner().editorView.GetWordLocationAt(0, location.Y - bounds.Top);
@@ -432,7 +432,7 @@ namespace ExpertEditor
             }
             EditorControl
                 control = (EditorControl)line;
-            Rectangle pRectangle = control.GetOwner().GetFontMetrics().GetTextRegion();
+            Rectangle pRectangle = control.GetOwner().GetEditorView().GetTextRegion();
             WordLocation p = control.GetOwner().editorView.GetWordLocationAt(0, location.Y - pRectangle.Top);
             string pCommand = ExpertTextParser.GetSpanText(Context, p.Line);
             // Ignored when there are no commands or the click falls below the last command.

@@ -240,7 +240,7 @@ namespace ExpertEditor
             {
                 // Converts control coordinates to text-area coordinates by subtracting the origin
                 // of the font metrics bounds.
-                WordLocation clickResult = GetFontMetrics().GetWordLocationAt(e.X - GetFontMetrics().GetTextRegion().X, e.Y - GetFontMetrics().GetTextRegion().Y);
+                WordLocation clickResult = GetEditorView().GetWordLocationAt(e.X - GetEditorView().GetTextRegion().X, e.Y - GetEditorView().GetTextRegion().Y);
                 // The default cursor is shown only when no button is held, so a drag keeps the
                 // text cursor.
                 if ((GetInputState().IsOffsetSelected(Context.GetOffsetFromWordLocation(clickResult)) == true) && (MouseButtons == MouseButtons.None))

@@ -411,7 +411,7 @@ namespace ExpertEditor
 
 		public void MoveCursorRight()
 		{
-			GetCaret().SetPixelColumn(GetFontMetrics().GetColumnX(GetCaret().GetLine(), GetCaret().GetColumn())+ (this.GetScrollPosition().X));
+			GetCaret().SetPixelColumn(GetEditorView().GetColumnX(GetCaret().GetLine(), GetCaret().GetColumn())+ (this.GetScrollPosition().X));
 		}//end method public void MoveCursorRight()
 	
 		public void MoveCursorDown()
@@ -466,7 +466,7 @@ namespace ExpertEditor
 
 		internal void InvalidateLinesAt(int column, int startLine, int endLine)
 		{
-			InvalidateInterval(column * GetFontMetrics().GetCharWidth(), startLine, endLine);
+			InvalidateInterval(column * GetEditorView().GetCharWidth(), startLine, endLine);
 		}
 
 		private void InvalidateInterval(int x, int startLine, int endLine)

@@ -124,7 +124,7 @@ namespace ExpertEditor {
 		public EditorCursor GetCaret() {
 			return cursor;
 		}
-		public EditorView GetFontMetrics() {
+		public EditorView GetEditorView() {
 			return editorView;
 		}
 		public DocumentView GetDocumentView() {
@@ -152,7 +152,7 @@ namespace ExpertEditor {
 			// The multiplication by 2 comes before the division by 3, so integer truncation
 			// happens once at the end. For a value of 10 this gives 20 / 3 = 6, not 10 / 3 * 2 = 6
 			// or 2 / 3 * 10 = 0.
-			return (Context.GetVisibleRow(Context.GetLineCount() - 1) + 1 + GetFontMetrics().GetVisibleLineCount() * 2 / 3) * GetFontMetrics().GetLineHeight();
+			return (Context.GetVisibleRow(Context.GetLineCount() - 1) + 1 + GetEditorView().GetVisibleLineCount() * 2 / 3) * GetEditorView().GetLineHeight();
 		}
 		public System.Drawing.Point GetScrollPosition() {
 			return scrollOffset;

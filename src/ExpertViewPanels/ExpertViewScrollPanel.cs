@@ -751,7 +751,7 @@ namespace ExpertViewPanels
             int headerHeight = 0;
             if (ruler != null)
             {
-                ruler.Bounds = new Rectangle(0, 0, Width - SystemInformation.HorizontalScrollBarArrowWidth, bufferView.GetFontMetrics().GetLineHeight());
+                ruler.Bounds = new Rectangle(0, 0, Width - SystemInformation.HorizontalScrollBarArrowWidth, bufferView.GetEditorView().GetLineHeight());
 
                 headerBottom = ruler.Bounds.Bottom;
                 headerHeight = ruler.Bounds.Height;
@@ -867,9 +867,9 @@ namespace ExpertViewPanels
             int maxWidth = 0;
             // Only visible lines are measured, so the horizontal range reflects the widest line
             // seen so far on screen.
-            int firstVisibleLine = bufferView.GetFontMetrics().GetTopLine();
+            int firstVisibleLine = bufferView.GetEditorView().GetTopLine();
             int lastVisibleLine = Document.GetLineAt(
-                bufferView.GetFontMetrics().GetTopLine() + bufferView.GetFontMetrics().GetVisibleLineCount());
+                bufferView.GetEditorView().GetTopLine() + bufferView.GetEditorView().GetVisibleLineCount());
             if (lastVisibleLine >= Document.GetLineCount())
                 lastVisibleLine = Document.GetLineCount() - 1;
 
@@ -883,13 +883,13 @@ namespace ExpertViewPanels
                     maxWidth = System.Math.Max(maxWidth, _maxLinesWidthCache[i]);
                 else
                 {
-                    int lineWidth = bufferView.GetFontMetrics().GetColumnOffset(i, tli.GetLength());
+                    int lineWidth = bufferView.GetEditorView().GetColumnOffset(i, tli.GetLength());
                     // At least 1 is stored, because 0 means "not measured" even for an empty line.
                     _maxLinesWidthCache[i] = System.Math.Max(1, lineWidth);
                     maxWidth = System.Math.Max(maxWidth, lineWidth);
                 }
             }
-            if (bufferView.GetFontMetrics().GetLineHeight() * Document.GetLineCount() > bufferView.Height)
+            if (bufferView.GetEditorView().GetLineHeight() * Document.GetLineCount() > bufferView.Height)
             {
                 GetVerticalScroll().Visible = true;
             }
@@ -900,13 +900,13 @@ namespace ExpertViewPanels
             hScrollBar.Minimum = 0;
             // The range is the widest line plus 20, or the view width in columns minus 1,
             // whichever is larger.
-            hScrollBar.Maximum = System.Math.Max(maxWidth + 20, bufferView.GetFontMetrics().GetWidthInCols() - 1);
+            hScrollBar.Maximum = System.Math.Max(maxWidth + 20, bufferView.GetEditorView().GetWidthInCols() - 1);
             // Max(0, ...) keeps LargeChange and SmallChange non-negative, because a ScrollBar
             // rejects negative values.
-            vScrollBar.LargeChange = System.Math.Max(0, bufferView.GetFontMetrics().GetTextRegion().Height);
-            vScrollBar.SmallChange = System.Math.Max(0, bufferView.GetFontMetrics().GetLineHeight());
-            hScrollBar.LargeChange = System.Math.Max(0, bufferView.GetFontMetrics().GetWidthInCols() - 1);
-            hScrollBar.SmallChange = System.Math.Max(0, bufferView.GetFontMetrics().GetCharWidth());
+            vScrollBar.LargeChange = System.Math.Max(0, bufferView.GetEditorView().GetTextRegion().Height);
+            vScrollBar.SmallChange = System.Math.Max(0, bufferView.GetEditorView().GetLineHeight());
+            hScrollBar.LargeChange = System.Math.Max(0, bufferView.GetEditorView().GetWidthInCols() - 1);
+            hScrollBar.SmallChange = System.Math.Max(0, bufferView.GetEditorView().GetCharWidth());
         }
         /// <summary>
         /// The vertical value is a pixel offset. The scroll bars are recomputed because the set of
@@ -921,7 +921,7 @@ namespace ExpertViewPanels
         private void hScrollBar_ValueChanged(object sender, EventArgs e)
         {
             // The horizontal value is in columns and is converted to pixels by the column width.
-            bufferView.SetScrollPosition(new Point(hScrollBar.Value * bufferView.GetFontMetrics().GetCharWidth(), bufferView.GetScrollPosition().Y));
+            bufferView.SetScrollPosition(new Point(hScrollBar.Value * bufferView.GetEditorView().GetCharWidth(), bufferView.GetScrollPosition().Y));
             bufferView.Invalidate();
         }
         public void HandleMouseWheel(MouseEventArgs e)
@@ -982,11 +982,11 @@ namespace ExpertViewPanels
 
             // ensure horizontal ScrollBar is OK
             int first = hScrollBar.Value - hScrollBar.Minimum;
-            int last = first + bufferView.GetFontMetrics().GetWidthInCols();
+            int last = first + bufferView.GetEditorView().GetWidthInCols();
 
-            int charWidth = bufferView.GetFontMetrics().GetColumnOffset(line, witdh);
+            int charWidth = bufferView.GetEditorView().GetColumnOffset(line, witdh);
 
-            if (bufferView.GetFontMetrics().GetWidthInCols() < 0)
+            if (bufferView.GetEditorView().GetWidthInCols() < 0)
             {
                 hScrollBar.Value = 0;
                 return;
@@ -1000,7 +1000,7 @@ namespace ExpertViewPanels
             else if (charWidth > last)
             {
                 hScrollBar.Value = System.Math.Max(0, System.Math.Min(hScrollBar.Maximum,
-                    charWidth - bufferView.GetFontMetrics().GetWidthInCols() + viewTolerance));
+                    charWidth - bufferView.GetEditorView().GetWidthInCols() + viewTolerance));
             }
         }
         /// <summary>
@@ -1012,31 +1012,31 @@ namespace ExpertViewPanels
             line = System.Math.Max(0, System.Math.Min(Document.GetLineCount() - 1, line));
             line = Document.GetFoldingStartLine(line);
 
-            int firstVisibleLine = bufferView.GetFontMetrics().GetTopLine();
-            if (bufferView.GetFontMetrics().GetDrawingRemainder() > 0)
+            int firstVisibleLine = bufferView.GetEditorView().GetTopLine();
+            if (bufferView.GetEditorView().GetDrawingRemainder() > 0)
                 firstVisibleLine++;
 
             // ensure this line is visible
             if (line - viewTolerance + 3 < firstVisibleLine)
             {
                 vScrollBar.Value = System.Math.Max(0, System.Math.Min(
-                    vScrollBar.Maximum, (line - viewTolerance + 3) * bufferView.GetFontMetrics().GetLineHeight()));
+                    vScrollBar.Maximum, (line - viewTolerance + 3) * bufferView.GetEditorView().GetLineHeight()));
                 // Called directly so that the view and bars update even when Value was already at
                 // the target, because ValueChanged is only raised on a change.
                 vScrollBar_ValueChanged(this, EventArgs.Empty);
             }
             else
             {
-                int lastVisibleLine = firstVisibleLine + bufferView.GetFontMetrics().GetVisibleLineCount();
+                int lastVisibleLine = firstVisibleLine + bufferView.GetEditorView().GetVisibleLineCount();
                 if (line + viewTolerance - 1 > lastVisibleLine)
                 {
-                    if (bufferView.GetFontMetrics().GetVisibleLineCount() == 1)
+                    if (bufferView.GetEditorView().GetVisibleLineCount() == 1)
                         vScrollBar.Value = System.Math.Max(0, System.Math.Min(
-                            vScrollBar.Maximum, (line - viewTolerance - 1) * bufferView.GetFontMetrics().GetLineHeight()));
+                            vScrollBar.Maximum, (line - viewTolerance - 1) * bufferView.GetEditorView().GetLineHeight()));
                     else
                         vScrollBar.Value = System.Math.Min(vScrollBar.Maximum,
-                            (line - bufferView.GetFontMetrics().GetVisibleLineCount() + viewTolerance - 1)
-                            * bufferView.GetFontMetrics().GetLineHeight());
+                            (line - bufferView.GetEditorView().GetVisibleLineCount() + viewTolerance - 1)
+                            * bufferView.GetEditorView().GetLineHeight());
                     vScrollBar_ValueChanged(this, EventArgs.Empty);
                 }
             }
@@ -1046,15 +1046,15 @@ namespace ExpertViewPanels
             line = System.Math.Max(0, System.Math.Min(Document.GetLineCount() - 1, line));
             line = Document.GetFoldingStartLine(line);
 
-            line -= bufferView.GetFontMetrics().GetVisibleLineCount() / 2;
+            line -= bufferView.GetEditorView().GetVisibleLineCount() / 2;
 
-            int firstVisibleLine = bufferView.GetFontMetrics().GetTopLine();
-            if (bufferView.GetFontMetrics().GetDrawingRemainder() > 0)
+            int firstVisibleLine = bufferView.GetEditorView().GetTopLine();
+            if (bufferView.GetEditorView().GetDrawingRemainder() > 0)
                 firstVisibleLine++;
             if (System.Math.Abs(firstVisibleLine - line) > tolerance)
             {
                 vScrollBar.Value = System.Math.Max(0, System.Math.Min(
-                    vScrollBar.Maximum, (line - viewTolerance + 3) * bufferView.GetFontMetrics().GetLineHeight()));
+                    vScrollBar.Maximum, (line - viewTolerance + 3) * bufferView.GetEditorView().GetLineHeight()));
                 vScrollBar_ValueChanged(this, EventArgs.Empty);
             }
         }
@@ -1126,7 +1126,7 @@ namespace ExpertViewPanels
                 if (x == -1 && y == -1)
                 {
                     Point pt = GetCaret().GetCaretPoint();
-                    mouseWheelEvent(this, new MouseEventArgs(MouseButtons.None, 0, pt.X, pt.Y + bufferView.GetFontMetrics().GetLineHeight(), 0));
+                    mouseWheelEvent(this, new MouseEventArgs(MouseButtons.None, 0, pt.X, pt.Y + bufferView.GetEditorView().GetLineHeight(), 0));
                 }
                 else
                 {

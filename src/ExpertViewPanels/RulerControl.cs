@@ -13,8 +13,8 @@ namespace ExpertViewPanels
 			int tickIndex = 0;
 			float x;
 			int tickHeight;
-			Rectangle rectangle = editor.GetFontMetrics().GetTextRegion();
-			for (x = rectangle.Left; x < editor.GetFontMetrics().GetTextRegion().Right; x += editor.GetFontMetrics().GetCharWidth())
+			Rectangle rectangle = editor.GetEditorView().GetTextRegion();
+			for (x = rectangle.Left; x < editor.GetEditorView().GetTextRegion().Right; x += editor.GetEditorView().GetCharWidth())
 			{
 				// tickHeight is the gap left at top and bottom. With Height 30, plain ticks span
 				// 10..20, every fifth 6..24 and every tenth 1..29.

@@ -296,13 +296,13 @@ namespace MouseSelection
 				// is out of view. To avoid this, we check whether the
 				// point is in the text region
 				//
-				Rectangle textRegion = editor.GetFontMetrics().GetTextRegion();
+				Rectangle textRegion = editor.GetEditorView().GetTextRegion();
 
 				if(textRegion.Contains(mousePoint.X, mousePoint.Y))
 				{
 					editor.GetInputState().ClearSelection();
 
-					WordLocation wordLocation = editor.GetFontMetrics().GetWordLocationAt(mousePoint.X - editor.GetFontMetrics().GetTextRegion().X, mousePoint.Y - editor.GetFontMetrics().GetTextRegion().Y);
+					WordLocation wordLocation = editor.GetEditorView().GetWordLocationAt(mousePoint.X - editor.GetEditorView().GetTextRegion().X, mousePoint.Y - editor.GetEditorView().GetTextRegion().Y);
 
 					editor.GetCaret().SetPosition(wordLocation);
 					editor.MoveCursorRight();
@@ -347,7 +347,7 @@ namespace MouseSelection
 
 
 			// Presses outside the text region only focus the control.
-			Rectangle textRegion = editor.GetFontMetrics().GetTextRegion();
+			Rectangle textRegion = editor.GetEditorView().GetTextRegion();
 
 			if(textRegion.Contains(mousePoint.X, mousePoint.Y))
 			{
@@ -405,7 +405,7 @@ namespace MouseSelection
 					}
 					else
 					{
-						WordLocation newLocation = editor.GetFontMetrics().GetWordLocationAt(mousePoint.X - editor.GetFontMetrics().GetTextRegion().X, mousePoint.Y - editor.GetFontMetrics().GetTextRegion().Y);
+						WordLocation newLocation = editor.GetEditorView().GetWordLocationAt(mousePoint.X - editor.GetEditorView().GetTextRegion().X, mousePoint.Y - editor.GetEditorView().GetTextRegion().Y);
 
 						fMouseDownOnSelection = false;
 
@@ -423,7 +423,7 @@ namespace MouseSelection
 							editor.GetInputState().ClearSelection();
 
 							if (mousePoint.Y > 0 && 
-								mousePoint.Y < editor.GetFontMetrics().GetTextRegion().Height)
+								mousePoint.Y < editor.GetEditorView().GetTextRegion().Height)
 							{
 								WordLocation wordLocation = default(WordLocation);
 
@@ -438,8 +438,8 @@ namespace MouseSelection
 				}
 				else if(fMouseButton == MouseButtons.Right)
 				{
-					WordLocation newLocation = editor.GetFontMetrics().GetWordLocationAt(
-						mousePoint.X - editor.GetFontMetrics().GetTextRegion().X, mousePoint.Y - editor.GetFontMetrics().GetTextRegion().Y);
+					WordLocation newLocation = editor.GetEditorView().GetWordLocationAt(
+						mousePoint.X - editor.GetEditorView().GetTextRegion().X, mousePoint.Y - editor.GetEditorView().GetTextRegion().Y);
 
 					int newLocationOffset = editor.Context.GetOffsetFromWordLocation(newLocation);
 
@@ -449,7 +449,7 @@ namespace MouseSelection
 					{
 						editor.GetInputState().ClearSelection();
 
-						if(mousePoint.Y > 0 && mousePoint.Y < editor.GetFontMetrics().GetTextRegion().Height)
+						if(mousePoint.Y > 0 && mousePoint.Y < editor.GetEditorView().GetTextRegion().Height)
 						{
 							WordLocation wordLocation = default(WordLocation);
 
@@ -599,7 +599,7 @@ namespace MouseSelection
         {
             Point p = editor.CaretLocation;
 
-            WordLocation location = editor.GetFontMetrics().GetWordLocationAt(Math.Max(0, p.X - editor.GetFontMetrics().GetTextRegion().X), p.Y - editor.GetFontMetrics().GetTextRegion().Y);
+            WordLocation location = editor.GetEditorView().GetWordLocationAt(Math.Max(0, p.X - editor.GetEditorView().GetTextRegion().X), p.Y - editor.GetEditorView().GetTextRegion().Y);
 
             location = editor.GetCaret().ClampLocation(location);
 
@@ -690,7 +690,7 @@ namespace MouseSelection
             // nothing selected.
             editor.GetInputState().ClearSelection();
 
-            if(editor.GetFontMetrics().GetTextRegion().Contains(p.X, p.Y))
+            if(editor.GetEditorView().GetTextRegion().Contains(p.X, p.Y))
             {
                 // At the end of the text there is no char to test, so no new bounds are stored.
                 if(editor.GetCaret().GetPosition() < editor.Context.GetTextLength())

@@ -42,7 +42,7 @@ namespace App.RowMargin
 			get
 			{
                 // The width follows the font height, so the margin grows with larger fonts.
-                return new Size(myParent.GetFontMetrics().GetLineHeight(), -1);
+                return new Size(myParent.GetEditorView().GetLineHeight(), -1);
 			}
 		}
 
@@ -76,12 +76,12 @@ namespace App.RowMargin
             // Row count covers the area plus the partly scrolled remainder, plus one for a row cut
             // off at the bottom. Example: height 100, remainder 5, font height 16 gives 105 / 16 =
             // 6, plus 1 = 7 rows.
-            while (num < ((DrawingArea.Height + myParent.GetFontMetrics().GetDrawingRemainder()) / myParent.GetFontMetrics().GetLineHeight() + 1))
+            while (num < ((DrawingArea.Height + myParent.GetEditorView().GetDrawingRemainder()) / myParent.GetEditorView().GetLineHeight() + 1))
             {
                 Rectangle r = DrawingArea;
                 // Rows are shifted up by the remainder so they line up with partly scrolled text.
                 // Example: remainder 5, height 16 puts row 0 at Top - 5 and row 1 at Top + 11.
-                Rectangle result = new Rectangle(r.X, (DrawingArea.Top + (num * myParent.GetFontMetrics().GetLineHeight())) - myParent.GetFontMetrics().GetDrawingRemainder(), DrawingArea.Width, myParent.GetFontMetrics().GetLineHeight());
+                Rectangle result = new Rectangle(r.X, (DrawingArea.Top + (num * myParent.GetEditorView().GetLineHeight())) - myParent.GetEditorView().GetDrawingRemainder(), DrawingArea.Width, myParent.GetEditorView().GetLineHeight());
                 if (clipRectangle.IntersectsWith(result))
                 {
                     if (myParent.Context.GetOptions().GetHighlightLines())
@@ -114,7 +114,7 @@ namespace App.RowMargin
                 bool flag = myParent.Context.GetOptions().IsActive();
                 // Adds the scroll offset so the pointer maps to a document row. Integer division
                 // picks the row. Example: Y 40, scroll 60, height 16 gives row 6.
-                int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetFontMetrics().GetLineHeight();
+                int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetEditorView().GetLineHeight();
                 int selectableSmartLineFromLogicalLine = myParent.Context.GetLineAt(lineFromYPosition);
                 // The marker is reset only on a row that has a following row.
                 if ((flag && (selectableSmartLineFromLogicalLine >= 0)) && ((selectableSmartLineFromLogicalLine + 1) < myParent.Context.GetLineCount()))
@@ -151,7 +151,7 @@ namespace App.RowMargin
         public override void HandleMouseDown(Point location, MouseButtons buttons)
         {
             bool hightlight = myParent.Context.GetOptions().IsActive();
-            int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetFontMetrics().GetLineHeight();
+            int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetEditorView().GetLineHeight();
             int selectableSmartLineFromLogicalLine = myParent.Context.GetLineAt(lineFromYPosition);
             // Focus is taken even when the click lands on no row.
             myParent.Focus();

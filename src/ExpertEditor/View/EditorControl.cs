@@ -31,7 +31,7 @@ namespace ExpertEditor
 
         public override Size Size
         {
-            get { return new Size(myParent.GetFontMetrics().GetLineHeight() + 2, -1); }
+            get { return new Size(myParent.GetEditorView().GetLineHeight() + 2, -1); }
         }
 
         public override void Paint(Graphics graphics, Rectangle clipRectangle)
@@ -39,7 +39,7 @@ namespace ExpertEditor
             if (clipRectangle.Width <= 0 || clipRectangle.Height <= 0)
                 return;
             graphics.FillRectangle(SystemBrushes.Control, Bounds);
-            int lineHeight = myParent.GetFontMetrics().GetLineHeight();
+            int lineHeight = myParent.GetEditorView().GetLineHeight();
             foreach (BreakpointMarker marker in myParent.Context.GetBreakpointManager().GetBreakpoints())
             {
                 if (marker.Kind != kind)

@@ -95,7 +95,7 @@ namespace ExpertEditor
             WordLocation valid = ClampLocation(GetCurrentLocation());
             line = valid.Y;
             column = valid.X;
-            EditorView view = editor.GetFontMetrics();
+            EditorView view = editor.GetEditorView();
             Rectangle region = view.GetTextRegion();
             Point old = caretPoint;
             caretPoint = new Point(region.X + view.GetColumnX(line, column),
@@ -116,7 +116,7 @@ namespace ExpertEditor
         {
             if (!editor.Focused)
                 return;
-            EditorView view = editor.GetFontMetrics();
+            EditorView view = editor.GetEditorView();
             if (mode == CaretMode.InsertMode)
                 g.FillRectangle(SystemBrushes.WindowText, caretPoint.X, caretPoint.Y, 2, view.GetLineHeight());
             else

@@ -12,8 +12,8 @@ namespace App.Editor.Actions
             // The visual line of GetLineCount() is the lower bound, so below it nothing moves.
             if (visualLine < editor.Context.GetVisibleRow(editor.Context.GetLineCount()))
             {
-                var point = new Point(editor.GetFontMetrics().GetColumnX(line, position.X), editor.GetFontMetrics().GetTextRegion().Y + ((visualLine + 1) * editor.GetFontMetrics().GetLineHeight()) - editor.GetFontMetrics().GetEditor().GetScrollPosition().Y);
-                editor.GetCaret().SetPosition(editor.GetFontMetrics().GetWordLocationAt(point.X, point.Y));
+                var point = new Point(editor.GetEditorView().GetColumnX(line, position.X), editor.GetEditorView().GetTextRegion().Y + ((visualLine + 1) * editor.GetEditorView().GetLineHeight()) - editor.GetEditorView().GetEditor().GetScrollPosition().Y);
+                editor.GetCaret().SetPosition(editor.GetEditorView().GetWordLocationAt(point.X, point.Y));
                 editor.MoveCursorDown();
             }
         }

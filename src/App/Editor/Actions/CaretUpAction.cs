@@ -13,8 +13,8 @@ namespace App.Editor.Actions
             // The first visual line has no line above, so nothing moves.
             if (visualLine > 0)
             {
-                var point = new Point(editor.GetFontMetrics().GetColumnX(line, position.X), editor.GetFontMetrics().GetTextRegion().Y + ((visualLine - 1) * editor.GetFontMetrics().GetLineHeight()) - editor.GetFontMetrics().GetEditor().GetScrollPosition().Y);
-                editor.GetCaret().SetPosition(editor.GetFontMetrics().GetWordLocationAt(point.X, point.Y));
+                var point = new Point(editor.GetEditorView().GetColumnX(line, position.X), editor.GetEditorView().GetTextRegion().Y + ((visualLine - 1) * editor.GetEditorView().GetLineHeight()) - editor.GetEditorView().GetEditor().GetScrollPosition().Y);
+                editor.GetCaret().SetPosition(editor.GetEditorView().GetWordLocationAt(point.X, point.Y));
                 editor.MoveCursorDown();
             }
         }

@@ -8,7 +8,7 @@ namespace App.Editor.Actions
         {
             editor.SetIsScrollLocked(false);
             // Clamped because ScrollBar.Value throws when set below Minimum.
-            editor.GetVerticalScrollBar().GetVerticalScroll().Value = Math.Max(editor.GetVerticalScrollBar().GetVerticalScroll().Minimum, editor.GetScrollPosition().Y - editor.GetFontMetrics().GetLineHeight());
+            editor.GetVerticalScrollBar().GetVerticalScroll().Value = Math.Max(editor.GetVerticalScrollBar().GetVerticalScroll().Minimum, editor.GetScrollPosition().Y - editor.GetEditorView().GetLineHeight());
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Editor.Actions.SelectPageDown
         {
             var curLine = controller.GetCaret().GetLine();
             // Clamped to the last line index, so paging past the end stops there.
-            var destLine = System.Math.Min(controller.Context.GetPageDownLine(curLine, controller.GetFontMetrics().GetLineHeight()), controller.Context.GetLineCount() - 1);
+            var destLine = System.Math.Min(controller.Context.GetPageDownLine(curLine, controller.GetEditorView().GetLineHeight()), controller.Context.GetLineCount() - 1);
             // Already on the target line, for example the last one, so the caret stays where it
             // is.
             if (curLine == destLine)

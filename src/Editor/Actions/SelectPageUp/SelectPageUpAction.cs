@@ -17,7 +17,7 @@ namespace Editor.Actions.SelectPageUp
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
             var curLine = controller.GetCaret().GetLine();
-            var destLine = System.Math.Max(controller.Context.GetPageUpLine(curLine, controller.GetFontMetrics().GetLineHeight()), 0);
+            var destLine = System.Math.Max(controller.Context.GetPageUpLine(curLine, controller.GetEditorView().GetLineHeight()), 0);
             if (curLine == destLine)
             {
                 return;

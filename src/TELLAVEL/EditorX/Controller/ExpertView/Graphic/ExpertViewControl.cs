@@ -709,7 +709,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             float[] tabStops = new float[100];
             for (int i = 0; i < tabStops.Length; ++i)
             {
-                tabStops[i] = TabIndent * this.expertAreaControl1.GetGrid().GetFontMetrics().GetCharWidth();
+                tabStops[i] = TabIndent * this.expertAreaControl1.GetGrid().GetEditorView().GetCharWidth();
             }
             printerFormat.SetTabStops(0.0f, tabStops);
         }
@@ -745,10 +745,10 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 switch (word.Type)
                 {
                     case TextWordType.Space:
-                        MeasureWordInLine(ref x, ref y, maxX, expertAreaControl1.GetGrid().GetFontMetrics().GetSpaceWidth(), lineHeight);
+                        MeasureWordInLine(ref x, ref y, maxX, expertAreaControl1.GetGrid().GetEditorView().GetSpaceWidth(), lineHeight);
                         break;
                     case TextWordType.Tab:
-                        MeasureWordInLine(ref x, ref y, maxX, TabIndent * expertAreaControl1.GetGrid().GetFontMetrics().GetCharWidth(), lineHeight);
+                        MeasureWordInLine(ref x, ref y, maxX, TabIndent * expertAreaControl1.GetGrid().GetEditorView().GetCharWidth(), lineHeight);
                         break;
                     case TextWordType.Word:
                         // The layout height of 100 lines keeps MeasureString from clipping the
@@ -777,10 +777,10 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 switch (word.Type)
                 {
                     case TextWordType.Space:
-                        MeasureWordInLine(ref x, ref yCord, marginRect.Width, expertAreaControl1.GetGrid().GetFontMetrics().GetSpaceWidth(), lineHeight);
+                        MeasureWordInLine(ref x, ref yCord, marginRect.Width, expertAreaControl1.GetGrid().GetEditorView().GetSpaceWidth(), lineHeight);
                         break;
                     case TextWordType.Tab:
-                        MeasureWordInLine(ref x, ref yCord, marginRect.Width, TabIndent * expertAreaControl1.GetGrid().GetFontMetrics().GetCharWidth(), lineHeight);
+                        MeasureWordInLine(ref x, ref yCord, marginRect.Width, TabIndent * expertAreaControl1.GetGrid().GetEditorView().GetCharWidth(), lineHeight);
                         break;
                     case TextWordType.Word:
                         g.DrawString(word.GetText(), word.GetFont(fontProvider), PenBrushCache.GetBrush(word.GetColor()), x + marginRect.Left, yCord);
