@@ -32,7 +32,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             FormattingService = new FormattingStrategy();
             ModelService = new ModelServices(this, null);
             MarkerService = new MarkerCollection(this);
-            ControllerService = new ExpertController(this, ModelService);
+            ControllerService = new BreakpointManager(this, ModelService);
         }
 
         public IDataBufferLogic DocumentModelService { get; set; }
@@ -41,7 +41,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 
         public MarkerCollection MarkerService { get; set; }
 
-        public ExpertController ControllerService { get; set; }
+        public BreakpointManager ControllerService { get; set; }
 
         /// <summary>
         /// What the editing does besides the text itself: finding the bracket that matches another.
@@ -99,7 +99,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 
         public MarkerCollection GetTextMarkers() => MarkerService;
 
-        public ExpertController GetBreakpointManager() => ControllerService;
+        public BreakpointManager GetBreakpointManager() => ControllerService;
 
         /// <summary>
         /// The highlighting of the lines; null (the default) leaves them uncut.

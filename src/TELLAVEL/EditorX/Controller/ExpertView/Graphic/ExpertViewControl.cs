@@ -283,8 +283,8 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         public event EventHandler ActiveExpertAreaControlChanged;
 
         /// <summary>
-        /// ModelServices is built before ExpertController because the controller takes
-        /// view.ModelService; swapping these steps would pass the controller null.
+        /// ModelServices is built before BreakpointManager because the manager takes
+        /// view.ModelService; swapping these steps would pass the manager null.
         /// </summary>
         private TextBuffer GetInternalExpertEditorView()
         {
@@ -294,7 +294,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             view.FormattingService = new FormattingStrategy();
             view.ModelService = new ModelServices(view, null);
             view.MarkerService = new MarkerCollection(view);
-            view.ControllerService = new ExpertController(view, view.ModelService);
+            view.ControllerService = new BreakpointManager(view, view.ModelService);
 
             return view;
         }

@@ -5,11 +5,11 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// <summary>
     /// The breakpoints, snap points and debug-line marks of a document.
     /// </summary>
-    internal class ExpertController
+    internal class BreakpointManager
     {
         private readonly List<BreakpointMarker> breakpoints = new List<BreakpointMarker>();
 
-        public ExpertController(TextBuffer document, ModelServices lines)
+        public BreakpointManager(TextBuffer document, ModelServices lines)
         {
         }
 
