@@ -9,7 +9,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     {
         private readonly List<BreakpointMarker> breakpoints = new List<BreakpointMarker>();
 
-        public BreakpointManager(TextBuffer document, ModelServices lines)
+        public BreakpointManager(TextBuffer document, LineManager lines)
         {
         }
 

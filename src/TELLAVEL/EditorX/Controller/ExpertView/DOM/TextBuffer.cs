@@ -30,14 +30,14 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         {
             DocumentModelService = new DocumentModel();
             FormattingService = new FormattingStrategy();
-            ModelService = new ModelServices(this, null);
+            ModelService = new LineManager(this, null);
             MarkerService = new MarkerCollection(this);
             ControllerService = new BreakpointManager(this, ModelService);
         }
 
         public IDataBufferLogic DocumentModelService { get; set; }
 
-        public ModelServices ModelService { get; set; }
+        public LineManager ModelService { get; set; }
 
         public MarkerCollection MarkerService { get; set; }
 

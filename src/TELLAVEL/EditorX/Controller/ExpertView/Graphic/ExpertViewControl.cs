@@ -283,8 +283,8 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         public event EventHandler ActiveExpertAreaControlChanged;
 
         /// <summary>
-        /// ModelServices is built before BreakpointManager because the manager takes
-        /// view.ModelService; swapping these steps would pass the manager null.
+        /// LineManager is built before BreakpointManager because the breakpoint manager takes
+        /// view.ModelService; swapping these steps would pass it null.
         /// </summary>
         private TextBuffer GetInternalExpertEditorView()
         {
@@ -292,7 +292,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             TextBuffer view = new TextBuffer();
             view.DocumentModelService = new DocumentModel();
             view.FormattingService = new FormattingStrategy();
-            view.ModelService = new ModelServices(view, null);
+            view.ModelService = new LineManager(view, null);
             view.MarkerService = new MarkerCollection(view);
             view.ControllerService = new BreakpointManager(view, view.ModelService);
 

@@ -10,14 +10,14 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// (TextSection.SpanEnd) includes its delimiter ("\n" or "\r\n", TextSection.SpanStart); the
     /// last line has none. There is always at least one line.
     /// </summary>
-    internal class ModelServices
+    internal class LineManager
     {
         private readonly TextBuffer document;
         private readonly List<TextSection> lines = new List<TextSection>();
         private readonly ReadOnlyCollection<TextSection> readOnlyLines;
         private HighlightingStrategy highlighting;
 
-        public ModelServices(TextBuffer document, HighlightingStrategy highlighting)
+        public LineManager(TextBuffer document, HighlightingStrategy highlighting)
         {
             this.document = document;
             this.highlighting = highlighting;
