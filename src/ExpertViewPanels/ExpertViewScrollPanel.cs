@@ -67,7 +67,7 @@ namespace ExpertViewPanels
             Document.LineLengthChanged += new LocationChangedEventHandler(linesView_Location);
             Document.LineCountChanged += new LineChangeEventHandler(linesView_LineChange);
             Document.ResetRequested += new EventHandler(document_TextAdded);
-            Document.StyleChanged += new StyleChangedEventHandler(bufferView_StyleChanged);
+            Document.DocumentChanged += new DocumentChangedEventHandler(bufferView_DocumentChanged);
             Document.UpdateCommitted += new EventHandler(bufferView_PropertiesChanged);
         }
         #endregion
@@ -709,7 +709,7 @@ namespace ExpertViewPanels
             {
                 disposed = true;
                 Document.ResetRequested -= new EventHandler(document_TextAdded);
-                Document.StyleChanged -= new StyleChangedEventHandler(bufferView_StyleChanged);
+                Document.DocumentChanged -= new DocumentChangedEventHandler(bufferView_DocumentChanged);
                 Document.UpdateCommitted -= new EventHandler(bufferView_PropertiesChanged);
                 txtLines = null;
                 if (vScrollBar != null)
@@ -780,7 +780,7 @@ namespace ExpertViewPanels
         /// During an update the recompute is only flagged, and it runs when properties change after
         /// the update.
         /// </summary>
-        private void bufferView_StyleChanged(object sender, StyleChangedEventArgs e)
+        private void bufferView_DocumentChanged(object sender, DocumentChangedEventArgs e)
         {
             if (!txtLines.IsInUpdate)
             {

@@ -3,7 +3,7 @@ using App.Editor.Sections;
 
 namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
-    internal delegate void StyleChangedEventHandler(object sender, StyleChangedEventArgs e);
+    internal delegate void DocumentChangedEventHandler(object sender, DocumentChangedEventArgs e);
 
     internal delegate void LocationChangedEventHandler(object sender, LocationChangedEventArgs e);
 
@@ -12,13 +12,13 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// <summary>
     /// An edit of the document: length characters at offset were replaced by text.
     /// </summary>
-    internal class StyleChangedEventArgs : EventArgs
+    internal class DocumentChangedEventArgs : EventArgs
     {
         private readonly int offset;
         private readonly int length;
         private readonly string text;
 
-        public StyleChangedEventArgs(TextBuffer document, int offset, int length, string text)
+        public DocumentChangedEventArgs(TextBuffer document, int offset, int length, string text)
         {
             this.offset = offset;
             this.length = length;

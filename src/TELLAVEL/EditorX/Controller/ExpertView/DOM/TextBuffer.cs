@@ -56,7 +56,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// <summary>
         /// The text was changed by an insert, remove or replace.
         /// </summary>
-        public event StyleChangedEventHandler StyleChanged;
+        public event DocumentChangedEventHandler DocumentChanged;
 
         /// <summary>
         /// An edit changed the length of a line.
@@ -149,7 +149,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
                 undoStack.Push(new CommandChangeUndo(this, offset, text, GetCommands(GetLineByPosition(offset), text.Split('\n').Length)));
             }
 
-            StyleChanged?.Invoke(this, new StyleChangedEventArgs(this, offset, 0, text));
+            DocumentChanged?.Invoke(this, new DocumentChangedEventArgs(this, offset, 0, text));
         }
 
         public void Delete(int offset, int length)
@@ -169,7 +169,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             DocumentModelService.Remove(offset, length);
             ModelService.Remove(offset, length);
             MarkerService.OnTextChanged(offset, length, 0);
-            StyleChanged?.Invoke(this, new StyleChangedEventArgs(this, offset, length, string.Empty));
+            DocumentChanged?.Invoke(this, new DocumentChangedEventArgs(this, offset, length, string.Empty));
         }
 
         public void Replace(int offset, int length, string text)
@@ -189,7 +189,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             DocumentModelService.Insert(offset, text);
             ModelService.Insert(offset, text);
             MarkerService.OnTextChanged(offset, length, text.Length);
-            StyleChanged?.Invoke(this, new StyleChangedEventArgs(this, offset, length, text));
+            DocumentChanged?.Invoke(this, new DocumentChangedEventArgs(this, offset, length, text));
         }
 
         public int GetLineCount() => ModelService.Count;
