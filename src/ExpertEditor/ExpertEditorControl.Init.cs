@@ -97,7 +97,7 @@ namespace ExpertEditor
             cursor.PositionChanged += new EventHandler(OnCursorMoved);
             Context.ResetRequested += new EventHandler(OnEditorReset);
             Context.ResetRequested += new EventHandler(HideHintOnChange);
-            Context.LineCountChanged += new TELLAVEL.EditorX.Controller.ExpertView.DOM.LineChangeEventHandler(OnEditorRefreshed);
+            Context.LineCountChanged += new TELLAVEL.EditorX.Controller.ExpertView.DOM.LineCountChangedEventHandler(OnEditorRefreshed);
             Context.GetBreakpointManager().BreakpointAdded += new MarkerEventHandler(OnDebugMarkerAdded);
             Context.GetBreakpointManager().BreakpointRemoved += new MarkerEventHandler(OnDebugMarkerRemoved);
             ZoomChanged += new CommandIndexHandler(HandleCursorChange);

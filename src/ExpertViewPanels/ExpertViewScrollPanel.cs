@@ -64,8 +64,8 @@ namespace ExpertViewPanels
             hScrollBar.ValueChanged += new EventHandler(hScrollBar_ValueChanged);
             ResizeRedraw = true;
             SetWheelEnabled(true);
-            Document.LineLengthChanged += new LocationChangedEventHandler(linesView_Location);
-            Document.LineCountChanged += new LineChangeEventHandler(linesView_LineChange);
+            Document.LineLengthChanged += new LineLengthChangedEventHandler(linesView_Location);
+            Document.LineCountChanged += new LineCountChangedEventHandler(linesView_LineChange);
             Document.ResetRequested += new EventHandler(document_TextAdded);
             Document.DocumentChanged += new DocumentChangedEventHandler(bufferView_DocumentChanged);
             Document.UpdateCommitted += new EventHandler(bufferView_PropertiesChanged);
@@ -129,7 +129,7 @@ namespace ExpertViewPanels
         }
         #endregion
         #region control event(s)
-        private void linesView_Location(object sender, LocationChangedEventArgs e)
+        private void linesView_Location(object sender, LineLengthChangedEventArgs e)
         {
             // While suppress events is set, edits do not touch the command list.
             if (_isDragging)
@@ -145,7 +145,7 @@ namespace ExpertViewPanels
             CommitCommand(e.GetSection().GetStateStart());
             GetGrid().RequestUpdate();
         }
-        private void linesView_LineChange(object sender, LineChangeEventArgs e)
+        private void linesView_LineChange(object sender, LineCountChangedEventArgs e)
         {
             if (_isDragging)
             {
@@ -232,7 +232,7 @@ namespace ExpertViewPanels
             }
             // This goes through linesView_Location, so nothing is committed while suppress events
             // is set.
-            linesView_Location(null, new LocationChangedEventArgs(Document, Document.GetLineSections()[rowIndex], 1));
+            linesView_Location(null, new LineLengthChangedEventArgs(Document, Document.GetLineSections()[rowIndex], 1));
         }
         /// <summary>
         /// An index past the end is ignored. Removing an If or Loop command requests error handling

@@ -5,9 +5,9 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     internal delegate void DocumentChangedEventHandler(object sender, DocumentChangedEventArgs e);
 
-    internal delegate void LocationChangedEventHandler(object sender, LocationChangedEventArgs e);
+    internal delegate void LineLengthChangedEventHandler(object sender, LineLengthChangedEventArgs e);
 
-    internal delegate void LineChangeEventHandler(object sender, LineChangeEventArgs e);
+    internal delegate void LineCountChangedEventHandler(object sender, LineCountChangedEventArgs e);
 
     /// <summary>
     /// An edit of the document: length characters at offset were replaced by text.
@@ -36,11 +36,11 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// A line changed its length; moved is the number of lines the same edit added (negative:
     /// removed) after it.
     /// </summary>
-    internal class LocationChangedEventArgs : EventArgs
+    internal class LineLengthChangedEventArgs : EventArgs
     {
         private readonly TextSection section;
 
-        public LocationChangedEventArgs(TextBuffer document, TextSection section, int moved)
+        public LineLengthChangedEventArgs(TextBuffer document, TextSection section, int moved)
         {
             this.section = section;
         }
@@ -52,12 +52,12 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// The number of lines changed: lines were added (positive) or removed (negative) after the
     /// first line index.
     /// </summary>
-    internal class LineChangeEventArgs : EventArgs
+    internal class LineCountChangedEventArgs : EventArgs
     {
         private readonly int firstLineIndex;
         private readonly int lines;
 
-        public LineChangeEventArgs(TextBuffer document, int firstLineIndex, int lines)
+        public LineCountChangedEventArgs(TextBuffer document, int firstLineIndex, int lines)
         {
             this.firstLineIndex = firstLineIndex;
             this.lines = lines;

@@ -156,10 +156,10 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
                 highlighting.MarkTokens(document, changed);
             }
 
-            document.OnLineLengthChanged(new LocationChangedEventArgs(document, lines[first], moved));
+            document.OnLineLengthChanged(new LineLengthChangedEventArgs(document, lines[first], moved));
             if (moved != 0)
             {
-                document.OnLineCountChanged(new LineChangeEventArgs(document, first, moved));
+                document.OnLineCountChanged(new LineCountChangedEventArgs(document, first, moved));
             }
         }
 

@@ -61,12 +61,12 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// <summary>
         /// An edit changed the length of a line.
         /// </summary>
-        public event LocationChangedEventHandler LineLengthChanged;
+        public event LineLengthChangedEventHandler LineLengthChanged;
 
         /// <summary>
         /// An edit added or removed lines.
         /// </summary>
-        public event LineChangeEventHandler LineCountChanged;
+        public event LineCountChangedEventHandler LineCountChanged;
 
         /// <summary>
         /// CommitUpdate was called: the pending updates are to be shown.
@@ -282,8 +282,8 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             return commands;
         }
 
-        internal void OnLineLengthChanged(LocationChangedEventArgs e) => LineLengthChanged?.Invoke(this, e);
+        internal void OnLineLengthChanged(LineLengthChangedEventArgs e) => LineLengthChanged?.Invoke(this, e);
 
-        internal void OnLineCountChanged(LineChangeEventArgs e) => LineCountChanged?.Invoke(this, e);
+        internal void OnLineCountChanged(LineCountChangedEventArgs e) => LineCountChanged?.Invoke(this, e);
     }
 }
