@@ -60,7 +60,7 @@ namespace ExpertEditor
 
 			// The shared buffer and the system clipboard are both checked, so paste stays
 			// available when only one of them holds data.
-			if ((TaskViewer.buffer != null && TaskViewer.buffer.Length > 0) || this.GetSelection().CanPaste)
+			if ((TaskViewer.buffer != null && TaskViewer.buffer.Length > 0) || this.GetClipboard().CanPaste)
 			{
 				this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7124)].Enabled = true;
 			}
@@ -363,7 +363,7 @@ namespace ExpertEditor
 				this.SelectCurrentLine();
 			}
 
-			this.GetSelection().EditCopy(null, null);
+			this.GetClipboard().EditCopy(null, null);
 		}
 		void FormatClicked(Object sender, EventArgs e)
 		{
@@ -371,7 +371,7 @@ namespace ExpertEditor
 		}
 		public void PasteClicked(Object sender, EventArgs e)
 		{
-			GetSelection().OnPasteCommand(null, null);
+			GetClipboard().OnPasteCommand(null, null);
 			// A refresh is raised only when the shared buffer has content after the paste.
 			if ((TaskViewer.buffer != null) && (TaskViewer.buffer.Length > 0))
 			{
@@ -381,7 +381,7 @@ namespace ExpertEditor
 
 		public void CutClicked(Object sender, EventArgs e)
 		{
-			this.GetSelection().OnDeleteCommand(null, null);
+			this.GetClipboard().OnDeleteCommand(null, null);
 			if ((TaskViewer.buffer != null) && (TaskViewer.buffer.Length > 0))
 			{
 				this.RaiseRefreshRequested();

@@ -195,7 +195,7 @@ namespace ExpertEditor {
 		public TextBuffer Context {
 			get { return expertView.expertAreaDocument; }
 		}
-		public ClipboardOperations.CommandClipboard GetSelection() {
+		public ClipboardOperations.CommandClipboard GetClipboard() {
 			return selection;
 		}
 		public TextRenderer GetTextRenderer() {

@@ -9,7 +9,7 @@ namespace Editor.Actions.Copy
 		{
 			// Scroll lock is released before the selection is acted on.
 			editor.SetIsScrollLocked(false);
-			editor.GetSelection().EditCopy(null, null);
+			editor.GetClipboard().EditCopy(null, null);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace Editor.Actions.Cut
 			{
 				return;
 			}
-			editor.GetSelection().OnDeleteCommand(null, null);
+			editor.GetClipboard().OnDeleteCommand(null, null);
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace Editor.Actions.Paste
 			{
 				return;
 			}
-			editor.GetSelection().OnPasteCommand(null, null);
+			editor.GetClipboard().OnPasteCommand(null, null);
 		}
 	}
 }

@@ -953,13 +953,13 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             if (this.expertAreaControl1.GetSelection().GetSelectedText().Length > 0)
             {
                 // Copy Allowed
-                this.expertAreaControl1.GetGrid().GetSelection().EditCopy(null, null);
+                this.expertAreaControl1.GetGrid().GetClipboard().EditCopy(null, null);
             }
         }
 
         public void Paste()
         {
-            this.expertAreaControl1.GetGrid().GetSelection().OnPasteCommand(null, null);
+            this.expertAreaControl1.GetGrid().GetClipboard().OnPasteCommand(null, null);
         }
         #endregion
 
