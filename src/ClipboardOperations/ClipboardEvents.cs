@@ -37,7 +37,7 @@ namespace RtfExport
             StringBuilder colors = new StringBuilder();
             System.Collections.Generic.List<System.Drawing.Color> table = new System.Collections.Generic.List<System.Drawing.Color>();
             StringBuilder body = new StringBuilder();
-            foreach (ISelection selection in editor.GetInputState().GetSelections())
+            foreach (ISelection selection in editor.GetSelectionManager().GetSelections())
             {
                 for (int line = selection.StartPosition.Y; line <= selection.EndPosition.Y; line++)
                 {

@@ -96,7 +96,7 @@ namespace ClipboardOperations
 
         public bool CanCopy
 		{
-            get { return (editorX.GetInputState().HasSelection() && !editorX.GetInputState().IsSelectionReadOnly()); }
+            get { return (editorX.GetSelectionManager().HasSelection() && !editorX.GetSelectionManager().IsSelectionReadOnly()); }
         }
         #endregion
 
@@ -106,7 +106,7 @@ namespace ClipboardOperations
             this.editorX = editorX;
 			
             // Subscribing ties this object's lifetime to the input state's.
-            editorX.GetInputState().SelectionChanged += new EventHandler(EditorAreaActiveParagraphComponentWindow_SelectionChanged);
+            editorX.GetSelectionManager().SelectionChanged += new EventHandler(EditorAreaActiveParagraphComponentWindow_SelectionChanged);
         }
 
         #endregion
@@ -273,21 +273,21 @@ namespace ClipboardOperations
         {
             int line;
             TextSection section;
-            if (editorX.GetInputState().HasSelection())
+            if (editorX.GetSelectionManager().HasSelection())
             {
-                if (editorX.GetInputState().GetSelections().Count == 0)
+                if (editorX.GetSelectionManager().GetSelections().Count == 0)
                     return;
 
-                foreach (ISelection selectedBox in editorX.GetInputState().GetSelections())
+                foreach (ISelection selectedBox in editorX.GetSelectionManager().GetSelections())
                 {
                     // Copies before removing, so delete acts as a cut. A read-only selection is
                     // copied but never removed.
                     EditCopy(null, null);
-                    if (editorX.GetInputState().IsSelectionReadOnly())
+                    if (editorX.GetSelectionManager().IsSelectionReadOnly())
                         return;
                     editorX.BeginBatchUpdate();
-                    editorX.GetCaret().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
-                    editorX.GetInputState().RemoveSelectedRange();
+                    editorX.GetCaret().SetPosition(editorX.GetSelectionManager().GetSelections()[0].StartPosition);
+                    editorX.GetSelectionManager().RemoveSelectedRange();
                     editorX.EndBatchUpdate();
                     // Only the first pass runs. Removal always starts at the first selection's
                     // start.
@@ -299,22 +299,22 @@ namespace ClipboardOperations
                 line = editorX.Context.GetLineByPosition(editorX.GetCaret().GetPosition());
                 section = editorX.Context.GetLine(line);
                 editorX.Context.GetText(section.GetOffset(), section.SpanEnd);
-                editorX.GetInputState().SetSelection(editorX.Context.OffsetToLocation(section.GetOffset()), editorX.Context.OffsetToLocation(section.GetOffset() + section.SpanEnd));
-                if (editorX.GetInputState().GetSelections().Count == 0)
+                editorX.GetSelectionManager().SetSelection(editorX.Context.OffsetToLocation(section.GetOffset()), editorX.Context.OffsetToLocation(section.GetOffset() + section.SpanEnd));
+                if (editorX.GetSelectionManager().GetSelections().Count == 0)
                     return;
 
-                foreach (ISelection selecte in editorX.GetInputState().GetSelections())
+                foreach (ISelection selecte in editorX.GetSelectionManager().GetSelections())
                 {
                     // Buffers the caret line's command. If that fails, nothing is deleted.
                     if (!Commandoutputrange(selecte.StartPosition.Line, selecte.StartPosition.Line))
                         break;
-                    if (editorX.GetInputState().IsSelectionReadOnly())
+                    if (editorX.GetSelectionManager().IsSelectionReadOnly())
                         return;
                     editorX.BeginBatchUpdate();
                     editorX.GetExpertView().IsLastKeyDel = true;
                     editorX.GetExpertView().IsLastKeyShiftDel = true;
                     editorX.GetCaret().SetPosition(editorX.Context.OffsetToLocation(section.GetOffset()));
-                    editorX.GetInputState().RemoveSelectedRange();
+                    editorX.GetSelectionManager().RemoveSelectedRange();
                     // Tells the view that everything from the deleted line to the end has shifted.
                     editorX.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line)));
                     editorX.EndBatchUpdate();
@@ -329,24 +329,24 @@ namespace ClipboardOperations
             // Three cases. With no selection and a command that validates with no message, only
             // the caret command is buffered. A single-line partial selection goes to the system
             // clipboard as text. Anything else buffers every selected line.
-            if (editorX.GetInputState().GetSelections().Count == 0 && string.IsNullOrEmpty(editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Validate()))
+            if (editorX.GetSelectionManager().GetSelections().Count == 0 && string.IsNullOrEmpty(editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Validate()))
             {
                 TaskViewer.buffer = new ICommand[1];
                 TaskViewer.buffer[0] = editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Clone();
                 return;
             }
-            else if (editorX.GetInputState().GetSelections().Count == 1)
+            else if (editorX.GetSelectionManager().GetSelections().Count == 1)
             {
                 int count;
-                WordLocation position = editorX.GetInputState().GetSelections()[0].StartPosition;
-                if (position.Line == editorX.GetInputState().GetSelections()[0].EndPosition.Line)
+                WordLocation position = editorX.GetSelectionManager().GetSelections()[0].StartPosition;
+                if (position.Line == editorX.GetSelectionManager().GetSelections()[0].EndPosition.Line)
                 {
-                    count = editorX.Context.GetLineSections()[editorX.GetInputState().GetSelections()[0].EndPosition.Line].GetLength();
+                    count = editorX.Context.GetLineSections()[editorX.GetSelectionManager().GetSelections()[0].EndPosition.Line].GetLength();
                     // '~' characters are not counted. For example, a 10-character line with "ab~c"
                     // selected compares 10 against 3, so it counts as a partial copy.
-                    if (count.CompareTo(editorX.GetInputState().GetSelectedText().Replace("~",string.Empty).Length) != 0)
+                    if (count.CompareTo(editorX.GetSelectionManager().GetSelectedText().Replace("~",string.Empty).Length) != 0)
                     {
-                        bufferinputPasting(editorX.GetInputState().GetSelectedText());
+                        bufferinputPasting(editorX.GetSelectionManager().GetSelectedText());
                         // The buffer is cleared so the next paste takes this text from the system
                         // clipboard instead of older buffered commands.
                         TaskViewer.buffer = null;
@@ -357,7 +357,7 @@ namespace ClipboardOperations
 
             // Each selection replaces the buffer, so with several selections only the last one's
             // lines remain.
-            foreach (ISelection selectedBox in editorX.GetInputState().GetSelections())
+            foreach (ISelection selectedBox in editorX.GetSelectionManager().GetSelections())
             {
                 Commandoutputrange(selectedBox.StartPosition.Line, selectedBox.EndPosition.Line);
             }
@@ -378,10 +378,10 @@ namespace ClipboardOperations
             // happens only after the buffer is cleared or empty.
             if (TaskViewer.buffer != null && TaskViewer.buffer.Length > 0)
             {
-                if (editorX.GetInputState().HasSelection())
+                if (editorX.GetSelectionManager().HasSelection())
                 {
-                    editorX.GetCaret().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
-                    editorX.GetInputState().RemoveSelectedRange();
+                    editorX.GetCaret().SetPosition(editorX.GetSelectionManager().GetSelections()[0].StartPosition);
+                    editorX.GetSelectionManager().RemoveSelectedRange();
                 }
 
                 // Scroll updates are suspended while lines are inserted one by one, and resumed
@@ -550,10 +550,10 @@ namespace ClipboardOperations
                                 }
                         }
                         clipboardValue = clipboardValue.Replace("\r\n", Environment.NewLine);
-                        if (editorX.GetInputState().HasSelection())
+                        if (editorX.GetSelectionManager().HasSelection())
                         {
-                            editorX.GetCaret().SetPosition(editorX.GetInputState().GetSelections()[0].StartPosition);
-                            editorX.GetInputState().RemoveSelectedRange();
+                            editorX.GetCaret().SetPosition(editorX.GetSelectionManager().GetSelections()[0].StartPosition);
+                            editorX.GetSelectionManager().RemoveSelectedRange();
                         }
                         editorX.InsertText(clipboardValue);
 

@@ -14,7 +14,7 @@ namespace CommentRestore
       WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
       base.HandleKeyPress(editor);
       editor.SetIsScrollLocked(false);
-      editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
+      editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
     }
   }
 }

@@ -26,9 +26,9 @@ namespace ExpertEditor
             // any other text disables them.
             if (((MenuItem)sender).Text.ToLower() == ModuleLoader.DecryptPayloadString(8458))
             {
-                if (GetInputState().GetSelections().Count != 0)
+                if (GetSelectionManager().GetSelections().Count != 0)
                 {
-                    foreach (ISelection selection in GetInputState().GetSelections())
+                    foreach (ISelection selection in GetSelectionManager().GetSelections())
                     {
                         WordLocation start = selection.StartPosition;
                         int line = start.Line;
@@ -97,9 +97,9 @@ namespace ExpertEditor
                     InvalidateLine(GetCaret().GetLine());
                 }
             }
-            else if (GetInputState().GetSelections().Count != 0)
+            else if (GetSelectionManager().GetSelections().Count != 0)
             {
-                foreach (ISelection selection in GetInputState().GetSelections())
+                foreach (ISelection selection in GetSelectionManager().GetSelections())
                 {
                     WordLocation start = selection.StartPosition;
                     int line = start.Line;

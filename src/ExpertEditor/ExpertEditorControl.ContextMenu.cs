@@ -51,7 +51,7 @@ namespace ExpertEditor
 
 
 
-			this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7102)].Enabled = this.GetInputState().HasSelection();
+			this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7102)].Enabled = this.GetSelectionManager().HasSelection();
 
 			if (this.GetExpertView().Task.Commands.Count != 0)
 			{
@@ -81,7 +81,7 @@ namespace ExpertEditor
 					// With no selection, or a selection on one line, the state comes from the
 					// command on the current line alone. That line number must be a valid index
 					// into Commands.
-					if ((this.GetInputState().GetSelections().Count == 0) || ((this.GetInputState().GetSelections().Count > 0) && (this.GetInputState().GetSelections()[0].StartPosition.Line == this.GetInputState().GetSelections()[0].EndPosition.Line)))
+					if ((this.GetSelectionManager().GetSelections().Count == 0) || ((this.GetSelectionManager().GetSelections().Count > 0) && (this.GetSelectionManager().GetSelections()[0].StartPosition.Line == this.GetSelectionManager().GetSelections()[0].EndPosition.Line)))
 					{
 
 						// Commands whose group matches the key in IsCommandGroupMatch get both
@@ -104,7 +104,7 @@ namespace ExpertEditor
 					}
 					else
 					{
-						if ((this.GetInputState().GetSelections().Count > 0) && (this.GetInputState().GetSelections()[0].StartPosition.Line != this.GetInputState().GetSelections()[0].EndPosition.Line))
+						if ((this.GetSelectionManager().GetSelections().Count > 0) && (this.GetSelectionManager().GetSelections()[0].StartPosition.Line != this.GetSelectionManager().GetSelections()[0].EndPosition.Line))
 						{
 
 
@@ -116,7 +116,7 @@ namespace ExpertEditor
 							bool no_enabled_point = false;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7320)].Enabled = false;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7336)].Enabled = false;
-							foreach (TELLAVEL.EditorX.Controller.ExpertView.DOM.ISelection _selection in this.GetInputState().GetSelections())
+							foreach (TELLAVEL.EditorX.Controller.ExpertView.DOM.ISelection _selection in this.GetSelectionManager().GetSelections())
 							{
 								// This advances in step with the loop variable, so it always holds
 								// the line being examined.
@@ -152,7 +152,7 @@ namespace ExpertEditor
 								this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7370)].Enabled = true;
 							}
 						}
-						else if ((this.GetInputState().GetSelections().Count != 0) && (this.GetInputState().GetSelections()[0].StartPosition.Line == this.GetInputState().GetSelections()[0].EndPosition.Line))
+						else if ((this.GetSelectionManager().GetSelections().Count != 0) && (this.GetSelectionManager().GetSelections()[0].StartPosition.Line == this.GetSelectionManager().GetSelections()[0].EndPosition.Line))
 						{
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7388)].Enabled = true;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7404)].Enabled = true;
@@ -177,14 +177,14 @@ namespace ExpertEditor
 
 			if (this.GetExpertView().Task.Commands.Count > 0)
 			{
-				if (this.GetInputState().GetSelections().Count == 0)
+				if (this.GetSelectionManager().GetSelections().Count == 0)
 				{
 					this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7492)].Enabled = true;
 					// This uses a literal index, not a key, so it depends on the order in
 					// BuildContextMenu. Item 17 is the one wired to ShowMenuAtPointer.
 					this.contextMenu.MenuItems[17].Enabled = true;
 				}
-				else if ((this.GetInputState().GetSelections().Count != 0) && (this.GetInputState().GetSelections()[0].StartPosition.Line == this.GetInputState().GetSelections()[0].EndPosition.Line))
+				else if ((this.GetSelectionManager().GetSelections().Count != 0) && (this.GetSelectionManager().GetSelections()[0].StartPosition.Line == this.GetSelectionManager().GetSelections()[0].EndPosition.Line))
 				{
 					this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7528)].Enabled = true;
 					this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7564)].Enabled = true;
@@ -221,12 +221,12 @@ namespace ExpertEditor
 		{
 			// This selects only when there is a current line and the focused area is the empty
 			// string. Otherwise the selection is left as it is.
-			if ((this.GetCaret().GetLine() >= 0) && (this.GetInputState().GetSelectedText() == ""))
+			if ((this.GetCaret().GetLine() >= 0) && (this.GetSelectionManager().GetSelectedText() == ""))
 			{
 				WordLocation _start_word_location = new WordLocation(0, this.GetCaret().GetLine());
 				WordLocation _end_word_location = new WordLocation(this.Context.GetLine(this.GetCaret().GetLine()).GetLength(),
 																   this.GetCaret().GetLine());
-				this.GetInputState().SetSelection(_start_word_location, _end_word_location);
+				this.GetSelectionManager().SetSelection(_start_word_location, _end_word_location);
 			}
 		}
 
@@ -240,7 +240,7 @@ namespace ExpertEditor
 						this.Context.GetLine(this.Context.GetLineCount() -
 												  1).GetLength(),
 								this.Context.GetLineCount() - 1);
-				this.GetInputState().SetSelection(_start_word_location, _end_word_location);
+				this.GetSelectionManager().SetSelection(_start_word_location, _end_word_location);
 			}
 		}
 
@@ -358,7 +358,7 @@ namespace ExpertEditor
 		{
 			// With an empty focused area, the current line is selected first, so the copy acts on
 			// that whole line.
-			if (this.GetInputState().GetSelectedText() == "")
+			if (this.GetSelectionManager().GetSelectedText() == "")
 			{
 				this.SelectCurrentLine();
 			}
@@ -394,12 +394,12 @@ namespace ExpertEditor
 		{
 			// With an empty focused area, the whole current line is selected first, so the delete
 			// removes that line.
-			if (this.GetInputState().GetSelectedText() == "")
+			if (this.GetSelectionManager().GetSelectedText() == "")
 			{
 				this.SelectCurrentLine();
 			}
 
-			this.GetInputState().RemoveSelectedRange();
+			this.GetSelectionManager().RemoveSelectedRange();
 		}
 
 		void SelectAllClicked(Object sender, EventArgs e)

@@ -243,7 +243,7 @@ namespace ExpertEditor
                 WordLocation clickResult = GetEditorView().GetWordLocationAt(e.X - GetEditorView().GetTextRegion().X, e.Y - GetEditorView().GetTextRegion().Y);
                 // The default cursor is shown only when no button is held, so a drag keeps the
                 // text cursor.
-                if ((GetInputState().IsOffsetSelected(Context.GetOffsetFromWordLocation(clickResult)) == true) && (MouseButtons == MouseButtons.None))
+                if ((GetSelectionManager().IsOffsetSelected(Context.GetOffsetFromWordLocation(clickResult)) == true) && (MouseButtons == MouseButtons.None))
                 {
                     Cursor = Cursors.Default;
                     return;
@@ -322,9 +322,9 @@ namespace ExpertEditor
         /// <param name="c"><c>c</c>.</param>
         public void HandleCharInput(char c)
         {
-            if (GetInputState().HasSelection())
+            if (GetSelectionManager().HasSelection())
             {
-                if (GetInputState().IsSelectionReadOnly())
+                if (GetSelectionManager().IsSelectionReadOnly())
                 {
                     return;
                 }

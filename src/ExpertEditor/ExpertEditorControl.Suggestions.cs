@@ -49,7 +49,7 @@ namespace ExpertEditor
             // After a reset the cursor moves to the origin and the expression handles are cleared,
             // so none remain from before the reset.
             GetCaret().SetPosition(new WordLocation(0, 0));
-            GetInputState().GetSelections().Clear();
+            GetSelectionManager().GetSelections().Clear();
         }
         #endregion Event Handlers
         #region KeyPress
@@ -452,9 +452,9 @@ namespace ExpertEditor
                         handler.HandleKeyPress(this);
                         // Declaration mode ends only when expert mode is on, the scroll lock
                         // survived the handler and the selection state is 0.
-                        if (GetInputState().HasSelection() && GetIsScrollLocked() && (int)Context.GetOptions().GetMode() == 0)
+                        if (GetSelectionManager().HasSelection() && GetIsScrollLocked() && (int)Context.GetOptions().GetMode() == 0)
                         {
-                            GetInputState().ClearSelection();
+                            GetSelectionManager().ClearSelection();
                         }
                     }
                     return true;

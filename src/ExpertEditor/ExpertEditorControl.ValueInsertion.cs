@@ -377,7 +377,7 @@ namespace ExpertEditor
                     // selection is columns 3 to 6.
                     if (iStart < iEnd)
                     {
-                        GetInputState().SetSelection(new TextSelection(Context, new WordLocation(iStart, GetCaret().GetLine()), new WordLocation(iEnd, GetCaret().GetLine())));
+                        GetSelectionManager().SetSelection(new TextSelection(Context, new WordLocation(iStart, GetCaret().GetLine()), new WordLocation(iEnd, GetCaret().GetLine())));
                     }
                 }
             }

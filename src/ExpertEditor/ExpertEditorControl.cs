@@ -118,7 +118,7 @@ namespace ExpertEditor {
 		public ExpertViewPanels.ExpertViewScrollPanel GetVerticalScrollBar() {
 			return inputBox;
 		}
-		public ExpertTooltip GetInputState() {
+		public ExpertTooltip GetSelectionManager() {
 			return inputState;
 		}
 		public EditorCursor GetCaret() {
@@ -177,8 +177,8 @@ namespace ExpertEditor {
 			// exist.
 			if (inputBox == null)
 				return false;
-			else if (GetInputState().HasSelection())
-				return !GetInputState().IsSelectionReadOnly();
+			else if (GetSelectionManager().HasSelection())
+				return !GetSelectionManager().IsSelectionReadOnly();
 			else
 				return !HasMarkerOnLine(GetCaret().GetPosition());
 		}

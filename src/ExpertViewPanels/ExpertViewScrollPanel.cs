@@ -89,7 +89,7 @@ namespace ExpertViewPanels
         }
         public ExpertTooltip GetSelection()
         {
-            return bufferView.GetInputState();
+            return bufferView.GetSelectionManager();
         }
         public EditorCursor GetCaret()
         {
@@ -1073,7 +1073,7 @@ namespace ExpertViewPanels
         public void MoveCaretTo(int line, int col)
         {
             bufferView.Focus();
-            bufferView.GetInputState().ClearSelection();
+            bufferView.GetSelectionManager().ClearSelection();
             bufferView.GetCaret().SetPosition(new WordLocation(col, line));
             bufferView.MoveCursorRight();
             ScrollToCaret();

@@ -42,9 +42,9 @@ namespace FindReplace
 			this.SetDocument(editor);
 			// A selection is used as the search text only if it is a single line, because
 			// searching is done line by line.
-			if ((!string.IsNullOrEmpty(editor.GetInputState().GetSelectedText()) && !editor.GetInputState().GetSelectedText().Contains(System.Environment.NewLine)))
+			if ((!string.IsNullOrEmpty(editor.GetSelectionManager().GetSelectedText()) && !editor.GetSelectionManager().GetSelectedText().Contains(System.Environment.NewLine)))
 			{
-				this.findTextBox.Text = editor.GetInputState().GetSelectedText();
+				this.findTextBox.Text = editor.GetSelectionManager().GetSelectedText();
 				this.findTextBox.SelectAll();
 			}
 			this.searchStart = new TELLAVEL.EditorX.Controller.WordLocation(0, 0);
@@ -79,7 +79,7 @@ namespace FindReplace
 				if ((this.GetDocument() != null))
 				{
 					this.ClearHighlights();
-					this.GetDocument().GetInputState().ClearSelection();
+					this.GetDocument().GetSelectionManager().ClearSelection();
 					int i = 0;
 					int column = 0;
 					int line = this.lastMatch.Line;
@@ -122,10 +122,10 @@ namespace FindReplace
 						if ((column >= 0))
 						{
 							this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(column, line);
-							this.GetDocument().GetInputState().ClearSelection();
+							this.GetDocument().GetSelectionManager().ClearSelection();
 							// A match never spans lines, so the selection ends on the same line.
 							// For example, "foo" found at column 4 selects columns 4 to 7.
-							this.GetDocument().GetInputState().SetSelection(this.lastMatch, new TELLAVEL.EditorX.Controller.WordLocation((this.lastMatch.Column + this.findTextBox.Text.Length), line));
+							this.GetDocument().GetSelectionManager().SetSelection(this.lastMatch, new TELLAVEL.EditorX.Controller.WordLocation((this.lastMatch.Column + this.findTextBox.Text.Length), line));
 							this.GetDocument().GetVerticalScrollBar().ScrollRowIntoView(line);
 							found = true;
 							break;
@@ -161,7 +161,7 @@ namespace FindReplace
 				}
 				this.ClearHighlights();
 				string line = "";
-				this.GetDocument().GetInputState().ClearSelection();
+				this.GetDocument().GetSelectionManager().ClearSelection();
 				if ((this.GetDocument() != null))
 				{
 					int start = -1;
@@ -240,8 +240,8 @@ namespace FindReplace
 			// Replace acts only on an editable document with a one-line selection. Find Next then
 			// moves on from the replaced text.
 			if (((this.GetDocument().GetExpertView().IsReadOnly == false) 
-						&& ((this.GetDocument().GetInputState().HasSelection() == true) 
-						&& (this.GetDocument().GetInputState().SelectionSpansLines() == false))))
+						&& ((this.GetDocument().GetSelectionManager().HasSelection() == true) 
+						&& (this.GetDocument().GetSelectionManager().SelectionSpansLines() == false))))
 			{
 				this.GetDocument().OverwriteText(this.replaceTextBox.Text);
 				this.FindNextClick(sender, e);
@@ -259,7 +259,7 @@ namespace FindReplace
 				int start = 0;
 				if ((this.GetDocument() != null))
 				{
-					this.GetDocument().GetInputState().ClearSelection();
+					this.GetDocument().GetSelectionManager().ClearSelection();
 					// The whole document is searched, so a previous Find Next match holds back none of its line.
 					this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(-1, 0);
 					int i = 0;
@@ -295,8 +295,8 @@ namespace FindReplace
 						if ((column >= 0))
 						{
 							this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(column, idx);
-							this.GetDocument().GetInputState().ClearSelection();
-							this.GetDocument().GetInputState().SetSelection(this.lastMatch, new TELLAVEL.EditorX.Controller.WordLocation((this.lastMatch.Column + this.findTextBox.Text.Length), idx));
+							this.GetDocument().GetSelectionManager().ClearSelection();
+							this.GetDocument().GetSelectionManager().SetSelection(this.lastMatch, new TELLAVEL.EditorX.Controller.WordLocation((this.lastMatch.Column + this.findTextBox.Text.Length), idx));
 							this.GetDocument().OverwriteText(this.replaceTextBox.Text);
 							// The number of replacements made, shown in the final message.
 							start = (start + 1);

@@ -125,7 +125,7 @@ namespace MouseSelection
 				return;
 			}
 
-			editor.GetInputState().mouseState.fMouseCaretMode = MouseCaretMode.SelectLines;
+			editor.GetSelectionManager().mouseState.fMouseCaretMode = MouseCaretMode.SelectLines;
 			fPretendWindowFocused = true;
 		}
 
@@ -185,7 +185,7 @@ namespace MouseSelection
 		{
 			// Ends drag selection. With fMouseDown false, later moves no longer extend the
 			// selection.
-			editor.GetInputState().mouseState.fMouseCaretMode = MouseCaretMode.Normal;
+			editor.GetSelectionManager().mouseState.fMouseCaretMode = MouseCaretMode.Normal;
  
 			fMouseDown = false;
 			fMouseDownPoint = kInvalidPoint;
@@ -201,7 +201,7 @@ namespace MouseSelection
 
 			// Now check to see if we're drag selecting.
 			//
-			switch(editor.GetInputState().mouseState.fMouseCaretMode)
+			switch(editor.GetSelectionManager().mouseState.fMouseCaretMode)
 			{
 				// Auto-scroll extends the selection on every move, whatever the buttons, and skips
 				// the rest of this handler.
@@ -235,7 +235,7 @@ namespace MouseSelection
 				{
 					// Cleared first so that one press starts at most one drag.
 					fMouseDownOnSelection = false;
-					ISelection selection = editor.GetInputState().GetSelection(editor.GetCaret().GetPosition());
+					ISelection selection = editor.GetSelectionManager().GetSelection(editor.GetCaret().GetPosition());
 
 					if(selection != null)
 					{
@@ -266,7 +266,7 @@ namespace MouseSelection
 			}
 
 			// Extends only while the left button is down after a press inside the text region.
-			if((e.Button == MouseButtons.Left) && fMouseDown && editor.GetInputState().mouseState.fMouseCaretMode == MouseCaretMode.SelectLines)
+			if((e.Button == MouseButtons.Left) && fMouseDown && editor.GetSelectionManager().mouseState.fMouseCaretMode == MouseCaretMode.SelectLines)
 			{
 				DragSelectLines();
 			}
@@ -300,7 +300,7 @@ namespace MouseSelection
 
 				if(textRegion.Contains(mousePoint.X, mousePoint.Y))
 				{
-					editor.GetInputState().ClearSelection();
+					editor.GetSelectionManager().ClearSelection();
 
 					WordLocation wordLocation = editor.GetEditorView().GetWordLocationAt(mousePoint.X - editor.GetEditorView().GetTextRegion().X, mousePoint.Y - editor.GetEditorView().GetTextRegion().Y);
 
@@ -352,7 +352,7 @@ namespace MouseSelection
 			if(textRegion.Contains(mousePoint.X, mousePoint.Y))
 			{
 				fMouseDown = true;
-				editor.GetInputState().mouseState.fMouseCaretMode = MouseCaretMode.SelectLines;
+				editor.GetSelectionManager().mouseState.fMouseCaretMode = MouseCaretMode.SelectLines;
 				fMouseButton = e.Button;
 
 				// Check for a double click using the system metrics
@@ -372,15 +372,15 @@ namespace MouseSelection
 
 						fDoubleClickPoint = new Point(e.X, e.Y);
 
-						if (editor.GetInputState().mouseState.fMouseCaretMode == MouseCaretMode.AutoScroll &&
+						if (editor.GetSelectionManager().mouseState.fMouseCaretMode == MouseCaretMode.AutoScroll &&
 							fDoubleClickStartWord.IsEmpty == false &&
 							fDoubleClickEndWord.IsEmpty == false &&
-							editor.GetInputState().GetSelections().Count > 0)
+							editor.GetSelectionManager().GetSelections().Count > 0)
 						{
-							editor.GetInputState().GetSelections()[0].StartPosition = fDoubleClickStartWord;
-							editor.GetInputState().GetSelections()[0].EndPosition = fDoubleClickEndWord;
+							editor.GetSelectionManager().GetSelections()[0].StartPosition = fDoubleClickStartWord;
+							editor.GetSelectionManager().GetSelections()[0].EndPosition = fDoubleClickEndWord;
 
-							editor.GetInputState().SetSelectionLocation(fDoubleClickStartWord);
+							editor.GetSelectionManager().SetSelectionLocation(fDoubleClickStartWord);
 
 							fDoubleClickStartWord = WordLocation.Empty;
 							fDoubleClickEndWord = WordLocation.Empty;
@@ -413,14 +413,14 @@ namespace MouseSelection
 
 						// A press inside the selection keeps it. The next move (drag out) or click
 						// (collapse) decides what happens.
-						if (editor.GetInputState().HasSelection() &&
-							editor.GetInputState().IsOffsetSelected(i))
+						if (editor.GetSelectionManager().HasSelection() &&
+							editor.GetSelectionManager().IsOffsetSelected(i))
 						{
 							fMouseDownOnSelection = true;  
 						}
 						else
 						{
-							editor.GetInputState().ClearSelection();
+							editor.GetSelectionManager().ClearSelection();
 
 							if (mousePoint.Y > 0 && 
 								mousePoint.Y < editor.GetEditorView().GetTextRegion().Height)
@@ -445,9 +445,9 @@ namespace MouseSelection
 
 					// A right press inside the selection leaves the selection and caret unchanged.
 					// Elsewhere it moves the caret like a left press.
-					if(!editor.GetInputState().HasSelection() || !editor.GetInputState().IsOffsetSelected(newLocationOffset))
+					if(!editor.GetSelectionManager().HasSelection() || !editor.GetSelectionManager().IsOffsetSelected(newLocationOffset))
 					{
-						editor.GetInputState().ClearSelection();
+						editor.GetSelectionManager().ClearSelection();
 
 						if(mousePoint.Y > 0 && mousePoint.Y < editor.GetEditorView().GetTextRegion().Height)
 						{
@@ -609,23 +609,23 @@ namespace MouseSelection
 
             // An unchanged location means nothing to do, except in auto-scroll, which must keep
             // moving.
-            if (caretLocation == location && editor.GetInputState().mouseState.fMouseCaretMode != MouseCaretMode.AutoScroll)
+            if (caretLocation == location && editor.GetSelectionManager().mouseState.fMouseCaretMode != MouseCaretMode.AutoScroll)
             {
                 return;
             }
 
-            if (editor.GetInputState().mouseState.fMouseCaretMode == MouseCaretMode.AutoScroll)
+            if (editor.GetSelectionManager().mouseState.fMouseCaretMode == MouseCaretMode.AutoScroll)
             {
                 // Auto-scroll ignores the column. Above the top visible line it goes to the start
                 // of the pointer's line; otherwise it goes to GetLastVisibleLocation for that
                 // line.
-                if (location.Y < editor.GetInputState().GetTopLocation().Y)
+                if (location.Y < editor.GetSelectionManager().GetTopLocation().Y)
                 {
                     editor.GetCaret().SetPosition(new WordLocation(0, location.Y));
                 }
                 else
                 {
-                    editor.GetCaret().SetPosition(editor.GetInputState().GetRowPos(location.Y));
+                    editor.GetCaret().SetPosition(editor.GetSelectionManager().GetRowPos(location.Y));
                 }
             }
             else
@@ -636,30 +636,30 @@ namespace MouseSelection
             // Word-wise extension needs stored double-click bounds, a selection, and SelectLines
             // mode.
             if((fDoubleClickStartWord.IsEmpty == false) &&
-                editor.GetInputState().GetSelections().Count > 0 &&
-                editor.GetInputState().mouseState.fMouseCaretMode == MouseCaretMode.SelectLines)
+                editor.GetSelectionManager().GetSelections().Count > 0 &&
+                editor.GetSelectionManager().mouseState.fMouseCaretMode == MouseCaretMode.SelectLines)
             {
                 // The two word bounds are ordered by IsBefore, so the branches below do not depend
                 // on the order in which they were stored.
-                WordLocation startLocation = editor.GetInputState().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickEndWord : fDoubleClickStartWord;
-                WordLocation endLocation = editor.GetInputState().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickStartWord : fDoubleClickEndWord;
+                WordLocation startLocation = editor.GetSelectionManager().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickEndWord : fDoubleClickStartWord;
+                WordLocation endLocation = editor.GetSelectionManager().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickStartWord : fDoubleClickEndWord;
 
-                if(editor.GetInputState().IsBefore(endLocation, location) &&
-                    editor.GetInputState().IsBefore(location, startLocation))
+                if(editor.GetSelectionManager().IsBefore(endLocation, location) &&
+                    editor.GetSelectionManager().IsBefore(location, startLocation))
                 {
                     // The current mouse position is inside the selection made from the double click,
                     // so we need to ensure that we preserve this selection, and ONLY extend the
                     // selection when the mouse moves outside of the word
                     //
-                    editor.GetInputState().ChangeSelection(startLocation, endLocation);
+                    editor.GetSelectionManager().ChangeSelection(startLocation, endLocation);
                 }
-                else if(editor.GetInputState().IsBefore(endLocation, location))
+                else if(editor.GetSelectionManager().IsBefore(endLocation, location))
                 {
                     int i = editor.Context.GetOffsetFromWordLocation(location);
 
                     startLocation = editor.Context.OffsetToLocation(GetWordStartOffset(editor.Context, i));
 
-                    editor.GetInputState().ChangeSelection(startLocation, endLocation);
+                    editor.GetSelectionManager().ChangeSelection(startLocation, endLocation);
                 }
                 else
                 {
@@ -667,12 +667,12 @@ namespace MouseSelection
 
                     endLocation = editor.Context.OffsetToLocation(GetWordEndOffset(editor.Context, i));
 
-                    editor.GetInputState().ChangeSelection(startLocation, endLocation);
+                    editor.GetSelectionManager().ChangeSelection(startLocation, endLocation);
                 }
             }
             else
             {
-                editor.GetInputState().ChangeSelection(caretLocation, editor.GetCaret().GetCurrentLocation());
+                editor.GetSelectionManager().ChangeSelection(caretLocation, editor.GetCaret().GetCurrentLocation());
             }
 
             editor.MoveCursorRight();
@@ -688,7 +688,7 @@ namespace MouseSelection
 
             // Runs even when the point is outside the text region, so such a double click leaves
             // nothing selected.
-            editor.GetInputState().ClearSelection();
+            editor.GetSelectionManager().ClearSelection();
 
             if(editor.GetEditorView().GetTextRegion().Contains(p.X, p.Y))
             {
@@ -724,20 +724,20 @@ namespace MouseSelection
 
                     editor.GetCaret().SetPosition(fDoubleClickEndWord);
 
-                    editor.GetInputState().ChangeSelection(fDoubleClickStartWord, fDoubleClickEndWord);
+                    editor.GetSelectionManager().ChangeSelection(fDoubleClickStartWord, fDoubleClickEndWord);
                 }
 
 
                 // The first selection is set to exactly the stored bounds, and the selection
                 // location to their start.
-                if(editor.GetInputState().GetSelections().Count > 0)
+                if(editor.GetSelectionManager().GetSelections().Count > 0)
                 {
-                    ISelection firstSelection = editor.GetInputState().GetSelections()[0];
+                    ISelection firstSelection = editor.GetSelectionManager().GetSelections()[0];
 
                     firstSelection.StartPosition = fDoubleClickStartWord;
                     firstSelection.EndPosition = fDoubleClickEndWord;
 
-                    editor.GetInputState().SetSelectionLocation(fDoubleClickStartWord);
+                    editor.GetSelectionManager().SetSelectionLocation(fDoubleClickStartWord);
                 }
 
                 editor.MoveCursorRight();

@@ -160,7 +160,7 @@ namespace ExpertEditor
                 int to = Math.Min(offset + length, marker.Offset + marker.Length) - offset;
                 g.FillRectangle(PenBrushCache.GetBrush(marker.GetBackColor()), X(line, from), rect.Y, Math.Max(charWidth, X(line, to) - X(line, from)), lineHeight);
             }
-            foreach (ISelection selection in editor.GetInputState().GetSelections())
+            foreach (ISelection selection in editor.GetSelectionManager().GetSelections())
             {
                 if (selection.StartPosition.Y > line || selection.EndPosition.Y < line)
                     continue;
@@ -216,7 +216,7 @@ namespace ExpertEditor
         /// <summary>Selected text is drawn in the highlight text colour, marked text in its marker's.</summary>
         private Color TextColor(int offset, Color color)
         {
-            if (editor.GetInputState().IsOffsetSelected(offset))
+            if (editor.GetSelectionManager().IsOffsetSelected(offset))
                 return SystemColors.HighlightText;
             foreach (TextMarker marker in Document.GetTextMarkers().GetMarkersForOffset(offset))
                 if (marker.GetMarkerType() == TextMarkerType.SolidBlock && marker.GetText() == null)

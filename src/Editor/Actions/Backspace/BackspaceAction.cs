@@ -23,7 +23,7 @@ namespace Editor.Actions.Backspace
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            if (controller.GetInputState().HasSelection())
+            if (controller.GetSelectionManager().HasSelection())
             {
                 DeleteActionBase.DeleteSelection(controller);
                 return;

@@ -27,7 +27,7 @@ namespace Editor.Actions.Delete
         /// </summary>
         internal static void DeleteSelection(ExpertEditorControl controller)
         {
-            if (controller.GetInputState().IsSelectionReadOnly())
+            if (controller.GetSelectionManager().IsSelectionReadOnly())
             {
                 return;
             }
@@ -35,20 +35,20 @@ namespace Editor.Actions.Delete
             controller.BeginBatchUpdate();
             // A selection ending exactly one line below the caret line marks the last key as a
             // delete.
-            if (controller.GetInputState().GetSelectionRange().Line - controller.GetCaret().GetLine() == 1)
+            if (controller.GetSelectionManager().GetSelectionRange().Line - controller.GetCaret().GetLine() == 1)
             {
                 controller.GetExpertView().IsLastKeyDel = true;
             }
 
-            controller.GetCaret().SetPosition(controller.GetInputState().GetSelections()[0].StartPosition);
-            controller.GetInputState().RemoveSelectedRange();
+            controller.GetCaret().SetPosition(controller.GetSelectionManager().GetSelections()[0].StartPosition);
+            controller.GetSelectionManager().RemoveSelectedRange();
             controller.FocusEditor();
             controller.EndBatchUpdate();
         }
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            if (controller.GetInputState().HasSelection())
+            if (controller.GetSelectionManager().HasSelection())
             {
                 DeleteSelection(controller);
                 return;

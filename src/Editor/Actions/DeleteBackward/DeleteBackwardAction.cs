@@ -24,7 +24,7 @@ namespace Editor.Actions.DeleteBackward
         /// </summary>
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            if (controller.GetInputState().HasSelection())
+            if (controller.GetSelectionManager().HasSelection())
             {
                 DeleteActionBase.DeleteSelection(controller);
                 return;

@@ -19,7 +19,7 @@ namespace Editor.Actions.DeleteForward
 
         public override void HandleKeyPress(ExpertEditorControl controller)
         {
-            if (controller.GetInputState().HasSelection())
+            if (controller.GetSelectionManager().HasSelection())
             {
                 DeleteSelection(controller);
                 return;

@@ -29,7 +29,7 @@ namespace Editor.Handlers.SelectionAnchor
             // Scroll lock is cleared on every key press, whatever the base command did.
             editor.SetIsScrollLocked(false);
             // If the base command did not move the caret, both ends are the same location.
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
+            editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -44,7 +44,7 @@ namespace Editor.Handlers.SelectionRange
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
+            editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -59,7 +59,7 @@ namespace Editor.Handlers.WordAnchor
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
+            editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -74,7 +74,7 @@ namespace Editor.Handlers.WordRange
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
+            editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -89,7 +89,7 @@ namespace Editor.Handlers.WordTracker
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
+            editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -104,7 +104,7 @@ namespace Editor.Handlers.WordGuard
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
             editor.SetIsScrollLocked(false);
-            editor.GetInputState().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
+            editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
 }
@@ -127,11 +127,11 @@ namespace Editor.Handlers.LineExtender
             WordLocation endLocation = new WordLocation(0, 0);
             WordLocation startLocation = editor.Context.OffsetToLocation(editor.Context.GetTextLength());
 
-            if (editor.GetInputState().HasSelection())
+            if (editor.GetSelectionManager().HasSelection())
             {
                 // Only the first selection range is compared. If it already spans exactly these
                 // two locations, nothing further is changed.
-                if (editor.GetInputState().GetSelections()[0].StartPosition == endLocation && editor.GetInputState().GetSelections()[0].EndPosition == startLocation)
+                if (editor.GetSelectionManager().GetSelections()[0].StartPosition == endLocation && editor.GetSelectionManager().GetSelections()[0].EndPosition == startLocation)
                 {
                     return;
                 }
@@ -139,8 +139,8 @@ namespace Editor.Handlers.LineExtender
             }
 
             // The row is taken from the far end, so the selected line is the last one covered.
-            editor.GetCaret().SetPosition(editor.GetInputState().GetRowPos(startLocation.Y));
-            editor.GetInputState().SetSelection(endLocation, startLocation);
+            editor.GetCaret().SetPosition(editor.GetSelectionManager().GetRowPos(startLocation.Y));
+            editor.GetSelectionManager().SetSelection(endLocation, startLocation);
             editor.MoveCursorRight();
         }
     }
@@ -153,7 +153,7 @@ namespace Editor.Handlers.SelectionClear
     {
         public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            editor.GetInputState().ClearSelection();
+            editor.GetSelectionManager().ClearSelection();
         }
     }
 
