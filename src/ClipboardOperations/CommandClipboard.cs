@@ -386,7 +386,7 @@ namespace ClipboardOperations
 
                 // Scroll updates are suspended while lines are inserted one by one, and resumed
                 // after the loop.
-                editorX.GetVerticalScrollBar().SetSuppressEvents(true);
+                editorX.GetScrollPanel().SetSuppressEvents(true);
 
                 ICommand[] commands = new Command[TaskViewer.buffer.Length];
 
@@ -487,7 +487,7 @@ namespace ClipboardOperations
                         }
                     }
                 }
-                editorX.GetVerticalScrollBar().SetSuppressEvents(false);
+                editorX.GetScrollPanel().SetSuppressEvents(false);
 
                 /// The pasted command images should also be added to the command list
                 editorX.GetExpertView().PasteCommandImagesInTask();

@@ -224,7 +224,7 @@ namespace ExpertEditor
                         {
                             // The scroll bar stays locked while several lines are written, and is
                             // released after the loop.
-                            GetVerticalScrollBar().SetSuppressEvents(true);
+                            GetScrollPanel().SetSuppressEvents(true);
                             for (int i = 0; i < commands.Length; i++)
                             {
                                 // The first command replaces the caret line. Each later one adds a
@@ -248,7 +248,7 @@ namespace ExpertEditor
                                     OverwriteText(commands[i].FullInputText);
                                 }
                             }
-                            GetVerticalScrollBar().SetSuppressEvents(false);
+                            GetScrollPanel().SetSuppressEvents(false);
                         }
                         Context.GetUndoStack().EndGroup();
                         // IsEditingCommand is true only while the lines are being rewritten.

@@ -394,7 +394,7 @@ namespace ExpertEditor
             string line = string.Empty;
             int startLoc = 0;
             // Returns an empty string for empty text or a caret at offset 0.
-            if (GetVerticalScrollBar().Document.GetText().Length > 0 && GetCaret().GetPosition() > 0)
+            if (GetScrollPanel().Document.GetText().Length > 0 && GetCaret().GetPosition() > 0)
             {
                 // Scans back from the character before the caret to the last newline. Index 0 is
                 // never tested, so with no newline the text starts at offset 0. For example, with
@@ -402,7 +402,7 @@ namespace ExpertEditor
                 // the newline.
                 for (int i = GetCaret().GetPosition() - 1; i > 0; i--)
                 {
-                    if (GetVerticalScrollBar().Document.GetText()[i] == '\n')
+                    if (GetScrollPanel().Document.GetText()[i] == '\n')
                     {
                         startLoc = i;
                         break;
@@ -411,7 +411,7 @@ namespace ExpertEditor
 
                 for (int i = startLoc; i < GetCaret().GetPosition(); i++)
                 {
-                    line += GetVerticalScrollBar().Document.GetText()[i];
+                    line += GetScrollPanel().Document.GetText()[i];
                 }
             }
 

@@ -495,7 +495,7 @@ namespace ExpertEditor
 		private void OnCursorMoved(object sender, System.EventArgs e)
 		{
 			// Cursor moves caused by scrolling with suppressed events are ignored.
-			if(this.GetVerticalScrollBar().GetSuppressEvents())
+			if(this.GetScrollPanel().GetSuppressEvents())
 				return;
 
 			// marginWidth holds the line the caret was last on (set at the end of this method).

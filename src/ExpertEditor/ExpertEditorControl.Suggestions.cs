@@ -68,7 +68,7 @@ namespace ExpertEditor
             string txtValue = "";
             // On an empty document txtValue stays "", so parsing and prefix checks run against an
             // empty line.
-            if (GetVerticalScrollBar().Document.GetText().Length > 0)
+            if (GetScrollPanel().Document.GetText().Length > 0)
             {
                 txtValue = TEXTRTB();       //Gives Current Line
             }
@@ -514,7 +514,7 @@ namespace ExpertEditor
         private void RefreshValueSuggestions()
         {
             string txtValue = "";
-            if (GetVerticalScrollBar().Document.GetText().Length > 0)
+            if (GetScrollPanel().Document.GetText().Length > 0)
             {
                 txtValue = TEXTRTB();       //Gives Current Line
             }

@@ -115,7 +115,7 @@ namespace ExpertEditor {
 		public TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl GetExpertView() {
 			return expertView;
 		}
-		public ExpertViewPanels.ExpertViewScrollPanel GetVerticalScrollBar() {
+		public ExpertViewPanels.ExpertViewScrollPanel GetScrollPanel() {
 			return inputBox;
 		}
 		public ExpertTooltip GetSelectionManager() {

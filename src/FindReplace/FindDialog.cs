@@ -126,7 +126,7 @@ namespace FindReplace
 							// A match never spans lines, so the selection ends on the same line.
 							// For example, "foo" found at column 4 selects columns 4 to 7.
 							this.GetDocument().GetSelectionManager().SetSelection(this.lastMatch, new TELLAVEL.EditorX.Controller.WordLocation((this.lastMatch.Column + this.findTextBox.Text.Length), line));
-							this.GetDocument().GetVerticalScrollBar().ScrollRowIntoView(line);
+							this.GetDocument().GetScrollPanel().ScrollRowIntoView(line);
 							found = true;
 							break;
 						}

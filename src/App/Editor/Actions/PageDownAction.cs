@@ -8,7 +8,7 @@ namespace App.Editor.Actions
         {
             editor.SetIsScrollLocked(false);
             // Clamped because ScrollBar.Value throws when set above Maximum.
-            editor.GetVerticalScrollBar().GetVerticalScroll().Value = Math.Min(editor.GetVerticalScrollBar().GetVerticalScroll().Maximum, editor.GetScrollPosition().Y + editor.GetEditorView().GetLineHeight());
+            editor.GetScrollPanel().GetVerticalScroll().Value = Math.Min(editor.GetScrollPanel().GetVerticalScroll().Maximum, editor.GetScrollPosition().Y + editor.GetEditorView().GetLineHeight());
         }
     }
 }

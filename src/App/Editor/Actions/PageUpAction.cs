@@ -8,7 +8,7 @@ namespace App.Editor.Actions
         {
             editor.SetIsScrollLocked(false);
             // Clamped because ScrollBar.Value throws when set below Minimum.
-            editor.GetVerticalScrollBar().GetVerticalScroll().Value = Math.Max(editor.GetVerticalScrollBar().GetVerticalScroll().Minimum, editor.GetScrollPosition().Y - editor.GetEditorView().GetLineHeight());
+            editor.GetScrollPanel().GetVerticalScroll().Value = Math.Max(editor.GetScrollPanel().GetVerticalScroll().Minimum, editor.GetScrollPosition().Y - editor.GetEditorView().GetLineHeight());
         }
     }
 }
