@@ -11,14 +11,14 @@ namespace UndoOperations
     {
         private TextBuffer textArea;
         private int offset;
-        private string oldValue;
-        private string newValue;
+        private string insertedText;
+        private string removedText;
 
         /// <summary>
-        /// The argument order is newValue before oldValue. Offset may equal the buffer length,
+        /// The removed text comes before the inserted text. Offset may equal the buffer length,
         /// which allows a change at the very end.
         /// </summary>
-        public TextChangeUndo(TextBuffer textArea, int offset, string newValue, string oldValue)
+        public TextChangeUndo(TextBuffer textArea, int offset, string removedText, string insertedText)
         {
             if (textArea == null)
             {
@@ -30,8 +30,8 @@ namespace UndoOperations
             }
             this.textArea = textArea;
             this.offset = offset;
-            this.oldValue = oldValue;
-            this.newValue = newValue;
+            this.insertedText = insertedText;
+            this.removedText = removedText;
         }
 
         /// <summary>
@@ -41,14 +41,14 @@ namespace UndoOperations
         public void Redo()
         {
             this.textArea.GetUndoStack().Enabled = false;
-            this.textArea.Replace(this.offset, this.newValue.Length, this.oldValue);
+            this.textArea.Replace(this.offset, this.removedText.Length, this.insertedText);
             this.textArea.GetUndoStack().Enabled = true;
         }
 
         public void Undo()
         {
             this.textArea.GetUndoStack().Enabled = false;
-            this.textArea.Replace(this.offset, this.oldValue.Length, this.newValue);
+            this.textArea.Replace(this.offset, this.insertedText.Length, this.removedText);
             this.textArea.GetUndoStack().Enabled = true;
         }
 
