@@ -298,8 +298,8 @@ namespace ClipboardOperations
             {
                 line = editorX.Context.GetLineByPosition(editorX.GetCaret().GetPosition());
                 section = editorX.Context.GetLine(line);
-                editorX.Context.GetText(section.GetOffset(), section.SpanEnd);
-                editorX.GetSelectionManager().SetSelection(editorX.Context.OffsetToLocation(section.GetOffset()), editorX.Context.OffsetToLocation(section.GetOffset() + section.SpanEnd));
+                editorX.Context.GetText(section.GetOffset(), section.TotalLength);
+                editorX.GetSelectionManager().SetSelection(editorX.Context.OffsetToLocation(section.GetOffset()), editorX.Context.OffsetToLocation(section.GetOffset() + section.TotalLength));
                 if (editorX.GetSelectionManager().GetSelections().Count == 0)
                     return;
 

@@ -29,7 +29,7 @@ namespace TA.EditorX.Controller.Tests
             Assert.Equal(3, document.GetLineCount());
             Assert.Equal(new[] { 0, 3, 7 }, new[] { 0, 1, 2 }.Select(i => document.GetLine(i).GetOffset()));
             Assert.Equal(new[] { 2, 2, 2 }, new[] { 0, 1, 2 }.Select(i => document.GetLine(i).GetLength()));
-            Assert.Equal(4, document.GetLine(1).SpanEnd);
+            Assert.Equal(4, document.GetLine(1).TotalLength);
 
             document.Delete(1, 4);
             Assert.Equal("a\r\ncd", document.GetText());

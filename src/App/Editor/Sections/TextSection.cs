@@ -5,15 +5,15 @@ using TELLAVEL.EditorX.Controller.ExpertView.DOM;
 namespace App.Editor.Sections
 {
     /// <summary>
-    /// Holds one span of text with bounds spanStart to spanEnd, its styled runs and its anchors.
-    /// Anchor offsets are relative to the section and are kept in step as text is inserted,
-    /// removed, merged or split.
+    /// Holds one line of text: its length with and without its delimiter, its styled runs and its
+    /// anchors. Anchor offsets are relative to the section and are kept in step as text is
+    /// inserted, removed, merged or split.
     /// </summary>
     internal sealed class TextSection : ISection
     {
         internal SectionState state;
-        private int spanEnd;
-        private int spanStart;
+        private int totalLength;
+        private int delimiterLength;
         private List<TextSpan> spans;
         private ImmutableStack format;
         private bool modified;
@@ -66,7 +66,7 @@ namespace App.Editor.Sections
 
         public int GetOffset() => state.GetOffset();
 
-        public int GetLength() => spanEnd - spanStart;
+        public int GetLength() => totalLength - delimiterLength;
 
         int ISection.Offset
         {
@@ -80,16 +80,16 @@ namespace App.Editor.Sections
             set => throw new System.NotSupportedException();
         }
 
-        public int SpanEnd
+        public int TotalLength
         {
-            get => spanEnd;
-            internal set => spanEnd = value;
+            get => totalLength;
+            internal set => totalLength = value;
         }
 
-        public int SpanStart
+        public int DelimiterLength
         {
-            get => spanStart;
-            internal set => spanStart = value;
+            get => delimiterLength;
+            internal set => delimiterLength = value;
         }
 
         public List<TextSpan> Spans
@@ -142,11 +142,11 @@ namespace App.Editor.Sections
         {
             if (IsEmpty)
             {
-                return "{-Invalid- length: " + GetLength() + " startOffset: " + spanStart + " endOffset: " + SpanEnd + "}";
+                return "{-Invalid- length: " + GetLength() + " startOffset: " + delimiterLength + " endOffset: " + TotalLength + "}";
             }
             else
             {
-                return "{Type: " + GetStateStart() + " offset: " + GetOffset() + " length: " + GetLength() + " startOffset: " + spanStart + " endOffset: " + SpanEnd + "}";
+                return "{Type: " + GetStateStart() + " offset: " + GetOffset() + " length: " + GetLength() + " startOffset: " + delimiterLength + " endOffset: " + TotalLength + "}";
             }
         }
 

@@ -26,7 +26,7 @@ namespace Editor.Actions.DeleteLine
                 return;
             }
 
-            controller.Context.Delete(curLine.GetOffset(), curLine.SpanEnd);
+            controller.Context.Delete(curLine.GetOffset(), curLine.TotalLength);
             // The caret moves to where the line began, and lines from lineIndex on are refreshed
             // because the following lines shift up.
             controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(curLine.GetOffset()));

@@ -7,8 +7,8 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// <summary>
     /// The lines of a document, in order. Every line knows its number and start offset (its
     /// SectionState); an edit renumbers the lines from the first one it touched. A line's length
-    /// (TextSection.SpanEnd) includes its delimiter ("\n" or "\r\n", TextSection.SpanStart); the
-    /// last line has none. There is always at least one line.
+    /// (TextSection.TotalLength) includes its delimiter ("\n" or "\r\n",
+    /// TextSection.DelimiterLength); the last line has none. There is always at least one line.
     /// </summary>
     internal class LineManager
     {
@@ -112,7 +112,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             if (first == last)
             {
                 line.OnTextRemoved(ref change, column, length);
-                line.SpanEnd -= length;
+                line.TotalLength -= length;
             }
             else
             {
@@ -120,7 +120,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
                 // what is left of the last line joins the first one.
                 var lastLine = lines[last];
                 int endColumn = offset + length - lastLine.GetOffset();
-                line.OnTextRemoved(ref change, column, line.SpanEnd - column);
+                line.OnTextRemoved(ref change, column, line.TotalLength - column);
                 for (int i = first + 1; i < last; i++)
                 {
                     lines[i].Detach(ref change);
@@ -128,7 +128,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 
                 lastLine.OnTextRemoved(ref change, 0, endColumn);
                 line.MergeFrom(lastLine, column);
-                line.SpanEnd = column + lastLine.SpanEnd - endColumn;
+                line.TotalLength = column + lastLine.TotalLength - endColumn;
                 lastLine.Detach(ref change);
                 lines.RemoveRange(first + 1, last - first);
             }
@@ -173,7 +173,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             var line = lines[index];
             int column = offset - line.GetOffset();
             line.OnTextInserted(column, text.Length);
-            line.SpanEnd += text.Length;
+            line.TotalLength += text.Length;
             int added = 0;
             int consumed = 0;
             for (int k = text.IndexOf('\n'); k >= 0; k = text.IndexOf('\n', k + 1))
@@ -181,12 +181,12 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
                 // The line is cut after the "\n"; its old delimiter goes to the new line.
                 int end = column + k + 1 - consumed;
                 var next = new TextSection();
-                next.SpanEnd = line.SpanEnd - end;
-                next.SpanStart = line.SpanStart;
-                line.SpanEnd = end;
-                line.SpanStart = 0;
+                next.TotalLength = line.TotalLength - end;
+                next.DelimiterLength = line.DelimiterLength;
+                line.TotalLength = end;
+                line.DelimiterLength = 0;
                 line.SplitTo(next);
-                line.SpanStart = 1;
+                line.DelimiterLength = 1;
                 lines.Insert(index + added + 1, next);
                 consumed += end;
                 line = next;
@@ -211,24 +211,24 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// </summary>
         private void SetDelimiter(TextSection line)
         {
-            int end = line.GetOffset() + line.SpanEnd;
+            int end = line.GetOffset() + line.TotalLength;
             if (line.GetStateStart() == lines.Count - 1)
             {
-                line.SpanStart = 0;
+                line.DelimiterLength = 0;
             }
             else
             {
-                line.SpanStart = line.SpanEnd >= 2 && document.GetCharAt(end - 2) == '\r' ? 2 : 1;
+                line.DelimiterLength = line.TotalLength >= 2 && document.GetCharAt(end - 2) == '\r' ? 2 : 1;
             }
         }
 
         private void Renumber(int from)
         {
-            int offset = from == 0 ? 0 : lines[from - 1].GetOffset() + lines[from - 1].SpanEnd;
+            int offset = from == 0 ? 0 : lines[from - 1].GetOffset() + lines[from - 1].TotalLength;
             for (int i = from; i < lines.Count; i++)
             {
                 lines[i].state = new SectionState(i, offset);
-                offset += lines[i].SpanEnd;
+                offset += lines[i].TotalLength;
             }
         }
     }
