@@ -137,12 +137,12 @@ namespace ExpertViewPanels
             if (txtLines.IsLastKeyDel)
             {
                 // The bound check guards reading the command after the changed line.
-                if (e.GetSection().GetStateStart() + 1 < txtLines.Task.Commands.Count)
+                if (e.GetSection().GetLineNumber() + 1 < txtLines.Task.Commands.Count)
                 {
-                    _previousDeletedCommand = (Command)txtLines.Task.Commands[e.GetSection().GetStateStart() + 1];
+                    _previousDeletedCommand = (Command)txtLines.Task.Commands[e.GetSection().GetLineNumber() + 1];
                 }
             }
-            CommitCommand(e.GetSection().GetStateStart());
+            CommitCommand(e.GetSection().GetLineNumber());
             GetGrid().RequestUpdate();
         }
         private void linesView_LineChange(object sender, LineCountChangedEventArgs e)

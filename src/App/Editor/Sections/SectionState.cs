@@ -9,13 +9,13 @@ namespace App.Editor.Sections
         public static readonly SectionState Empty = default(SectionState);
 
         private readonly bool valid;
-        private readonly int start;
+        private readonly int lineNumber;
         private readonly int offset;
 
-        public SectionState(int start, int offset)
+        public SectionState(int lineNumber, int offset)
         {
             valid = true;
-            this.start = start;
+            this.lineNumber = lineNumber;
             this.offset = offset;
         }
 
@@ -24,7 +24,7 @@ namespace App.Editor.Sections
         /// <summary>
         /// The line number.
         /// </summary>
-        public int GetStart() => start;
+        public int GetLineNumber() => lineNumber;
 
         public int GetOffset() => offset;
     }

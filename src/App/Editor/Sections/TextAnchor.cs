@@ -39,7 +39,7 @@ namespace App.Editor.Sections
         /// </summary>
         public WordLocation GetLocation()
         {
-            return section == null ? WordLocation.Empty : new WordLocation(offset, section.GetStateStart());
+            return section == null ? WordLocation.Empty : new WordLocation(offset, section.GetLineNumber());
         }
 
         internal void Delete(ref EditChange change)

@@ -62,7 +62,7 @@ namespace App.Editor.Sections
 
         public bool IsEmpty => !state.IsValid();
 
-        public int GetStateStart() => state.GetStart();
+        public int GetLineNumber() => state.GetLineNumber();
 
         public int GetOffset() => state.GetOffset();
 
@@ -146,7 +146,7 @@ namespace App.Editor.Sections
             }
             else
             {
-                return "{Type: " + GetStateStart() + " offset: " + GetOffset() + " length: " + GetLength() + " startOffset: " + delimiterLength + " endOffset: " + TotalLength + "}";
+                return "{Type: " + GetLineNumber() + " offset: " + GetOffset() + " length: " + GetLength() + " startOffset: " + delimiterLength + " endOffset: " + TotalLength + "}";
             }
         }
 

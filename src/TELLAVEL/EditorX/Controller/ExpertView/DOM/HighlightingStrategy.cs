@@ -88,9 +88,9 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         {
             var all = document.GetLineSections();
             var done = new HashSet<TextSection>();
-            foreach (var first in lines.OrderBy(l => l.GetStateStart()))
+            foreach (var first in lines.OrderBy(l => l.GetLineNumber()))
             {
-                for (int n = first.GetStateStart(); n < all.Count && done.Add(all[n]); n++)
+                for (int n = first.GetLineNumber(); n < all.Count && done.Add(all[n]); n++)
                 {
                     var line = all[n];
                     var stack = n > 0 && all[n - 1].Format != null ? all[n - 1].Format.CloneStack() : new ImmutableStack();

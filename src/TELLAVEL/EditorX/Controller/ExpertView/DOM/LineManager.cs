@@ -212,7 +212,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         private void SetDelimiter(TextSection line)
         {
             int end = line.GetOffset() + line.TotalLength;
-            if (line.GetStateStart() == lines.Count - 1)
+            if (line.GetLineNumber() == lines.Count - 1)
             {
                 line.DelimiterLength = 0;
             }

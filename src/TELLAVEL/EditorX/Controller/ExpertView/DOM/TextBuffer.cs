@@ -211,7 +211,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         public WordLocation OffsetToLocation(int offset)
         {
             var line = GetChunkForOffset(offset);
-            return new WordLocation(offset - line.GetOffset(), line.GetStateStart());
+            return new WordLocation(offset - line.GetOffset(), line.GetLineNumber());
         }
 
         /// <summary>
