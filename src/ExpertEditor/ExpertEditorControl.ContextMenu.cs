@@ -421,7 +421,7 @@ namespace ExpertEditor
 		{
 			// The x coordinate is fixed at 7 and only y follows the caret, so the menu opens at
 			// the left edge of the caret's line.
-			this.ShowMenuInRegion(this.GetScrollRegion(),
+			this.ShowMenuInRegion(this.GetBreakPointMargin(),
 						   new System.Drawing.Point(7, this.GetCaret().GetCaretPoint().Y),
 						   MouseButtons.Left);
 			
@@ -429,7 +429,7 @@ namespace ExpertEditor
 
 		public void ShowMenuAtPointer(Object sender, EventArgs e)
 		{
-			this.ShowMenuInRegion(this.GetOverlayRegion(),
+			this.ShowMenuInRegion(this.GetSnapPointMargin(),
 						   new System.Drawing.Point(7, this.GetCaret().GetCaretPoint().Y),
 						   MouseButtons.Left);
 		}

@@ -130,13 +130,13 @@ namespace ExpertEditor {
 		public DocumentView GetDocumentView() {
 			return documentView;
 		}
-		public App.RowMargin.RowHighlightMargin GetCaretState() {
+		public App.RowMargin.RowHighlightMargin GetRowMargin() {
 			return caretState;
 		}
-		public EditorControl GetScrollRegion() {
+		public EditorControl GetBreakPointMargin() {
 			return breakPointMargin;
 		}
-		public EditorControl GetOverlayRegion() {
+		public EditorControl GetSnapPointMargin() {
 			return overlayRegion;
 		}
 		public System.Windows.Forms.ContextMenu GetContextMenu() {
