@@ -15,7 +15,7 @@ namespace App.Editor.Sections
         private int totalLength;
         private int delimiterLength;
         private List<TextSpan> spans;
-        private ImmutableStack format;
+        private ImmutableStack openSpans;
         private bool modified;
         private bool detached;
         private AnchorList<TextAnchor> anchors;
@@ -121,10 +121,10 @@ namespace App.Editor.Sections
             return new TextStyles.TextStyle(System.Drawing.Color.Black, false, false);
         }
 
-        public ImmutableStack Format
+        public ImmutableStack OpenSpans
         {
-            get => format;
-            set => format = value;
+            get => openSpans;
+            set => openSpans = value;
         }
 
         public string GetText()

@@ -10,7 +10,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
     /// <summary>
     /// The highlighting of a document: cuts every line into spaces, tabs and words and gives each
     /// word its style. A span (text from an open to a close character) may go on over several
-    /// lines; the spans still open at the end of a line are kept in the line's Format and carried
+    /// lines; the spans still open at the end of a line are kept in the line's OpenSpans and carried
     /// into the next line. Made without a definition it colours nothing: every word gets the
     /// default style.
     /// </summary>
@@ -93,10 +93,10 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
                 for (int n = first.GetLineNumber(); n < all.Count && done.Add(all[n]); n++)
                 {
                     var line = all[n];
-                    var stack = n > 0 && all[n - 1].Format != null ? all[n - 1].Format.CloneStack() : new ImmutableStack();
+                    var stack = n > 0 && all[n - 1].OpenSpans != null ? all[n - 1].OpenSpans.CloneStack() : new ImmutableStack();
                     line.Spans = MarkLine(document, line, stack);
-                    bool same = line.Format != null && line.Format.SequenceEqual(stack);
-                    line.Format = stack;
+                    bool same = line.OpenSpans != null && line.OpenSpans.SequenceEqual(stack);
+                    line.OpenSpans = stack;
                     if (same)
                     {
                         break;
