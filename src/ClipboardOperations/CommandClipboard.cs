@@ -316,7 +316,7 @@ namespace ClipboardOperations
                     editorX.GetCaret().SetPosition(editorX.Context.OffsetToLocation(section.GetOffset()));
                     editorX.GetSelectionManager().RemoveSelectedRange();
                     // Tells the view that everything from the deleted line to the end has shifted.
-                    editorX.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line)));
+                    editorX.Context.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line)));
                     editorX.EndBatchUpdate();
                     break;
                 }

@@ -41,13 +41,13 @@ namespace Editor.Actions.Backspace
                 int start = previous.GetOffset() + previous.GetLength();
                 controller.Context.Delete(start, position - start);
                 controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(start));
-                controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line - 1)));
+                controller.Context.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, line - 1)));
             }
             else
             {
                 controller.Context.Delete(position - 1, 1);
                 controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(position - 1));
-                controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.SingleLine, new WordLocation(0, line)));
+                controller.Context.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.SingleLine, new WordLocation(0, line)));
             }
             controller.MoveCursorRight();
             controller.EndBatchUpdate();

@@ -76,7 +76,7 @@ namespace Editor.Actions.Delete
                         var nextLine = controller.Context.GetLine(index + 1);
                         controller.GetExpertView().IsLastKeyDel = true;
                         controller.Context.Delete(controller.GetCaret().GetPosition(), nextLine.GetOffset() - controller.GetCaret().GetPosition());
-                        controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, index)));
+                        controller.Context.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, index)));
                     }
                 }
                 else

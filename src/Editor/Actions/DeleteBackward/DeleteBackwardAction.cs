@@ -72,7 +72,7 @@ namespace Editor.Actions.DeleteBackward
             controller.MoveCursorRight();
             controller.EndBatchUpdate();
             // Raised after EndBatchUpdate, from the caret's current line to the end.
-            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetCaret().GetPosition()))));
+            controller.Context.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetCaret().GetPosition()))));
             controller.Context.CommitUpdate();
         }
     }

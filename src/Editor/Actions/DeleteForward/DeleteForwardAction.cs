@@ -45,7 +45,7 @@ namespace Editor.Actions.DeleteForward
             }
 
             controller.EndBatchUpdate();
-            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetCaret().GetPosition()))));
+            controller.Context.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, controller.Context.GetLineByPosition(controller.GetCaret().GetPosition()))));
             controller.Context.CommitUpdate();
         }
     }

@@ -30,7 +30,7 @@ namespace Editor.Actions.DeleteLine
             // The caret moves to where the line began, and lines from lineIndex on are refreshed
             // because the following lines shift up.
             controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(curLine.GetOffset()));
-            controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, lineIndex)));
+            controller.Context.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, lineIndex)));
             controller.Context.CommitUpdate();
         }
     }

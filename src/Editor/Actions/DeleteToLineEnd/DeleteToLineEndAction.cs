@@ -27,7 +27,7 @@ namespace Editor.Actions.DeleteToLineEnd
             {
                 controller.Context.Delete(controller.GetCaret().GetPosition(), delCount);
                 // Only this line is refreshed because no line break is removed.
-                controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.SingleLine, new WordLocation(0, lineIndex)));
+                controller.Context.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.SingleLine, new WordLocation(0, lineIndex)));
                 controller.Context.CommitUpdate();
             }
         }

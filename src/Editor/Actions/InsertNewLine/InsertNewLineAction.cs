@@ -44,7 +44,7 @@ namespace Editor.Actions.InsertNewLine
                 controller.Context.GetPendingUpdates().Clear();
                 // The refresh starts one line above the caret, at the line that was split, because
                 // every later line has shifted.
-                controller.Context.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, curLine - 1)));
+                controller.Context.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.PositionToEnd, new WordLocation(0, curLine - 1)));
             }
             finally
             {

@@ -258,7 +258,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// <summary>
         /// Queues an update of the view; CommitUpdate announces the queue.
         /// </summary>
-        public void RaiseForceRefresh(ExpertAreaUpdate update) => pendingUpdates.Add(update);
+        public void QueueUpdate(ExpertAreaUpdate update) => pendingUpdates.Add(update);
 
         public void CommitUpdate() => UpdateCommitted?.Invoke(this, EventArgs.Empty);
 

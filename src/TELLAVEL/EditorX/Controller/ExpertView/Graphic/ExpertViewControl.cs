@@ -564,7 +564,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             {
                 BeginUpdate();
                 this.expertAreaDocument.GetUndoStack().Undo();
-                this.expertAreaDocument.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.WholeExpertArea));
+                this.expertAreaDocument.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.WholeExpertArea));
                 EndUpdate();
             }
         }
@@ -583,7 +583,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             {
                 BeginUpdate();
                 this.expertAreaDocument.GetUndoStack().Redo();
-                this.expertAreaDocument.RaiseForceRefresh(new ExpertAreaUpdate(ExpertAreaUpdateType.WholeExpertArea));
+                this.expertAreaDocument.QueueUpdate(new ExpertAreaUpdate(ExpertAreaUpdateType.WholeExpertArea));
                 EndUpdate();
             }
         }
