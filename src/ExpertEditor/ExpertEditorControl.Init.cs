@@ -60,9 +60,9 @@ namespace ExpertEditor
         /// breakpoint, snap point and row margins, the context menu and the mouse handling, and
         /// joins them to the document's events.
         /// </summary>
-        public ExpertEditorControl(ExpertViewScrollPanel inputBox, ExpertViewControl expertView)
+        public ExpertEditorControl(ExpertViewScrollPanel scrollPanel, ExpertViewControl expertView)
         {
-            this.inputBox = inputBox;
+            this.scrollPanel = scrollPanel;
             this.expertView = expertView;
             SetStyle(ControlStyles.DoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint
                 | ControlStyles.Opaque | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
@@ -75,19 +75,19 @@ namespace ExpertEditor
             EditorContext = new ExpertTextParser.ExpertContext("", "", new Dictionary<string, string>(), ExpertTextParser.CursorPositions.Group);
 
             cursor = new EditorCursor(this);
-            inputState = new ExpertTooltip(this);
+            selectionManager = new ExpertTooltip(this);
             documentView = new DocumentView();
             editorView = new EditorView(this);
-            selection = new CommandClipboard(this);
+            clipboard = new CommandClipboard(this);
 
             breakPointMargin = new EditorControl(this, ModuleLoader.DecryptPayloadString(8986), Color.Red, false);
-            overlayRegion = new EditorControl(this, ModuleLoader.DecryptPayloadString(8904), Color.RoyalBlue, true);
-            caretState = new RowHighlightMargin(this);
+            snapPointMargin = new EditorControl(this, ModuleLoader.DecryptPayloadString(8904), Color.RoyalBlue, true);
+            rowMargin = new RowHighlightMargin(this);
             items.Add(breakPointMargin);
-            items.Add(overlayRegion);
-            items.Add(caretState);
+            items.Add(snapPointMargin);
+            items.Add(rowMargin);
             breakPointMargin.MouseDown += new MarginMouseEventHandler(OnBreakPointMarginClick);
-            overlayRegion.MouseDown += new MarginMouseEventHandler(OnSnapPointMarginClick);
+            snapPointMargin.MouseDown += new MarginMouseEventHandler(OnSnapPointMarginClick);
 
             BuildContextMenu();
             contextMenu.Popup += new EventHandler(ContextMenuPopup);

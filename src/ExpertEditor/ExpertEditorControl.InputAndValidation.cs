@@ -100,8 +100,8 @@ namespace ExpertEditor
                         snipserService.Kind = ModuleLoader.DecryptPayloadString(9078);
                         Context.GetBreakpointManager().AddBreakpoint(snipserService);
                         InvalidateLine(variableToCheck);
-                        using (Graphics g = overlayRegion.GetOwner().CreateGraphics())
-                            overlayRegion.Paint(g, overlayRegion.GetOwner().DisplayRectangle);
+                        using (Graphics g = snapPointMargin.GetOwner().CreateGraphics())
+                            snapPointMargin.Paint(g, snapPointMargin.GetOwner().DisplayRectangle);
                     }
 
                     if ((command.IsDisabled == true))

@@ -92,7 +92,7 @@ namespace ExpertEditor
 			}
 
 			// Scroll bars are updated only when some bounds changed.
-			if (layoutChange) inputBox.UpdateScrollBars();					
+			if (layoutChange) scrollPanel.UpdateScrollBars();					
 			
 			base.OnPaint(a);
 		}
@@ -101,15 +101,15 @@ namespace ExpertEditor
 		#region Public Methods
 		public void FocusEditor()
 		{		
-			inputBox.ScrollToCaret();	
+			scrollPanel.ScrollToCaret();	
 		}//end method public FocusEditor
 
 
 		public void MoveToLine(int line)
 		{
-			inputBox.ScrollRowIntoView(line);	
+			scrollPanel.ScrollRowIntoView(line);	
 			// The row is scrolled into view before focus is given.
-			inputBox.Focus();			
+			scrollPanel.Focus();			
 		}//end method public void MoveToLine
 		
 
@@ -393,11 +393,11 @@ namespace ExpertEditor
 					this.cursor.PositionChanged -= new EventHandler(OnCursorMoved);
 					this.cursor.Dispose();
 				}
-				if (inputState != null) this.inputState.Dispose();
+				if (selectionManager != null) this.selectionManager.Dispose();
 				
 				this.Context.ResetRequested -= new EventHandler(OnEditorReset);
 
-				this.inputBox = null;
+				this.scrollPanel = null;
 				this.expertView = null;
 
 				foreach (var ctrl in items)

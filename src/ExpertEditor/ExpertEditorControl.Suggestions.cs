@@ -41,7 +41,7 @@ namespace ExpertEditor
             // updated to the new content.
             GetCaret().Repaint();
             Invalidate();
-            inputBox.UpdateScrollBars();
+            scrollPanel.UpdateScrollBars();
         }
 
         private void OnEditorReset(object sender, EventArgs e)

@@ -14,18 +14,18 @@ namespace ExpertEditor {
 		private System.Drawing.Point dragStartPoint;
 		private System.Windows.Forms.ToolTip toolTip;
 		private System.Drawing.Point scrollOffset;
-		private ExpertViewPanels.ExpertViewScrollPanel inputBox;
+		private ExpertViewPanels.ExpertViewScrollPanel scrollPanel;
 		private TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl expertView;
 		private System.Collections.Generic.List<CharPairMatching.CharPairMatcher> segments;
-		private ClipboardOperations.CommandClipboard selection;
+		private ClipboardOperations.CommandClipboard clipboard;
 		private bool isScrollLocked;
 		private System.Collections.Generic.List<EditorLine> items;
 		private EditorView editorView;
 		private DocumentView documentView;
-		private App.RowMargin.RowHighlightMargin caretState;
+		private App.RowMargin.RowHighlightMargin rowMargin;
 		private EditorControl breakPointMargin;
-		private EditorControl overlayRegion;
-		private ExpertTooltip inputState;
+		private EditorControl snapPointMargin;
+		private ExpertTooltip selectionManager;
 		private EditorCursor cursor;
 		internal EditorLibrary.ExpertTextParser.ExpertContext EditorContext;
 		private EditorControls.ExpertListBox suggestionList;
@@ -116,10 +116,10 @@ namespace ExpertEditor {
 			return expertView;
 		}
 		public ExpertViewPanels.ExpertViewScrollPanel GetScrollPanel() {
-			return inputBox;
+			return scrollPanel;
 		}
 		public ExpertTooltip GetSelectionManager() {
-			return inputState;
+			return selectionManager;
 		}
 		public EditorCursor GetCaret() {
 			return cursor;
@@ -131,13 +131,13 @@ namespace ExpertEditor {
 			return documentView;
 		}
 		public App.RowMargin.RowHighlightMargin GetRowMargin() {
-			return caretState;
+			return rowMargin;
 		}
 		public EditorControl GetBreakPointMargin() {
 			return breakPointMargin;
 		}
 		public EditorControl GetSnapPointMargin() {
-			return overlayRegion;
+			return snapPointMargin;
 		}
 		public System.Windows.Forms.ContextMenu GetContextMenu() {
 			return contextMenu;
@@ -166,7 +166,7 @@ namespace ExpertEditor {
 			// repeated calls with the same position cost no redraw.
 			if (scrollOffset != val) {
 				scrollOffset = val;
-				inputBox.GetVerticalScroll().Value = scrollOffset.Y;
+				scrollPanel.GetVerticalScroll().Value = scrollOffset.Y;
 				Invalidate();
 			}
 			// This cursor call runs on every call, including when the position did not change.
@@ -175,7 +175,7 @@ namespace ExpertEditor {
 		public bool IsScrollBlocked() {
 			// Returns false before the input state is touched when the scroll panel does not
 			// exist.
-			if (inputBox == null)
+			if (scrollPanel == null)
 				return false;
 			else if (GetSelectionManager().HasSelection())
 				return !GetSelectionManager().IsSelectionReadOnly();
@@ -196,7 +196,7 @@ namespace ExpertEditor {
 			get { return expertView.expertAreaDocument; }
 		}
 		public ClipboardOperations.CommandClipboard GetClipboard() {
-			return selection;
+			return clipboard;
 		}
 		public TextRenderer GetTextRenderer() {
 			return expertView.markerPaint;
