@@ -83,7 +83,7 @@ namespace ExpertViewPanels
         {
             _isDragging = value;
         }
-        public ExpertEditorControl GetGrid()
+        public ExpertEditorControl GetEditor()
         {
             return bufferView;
         }
@@ -125,7 +125,7 @@ namespace ExpertViewPanels
         }
         public ContextMenu GetContextMenu()
         {
-            return GetGrid().GetContextMenu();
+            return GetEditor().GetContextMenu();
         }
         #endregion
         #region control event(s)
@@ -143,7 +143,7 @@ namespace ExpertViewPanels
                 }
             }
             CommitCommand(e.GetSection().GetLineNumber());
-            GetGrid().RequestUpdate();
+            GetEditor().RequestUpdate();
         }
         private void linesView_LineChange(object sender, LineCountChangedEventArgs e)
         {
@@ -153,7 +153,7 @@ namespace ExpertViewPanels
             }
             if (e.GetLines() > 0)
             {
-                if (GetGrid().GetCurrentText().Trim().Length > 0)
+                if (GetEditor().GetCurrentText().Trim().Length > 0)
                 {
                     // When the current line still has text, the new commands go after it.
                     // Otherwise they go at the line itself.
@@ -170,7 +170,7 @@ namespace ExpertViewPanels
                     }
                 }
             }
-            else if (GetGrid().GetCurrentText().Trim().Length > 0 || ExpertTextParser.GetSpanText(Document, e.GetFirstLineIndex() + 1) == "")
+            else if (GetEditor().GetCurrentText().Trim().Length > 0 || ExpertTextParser.GetSpanText(Document, e.GetFirstLineIndex() + 1) == "")
             {
                 for (int i = 0; i < -e.GetLines(); i++)
                 {
@@ -199,7 +199,7 @@ namespace ExpertViewPanels
                     }
                 }
             }
-            GetGrid().RequestUpdate();
+            GetEditor().RequestUpdate();
         }
         /// <summary>
         /// Adds a blank command so that rowIndex lines up with its line, then commits that line's
@@ -208,27 +208,27 @@ namespace ExpertViewPanels
         /// </summary>
         internal void InsertCommand(int rowIndex)
         {
-            if (GetGrid().GetExpertView().Task.Commands == null)
+            if (GetEditor().GetExpertView().Task.Commands == null)
             {
-                GetGrid().GetExpertView().Task.Commands = new Automation.Core.TaskModel.CommandCollection(GetGrid().GetExpertView().Task);
+                GetEditor().GetExpertView().Task.Commands = new Automation.Core.TaskModel.CommandCollection(GetEditor().GetExpertView().Task);
             }
-            if (GetGrid().GetExpertView().Task.Commands.Count == 0)
+            if (GetEditor().GetExpertView().Task.Commands.Count == 0)
             {
-                for (int i = 0; i < GetGrid().Context.GetLineCount(); i++)
+                for (int i = 0; i < GetEditor().Context.GetLineCount(); i++)
                 {
-                    ICommand command1 = new Command(GetGrid().GetExpertView().Task, "", "");
-                    GetGrid().GetExpertView().Task.Commands.Add(command1);
+                    ICommand command1 = new Command(GetEditor().GetExpertView().Task, "", "");
+                    GetEditor().GetExpertView().Task.Commands.Add(command1);
                 }
             }
-            else if (rowIndex >= GetGrid().GetExpertView().Task.Commands.Count)
+            else if (rowIndex >= GetEditor().GetExpertView().Task.Commands.Count)
             {
-                ICommand command2 = new Command(GetGrid().GetExpertView().Task, "", "");
-                GetGrid().GetExpertView().Task.Commands.Add(command2);
+                ICommand command2 = new Command(GetEditor().GetExpertView().Task, "", "");
+                GetEditor().GetExpertView().Task.Commands.Add(command2);
             }
             else
             {
-                ICommand command3 = new Command(GetGrid().GetExpertView().Task, "", "");
-                GetGrid().GetExpertView().Task.Commands.Insert(rowIndex, command3);
+                ICommand command3 = new Command(GetEditor().GetExpertView().Task, "", "");
+                GetEditor().GetExpertView().Task.Commands.Insert(rowIndex, command3);
             }
             // This goes through linesView_Location, so nothing is committed while suppress events
             // is set.
@@ -240,15 +240,15 @@ namespace ExpertViewPanels
         /// </summary>
         internal void RemoveCommand(int rowIndex)
         {
-            if (rowIndex >= GetGrid().GetExpertView().Task.Commands.Count)
+            if (rowIndex >= GetEditor().GetExpertView().Task.Commands.Count)
             {
                 return;
             }
-            if ((GetGrid().GetExpertView().Task.Commands[rowIndex].Group == Automation.Core.TaskModel.CommandModel.IfCondition.groupOfCommand) || (GetGrid().GetExpertView().Task.Commands[rowIndex].Group == Automation.Core.TaskModel.CommandModel.LoopCondition.groupOfCommand))
+            if ((GetEditor().GetExpertView().Task.Commands[rowIndex].Group == Automation.Core.TaskModel.CommandModel.IfCondition.groupOfCommand) || (GetEditor().GetExpertView().Task.Commands[rowIndex].Group == Automation.Core.TaskModel.CommandModel.LoopCondition.groupOfCommand))
             {
-                GetGrid().RequestAction(TaskActions.ErrorHandling);
+                GetEditor().RequestAction(TaskActions.ErrorHandling);
             }
-            GetGrid().GetExpertView().Task.Commands.RemoveAt(rowIndex);
+            GetEditor().GetExpertView().Task.Commands.RemoveAt(rowIndex);
             // Only when both Del and Shift+Del flags are set is the saved command written into the
             // slot before rowIndex. Both flags are cleared after every removal, so the restore
             // happens at most once.
@@ -271,14 +271,14 @@ namespace ExpertViewPanels
             {
                 // Against an empty command list, the first commit fills a command for every line.
                 // Each nested InsertCommand commits its own line in turn.
-                if (index == 0 && GetGrid().GetExpertView().Task.Commands.Count == 0)
+                if (index == 0 && GetEditor().GetExpertView().Task.Commands.Count == 0)
                 {
-                    for (int i = 0; i < GetGrid().Context.GetLineCount(); i++)
+                    for (int i = 0; i < GetEditor().Context.GetLineCount(); i++)
                     {
                         InsertCommand(i);
                     }
                 }
-                if (index < GetGrid().GetExpertView().Task.Commands.Count)
+                if (index < GetEditor().GetExpertView().Task.Commands.Count)
                 {
                     // Builds a fresh command from the line text. The branches below decide whether
                     // the existing object stays, is replaced, or is restored from the last Del.
@@ -290,7 +290,7 @@ namespace ExpertViewPanels
                         commadDescriptor = (Command)txtLines.Task.Commands[index];
                         if (commadDescriptor.Group == "Blocks" && commadDescriptor.Name == "Go To")
                         {
-                            GetGrid().RequestAction(TaskActions.ErrorHandling);
+                            GetEditor().RequestAction(TaskActions.ErrorHandling);
                         }
                     }
                     else if (bufferView.IsEditingCommand)
@@ -298,7 +298,7 @@ namespace ExpertViewPanels
                         commadDescriptor = (Command)txtLines.Task.Commands[index];
                         if (commadDescriptor.Group == "Blocks" && commadDescriptor.Name == "Label")
                         {
-                            GetGrid().RequestAction(TaskActions.ErrorHandling);
+                            GetEditor().RequestAction(TaskActions.ErrorHandling);
                         }
                         bufferView.IsEditingCommand = false;
                     }
@@ -347,7 +347,7 @@ namespace ExpertViewPanels
                         txtLines.Task.Commands[index] = commadDescriptor;
                         if (_temp)
                         {
-                            GetGrid().RequestAction(TaskActions.ErrorHandling);
+                            GetEditor().RequestAction(TaskActions.ErrorHandling);
                         }
                     }
                 }

@@ -190,7 +190,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 return;
             }
-            ExpertView.ActiveExpertAreaControl.GetGrid().FocusEditor();
+            ExpertView.ActiveExpertAreaControl.GetEditor().FocusEditor();
         }
 
         private void OnMenuButtonClick(object sender, EventArgs e)
@@ -225,7 +225,7 @@ namespace TELLAVEL.EditorX.Controller
             }
             else if (ExpertView.Visible)
             {
-                ExpertView.ActiveExpertAreaControl.GetGrid().OnEditCommandClick(null, null);
+                ExpertView.ActiveExpertAreaControl.GetEditor().OnEditCommandClick(null, null);
             }
         }
 
@@ -437,7 +437,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 if (IsExpert)
                 {
-                    ExpertView.ActiveExpertAreaControl.GetGrid().BringMyCommandButton();
+                    ExpertView.ActiveExpertAreaControl.GetEditor().BringMyCommandButton();
                 }
                 else
                 {
@@ -460,7 +460,7 @@ namespace TELLAVEL.EditorX.Controller
                     {
                         // The expert view is refilled using the normal view's debug flag, so both
                         // views follow one debug setting.
-                        this.ExpertView.ActiveExpertAreaControl.GetGrid().RefreshDebugMarkers(NormalView.IsDebugEnabled);
+                        this.ExpertView.ActiveExpertAreaControl.GetEditor().RefreshDebugMarkers(NormalView.IsDebugEnabled);
                     }
                 }
             }
@@ -741,7 +741,7 @@ namespace TELLAVEL.EditorX.Controller
 
                     if (ExpertView != null)
                     {
-                        ExpertView.ActiveExpertAreaControl.GetGrid().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x3a9, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x375, 0x397, 0x36d, 0x335, 0x349, 0x339, 0x35b, 0x375, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = true;
+                        ExpertView.ActiveExpertAreaControl.GetEditor().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x3a9, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x375, 0x397, 0x36d, 0x335, 0x349, 0x339, 0x35b, 0x375, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = true;
                     }
                     return ExpertView.EnableUndo;
                 }
@@ -753,7 +753,7 @@ namespace TELLAVEL.EditorX.Controller
                     ToolButton1.ButtonEnabled = false;
                     if (ExpertView != null)
                     {
-                        ExpertView.ActiveExpertAreaControl.GetGrid().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x379, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x375, 0x33b, 0x34d, 0x33f, 0x337, 0x31f, 0x375, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
+                        ExpertView.ActiveExpertAreaControl.GetEditor().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x379, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x375, 0x33b, 0x34d, 0x33f, 0x337, 0x31f, 0x375, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
                     }
                 }
             }
@@ -775,7 +775,7 @@ namespace TELLAVEL.EditorX.Controller
                     ToolButton7.Enabled = true;
                     ToolButton7.ButtonEnabled = true;
 
-                    ExpertView.ActiveExpertAreaControl.GetGrid().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x387, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x393, 0x33d, 0x341, 0x33f, 0x2f7, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
+                    ExpertView.ActiveExpertAreaControl.GetEditor().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x387, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x393, 0x33d, 0x341, 0x33f, 0x2f7, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
 
                     return ExpertView.EnableRedo;
                 }
@@ -786,7 +786,7 @@ namespace TELLAVEL.EditorX.Controller
 
 					if(ExpertView != null)
 					{
-                    ExpertView.ActiveExpertAreaControl.GetGrid().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x373, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x393, 0x33d, 0x341, 0x33f, 0x2f7, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
+                    ExpertView.ActiveExpertAreaControl.GetEditor().GetContextMenu().MenuItems[Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x373, 0x351, 0x37d, 0x343, 0x349, 0x34f, 0x32d, 0x393, 0x33d, 0x341, 0x33f, 0x2f7, 0x333, 0x341, 0x36d, 0x311, 0x329 }))].Enabled = false;
 					}
                 }
             }

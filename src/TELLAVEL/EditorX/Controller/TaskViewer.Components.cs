@@ -219,7 +219,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 command.HasBreakPoint = !command.HasBreakPoint;
             }
-            this.ExpertView.ActiveExpertAreaControl.GetGrid().RefreshDebugMarkers(true);
+            this.ExpertView.ActiveExpertAreaControl.GetEditor().RefreshDebugMarkers(true);
         }
 
         /// <summary>

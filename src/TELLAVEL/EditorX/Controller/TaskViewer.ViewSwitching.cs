@@ -89,25 +89,25 @@ namespace TELLAVEL.EditorX.Controller
                     ExpertView.OnTaskUpdate -= new ExpertView.Graphic.ExpertViewControl.TaskUpdate(NotifyTaskAction);
                     ExpertView.OnTaskUpdate += new ExpertView.Graphic.ExpertViewControl.TaskUpdate(NotifyTaskAction);
 
-                    ExpertView.ActiveExpertAreaControl.GetGrid().ZoomChanged -= new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
-                    ExpertView.ActiveExpertAreaControl.GetGrid().ViewResized -= new ExpertEditorControl.RefreshHandler(HandleEnableDebugging);
-                    ExpertView.ActiveExpertAreaControl.GetGrid().FocusChanged -= new ExpertEditorControl.FocusChangedHandler(HandleSnapImageToggle);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ZoomChanged -= new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ViewResized -= new ExpertEditorControl.RefreshHandler(HandleEnableDebugging);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().FocusChanged -= new ExpertEditorControl.FocusChangedHandler(HandleSnapImageToggle);
 
                     // Safe removal of acocunting for multiple events 
-                    ExpertView.ActiveExpertAreaControl.GetGrid().ContentChanged -= new ExpertEditorControl.ContentChangedHandler(HandleCommandCopied);
-                    ExpertView.ActiveExpertAreaControl.GetGrid().ContentChanged += new ExpertEditorControl.ContentChangedHandler(HandleCommandCopied);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ContentChanged -= new ExpertEditorControl.ContentChangedHandler(HandleCommandCopied);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ContentChanged += new ExpertEditorControl.ContentChangedHandler(HandleCommandCopied);
 
-                    ExpertView.ActiveExpertAreaControl.GetGrid().ScrollChanged -= new ExpertEditorControl.ScrollChangedHandler(NotifyTaskAction);
-                    ExpertView.ActiveExpertAreaControl.GetGrid().ScrollChanged += new ExpertEditorControl.ScrollChangedHandler(NotifyTaskAction);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ScrollChanged -= new ExpertEditorControl.ScrollChangedHandler(NotifyTaskAction);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ScrollChanged += new ExpertEditorControl.ScrollChangedHandler(NotifyTaskAction);
 
 
                     // These three were detached above, so re-adding them here keeps a single
                     // subscription each.
-                    ExpertView.ActiveExpertAreaControl.GetGrid().ZoomChanged += new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
-                    ExpertView.ActiveExpertAreaControl.GetGrid().ViewResized += new ExpertEditorControl.RefreshHandler(HandleEnableDebugging);
-                    ExpertView.ActiveExpertAreaControl.GetGrid().FocusChanged += new ExpertEditorControl.FocusChangedHandler(HandleSnapImageToggle);
-                    ExpertView.ActiveExpertAreaControl.GetGrid().CaretMoved -= new ExpertEditorControl.CaretMovedHandler(MarkBreakAddedUnsaved);
-                    ExpertView.ActiveExpertAreaControl.GetGrid().CaretMoved += new ExpertEditorControl.CaretMovedHandler(MarkBreakAddedUnsaved);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ZoomChanged += new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ViewResized += new ExpertEditorControl.RefreshHandler(HandleEnableDebugging);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().FocusChanged += new ExpertEditorControl.FocusChangedHandler(HandleSnapImageToggle);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().CaretMoved -= new ExpertEditorControl.CaretMovedHandler(MarkBreakAddedUnsaved);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().CaretMoved += new ExpertEditorControl.CaretMovedHandler(MarkBreakAddedUnsaved);
                 }
                 catch { }
             }
@@ -121,10 +121,10 @@ namespace TELLAVEL.EditorX.Controller
                 {
                     // Clears the text, debug markers and breakpoints together so no markers or
                     // breakpoints stay behind for text that is gone.
-                    this.ExpertView.ActiveExpertAreaControl.GetGrid().ResetText();
-                    ExpertView.ActiveExpertAreaControl.GetGrid().Text = "";
-                    ExpertView.ActiveExpertAreaControl.GetGrid().Context.GetBreakpointManager().GetBreakpoints().Clear();
-                    ExpertView.ActiveExpertAreaControl.GetGrid().RefreshDebugMarkers(this.IsDebugEnabled);
+                    this.ExpertView.ActiveExpertAreaControl.GetEditor().ResetText();
+                    ExpertView.ActiveExpertAreaControl.GetEditor().Text = "";
+                    ExpertView.ActiveExpertAreaControl.GetEditor().Context.GetBreakpointManager().GetBreakpoints().Clear();
+                    ExpertView.ActiveExpertAreaControl.GetEditor().RefreshDebugMarkers(this.IsDebugEnabled);
                     ExpertView.Refresh();
                     // Refreshes the error list so errors from the cleared text no longer show.
                     ExpertView.outputWindow.RefreshErrors();
@@ -182,7 +182,7 @@ namespace TELLAVEL.EditorX.Controller
                 formLoading.Dispose();
                 // Focus is set after the loading form is closed, so closing that form does not
                 // take focus away from the editor.
-                this.ExpertView.ActiveExpertAreaControl.GetGrid().Focus();
+                this.ExpertView.ActiveExpertAreaControl.GetEditor().Focus();
             }
             catch (Exception ex)
             {

@@ -232,7 +232,7 @@ namespace TELLAVEL.EditorX.Controller
                 this.ExpertView.IsDebugMarkerVisible = this.IsDebugEnabled;
                 this.ExpertView.IsSnapBarVisible = this.IsDebugEnabled;
 
-                this.ExpertView.ActiveExpertAreaControl.GetGrid().RefreshDebugMarkers(this.IsDebugEnabled);
+                this.ExpertView.ActiveExpertAreaControl.GetEditor().RefreshDebugMarkers(this.IsDebugEnabled);
                 this.ExpertView.PaintDisableCommands();
                 RegisterEVEvents();
                 RestorePanelPosition();

@@ -44,7 +44,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             expertAreaControl1 = new ExpertViewScrollPanel(this);
             expertAreaControl1.Dock = DockStyle.Fill;
             activeExpertAreaControl = expertAreaControl1;
-            expertAreaControl1.GetGrid().GotFocus += new EventHandler(expertAreaControl1_GotFocus);
+            expertAreaControl1.GetEditor().GotFocus += new EventHandler(expertAreaControl1_GotFocus);
             expertAreaPanel.Controls.Add(expertAreaControl1);
             InitializeExpertAreaControl(expertAreaControl1);
 

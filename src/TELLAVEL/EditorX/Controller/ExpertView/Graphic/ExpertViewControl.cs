@@ -82,7 +82,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             {
                 // Column and Row come from the active pane, which can be the second pane of a
                 // split.
-                return activeExpertAreaControl.GetGrid().GetCaret().GetColumn();
+                return activeExpertAreaControl.GetEditor().GetCaret().GetColumn();
             }
         }
 
@@ -114,7 +114,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         {
             get
             {
-                return activeExpertAreaControl.GetGrid().GetCaret().GetLine();
+                return activeExpertAreaControl.GetEditor().GetCaret().GetLine();
             }
         }
 
@@ -182,7 +182,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         /// </summary>
         public void InsertString(string line)
         {
-            expertAreaControl1.GetGrid().InsertText(line);
+            expertAreaControl1.GetEditor().InsertText(line);
         }
 
         public void ClearTask()
@@ -302,7 +302,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         private void MovedCaretToRowPos(int rowNumber)
         {
             expertAreaControl1.GetCaret().SetPosition(new WordLocation(0, rowNumber));
-            expertAreaControl1.GetGrid().Focus();
+            expertAreaControl1.GetEditor().Focus();
         }
         /// <summary>
         /// status of the expert area control
@@ -325,7 +325,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 
         internal virtual void InitializeExpertAreaControl(ExpertViewScrollPanel newControl)
         {
-            newControl.GetGrid().GetCaret().PositionChanged += new EventHandler(Caret_PositionChanged);
+            newControl.GetEditor().GetCaret().PositionChanged += new EventHandler(Caret_PositionChanged);
         }
 
         public void OpenTask()
@@ -364,7 +364,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 
                         }
                     }
-                    expertAreaControl1.GetGrid().InsertLines(commandList.ToArray());
+                    expertAreaControl1.GetEditor().InsertLines(commandList.ToArray());
 
                     // Every document line is marked as modified and detached. Any exception for a
                     // line is swallowed and the loop moves on to the next one.
@@ -496,7 +496,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 this.expertAreaControl2.Dock = System.Windows.Forms.DockStyle.Bottom;
                 this.expertAreaControl2.Height = this.Height / 2;
                 // Focusing the second pane's grid makes it the active pane.
-                this.expertAreaControl2.GetGrid().GotFocus += new EventHandler(expertAreaControl2_GotFocus);
+                this.expertAreaControl2.GetEditor().GotFocus += new EventHandler(expertAreaControl2_GotFocus);
                 this.expertAreaSplitter = new Splitter();
                 this.expertAreaSplitter.BorderStyle = BorderStyle.FixedSingle;
                 this.expertAreaSplitter.Height = 8;
@@ -656,32 +656,32 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 switch (eargs.GetUpdateType())
                 {
                     case ExpertAreaUpdateType.PositionToEnd:
-                        this.expertAreaControl1.GetGrid().InvalidateFromLine(eargs.GetLocation().Y);
+                        this.expertAreaControl1.GetEditor().InvalidateFromLine(eargs.GetLocation().Y);
                         if (expertAreaControl2 != null)
-                            this.expertAreaControl2.GetGrid().InvalidateFromLine(eargs.GetLocation().Y);
+                            this.expertAreaControl2.GetEditor().InvalidateFromLine(eargs.GetLocation().Y);
                         break;
                     case ExpertAreaUpdateType.SingleLine:
                     case ExpertAreaUpdateType.PositionToLineEnd:
-                        this.expertAreaControl1.GetGrid().InvalidateLine(eargs.GetLocation().Y);
+                        this.expertAreaControl1.GetEditor().InvalidateLine(eargs.GetLocation().Y);
                         if (expertAreaControl2 != null)
-                            this.expertAreaControl2.GetGrid().InvalidateLine(eargs.GetLocation().Y);
+                            this.expertAreaControl2.GetEditor().InvalidateLine(eargs.GetLocation().Y);
                         break;
                     case ExpertAreaUpdateType.SinglePosition:
-                        this.expertAreaControl1.GetGrid().InvalidateLines(eargs.GetLocation().Y, eargs.GetLocation().X, eargs.GetLocation().X);
+                        this.expertAreaControl1.GetEditor().InvalidateLines(eargs.GetLocation().Y, eargs.GetLocation().X, eargs.GetLocation().X);
                         if (expertAreaControl2 != null)
-                            this.expertAreaControl2.GetGrid().InvalidateLines(eargs.GetLocation().Y, eargs.GetLocation().X, eargs.GetLocation().X);
+                            this.expertAreaControl2.GetEditor().InvalidateLines(eargs.GetLocation().Y, eargs.GetLocation().X, eargs.GetLocation().X);
                         break;
                     case ExpertAreaUpdateType.LinesBetween:
                         // For LinesBetween, X and Y hold the first and last line of the range, not
                         // a column and a row.
-                        this.expertAreaControl1.GetGrid().InvalidateRange(eargs.GetLocation().X, eargs.GetLocation().Y);
+                        this.expertAreaControl1.GetEditor().InvalidateRange(eargs.GetLocation().X, eargs.GetLocation().Y);
                         if (expertAreaControl2 != null)
-                            this.expertAreaControl2.GetGrid().InvalidateRange(eargs.GetLocation().X, eargs.GetLocation().Y);
+                            this.expertAreaControl2.GetEditor().InvalidateRange(eargs.GetLocation().X, eargs.GetLocation().Y);
                         break;
                     case ExpertAreaUpdateType.WholeExpertArea:
-                        this.expertAreaControl1.GetGrid().Invalidate();
+                        this.expertAreaControl1.GetEditor().Invalidate();
                         if (expertAreaControl2 != null)
-                            this.expertAreaControl2.GetGrid().Invalidate();
+                            this.expertAreaControl2.GetEditor().Invalidate();
                         break;
                 }
             }
@@ -709,7 +709,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             float[] tabStops = new float[100];
             for (int i = 0; i < tabStops.Length; ++i)
             {
-                tabStops[i] = TabIndent * this.expertAreaControl1.GetGrid().GetEditorView().GetCharWidth();
+                tabStops[i] = TabIndent * this.expertAreaControl1.GetEditor().GetEditorView().GetCharWidth();
             }
             printerFormat.SetTabStops(0.0f, tabStops);
         }
@@ -745,10 +745,10 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 switch (word.Type)
                 {
                     case TextWordType.Space:
-                        MeasureWordInLine(ref x, ref y, maxX, expertAreaControl1.GetGrid().GetEditorView().GetSpaceWidth(), lineHeight);
+                        MeasureWordInLine(ref x, ref y, maxX, expertAreaControl1.GetEditor().GetEditorView().GetSpaceWidth(), lineHeight);
                         break;
                     case TextWordType.Tab:
-                        MeasureWordInLine(ref x, ref y, maxX, TabIndent * expertAreaControl1.GetGrid().GetEditorView().GetCharWidth(), lineHeight);
+                        MeasureWordInLine(ref x, ref y, maxX, TabIndent * expertAreaControl1.GetEditor().GetEditorView().GetCharWidth(), lineHeight);
                         break;
                     case TextWordType.Word:
                         // The layout height of 100 lines keeps MeasureString from clipping the
@@ -777,10 +777,10 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 switch (word.Type)
                 {
                     case TextWordType.Space:
-                        MeasureWordInLine(ref x, ref yCord, marginRect.Width, expertAreaControl1.GetGrid().GetEditorView().GetSpaceWidth(), lineHeight);
+                        MeasureWordInLine(ref x, ref yCord, marginRect.Width, expertAreaControl1.GetEditor().GetEditorView().GetSpaceWidth(), lineHeight);
                         break;
                     case TextWordType.Tab:
-                        MeasureWordInLine(ref x, ref yCord, marginRect.Width, TabIndent * expertAreaControl1.GetGrid().GetEditorView().GetCharWidth(), lineHeight);
+                        MeasureWordInLine(ref x, ref yCord, marginRect.Width, TabIndent * expertAreaControl1.GetEditor().GetEditorView().GetCharWidth(), lineHeight);
                         break;
                     case TextWordType.Word:
                         g.DrawString(word.GetText(), word.GetFont(fontProvider), PenBrushCache.GetBrush(word.GetColor()), x + marginRect.Left, yCord);
@@ -873,7 +873,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         {
             try
             {
-                return expertAreaControl1.GetGrid().ValidateAllCommands();
+                return expertAreaControl1.GetEditor().ValidateAllCommands();
             }
             catch (Exception ex)
             {
@@ -884,7 +884,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
 
         public void AutoIndenting()
         {
-            this.expertAreaControl1.GetGrid().AutoIndentLines();
+            this.expertAreaControl1.GetEditor().AutoIndentLines();
         }
         #region [LocalClipboardServices] Copy, Paste in Expert Area.
 
@@ -953,13 +953,13 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             if (this.expertAreaControl1.GetSelection().GetSelectedText().Length > 0)
             {
                 // Copy Allowed
-                this.expertAreaControl1.GetGrid().GetClipboard().EditCopy(null, null);
+                this.expertAreaControl1.GetEditor().GetClipboard().EditCopy(null, null);
             }
         }
 
         public void Paste()
         {
-            this.expertAreaControl1.GetGrid().GetClipboard().OnPasteCommand(null, null);
+            this.expertAreaControl1.GetEditor().GetClipboard().OnPasteCommand(null, null);
         }
         #endregion
 
@@ -1071,19 +1071,19 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
                 if (Task.Commands.Count == 0)
                 {
                     Task.Commands.Add(icmd);
-                    ActiveExpertAreaControl.GetGrid().InsertText(icmd.FullInputText);
+                    ActiveExpertAreaControl.GetEditor().InsertText(icmd.FullInputText);
                 }
                 else
                 {
                     Task.Commands.Insert(index + 1, icmd);
-                    ActiveExpertAreaControl.GetCaret().SetPosition(new WordLocation(ActiveExpertAreaControl.GetGrid().Context.GetLineSections()[index].GetLength(), index));
-                    ActiveExpertAreaControl.GetGrid().InsertText("\n");
-                    ActiveExpertAreaControl.GetGrid().InsertText(icmd.FullInputText);
+                    ActiveExpertAreaControl.GetCaret().SetPosition(new WordLocation(ActiveExpertAreaControl.GetEditor().Context.GetLineSections()[index].GetLength(), index));
+                    ActiveExpertAreaControl.GetEditor().InsertText("\n");
+                    ActiveExpertAreaControl.GetEditor().InsertText(icmd.FullInputText);
                 }
                 // The caret ends at the start of line index + 1.
                 ActiveExpertAreaControl.GetCaret().SetPosition(new WordLocation(0, index + 1));
-                ActiveExpertAreaControl.GetGrid().FocusEditor();
-                ActiveExpertAreaControl.GetGrid().Focus();
+                ActiveExpertAreaControl.GetEditor().FocusEditor();
+                ActiveExpertAreaControl.GetEditor().Focus();
                 return true;
             }
             catch
