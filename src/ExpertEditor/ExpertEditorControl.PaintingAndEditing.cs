@@ -416,7 +416,7 @@ namespace ExpertEditor
 	
 		public void MoveCursorDown()
 		{
-			GetCaret().SetPosition(editorView.FindPreviousWindow(GetCaret().GetLine(),GetCaret().GetPixelColumn()+ (this.GetScrollPosition().X)));
+			GetCaret().SetPosition(editorView.GetLocationAtX(GetCaret().GetLine(),GetCaret().GetPixelColumn()+ (this.GetScrollPosition().X)));
 		}//end method public void MoveCursorDown()
 
 		public void ResetAndRefresh()

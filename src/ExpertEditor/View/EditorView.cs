@@ -93,7 +93,7 @@ namespace ExpertEditor
         }
 
         /// <summary>The location on a line nearest to an x that includes the horizontal scroll.</summary>
-        public WordLocation FindPreviousWindow(int line, int x)
+        public WordLocation GetLocationAtX(int line, int x)
         {
             line = Math.Max(0, Math.Min(Document.GetLineCount() - 1, line));
             TextSection section = Document.GetLine(line);
@@ -117,7 +117,7 @@ namespace ExpertEditor
         {
             int row = Math.Max(0, (y + editor.GetScrollPosition().Y) / lineHeight);
             int line = Math.Min(Document.GetLineCount() - 1, Document.GetLineAt(row));
-            return FindPreviousWindow(line, x + editor.GetScrollPosition().X);
+            return GetLocationAtX(line, x + editor.GetScrollPosition().X);
         }
 
         public void Paint(Graphics g, Rectangle clip)
