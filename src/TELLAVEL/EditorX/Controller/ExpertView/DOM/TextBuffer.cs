@@ -14,7 +14,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 {
     /// <summary>
     /// The text document of the expert view: the characters (DocumentModelService), their lines
-    /// (ModelService), the text markers (MarkerService), the breakpoints (ControllerService), the
+    /// (ModelService), the text markers (MarkerService), the breakpoints (BreakpointService), the
     /// undo history and the queue of pending view updates. Offsets count characters from the
     /// start of the text; a WordLocation is a column and line.
     /// </summary>
@@ -32,7 +32,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
             FormattingService = new FormattingStrategy();
             ModelService = new LineManager(this, null);
             MarkerService = new MarkerCollection(this);
-            ControllerService = new BreakpointManager(this, ModelService);
+            BreakpointService = new BreakpointManager(this, ModelService);
         }
 
         public IDataBufferLogic DocumentModelService { get; set; }
@@ -41,7 +41,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 
         public MarkerCollection MarkerService { get; set; }
 
-        public BreakpointManager ControllerService { get; set; }
+        public BreakpointManager BreakpointService { get; set; }
 
         /// <summary>
         /// What the editing does besides the text itself: finding the bracket that matches another.
@@ -99,7 +99,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
 
         public MarkerCollection GetTextMarkers() => MarkerService;
 
-        public BreakpointManager GetBreakpointManager() => ControllerService;
+        public BreakpointManager GetBreakpointManager() => BreakpointService;
 
         /// <summary>
         /// The highlighting of the lines; null (the default) leaves them uncut.

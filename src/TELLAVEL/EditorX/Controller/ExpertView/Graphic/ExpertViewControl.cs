@@ -294,7 +294,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             view.FormattingService = new FormattingStrategy();
             view.ModelService = new LineManager(view, null);
             view.MarkerService = new MarkerCollection(view);
-            view.ControllerService = new BreakpointManager(view, view.ModelService);
+            view.BreakpointService = new BreakpointManager(view, view.ModelService);
 
             return view;
         }
