@@ -71,7 +71,7 @@ namespace App.RowMargin
             }
             if ((clipRectangle.Width <= 0) || (clipRectangle.Height <= 0))
                 return;
-            TextStyle style = myParent.Context.GetStyleTable().GetStyle(ModuleLoader.DecryptPayloadString(123936));
+            TextStyle style = myParent.Context.GetHighlightingStrategy().GetStyle(ModuleLoader.DecryptPayloadString(123936));
             int num = 0;
             // Row count covers the area plus the partly scrolled remainder, plus one for a row cut
             // off at the bottom. Example: height 100, remainder 5, font height 16 gives 105 / 16 =
@@ -172,9 +172,9 @@ namespace App.RowMargin
         {
             if (ModuleLoader.ValidatePayload(1348))
                 return;
-            TextStyle style = myParent.Context.GetStyleTable().GetStyle(ModuleLoader.DecryptPayloadString(123962));
-            TextStyle element = myParent.Context.GetStyleTable().GetStyle(ModuleLoader.DecryptPayloadString(123986));
-            TextStyle element2 = myParent.Context.GetStyleTable().GetStyle(ModuleLoader.DecryptPayloadString(124006));
+            TextStyle style = myParent.Context.GetHighlightingStrategy().GetStyle(ModuleLoader.DecryptPayloadString(123962));
+            TextStyle element = myParent.Context.GetHighlightingStrategy().GetStyle(ModuleLoader.DecryptPayloadString(123986));
+            TextStyle element2 = myParent.Context.GetHighlightingStrategy().GetStyle(ModuleLoader.DecryptPayloadString(124006));
             Rectangle rectangle = new Rectangle((int) rect.X, (int) rect.Y, (int) rect.Width, (int) rect.Height);
             g.FillRectangle(PenBrushCache.GetBrush(style.BackColor), rectangle);
             g.DrawRectangle(PenBrushCache.GetPen(hot ? element2.ForeColor : element.ForeColor), rectangle);

@@ -104,7 +104,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// <summary>
         /// The highlighting of the lines; null (the default) leaves them uncut.
         /// </summary>
-        public HighlightingStrategy GetStyleTable() => ModelService.Highlighting;
+        public HighlightingStrategy GetHighlightingStrategy() => ModelService.Highlighting;
 
         public void SetHighlightingStrategy(HighlightingStrategy strategy) => ModelService.Highlighting = strategy;
 
