@@ -158,7 +158,7 @@ namespace ClipboardOperations
 
             // The RTF form is skipped when the last copy type is "Converter". In that case only
             // the plain-text form is placed.
-            if (editorX.Context.GetHighlightingStrategy().GetCopyType() != "Converter")
+            if (editorX.Context.GetHighlightingStrategy().GetName() != "Converter")
             {
                 data.SetData(DataFormats.Rtf, RtfConverter.ToRtf(editorX));
             }

@@ -69,7 +69,7 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.DOM
         /// <summary>
         /// The name of the syntax definition.
         /// </summary>
-        public string GetCopyType() => name;
+        public string GetName() => name;
 
         /// <summary>
         /// The named style of the environment (margins, markers, ...); the default style for a
