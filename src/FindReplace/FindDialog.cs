@@ -58,13 +58,13 @@ namespace FindReplace
 			{
 				this.findNextButton.ButtonEnabled = false;
 				this.replaceAllButton.ButtonEnabled = false;
-				this.replaceButton.ButtonEnabled = false;
+				this.highlightAllButton.ButtonEnabled = false;
 			}
 			else
 			{
 				this.findNextButton.ButtonEnabled = true;
 				this.replaceAllButton.ButtonEnabled = true;
-				this.replaceButton.ButtonEnabled = true;
+				this.highlightAllButton.ButtonEnabled = true;
 			}
 			// Changing the search text restarts searching from the top of the document.
 			this.searchStart = new TELLAVEL.EditorX.Controller.WordLocation(0, 0);
@@ -256,7 +256,7 @@ namespace FindReplace
 			else
 			{
 				string line = "";
-				int start = 0;
+				int replacements = 0;
 				if ((this.GetDocument() != null))
 				{
 					this.GetDocument().GetSelectionManager().ClearSelection();
@@ -299,7 +299,7 @@ namespace FindReplace
 							this.GetDocument().GetSelectionManager().SetSelection(this.lastMatch, new TELLAVEL.EditorX.Controller.WordLocation((this.lastMatch.Column + this.findTextBox.Text.Length), idx));
 							this.GetDocument().OverwriteText(this.replaceTextBox.Text);
 							// The number of replacements made, shown in the final message.
-							start = (start + 1);
+							replacements = (replacements + 1);
 							found = true;
 							// The line is searched on after the replacement, so every occurrence on it
 							// is replaced.
@@ -322,7 +322,7 @@ namespace FindReplace
 						return;
 					}
 				}
-				System.Windows.Forms.MessageBox.Show(string.Format(ModuleLoader.DecryptPayloadString(614), start), Automation.Common.Routines.GetProductTitle(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
+				System.Windows.Forms.MessageBox.Show(string.Format(ModuleLoader.DecryptPayloadString(614), replacements), Automation.Common.Routines.GetProductTitle(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
 			}
 		}
 
@@ -349,7 +349,7 @@ namespace FindReplace
 				this.replaceLabel = new TA.CustomControls.AALabel();
 				this.findTextBox = new TA.CustomControls.AATextBox();
 				this.replaceTextBox = new TA.CustomControls.AATextBox();
-				this.replaceButton = new TA.CustomControls.AACommandButton();
+				this.highlightAllButton = new TA.CustomControls.AACommandButton();
 				this.closeButton = new TA.CustomControls.AACommandButton();
 				this.panel.SuspendLayout();
 				this.SuspendLayout();
@@ -357,7 +357,7 @@ namespace FindReplace
 				// panel
 				// 
 				this.panel.BackColor = System.Drawing.Color.FromArgb(210, 210, 190);
-				this.panel.Controls.Add(this.replaceButton);
+				this.panel.Controls.Add(this.highlightAllButton);
 				this.panel.Controls.Add(this.replaceTextBox);
 				this.panel.Controls.Add(this.findTextBox);
 				this.panel.Controls.Add(this.replaceLabel);
@@ -496,25 +496,25 @@ namespace FindReplace
 				this.replaceTextBox.TabIndex = 1;
 				this.replaceTextBox.ToolTip = "";
 				// 
-				// replaceButton
+				// highlightAllButton
 				// 
-				this.replaceButton.BackColor = System.Drawing.Color.FromArgb(238, 238, 230);
-				this.replaceButton.ButtonBackGroundImage = null;
-				this.replaceButton.ButtonDisableImage = null;
-				this.replaceButton.ButtonEnabled = false;
-				this.replaceButton.ButtonText = "Highlight All";
-				this.replaceButton.ButtonTextFont = null;
-				this.replaceButton.Cursor = System.Windows.Forms.Cursors.Default;
-				this.replaceButton.IsDefault = false;
-				this.replaceButton.Location = new System.Drawing.Point(308, 47);
-				this.replaceButton.MousePointer = TA.CustomControls.AACommandButton.MouseSymbol.Default;
-				this.replaceButton.Name = "highlightButton";
-				this.replaceButton.Size = new System.Drawing.Size(82, 22);
-				this.replaceButton.TabIndex = 5;
-				this.replaceButton.Text = "Highlight All";
-				this.replaceButton.ToolTip = "";
-				this.replaceButton.UseVisualStyleBackColor = false;
-				this.replaceButton.OnButtonClick += new System.EventHandler(this.HighlightAllClick);
+				this.highlightAllButton.BackColor = System.Drawing.Color.FromArgb(238, 238, 230);
+				this.highlightAllButton.ButtonBackGroundImage = null;
+				this.highlightAllButton.ButtonDisableImage = null;
+				this.highlightAllButton.ButtonEnabled = false;
+				this.highlightAllButton.ButtonText = "Highlight All";
+				this.highlightAllButton.ButtonTextFont = null;
+				this.highlightAllButton.Cursor = System.Windows.Forms.Cursors.Default;
+				this.highlightAllButton.IsDefault = false;
+				this.highlightAllButton.Location = new System.Drawing.Point(308, 47);
+				this.highlightAllButton.MousePointer = TA.CustomControls.AACommandButton.MouseSymbol.Default;
+				this.highlightAllButton.Name = "highlightButton";
+				this.highlightAllButton.Size = new System.Drawing.Size(82, 22);
+				this.highlightAllButton.TabIndex = 5;
+				this.highlightAllButton.Text = "Highlight All";
+				this.highlightAllButton.ToolTip = "";
+				this.highlightAllButton.UseVisualStyleBackColor = false;
+				this.highlightAllButton.OnButtonClick += new System.EventHandler(this.HighlightAllClick);
 				// 
 				// closeButton
 				// 
@@ -612,7 +612,7 @@ namespace FindReplace
 
 		private global::TA.CustomControls.AALabel replaceLabel;
 
-		private global::TA.CustomControls.AACommandButton replaceButton;
+		private global::TA.CustomControls.AACommandButton highlightAllButton;
 
 		private global::TA.CustomControls.AATextBox replaceTextBox;
 
