@@ -233,7 +233,7 @@ namespace EditorLibrary
         /// Skips every whitespace character, line breaks included. Returns Count() when only
         /// whitespace follows.
         /// </summary>
-        static public int SkipTabs(TextBuffer source, int pos)
+        static public int SkipWhitespace(TextBuffer source, int pos)
         {
             while (pos < source.GetTextLength() && char.IsWhiteSpace(source.GetCharAt(pos))) ++pos;
             return pos;
@@ -312,7 +312,7 @@ namespace EditorLibrary
         /// whitespace, it also moves back over the run before it. It never stops before the chunk
         /// start, and pos 0 is returned unchanged.
         /// </summary>
-        static public int SkipWhitespaceBackward(TextBuffer source, int pos)
+        static public int SkipSameCategoryRunBackward(TextBuffer source, int pos)
         {
             if (pos > 0)
             {
@@ -386,7 +386,7 @@ namespace EditorLibrary
         /// <summary>
         /// Characters allowed in a dotted name: identifier characters and '.'.
         /// </summary>
-        static private bool isINOUT_Direction(char cur)
+        static private bool IsQualifiedNameChar(char cur)
         {
             return IsIdentifierChar(cur) || cur == '.';
         }
@@ -397,14 +397,14 @@ namespace EditorLibrary
         /// </summary>
         static public string GetQualifiedNameAt(TextBuffer l, int pos)
         {
-            if (pos < 0 || pos >= l.GetTextLength() - 1 || !isINOUT_Direction(l.GetCharAt(pos)))
+            if (pos < 0 || pos >= l.GetTextLength() - 1 || !IsQualifiedNameChar(l.GetCharAt(pos)))
                 return string.Empty;
 
             int back = pos;
             int forw = pos;
-            while (back > 0 && isINOUT_Direction(l.GetCharAt(back - 1)))
+            while (back > 0 && IsQualifiedNameChar(l.GetCharAt(back - 1)))
                 --back;
-            while (forw < l.GetTextLength() - 1 && isINOUT_Direction(l.GetCharAt(forw + 1)))
+            while (forw < l.GetTextLength() - 1 && IsQualifiedNameChar(l.GetCharAt(forw + 1)))
                 ++forw;
 
             // back and forw are both inclusive, hence the + 1.
@@ -494,9 +494,9 @@ namespace EditorLibrary
             return false;
         }
 
-        static public string LookupInputText(string root , bool inputForDateTime)
+        static public string LookupInputText(string root , bool forHint)
         {
-            return MyXmlMap.GetInputText(root, inputForDateTime);
+            return MyXmlMap.GetInputText(root, forHint);
         }
 
         static public string TranslateText(string text, string language)
@@ -594,7 +594,7 @@ namespace EditorLibrary
 		/// <summary>
 		/// Looks up a variable type only when a last parameter name exists and the cursor is on a
 		/// constant or string value. Otherwise it returns OmronFactoryInterface. The context is
-		/// handed to ItemCatalog through its static parameterObject right before FindVariableType
+		/// handed to ItemCatalog through its static WorkingScript right before GetBaseObjectType
 		/// is called.
 		/// </summary>
 		public static BaseObjectsTypes ResolveBaseObjectType(ExpertContext context)

@@ -17,7 +17,7 @@ namespace App.Editor.Actions
             }
 
             editor.Context.GetLine(editor.GetCaret().GetCurrentLocation().Y);
-            var offset = EditorLibrary.ExpertTextParser.SkipWhitespaceBackward(editor.Context, editor.GetCaret().GetPosition());
+            var offset = EditorLibrary.ExpertTextParser.SkipSameCategoryRunBackward(editor.Context, editor.GetCaret().GetPosition());
             var location = editor.Context.OffsetToLocation(offset);
             editor.GetCaret().SetPosition(location);
             editor.MoveCursorRight();

@@ -32,11 +32,11 @@ namespace Editor.Actions.DeleteBackward
 
             controller.BeginBatchUpdate();
             var curLine = controller.Context.GetChunkForOffset(controller.GetCaret().GetPosition());
-            // Only applies when the caret is past the line start; SkipWhitespaceBackward gives the
+            // Only applies when the caret is past the line start; SkipSameCategoryRunBackward gives the
             // start of the run to remove.
             if (controller.GetCaret().GetPosition() > curLine.GetOffset())
             {
-                var StartPosition = ExpertTextParser.SkipWhitespaceBackward(controller.Context, controller.GetCaret().GetPosition());
+                var StartPosition = ExpertTextParser.SkipSameCategoryRunBackward(controller.Context, controller.GetCaret().GetPosition());
                 if (StartPosition < controller.GetCaret().GetPosition())
                 {
                     // A range holding a marker is never deleted.
