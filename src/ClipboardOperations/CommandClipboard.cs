@@ -106,14 +106,14 @@ namespace ClipboardOperations
             this.editorX = editorX;
 			
             // Subscribing ties this object's lifetime to the input state's.
-            editorX.GetSelectionManager().SelectionChanged += new EventHandler(EditorAreaActiveParagraphComponentWindow_SelectionChanged);
+            editorX.GetSelectionManager().SelectionChanged += new EventHandler(SelectionManager_SelectionChanged);
         }
 
         #endregion
 
         #region Delegates
 
-        private void EditorAreaActiveParagraphComponentWindow_SelectionChanged(object sender, EventArgs e)
+        private void SelectionManager_SelectionChanged(object sender, EventArgs e)
         {
         }
         #endregion
@@ -264,7 +264,7 @@ namespace ClipboardOperations
             }
         }
 
-        bool bufferinputPasting(string text)
+        bool CopyTextToClipboard(string text)
         {
             return Commandoutput(text, false);
         }
@@ -346,7 +346,7 @@ namespace ClipboardOperations
                     // selected compares 10 against 3, so it counts as a partial copy.
                     if (count.CompareTo(editorX.GetSelectionManager().GetSelectedText().Replace("~",string.Empty).Length) != 0)
                     {
-                        bufferinputPasting(editorX.GetSelectionManager().GetSelectedText());
+                        CopyTextToClipboard(editorX.GetSelectionManager().GetSelectedText());
                         // The buffer is cleared so the next paste takes this text from the system
                         // clipboard instead of older buffered commands.
                         TaskViewer.buffer = null;
