@@ -153,7 +153,7 @@ namespace ClipboardOperations
                 // isreadonly is set. Auto-conversion is off, so it is stored only under that name.
                 MemoryStream ms = new MemoryStream(1);
                 ms.WriteByte(1);
-                data.SetData("MSDEVLineSelect", false, ms);
+                data.SetData(MSDEVLineSelect, false, ms);
             }
 
             // The RTF form is skipped when the last copy type is "Converter". In that case only
@@ -543,8 +543,7 @@ namespace ClipboardOperations
                                     {
                                         // Text pasted into a Memo parameter is converted to the
                                         // editor's form before the line breaks are normalized.
-                                        string temp = Common.ConvertToExpertCompatibleText(clipboardValue);
-                                        clipboardValue = temp;
+                                        clipboardValue = Common.ConvertToExpertCompatibleText(clipboardValue);
                                         break;
                                     }
                                 }
