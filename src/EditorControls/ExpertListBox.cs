@@ -629,8 +629,7 @@ namespace EditorControls
         /// <param name="windowControl">Control that resumes redrawing</param>
         public static void EnableRedraw(Control windowControl)
         {
-            IntPtr test = new IntPtr(1);
-            Message message = Message.Create(windowControl.Handle, WM_SETREDRAW, test, IntPtr.Zero);
+            Message message = Message.Create(windowControl.Handle, WM_SETREDRAW, new IntPtr(1), IntPtr.Zero);
             NativeWindow.FromHandle(windowControl.Handle).DefWndProc(ref message);
 
             // Changes made while redraw was off were not painted, so the whole control is
