@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Automation.Common;
 using Automation.Core.Shared.Enums;
 using TELLAVEL.EditorX.UI;
-using Document = EditorLibrary.ExpertTextParser.ExpertContext;
+using ExpertContext = EditorLibrary.ExpertTextParser.ExpertContext;
 using MyXmlMap = Automation.Core.Shared.Common.MyXmlMap;
 
 namespace EditorX.Catalogs
@@ -46,7 +46,7 @@ namespace EditorX.Catalogs
 
 		#region Working script
 
-		internal static Document WorkingScript;
+		internal static ExpertContext WorkingScript;
 
 		#endregion
 
