@@ -639,13 +639,13 @@ namespace MouseSelection
                 editor.GetSelectionManager().GetSelections().Count > 0 &&
                 editor.GetSelectionManager().mouseState.fMouseCaretMode == MouseCaretMode.SelectLines)
             {
-                // The two word bounds are ordered by IsBefore, so the branches below do not depend
+                // The two word bounds are ordered by IsAtOrAfter, so the branches below do not depend
                 // on the order in which they were stored.
-                WordLocation startLocation = editor.GetSelectionManager().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickEndWord : fDoubleClickStartWord;
-                WordLocation endLocation = editor.GetSelectionManager().IsBefore(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickStartWord : fDoubleClickEndWord;
+                WordLocation startLocation = editor.GetSelectionManager().IsAtOrAfter(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickEndWord : fDoubleClickStartWord;
+                WordLocation endLocation = editor.GetSelectionManager().IsAtOrAfter(fDoubleClickStartWord, fDoubleClickEndWord) ? fDoubleClickStartWord : fDoubleClickEndWord;
 
-                if(editor.GetSelectionManager().IsBefore(endLocation, location) &&
-                    editor.GetSelectionManager().IsBefore(location, startLocation))
+                if(editor.GetSelectionManager().IsAtOrAfter(endLocation, location) &&
+                    editor.GetSelectionManager().IsAtOrAfter(location, startLocation))
                 {
                     // The current mouse position is inside the selection made from the double click,
                     // so we need to ensure that we preserve this selection, and ONLY extend the
@@ -653,7 +653,7 @@ namespace MouseSelection
                     //
                     editor.GetSelectionManager().ChangeSelection(startLocation, endLocation);
                 }
-                else if(editor.GetSelectionManager().IsBefore(endLocation, location))
+                else if(editor.GetSelectionManager().IsAtOrAfter(endLocation, location))
                 {
                     int i = editor.Context.GetOffsetFromWordLocation(location);
 

@@ -115,7 +115,7 @@ namespace ExpertEditor
         }
 
         /// <summary>True when a lies at or after b.</summary>
-        public bool IsBefore(WordLocation a, WordLocation b)
+        public bool IsAtOrAfter(WordLocation a, WordLocation b)
         {
             return a.Y > b.Y || (a.Y == b.Y && a.X >= b.X);
         }
@@ -132,7 +132,7 @@ namespace ExpertEditor
         /// <summary>Selects from start to end; the two may come in either order.</summary>
         public void SetSelection(WordLocation start, WordLocation end)
         {
-            if (IsBefore(start, end))
+            if (IsAtOrAfter(start, end))
             {
                 WordLocation t = start;
                 start = end;
@@ -165,7 +165,7 @@ namespace ExpertEditor
                 return;
             }
             WordLocation from = anchor, to = newPosition;
-            if (IsBefore(from, to))
+            if (IsAtOrAfter(from, to))
             {
                 from = newPosition;
                 to = anchor;
