@@ -25,8 +25,8 @@ namespace EditorControls
             optionList = new List<string>();
             imageList = new ImageList();
             imageList.ImageSize = new Size(16, 16);
-            color = Color.FromArgb(225, 235, 250);
-            color2 = Color.FromArgb(190, 210, 240);
+            gradientStartColor = Color.FromArgb(225, 235, 250);
+            gradientEndColor = Color.FromArgb(190, 210, 240);
             index = -1;
             DrawMode = DrawMode.OwnerDrawFixed;
             ItemHeight = 16;

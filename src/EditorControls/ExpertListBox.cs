@@ -30,7 +30,7 @@ namespace EditorControls
         /// Maximum number of rows the popup shows before scrolling; it also sets the preferred
         /// width as ItemHeight times 10.
         /// </summary>
-        private const int height = 10;
+        private const int maxVisibleRows = 10;
 
         /// <summary>
         /// The text typed by the user to select an item.
@@ -55,12 +55,12 @@ namespace EditorControls
         /// <summary>
         /// The color of selected item startPoint
         /// </summary>
-        private Color color;
+        private Color gradientStartColor;
 
         /// <summary>
         /// The color of selected item endPoint
         /// </summary>
-        private Color color2;
+        private Color gradientEndColor;
 
         #region List Box Item Construct and Count Number of Items
 
@@ -318,7 +318,7 @@ namespace EditorControls
         /// </summary>
         /// <param name="sender">event sender</param>
         /// <param name="e">MeasureItemEventArgs event args.</param>
-        private void minMax(Object sender, MeasureItemEventArgs e)
+        private void SetItemHeight(Object sender, MeasureItemEventArgs e)
         {
             // Fixed 16 px rows; the selection gradient in OnDrawItem spans the same height.
             e.ItemHeight = 16;
@@ -346,8 +346,8 @@ namespace EditorControls
         {
             // Example: ItemHeight 16 and 25 items give height 160 and preferred width 160; one
             // extra row makes the returned height 176.
-            int suggestedHt = ItemHeight * Math.Min(height, Items.Count);
-            int suggestedWidth = ItemHeight * height;
+            int suggestedHt = ItemHeight * Math.Min(maxVisibleRows, Items.Count);
+            int suggestedWidth = ItemHeight * maxVisibleRows;
             suggestedWidth = getMaxItemWidth(suggestedWidth, suggestedHt);
             return new Size(suggestedWidth, suggestedHt + ItemHeight);
         }
@@ -504,7 +504,7 @@ namespace EditorControls
         /// This method helps to check for list box items near to this method.
         /// </summary>
         /// <returns></returns>
-        public bool checkCurrent()
+        public bool HasItems()
         {
             if (Items.Count > 0)
             {
@@ -670,7 +670,7 @@ namespace EditorControls
                 if (SelectedItem == item)
                 {
                     /*Instead Of Making Two Colors I Design To Make Consitent Paining*/
-                    using (LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(0, 16), color, color2))
+                    using (LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(0, 16), gradientStartColor, gradientEndColor))
                         e.Graphics.FillRectangle(brush, e.Bounds);
 
                     /*Same Drawing From OutSide Better To Know About Specific Set Of Drawing*/

@@ -412,7 +412,7 @@ namespace ExpertEditor
                 suggestionList.setReplacment(ExpertTextParser.GetTrailingWord(FilterText));
 
                 // The field keeps pointing at the disposed list until the next call replaces it.
-                if (!suggestionList.checkCurrent())
+                if (!suggestionList.HasItems())
                 {
                     toolTip.Hide(this);
                     suggestionList.Dispose();
