@@ -75,7 +75,7 @@ namespace FindReplace
 		{
 			if (!ModuleLoader.ValidatePayload(12))
 			{
-				string find = "";
+				string lineText = "";
 				if ((this.GetDocument() != null))
 				{
 					this.ClearHighlights();
@@ -98,22 +98,22 @@ namespace FindReplace
 						{
 							column = (this.lastMatch.Column + 1);
 						}
-						find = ExpertTextParser.GetSpanText(this.GetDocument().Context, line);
+						lineText = ExpertTextParser.GetSpanText(this.GetDocument().Context, line);
 						// A replace or an edit since the previous match can leave it past the line's end.
-						column = Math.Min(column, find.Length);
+						column = Math.Min(column, lineText.Length);
 						if (this.matchCaseCheck.Checked)
 						{
-							column = find.IndexOf(this.findTextBox.Text, column, System.StringComparison.Ordinal);
+							column = lineText.IndexOf(this.findTextBox.Text, column, System.StringComparison.Ordinal);
 						}
 						else
 						{
 							// Highlight All compares with OrdinalIgnoreCase instead, so for some
 							// culture-specific letters the two can disagree about what matches.
-							column = find.IndexOf(this.findTextBox.Text, column, System.StringComparison.CurrentCultureIgnoreCase);
+							column = lineText.IndexOf(this.findTextBox.Text, column, System.StringComparison.CurrentCultureIgnoreCase);
 						}
 						// With Match whole word, a match inside a longer word is passed over and the
 						// same line is searched on from it.
-						if ((column >= 0) && this.matchWholeWordCheck.Checked && !this.IsWholeWord(find, column))
+						if ((column >= 0) && this.matchWholeWordCheck.Checked && !this.IsWholeWord(lineText, column))
 						{
 							this.lastMatch = new TELLAVEL.EditorX.Controller.WordLocation(column, line);
 							i = (i - 1);
