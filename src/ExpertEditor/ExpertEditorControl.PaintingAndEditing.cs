@@ -148,10 +148,10 @@ namespace ExpertEditor
 
 			// A selection is replaced: the caret goes to its start and the selected text is
 			// removed before typing.
-			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetSelectionManager().ErrorList().Count > 0)
+			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetSelectionManager().GetSelectionsToReplace().Count > 0)
 			{
-				GetCaret().SetPosition(GetSelectionManager().ErrorList()[0].StartPosition);
-				GetSelectionManager().ClearErrors();
+				GetCaret().SetPosition(GetSelectionManager().GetSelectionsToReplace()[0].StartPosition);
+				GetSelectionManager().RemoveTextToReplace();
 			}
 
 			TextSection l = Context.GetLine (GetCaret().GetLine());
@@ -277,10 +277,10 @@ namespace ExpertEditor
 			{
 				this.Context.GetUndoStack().BeginGroup();
 
-				if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetSelectionManager().ErrorList().Count > 0)
+				if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetSelectionManager().GetSelectionsToReplace().Count > 0)
 				{
-					GetCaret().SetPosition(GetSelectionManager().ErrorList()[0].StartPosition);
-					GetSelectionManager().ClearErrors();
+					GetCaret().SetPosition(GetSelectionManager().GetSelectionsToReplace()[0].StartPosition);
+					GetSelectionManager().RemoveTextToReplace();
 				}
 
 				int posBefore = Context.GetOffsetFromWordLocation(GetCaret().GetCurrentLocation());
@@ -325,10 +325,10 @@ namespace ExpertEditor
 				BeginBatchUpdate();
 			}
 
-			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetSelectionManager().ErrorList().Count > 0)
+			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetSelectionManager().GetSelectionsToReplace().Count > 0)
 			{
-				GetCaret().SetPosition(GetSelectionManager().ErrorList()[0].StartPosition);
-				GetSelectionManager().ClearErrors();
+				GetCaret().SetPosition(GetSelectionManager().GetSelectionsToReplace()[0].StartPosition);
+				GetSelectionManager().RemoveTextToReplace();
 			}
 
 			int lineBefore = this.GetCaret().GetLine();
@@ -359,10 +359,10 @@ namespace ExpertEditor
 				BeginBatchUpdate();
 			}
 
-			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetSelectionManager().ErrorList().Count > 0)
+			if (Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode && GetSelectionManager().GetSelectionsToReplace().Count > 0)
 			{
-				GetCaret().SetPosition(GetSelectionManager().ErrorList()[0].StartPosition);
-				GetSelectionManager().ClearErrors();
+				GetCaret().SetPosition(GetSelectionManager().GetSelectionsToReplace()[0].StartPosition);
+				GetSelectionManager().RemoveTextToReplace();
 			}
 
 			int lineBefore = this.GetCaret().GetLine();

@@ -241,9 +241,9 @@ namespace ExpertEditor
         }
 
         /// <summary>The selected ranges that typed or inserted text replaces.</summary>
-        public List<ISelection> ErrorList() { return selections; }
+        public List<ISelection> GetSelectionsToReplace() { return selections; }
         /// <summary>Removes the selected text before the text that replaces it goes in.</summary>
-        public void ClearErrors() { RemoveSelectedRange(); }
+        public void RemoveTextToReplace() { RemoveSelectedRange(); }
 
         private void OnSelectionChanged()
         {
