@@ -380,7 +380,7 @@ namespace MouseSelection
 							editor.GetSelectionManager().GetSelections()[0].StartPosition = fDoubleClickStartWord;
 							editor.GetSelectionManager().GetSelections()[0].EndPosition = fDoubleClickEndWord;
 
-							editor.GetSelectionManager().SetSelectionLocation(fDoubleClickStartWord);
+							editor.GetSelectionManager().SetSelectionStart(fDoubleClickStartWord);
 
 							fDoubleClickStartWord = WordLocation.Empty;
 							fDoubleClickEndWord = WordLocation.Empty;
@@ -619,13 +619,13 @@ namespace MouseSelection
                 // Auto-scroll ignores the column. Above the top visible line it goes to the start
                 // of the pointer's line; otherwise it goes to GetLastVisibleLocation for that
                 // line.
-                if (location.Y < editor.GetSelectionManager().GetTopLocation().Y)
+                if (location.Y < editor.GetSelectionManager().GetSelectionStart().Y)
                 {
                     editor.GetCaret().SetPosition(new WordLocation(0, location.Y));
                 }
                 else
                 {
-                    editor.GetCaret().SetPosition(editor.GetSelectionManager().GetRowPos(location.Y));
+                    editor.GetCaret().SetPosition(editor.GetSelectionManager().GetNextLineStart(location.Y));
                 }
             }
             else
@@ -737,7 +737,7 @@ namespace MouseSelection
                     firstSelection.StartPosition = fDoubleClickStartWord;
                     firstSelection.EndPosition = fDoubleClickEndWord;
 
-                    editor.GetSelectionManager().SetSelectionLocation(fDoubleClickStartWord);
+                    editor.GetSelectionManager().SetSelectionStart(fDoubleClickStartWord);
                 }
 
                 editor.MoveCursorRight();

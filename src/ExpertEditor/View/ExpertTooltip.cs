@@ -95,7 +95,7 @@ namespace ExpertEditor
         }
 
         /// <summary>The end of the first selection (the caret's side of a keyboard selection).</summary>
-        public WordLocation GetSelectionRange()
+        public WordLocation GetSelectionEnd()
         {
             return selections.Count > 0 ? selections[0].EndPosition : WordLocation.Empty;
         }
@@ -180,11 +180,11 @@ namespace ExpertEditor
         }
 
         /// <summary>The anchor of the selection made with the mouse.</summary>
-        public WordLocation GetTopLocation() { return selectionStart; }
-        public void SetSelectionLocation(WordLocation location) { selectionStart = location; }
+        public WordLocation GetSelectionStart() { return selectionStart; }
+        public void SetSelectionStart(WordLocation location) { selectionStart = location; }
 
         /// <summary>The start of the line after the given one, or the end of the last line.</summary>
-        public WordLocation GetRowPos(int line)
+        public WordLocation GetNextLineStart(int line)
         {
             if (line < Document.GetLineCount() - 1)
                 return new WordLocation(0, line + 1);

@@ -35,7 +35,7 @@ namespace Editor.Actions.Delete
             controller.BeginBatchUpdate();
             // A selection ending exactly one line below the caret line marks the last key as a
             // delete.
-            if (controller.GetSelectionManager().GetSelectionRange().Line - controller.GetCaret().GetLine() == 1)
+            if (controller.GetSelectionManager().GetSelectionEnd().Line - controller.GetCaret().GetLine() == 1)
             {
                 controller.GetExpertView().IsLastKeyDel = true;
             }

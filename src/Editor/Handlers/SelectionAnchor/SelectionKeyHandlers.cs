@@ -139,7 +139,7 @@ namespace Editor.Handlers.LineExtender
             }
 
             // The row is taken from the far end, so the selected line is the last one covered.
-            editor.GetCaret().SetPosition(editor.GetSelectionManager().GetRowPos(startLocation.Y));
+            editor.GetCaret().SetPosition(editor.GetSelectionManager().GetNextLineStart(startLocation.Y));
             editor.GetSelectionManager().SetSelection(endLocation, startLocation);
             editor.MoveCursorRight();
         }
