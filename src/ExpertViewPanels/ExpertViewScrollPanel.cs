@@ -64,11 +64,11 @@ namespace ExpertViewPanels
             hScrollBar.ValueChanged += new EventHandler(hScrollBar_ValueChanged);
             ResizeRedraw = true;
             SetWheelEnabled(true);
-            Document.LineLengthChanged += new LineLengthChangedEventHandler(linesView_Location);
-            Document.LineCountChanged += new LineCountChangedEventHandler(linesView_LineChange);
-            Document.ResetRequested += new EventHandler(document_TextAdded);
-            Document.DocumentChanged += new DocumentChangedEventHandler(bufferView_DocumentChanged);
-            Document.UpdateCommitted += new EventHandler(bufferView_PropertiesChanged);
+            Document.LineLengthChanged += new LineLengthChangedEventHandler(OnLineLengthChanged);
+            Document.LineCountChanged += new LineCountChangedEventHandler(OnLineCountChanged);
+            Document.ResetRequested += new EventHandler(OnDocumentReset);
+            Document.DocumentChanged += new DocumentChangedEventHandler(OnDocumentChanged);
+            Document.UpdateCommitted += new EventHandler(OnUpdateCommitted);
         }
         #endregion
         #region Properties
@@ -129,7 +129,7 @@ namespace ExpertViewPanels
         }
         #endregion
         #region control event(s)
-        private void linesView_Location(object sender, LineLengthChangedEventArgs e)
+        private void OnLineLengthChanged(object sender, LineLengthChangedEventArgs e)
         {
             // While suppress events is set, edits do not touch the command list.
             if (_isDragging)
@@ -145,7 +145,7 @@ namespace ExpertViewPanels
             CommitCommand(e.GetSection().GetLineNumber());
             GetEditor().RequestUpdate();
         }
-        private void linesView_LineChange(object sender, LineCountChangedEventArgs e)
+        private void OnLineCountChanged(object sender, LineCountChangedEventArgs e)
         {
             if (_isDragging)
             {
@@ -230,9 +230,9 @@ namespace ExpertViewPanels
                 ICommand command3 = new Command(GetEditor().GetExpertView().Task, "", "");
                 GetEditor().GetExpertView().Task.Commands.Insert(rowIndex, command3);
             }
-            // This goes through linesView_Location, so nothing is committed while suppress events
+            // This goes through OnLineLengthChanged, so nothing is committed while suppress events
             // is set.
-            linesView_Location(null, new LineLengthChangedEventArgs(Document, Document.GetLineSections()[rowIndex], 1));
+            OnLineLengthChanged(null, new LineLengthChangedEventArgs(Document, Document.GetLineSections()[rowIndex], 1));
         }
         /// <summary>
         /// An index past the end is ignored. Removing an If or Loop command requests error handling
@@ -708,9 +708,9 @@ namespace ExpertViewPanels
             if (disposing && !disposed)
             {
                 disposed = true;
-                Document.ResetRequested -= new EventHandler(document_TextAdded);
-                Document.DocumentChanged -= new DocumentChangedEventHandler(bufferView_DocumentChanged);
-                Document.UpdateCommitted -= new EventHandler(bufferView_PropertiesChanged);
+                Document.ResetRequested -= new EventHandler(OnDocumentReset);
+                Document.DocumentChanged -= new DocumentChangedEventHandler(OnDocumentChanged);
+                Document.UpdateCommitted -= new EventHandler(OnUpdateCommitted);
                 txtLines = null;
                 if (vScrollBar != null)
                 {
@@ -730,7 +730,7 @@ namespace ExpertViewPanels
             }
             base.Dispose(disposing);
         }
-        private void document_TextAdded(object sender, EventArgs e)
+        private void OnDocumentReset(object sender, EventArgs e)
         {
             GetCaret().Repaint();
         }
@@ -780,7 +780,7 @@ namespace ExpertViewPanels
         /// During an update the recompute is only flagged, and it runs when properties change after
         /// the update.
         /// </summary>
-        private void bufferView_DocumentChanged(object sender, DocumentChangedEventArgs e)
+        private void OnDocumentChanged(object sender, DocumentChangedEventArgs e)
         {
             if (!txtLines.IsInUpdate)
             {
@@ -790,7 +790,7 @@ namespace ExpertViewPanels
             else
                 internalChangeVar = true;
         }
-        private void bufferView_PropertiesChanged(object sender, EventArgs e)
+        private void OnUpdateCommitted(object sender, EventArgs e)
         {
             if (!txtLines.IsInUpdate)
             {
@@ -967,7 +967,7 @@ namespace ExpertViewPanels
         }
         /// <summary>
         /// witdh is a column. During an update the position is stored as (column, line) and
-        /// replayed by bufferView_PropertiesChanged when the update ends.
+        /// replayed by OnUpdateCommitted when the update ends.
         /// </summary>
         public void ScrollToPosition(int line, int witdh)
         {
