@@ -27,12 +27,12 @@ namespace ExpertViewPanels
     {
         #region declaration(s)
         private const int MaxLinesWidthCache = 100;
-        private TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl txtLines;
+        private TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl expertView;
         private RulerControl ruler;
         private FindDialog findDialog;
         private VScrollBar vScrollBar;
         private HScrollBar hScrollBar;
-        private ExpertEditorControl bufferView;
+        private ExpertEditorControl editor;
         private bool showColumnHeader, disposed, _isDragging;
         private Command _previousDeletedCommand;
         private bool internalChangeVar = false;
@@ -51,13 +51,13 @@ namespace ExpertViewPanels
         /// </summary>
         public ExpertViewScrollPanel(TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl view)
         {
-            txtLines = view;
+            expertView = view;
             viewTolerance = 3;
             _MouseWheel = new MouseWheelAccumulator();
-            bufferView = new ExpertEditorControl(this, view);
+            editor = new ExpertEditorControl(this, view);
             vScrollBar = new VScrollBar();
             hScrollBar = new HScrollBar();
-            Controls.Add(bufferView);
+            Controls.Add(editor);
             Controls.Add(vScrollBar);
             Controls.Add(hScrollBar);
             vScrollBar.ValueChanged += new EventHandler(vScrollBar_ValueChanged);
@@ -85,24 +85,24 @@ namespace ExpertViewPanels
         }
         public ExpertEditorControl GetEditor()
         {
-            return bufferView;
+            return editor;
         }
         public ExpertTooltip GetSelection()
         {
-            return bufferView.GetSelectionManager();
+            return editor.GetSelectionManager();
         }
         public EditorCursor GetCaret()
         {
-            return bufferView.GetCaret();
+            return editor.GetCaret();
         }
         [System.ComponentModel.Browsable(false)]
         public TextBuffer Document
         {
-            get { return txtLines != null ? txtLines.expertAreaDocument : null; }
+            get { return expertView != null ? expertView.expertAreaDocument : null; }
         }
         public TextRenderer GetViewSettings()
         {
-            return txtLines != null ? txtLines.markerPaint : null;
+            return expertView != null ? expertView.markerPaint : null;
         }
         public HScrollBar GetHorizontalScroll()
         {
@@ -134,12 +134,12 @@ namespace ExpertViewPanels
             // While suppress events is set, edits do not touch the command list.
             if (_isDragging)
                 return;
-            if (txtLines.IsLastKeyDel)
+            if (expertView.IsLastKeyDel)
             {
                 // The bound check guards reading the command after the changed line.
-                if (e.GetSection().GetLineNumber() + 1 < txtLines.Task.Commands.Count)
+                if (e.GetSection().GetLineNumber() + 1 < expertView.Task.Commands.Count)
                 {
-                    _previousDeletedCommand = (Command)txtLines.Task.Commands[e.GetSection().GetLineNumber() + 1];
+                    _previousDeletedCommand = (Command)expertView.Task.Commands[e.GetSection().GetLineNumber() + 1];
                 }
             }
             CommitCommand(e.GetSection().GetLineNumber());
@@ -174,11 +174,11 @@ namespace ExpertViewPanels
             {
                 for (int i = 0; i < -e.GetLines(); i++)
                 {
-                    if (txtLines.IsLastKeyDel)
+                    if (expertView.IsLastKeyDel)
                     {
                         // Saves the command before it is removed so that RemoveCommand or
                         // CommitCommand can put it back after a Del edit.
-                        _previousDeletedCommand = (Command)txtLines.Task.Commands[e.GetFirstLineIndex() + 1];
+                        _previousDeletedCommand = (Command)expertView.Task.Commands[e.GetFirstLineIndex() + 1];
                     }
                     RemoveCommand(e.GetFirstLineIndex() + 1);
                 }
@@ -252,12 +252,12 @@ namespace ExpertViewPanels
             // Only when both Del and Shift+Del flags are set is the saved command written into the
             // slot before rowIndex. Both flags are cleared after every removal, so the restore
             // happens at most once.
-            if (txtLines.IsLastKeyDel && txtLines.IsLastKeyShiftDel)
+            if (expertView.IsLastKeyDel && expertView.IsLastKeyShiftDel)
             {
-                txtLines.Task.Commands[rowIndex - 1] = _previousDeletedCommand;
+                expertView.Task.Commands[rowIndex - 1] = _previousDeletedCommand;
             }
-            txtLines.IsLastKeyDel = false;
-            txtLines.IsLastKeyShiftDel = false;
+            expertView.IsLastKeyDel = false;
+            expertView.IsLastKeyShiftDel = false;
         }
         /// <summary>
         /// Copies the text of line index into EditorContext and reconciles the command at the same
@@ -266,8 +266,8 @@ namespace ExpertViewPanels
         /// </summary>
         internal void CommitCommand(int index)
         {
-            bufferView.EditorContext.ParseCommandText(ExpertTextParser.GetSpanText(Document, index), index + 1);
-            if (bufferView.EditorContext.ErrorMessage.Trim().Length == 0)
+            editor.EditorContext.ParseCommandText(ExpertTextParser.GetSpanText(Document, index), index + 1);
+            if (editor.EditorContext.ErrorMessage.Trim().Length == 0)
             {
                 // Against an empty command list, the first commit fills a command for every line.
                 // Each nested InsertCommand commits its own line in turn.
@@ -282,69 +282,69 @@ namespace ExpertViewPanels
                 {
                     // Builds a fresh command from the line text. The branches below decide whether
                     // the existing object stays, is replaced, or is restored from the last Del.
-                    Command commadDescriptor = (Command)Command.Create(txtLines.Task, bufferView.EditorContext.FunctionName);
+                    Command commadDescriptor = (Command)Command.Create(expertView.Task, editor.EditorContext.FunctionName);
                     // Same group and name keeps the existing command object, so parameters already
                     // set on it survive the edit.
-                    if (txtLines.Task.Commands[index].Group.Equals(commadDescriptor.Group) && txtLines.Task.Commands[index].Name.Equals(commadDescriptor.Name))
+                    if (expertView.Task.Commands[index].Group.Equals(commadDescriptor.Group) && expertView.Task.Commands[index].Name.Equals(commadDescriptor.Name))
                     {
-                        commadDescriptor = (Command)txtLines.Task.Commands[index];
+                        commadDescriptor = (Command)expertView.Task.Commands[index];
                         if (commadDescriptor.Group == "Blocks" && commadDescriptor.Name == "Go To")
                         {
                             GetEditor().RequestAction(TaskActions.ErrorHandling);
                         }
                     }
-                    else if (bufferView.IsEditingCommand)
+                    else if (editor.IsEditingCommand)
                     {
-                        commadDescriptor = (Command)txtLines.Task.Commands[index];
+                        commadDescriptor = (Command)expertView.Task.Commands[index];
                         if (commadDescriptor.Group == "Blocks" && commadDescriptor.Name == "Label")
                         {
                             GetEditor().RequestAction(TaskActions.ErrorHandling);
                         }
-                        bufferView.IsEditingCommand = false;
+                        editor.IsEditingCommand = false;
                     }
-                    else if (txtLines.Task.Commands[index].Group.Equals(commadDescriptor.Group) && !txtLines.Task.Commands[index].Name.Equals(commadDescriptor.Name))
+                    else if (expertView.Task.Commands[index].Group.Equals(commadDescriptor.Group) && !expertView.Task.Commands[index].Name.Equals(commadDescriptor.Name))
                     {
                         // Same group but a different name is swapped in at once. It is written
                         // again with parameters at the end of this method.
-                        txtLines.Task.Commands[index] = commadDescriptor;
+                        expertView.Task.Commands[index] = commadDescriptor;
                     }
-                    else if (txtLines.IsLastKeyDel)
+                    else if (expertView.IsLastKeyDel)
                     {
                         // _previousDeletedCommand may still be null here. In that case the block
                         // below is skipped and the list is left as it was.
                         commadDescriptor = _previousDeletedCommand;
-                        txtLines.IsLastKeyDel = false;
+                        expertView.IsLastKeyDel = false;
                     }
                     if (commadDescriptor != null)
                     {
                         // Setting attribute values
-                        if (bufferView.EditorContext.Parameters != null)
+                        if (editor.EditorContext.Parameters != null)
                         {
                             string _failedVariable = "";
                             // Applies every parsed attribute. Only the last non-empty failure is
                             // passed to SetLineError, and an empty string means all attributes
                             // were set.
-                            foreach (String _key in bufferView.EditorContext.Parameters.Keys)
+                            foreach (String _key in editor.EditorContext.Parameters.Keys)
                             {
-                                string _current = commadDescriptor.SetParameterByExpertWord(_key, bufferView.EditorContext.Parameters[_key]);
+                                string _current = commadDescriptor.SetParameterByExpertWord(_key, editor.EditorContext.Parameters[_key]);
                                 if (!string.IsNullOrEmpty(_current))
                                 {
                                     _failedVariable = _current;
                                 }
                             }
-                            bufferView.SetLineError(_failedVariable, index, true);
+                            editor.SetLineError(_failedVariable, index, true);
 
                         }
                         bool _temp = false;
                         // This reads the command stored before the overwrite below. Replacing a
                         // Label line therefore still requests error handling, and only after the
                         // new command is in place.
-                        if (txtLines.Task.Commands[index].Group == "Blocks" && txtLines.Task.Commands[index].Name == "Label")
+                        if (expertView.Task.Commands[index].Group == "Blocks" && expertView.Task.Commands[index].Name == "Label")
                         {
                             _temp = true;
                         }
                         SetDefaultValueIfRequired(ref commadDescriptor);
-                        txtLines.Task.Commands[index] = commadDescriptor;
+                        expertView.Task.Commands[index] = commadDescriptor;
                         if (_temp)
                         {
                             GetEditor().RequestAction(TaskActions.ErrorHandling);
@@ -703,15 +703,15 @@ namespace ExpertViewPanels
         /// <param name="disposing"></param>
         protected override void Dispose(bool disposing)
         {
-            // The disposed flag makes cleanup run once. The handlers are removed before txtLines
-            // is nulled, because Document reads through txtLines and returns null without it.
+            // The disposed flag makes cleanup run once. The handlers are removed before expertView
+            // is nulled, because Document reads through expertView and returns null without it.
             if (disposing && !disposed)
             {
                 disposed = true;
                 Document.ResetRequested -= new EventHandler(OnDocumentReset);
                 Document.DocumentChanged -= new DocumentChangedEventHandler(OnDocumentChanged);
                 Document.UpdateCommitted -= new EventHandler(OnUpdateCommitted);
-                txtLines = null;
+                expertView = null;
                 if (vScrollBar != null)
                 {
                     vScrollBar.Dispose();
@@ -743,7 +743,7 @@ namespace ExpertViewPanels
         /// <summary>
         /// The ruler, when present, takes one line height at the top. The right and bottom strips
         /// are reserved for the scroll bars, and LayoutScrollBars must follow because it reads
-        /// bufferView.Bounds.
+        /// editor.Bounds.
         /// </summary>
         public void LayoutControls()
         {
@@ -751,12 +751,12 @@ namespace ExpertViewPanels
             int headerHeight = 0;
             if (ruler != null)
             {
-                ruler.Bounds = new Rectangle(0, 0, Width - SystemInformation.HorizontalScrollBarArrowWidth, bufferView.GetEditorView().GetLineHeight());
+                ruler.Bounds = new Rectangle(0, 0, Width - SystemInformation.HorizontalScrollBarArrowWidth, editor.GetEditorView().GetLineHeight());
 
                 headerBottom = ruler.Bounds.Bottom;
                 headerHeight = ruler.Bounds.Height;
             }
-            bufferView.Bounds = new Rectangle(0,
+            editor.Bounds = new Rectangle(0,
                 headerBottom,
                 Width - SystemInformation.HorizontalScrollBarArrowWidth,
                 Height - SystemInformation.VerticalScrollBarArrowHeight - headerHeight);
@@ -766,13 +766,13 @@ namespace ExpertViewPanels
         public void LayoutScrollBars()
         {
             vScrollBar.Bounds = new Rectangle(
-                  bufferView.Bounds.Right,
+                  editor.Bounds.Right,
                   0,
                   SystemInformation.HorizontalScrollBarArrowWidth,
                   Height - SystemInformation.VerticalScrollBarArrowHeight);
             hScrollBar.Bounds = new Rectangle(
                 0,
-                bufferView.Bounds.Bottom,
+                editor.Bounds.Bottom,
                 Width - SystemInformation.HorizontalScrollBarArrowWidth,
                 SystemInformation.VerticalScrollBarArrowHeight);
         }
@@ -782,7 +782,7 @@ namespace ExpertViewPanels
         /// </summary>
         private void OnDocumentChanged(object sender, DocumentChangedEventArgs e)
         {
-            if (!txtLines.IsInUpdate)
+            if (!expertView.IsInUpdate)
             {
                 ClearLinesWidthCache();
                 UpdateScrollBars();
@@ -792,7 +792,7 @@ namespace ExpertViewPanels
         }
         private void OnUpdateCommitted(object sender, EventArgs e)
         {
-            if (!txtLines.IsInUpdate)
+            if (!expertView.IsInUpdate)
             {
                 GetCaret().Repaint();
                 if (_invalidateLinesOnEndEdit != Point.Empty)
@@ -828,12 +828,12 @@ namespace ExpertViewPanels
         /// </summary>
         public void RefreshColumnHeader()
         {
-            bufferView.ResetAndRefresh();
-            if (bufferView.GetTextRenderer().IsRulerVisible())
+            editor.ResetAndRefresh();
+            if (editor.GetTextRenderer().IsRulerVisible())
             {
                 if (ruler == null)
                 {
-                    ruler = new RulerControl(bufferView);
+                    ruler = new RulerControl(editor);
                     this.Controls.Add(ruler);
                     LayoutControls();
                 }
@@ -861,15 +861,15 @@ namespace ExpertViewPanels
             internalChangeVar = false;
 
             vScrollBar.Minimum = 0;
-            vScrollBar.Maximum = bufferView.GetMaxScrollY();
+            vScrollBar.Maximum = editor.GetMaxScrollY();
 
             // find the widest line (useful for generous horizontal ScrollBar)
             int maxWidth = 0;
             // Only visible lines are measured, so the horizontal range reflects the widest line
             // seen so far on screen.
-            int firstVisibleLine = bufferView.GetEditorView().GetTopLine();
+            int firstVisibleLine = editor.GetEditorView().GetTopLine();
             int lastVisibleLine = Document.GetLineAt(
-                bufferView.GetEditorView().GetTopLine() + bufferView.GetEditorView().GetVisibleLineCount());
+                editor.GetEditorView().GetTopLine() + editor.GetEditorView().GetVisibleLineCount());
             if (lastVisibleLine >= Document.GetLineCount())
                 lastVisibleLine = Document.GetLineCount() - 1;
 
@@ -883,13 +883,13 @@ namespace ExpertViewPanels
                     maxWidth = System.Math.Max(maxWidth, _maxLinesWidthCache[i]);
                 else
                 {
-                    int lineWidth = bufferView.GetEditorView().GetColumnOffset(i, tli.GetLength());
+                    int lineWidth = editor.GetEditorView().GetColumnOffset(i, tli.GetLength());
                     // At least 1 is stored, because 0 means "not measured" even for an empty line.
                     _maxLinesWidthCache[i] = System.Math.Max(1, lineWidth);
                     maxWidth = System.Math.Max(maxWidth, lineWidth);
                 }
             }
-            if (bufferView.GetEditorView().GetLineHeight() * Document.GetLineCount() > bufferView.Height)
+            if (editor.GetEditorView().GetLineHeight() * Document.GetLineCount() > editor.Height)
             {
                 GetVerticalScroll().Visible = true;
             }
@@ -900,13 +900,13 @@ namespace ExpertViewPanels
             hScrollBar.Minimum = 0;
             // The range is the widest line plus 20, or the view width in columns minus 1,
             // whichever is larger.
-            hScrollBar.Maximum = System.Math.Max(maxWidth + 20, bufferView.GetEditorView().GetWidthInCols() - 1);
+            hScrollBar.Maximum = System.Math.Max(maxWidth + 20, editor.GetEditorView().GetWidthInCols() - 1);
             // Max(0, ...) keeps LargeChange and SmallChange non-negative, because a ScrollBar
             // rejects negative values.
-            vScrollBar.LargeChange = System.Math.Max(0, bufferView.GetEditorView().GetTextRegion().Height);
-            vScrollBar.SmallChange = System.Math.Max(0, bufferView.GetEditorView().GetLineHeight());
-            hScrollBar.LargeChange = System.Math.Max(0, bufferView.GetEditorView().GetWidthInCols() - 1);
-            hScrollBar.SmallChange = System.Math.Max(0, bufferView.GetEditorView().GetCharWidth());
+            vScrollBar.LargeChange = System.Math.Max(0, editor.GetEditorView().GetTextRegion().Height);
+            vScrollBar.SmallChange = System.Math.Max(0, editor.GetEditorView().GetLineHeight());
+            hScrollBar.LargeChange = System.Math.Max(0, editor.GetEditorView().GetWidthInCols() - 1);
+            hScrollBar.SmallChange = System.Math.Max(0, editor.GetEditorView().GetCharWidth());
         }
         /// <summary>
         /// The vertical value is a pixel offset. The scroll bars are recomputed because the set of
@@ -914,15 +914,15 @@ namespace ExpertViewPanels
         /// </summary>
         private void vScrollBar_ValueChanged(object sender, EventArgs e)
         {
-            bufferView.SetScrollPosition(new Point(bufferView.GetScrollPosition().X, vScrollBar.Value));
-            bufferView.Invalidate();
+            editor.SetScrollPosition(new Point(editor.GetScrollPosition().X, vScrollBar.Value));
+            editor.Invalidate();
             UpdateScrollBars();
         }
         private void hScrollBar_ValueChanged(object sender, EventArgs e)
         {
             // The horizontal value is in columns and is converted to pixels by the column width.
-            bufferView.SetScrollPosition(new Point(hScrollBar.Value * bufferView.GetEditorView().GetCharWidth(), bufferView.GetScrollPosition().Y));
-            bufferView.Invalidate();
+            editor.SetScrollPosition(new Point(hScrollBar.Value * editor.GetEditorView().GetCharWidth(), editor.GetScrollPosition().Y));
+            editor.Invalidate();
         }
         public void HandleMouseWheel(MouseEventArgs e)
         {
@@ -936,9 +936,9 @@ namespace ExpertViewPanels
             {
                 // resize font (zoom)
                 if (delta > 0)
-                    txtLines.Font = new Font(txtLines.Font.Name, txtLines.Font.Size + 1);
+                    expertView.Font = new Font(expertView.Font.Name, expertView.Font.Size + 1);
                 else
-                    txtLines.Font = new Font(txtLines.Font.Name, System.Math.Max(6, txtLines.Font.Size - 1));
+                    expertView.Font = new Font(expertView.Font.Name, System.Math.Max(6, expertView.Font.Size - 1));
             }
             else
             {
@@ -963,7 +963,7 @@ namespace ExpertViewPanels
         }
         public void ScrollToCaret()
         {
-            ScrollToPosition(bufferView.GetCaret().GetLine(), bufferView.GetCaret().GetColumn());
+            ScrollToPosition(editor.GetCaret().GetLine(), editor.GetCaret().GetColumn());
         }
         /// <summary>
         /// witdh is a column. During an update the position is stored as (column, line) and
@@ -971,7 +971,7 @@ namespace ExpertViewPanels
         /// </summary>
         public void ScrollToPosition(int line, int witdh)
         {
-            if (txtLines.IsInUpdate)
+            if (expertView.IsInUpdate)
             {
                 _invalidateLinesOnEndEdit = new Point(witdh, line);
                 return;
@@ -982,11 +982,11 @@ namespace ExpertViewPanels
 
             // ensure horizontal ScrollBar is OK
             int first = hScrollBar.Value - hScrollBar.Minimum;
-            int last = first + bufferView.GetEditorView().GetWidthInCols();
+            int last = first + editor.GetEditorView().GetWidthInCols();
 
-            int charWidth = bufferView.GetEditorView().GetColumnOffset(line, witdh);
+            int charWidth = editor.GetEditorView().GetColumnOffset(line, witdh);
 
-            if (bufferView.GetEditorView().GetWidthInCols() < 0)
+            if (editor.GetEditorView().GetWidthInCols() < 0)
             {
                 hScrollBar.Value = 0;
                 return;
@@ -1000,7 +1000,7 @@ namespace ExpertViewPanels
             else if (charWidth > last)
             {
                 hScrollBar.Value = System.Math.Max(0, System.Math.Min(hScrollBar.Maximum,
-                    charWidth - bufferView.GetEditorView().GetWidthInCols() + viewTolerance));
+                    charWidth - editor.GetEditorView().GetWidthInCols() + viewTolerance));
             }
         }
         /// <summary>
@@ -1012,31 +1012,31 @@ namespace ExpertViewPanels
             line = System.Math.Max(0, System.Math.Min(Document.GetLineCount() - 1, line));
             line = Document.GetFoldingStartLine(line);
 
-            int firstVisibleLine = bufferView.GetEditorView().GetTopLine();
-            if (bufferView.GetEditorView().GetDrawingRemainder() > 0)
+            int firstVisibleLine = editor.GetEditorView().GetTopLine();
+            if (editor.GetEditorView().GetDrawingRemainder() > 0)
                 firstVisibleLine++;
 
             // ensure this line is visible
             if (line - viewTolerance + 3 < firstVisibleLine)
             {
                 vScrollBar.Value = System.Math.Max(0, System.Math.Min(
-                    vScrollBar.Maximum, (line - viewTolerance + 3) * bufferView.GetEditorView().GetLineHeight()));
+                    vScrollBar.Maximum, (line - viewTolerance + 3) * editor.GetEditorView().GetLineHeight()));
                 // Called directly so that the view and bars update even when Value was already at
                 // the target, because ValueChanged is only raised on a change.
                 vScrollBar_ValueChanged(this, EventArgs.Empty);
             }
             else
             {
-                int lastVisibleLine = firstVisibleLine + bufferView.GetEditorView().GetVisibleLineCount();
+                int lastVisibleLine = firstVisibleLine + editor.GetEditorView().GetVisibleLineCount();
                 if (line + viewTolerance - 1 > lastVisibleLine)
                 {
-                    if (bufferView.GetEditorView().GetVisibleLineCount() == 1)
+                    if (editor.GetEditorView().GetVisibleLineCount() == 1)
                         vScrollBar.Value = System.Math.Max(0, System.Math.Min(
-                            vScrollBar.Maximum, (line - viewTolerance - 1) * bufferView.GetEditorView().GetLineHeight()));
+                            vScrollBar.Maximum, (line - viewTolerance - 1) * editor.GetEditorView().GetLineHeight()));
                     else
                         vScrollBar.Value = System.Math.Min(vScrollBar.Maximum,
-                            (line - bufferView.GetEditorView().GetVisibleLineCount() + viewTolerance - 1)
-                            * bufferView.GetEditorView().GetLineHeight());
+                            (line - editor.GetEditorView().GetVisibleLineCount() + viewTolerance - 1)
+                            * editor.GetEditorView().GetLineHeight());
                     vScrollBar_ValueChanged(this, EventArgs.Empty);
                 }
             }
@@ -1046,15 +1046,15 @@ namespace ExpertViewPanels
             line = System.Math.Max(0, System.Math.Min(Document.GetLineCount() - 1, line));
             line = Document.GetFoldingStartLine(line);
 
-            line -= bufferView.GetEditorView().GetVisibleLineCount() / 2;
+            line -= editor.GetEditorView().GetVisibleLineCount() / 2;
 
-            int firstVisibleLine = bufferView.GetEditorView().GetTopLine();
-            if (bufferView.GetEditorView().GetDrawingRemainder() > 0)
+            int firstVisibleLine = editor.GetEditorView().GetTopLine();
+            if (editor.GetEditorView().GetDrawingRemainder() > 0)
                 firstVisibleLine++;
             if (System.Math.Abs(firstVisibleLine - line) > tolerance)
             {
                 vScrollBar.Value = System.Math.Max(0, System.Math.Min(
-                    vScrollBar.Maximum, (line - viewTolerance + 3) * bufferView.GetEditorView().GetLineHeight()));
+                    vScrollBar.Maximum, (line - viewTolerance + 3) * editor.GetEditorView().GetLineHeight()));
                 vScrollBar_ValueChanged(this, EventArgs.Empty);
             }
         }
@@ -1072,10 +1072,10 @@ namespace ExpertViewPanels
         /// </summary>
         public void MoveCaretTo(int line, int col)
         {
-            bufferView.Focus();
-            bufferView.GetSelectionManager().ClearSelection();
-            bufferView.GetCaret().SetPosition(new WordLocation(col, line));
-            bufferView.MoveCursorRight();
+            editor.Focus();
+            editor.GetSelectionManager().ClearSelection();
+            editor.GetCaret().SetPosition(new WordLocation(col, line));
+            editor.MoveCursorRight();
             ScrollToCaret();
         }
         /// <summary>
@@ -1126,7 +1126,7 @@ namespace ExpertViewPanels
                 if (x == -1 && y == -1)
                 {
                     Point pt = GetCaret().GetCaretPoint();
-                    mouseWheelEvent(this, new MouseEventArgs(MouseButtons.None, 0, pt.X, pt.Y + bufferView.GetEditorView().GetLineHeight(), 0));
+                    mouseWheelEvent(this, new MouseEventArgs(MouseButtons.None, 0, pt.X, pt.Y + editor.GetEditorView().GetLineHeight(), 0));
                 }
                 else
                 {
