@@ -44,7 +44,7 @@ namespace ExpertEditor
     internal partial class ExpertEditorControl
     {
         public delegate void ContentChangedHandler();
-        public delegate void ScrollChangedHandler(TaskActions action);
+        public delegate void ActionRequestedHandler(TaskActions action);
         public delegate void CommandIndexHandler(int line);
         public delegate void CaretMovedHandler(bool moved);
         public delegate void RefreshHandler();

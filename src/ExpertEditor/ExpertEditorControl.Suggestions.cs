@@ -566,16 +566,16 @@ namespace ExpertEditor
         public void RequestUpdate()
         {
             // Raises the Update action. Without subscribers the call does nothing.
-            if (scrollChangedHandlers != null)
+            if (actionRequestedHandlers != null)
             {
-                scrollChangedHandlers(TELLAVEL.EditorX.Controller.TaskActions.Update);
+                actionRequestedHandlers(TELLAVEL.EditorX.Controller.TaskActions.Update);
             }
         }
         public void RequestAction(TELLAVEL.EditorX.Controller.TaskActions action)
         {
-            if (scrollChangedHandlers != null)
+            if (actionRequestedHandlers != null)
             {
-                scrollChangedHandlers(action);
+                actionRequestedHandlers(action);
             }
         }
         private void RaiseRefreshRequested()

@@ -46,7 +46,7 @@ namespace ExpertEditor {
 		private string errorText;
 		private string statusMessage;
 		private ContentChangedHandler contentChangedHandlers;
-		private ScrollChangedHandler scrollChangedHandlers;
+		private ActionRequestedHandler actionRequestedHandlers;
 		private CommandIndexHandler commandActivated;
 		private CaretMovedHandler caretMovedHandlers;
 		private RefreshHandler refreshRequested;
@@ -72,9 +72,9 @@ namespace ExpertEditor {
 			add { contentChangedHandlers += value; }
 			remove { contentChangedHandlers -= value; }
 		}
-		public event ScrollChangedHandler ScrollChanged {
-			add { scrollChangedHandlers += value; }
-			remove { scrollChangedHandlers -= value; }
+		public event ActionRequestedHandler ActionRequested {
+			add { actionRequestedHandlers += value; }
+			remove { actionRequestedHandlers -= value; }
 		}
 		/// <summary>
 		/// ZoomChanged subscribers are kept in commandActivated. Raise that field to notify them.

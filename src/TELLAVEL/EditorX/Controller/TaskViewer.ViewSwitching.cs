@@ -97,8 +97,8 @@ namespace TELLAVEL.EditorX.Controller
                     ExpertView.ActiveExpertAreaControl.GetEditor().ContentChanged -= new ExpertEditorControl.ContentChangedHandler(HandleCommandCopied);
                     ExpertView.ActiveExpertAreaControl.GetEditor().ContentChanged += new ExpertEditorControl.ContentChangedHandler(HandleCommandCopied);
 
-                    ExpertView.ActiveExpertAreaControl.GetEditor().ScrollChanged -= new ExpertEditorControl.ScrollChangedHandler(NotifyTaskAction);
-                    ExpertView.ActiveExpertAreaControl.GetEditor().ScrollChanged += new ExpertEditorControl.ScrollChangedHandler(NotifyTaskAction);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ActionRequested -= new ExpertEditorControl.ActionRequestedHandler(NotifyTaskAction);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().ActionRequested += new ExpertEditorControl.ActionRequestedHandler(NotifyTaskAction);
 
 
                     // These three were detached above, so re-adding them here keeps a single
