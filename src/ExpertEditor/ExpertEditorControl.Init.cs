@@ -100,7 +100,7 @@ namespace ExpertEditor
             Context.LineCountChanged += new TELLAVEL.EditorX.Controller.ExpertView.DOM.LineCountChangedEventHandler(OnEditorRefreshed);
             Context.GetBreakpointManager().BreakpointAdded += new MarkerEventHandler(OnDebugMarkerAdded);
             Context.GetBreakpointManager().BreakpointRemoved += new MarkerEventHandler(OnDebugMarkerRemoved);
-            ZoomChanged += new CommandIndexHandler(HandleCursorChange);
+            CommandActivated += new CommandIndexHandler(HandleCursorChange);
         }
 
         /// <summary>Text of the caret line, leading blanks included.</summary>

@@ -76,10 +76,7 @@ namespace ExpertEditor {
 			add { actionRequestedHandlers += value; }
 			remove { actionRequestedHandlers -= value; }
 		}
-		/// <summary>
-		/// ZoomChanged subscribers are kept in commandActivated. Raise that field to notify them.
-		/// </summary>
-		public event CommandIndexHandler ZoomChanged {
+		public event CommandIndexHandler CommandActivated {
 			add { commandActivated += value; }
 			remove { commandActivated -= value; }
 		}

@@ -89,7 +89,7 @@ namespace TELLAVEL.EditorX.Controller
                     ExpertView.OnTaskUpdate -= new ExpertView.Graphic.ExpertViewControl.TaskUpdate(NotifyTaskAction);
                     ExpertView.OnTaskUpdate += new ExpertView.Graphic.ExpertViewControl.TaskUpdate(NotifyTaskAction);
 
-                    ExpertView.ActiveExpertAreaControl.GetEditor().ZoomChanged -= new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().CommandActivated -= new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
                     ExpertView.ActiveExpertAreaControl.GetEditor().ViewResized -= new ExpertEditorControl.RefreshHandler(HandleEnableDebugging);
                     ExpertView.ActiveExpertAreaControl.GetEditor().FocusChanged -= new ExpertEditorControl.FocusChangedHandler(HandleSnapImageToggle);
 
@@ -103,7 +103,7 @@ namespace TELLAVEL.EditorX.Controller
 
                     // These three were detached above, so re-adding them here keeps a single
                     // subscription each.
-                    ExpertView.ActiveExpertAreaControl.GetEditor().ZoomChanged += new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().CommandActivated += new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
                     ExpertView.ActiveExpertAreaControl.GetEditor().ViewResized += new ExpertEditorControl.RefreshHandler(HandleEnableDebugging);
                     ExpertView.ActiveExpertAreaControl.GetEditor().FocusChanged += new ExpertEditorControl.FocusChangedHandler(HandleSnapImageToggle);
                     ExpertView.ActiveExpertAreaControl.GetEditor().CaretMoved -= new ExpertEditorControl.CaretMovedHandler(MarkBreakAddedUnsaved);
