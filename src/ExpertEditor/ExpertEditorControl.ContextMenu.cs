@@ -375,7 +375,7 @@ namespace ExpertEditor
 			// A refresh is raised only when the shared buffer has content after the paste.
 			if ((TaskViewer.buffer != null) && (TaskViewer.buffer.Length > 0))
 			{
-				this.RaiseRefreshRequested();
+				this.RaiseContentChanged();
 			}
 		}
 
@@ -384,7 +384,7 @@ namespace ExpertEditor
 			this.GetClipboard().OnDeleteCommand(null, null);
 			if ((TaskViewer.buffer != null) && (TaskViewer.buffer.Length > 0))
 			{
-				this.RaiseRefreshRequested();
+				this.RaiseContentChanged();
 			}
 
 			this.CollectGarbage();

@@ -578,7 +578,7 @@ namespace ExpertEditor
                 actionRequestedHandlers(action);
             }
         }
-        private void RaiseRefreshRequested()
+        private void RaiseContentChanged()
         {
             if (contentChangedHandlers != null)
             {
