@@ -415,7 +415,7 @@ namespace ExpertEditor
                 using (Graphics g = control.GetOwner().CreateGraphics())
                     control.Paint(g, control.GetOwner().DisplayRectangle);
                 GetExpertView().Task.Commands[position.Line].HasSnapPoint = true;
-                BreakPointDisplay();
+                RaiseBreakPointAdded();
                 return;
             }
             MessageBox.Show(Resources.Msg_SetSnapPoint, ControllerConstants.ElveRoTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -499,7 +499,7 @@ namespace ExpertEditor
             Context.GetUndoStack().BeginGroup();
             Context.GetUndoStack().Push(new SetBreakPointAction(Context, p.Line, false));
             Context.GetUndoStack().EndGroup();
-            BreakPointDisplay();
+            RaiseBreakPointAdded();
             if (!Context.IsInDebugMode())
             {
                 RequestUpdate();
@@ -522,11 +522,11 @@ namespace ExpertEditor
                 caretMovedHandlers(true);
             }
         }
-        private void BreakPointDisplay()
+        private void RaiseBreakPointAdded()
         {
-            if (refreshRequested != null)
+            if (breakPointAddedHandlers != null)
             {
-                refreshRequested();
+                breakPointAddedHandlers();
             }
         }
         private void RaiseFocusChanged()

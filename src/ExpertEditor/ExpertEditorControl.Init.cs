@@ -47,7 +47,7 @@ namespace ExpertEditor
         public delegate void ActionRequestedHandler(TaskActions action);
         public delegate void CommandIndexHandler(int line);
         public delegate void CaretMovedHandler(bool moved);
-        public delegate void RefreshHandler();
+        public delegate void BreakPointAddedHandler();
         public delegate void FocusChangedHandler(bool focused);
 
         /// <summary>Raised when a line starting with a function resource name is typed on.</summary>

@@ -49,7 +49,7 @@ namespace ExpertEditor {
 		private ActionRequestedHandler actionRequestedHandlers;
 		private CommandIndexHandler commandActivated;
 		private CaretMovedHandler caretMovedHandlers;
-		private RefreshHandler refreshRequested;
+		private BreakPointAddedHandler breakPointAddedHandlers;
 		private FocusChangedHandler focusChangedHandlers;
 		private bool isAutoScrolling;
 		private EditorLine headerSegment;
@@ -84,12 +84,9 @@ namespace ExpertEditor {
 			add { caretMovedHandlers += value; }
 			remove { caretMovedHandlers -= value; }
 		}
-		/// <summary>
-		/// ViewResized subscribers are kept in refreshRequested.
-		/// </summary>
-		public event RefreshHandler ViewResized {
-			add { refreshRequested += value; }
-			remove { refreshRequested -= value; }
+		public event BreakPointAddedHandler BreakPointAdded {
+			add { breakPointAddedHandlers += value; }
+			remove { breakPointAddedHandlers -= value; }
 		}
 		public event FocusChangedHandler FocusChanged {
 			add { focusChangedHandlers += value; }

@@ -90,7 +90,7 @@ namespace TELLAVEL.EditorX.Controller
                     ExpertView.OnTaskUpdate += new ExpertView.Graphic.ExpertViewControl.TaskUpdate(NotifyTaskAction);
 
                     ExpertView.ActiveExpertAreaControl.GetEditor().CommandActivated -= new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
-                    ExpertView.ActiveExpertAreaControl.GetEditor().ViewResized -= new ExpertEditorControl.RefreshHandler(HandleEnableDebugging);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().BreakPointAdded -= new ExpertEditorControl.BreakPointAddedHandler(HandleEnableDebugging);
                     ExpertView.ActiveExpertAreaControl.GetEditor().FocusChanged -= new ExpertEditorControl.FocusChangedHandler(HandleSnapImageToggle);
 
                     // Safe removal of acocunting for multiple events 
@@ -104,7 +104,7 @@ namespace TELLAVEL.EditorX.Controller
                     // These three were detached above, so re-adding them here keeps a single
                     // subscription each.
                     ExpertView.ActiveExpertAreaControl.GetEditor().CommandActivated += new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
-                    ExpertView.ActiveExpertAreaControl.GetEditor().ViewResized += new ExpertEditorControl.RefreshHandler(HandleEnableDebugging);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().BreakPointAdded += new ExpertEditorControl.BreakPointAddedHandler(HandleEnableDebugging);
                     ExpertView.ActiveExpertAreaControl.GetEditor().FocusChanged += new ExpertEditorControl.FocusChangedHandler(HandleSnapImageToggle);
                     ExpertView.ActiveExpertAreaControl.GetEditor().CaretMoved -= new ExpertEditorControl.CaretMovedHandler(MarkBreakAddedUnsaved);
                     ExpertView.ActiveExpertAreaControl.GetEditor().CaretMoved += new ExpertEditorControl.CaretMovedHandler(MarkBreakAddedUnsaved);
