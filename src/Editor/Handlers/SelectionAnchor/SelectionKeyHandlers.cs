@@ -113,8 +113,7 @@ namespace Editor.Handlers.LineExtender
 {
 
     /// <summary>
-    /// Selects from location (0,0) to the location at word index GetTotalWordCount(). The local
-    /// names are swapped: endLocation holds the start and startLocation the far end.
+    /// Selects from location (0,0) to the end of the document.
     /// </summary>
     internal class SelectionLineExtender : ShortcutHandlerBase
     {
@@ -124,14 +123,14 @@ namespace Editor.Handlers.LineExtender
             // left as it is.
             editor.SetIsScrollLocked(false);
 
-            WordLocation endLocation = new WordLocation(0, 0);
-            WordLocation startLocation = editor.Context.OffsetToLocation(editor.Context.GetTextLength());
+            WordLocation documentStart = new WordLocation(0, 0);
+            WordLocation documentEnd = editor.Context.OffsetToLocation(editor.Context.GetTextLength());
 
             if (editor.GetSelectionManager().HasSelection())
             {
                 // Only the first selection range is compared. If it already spans exactly these
                 // two locations, nothing further is changed.
-                if (editor.GetSelectionManager().GetSelections()[0].StartPosition == endLocation && editor.GetSelectionManager().GetSelections()[0].EndPosition == startLocation)
+                if (editor.GetSelectionManager().GetSelections()[0].StartPosition == documentStart && editor.GetSelectionManager().GetSelections()[0].EndPosition == documentEnd)
                 {
                     return;
                 }
@@ -139,8 +138,8 @@ namespace Editor.Handlers.LineExtender
             }
 
             // The row is taken from the far end, so the selected line is the last one covered.
-            editor.GetCaret().SetPosition(editor.GetSelectionManager().GetNextLineStart(startLocation.Y));
-            editor.GetSelectionManager().SetSelection(endLocation, startLocation);
+            editor.GetCaret().SetPosition(editor.GetSelectionManager().GetNextLineStart(documentEnd.Y));
+            editor.GetSelectionManager().SetSelection(documentStart, documentEnd);
             editor.MoveCursorRight();
         }
     }
