@@ -180,7 +180,7 @@ namespace App.RowMargin
             g.DrawRectangle(PenBrushCache.GetPen(hot ? element2.ForeColor : element.ForeColor), rectangle);
             // Inset of the sign from the box edges. Example: height 12 gives round(1.5) = 2, plus
             // 1 = 3.
-            int num = ((int) Math.Round((double) (((double) rect.Height) / 8.0))) + 1;
+            int num = ((int) Math.Round(rect.Height / 8.0)) + 1;
             // Vertical middle, rounded up for odd heights: 11 gives 6, 12 gives 6.
             int num2 = (rectangle.Height / 2) + (rectangle.Height % 2);
             g.DrawLine(PenBrushCache.GetPen(style.ForeColor), rect.X + num, rect.Y + num2, (rect.X + rect.Width) - num, rect.Y + num2);
