@@ -451,8 +451,8 @@ namespace ExpertEditor
                     {
                         handler.HandleKeyPress(this);
                         // Declaration mode ends only when expert mode is on, the scroll lock
-                        // survived the handler and the selection state is 0.
-                        if (GetSelectionManager().HasSelection() && GetIsScrollLocked() && (int)Context.GetOptions().GetMode() == 0)
+                        // survived the handler and the mode is ModeNameEditMode.
+                        if (GetSelectionManager().HasSelection() && GetIsScrollLocked() && Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode)
                         {
                             GetSelectionManager().ClearSelection();
                         }
