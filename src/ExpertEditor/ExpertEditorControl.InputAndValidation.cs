@@ -285,7 +285,7 @@ namespace ExpertEditor
         #endregion
 
         #region Private Methods
-        internal bool HasMarkerOnLine(int a)
+        internal bool IsOffsetReadOnly(int offset)
         {
             // Read-only text counts as blocked at every offset. Outside design mode, text that is
             // not read-only is never blocked.
@@ -295,14 +295,14 @@ namespace ExpertEditor
             }
             if (GetTextRenderer().IsDesignMode())
             {
-                List<TextMarker> b = Context.GetTextMarkers().GetMarkersForOffset(a);
-                return b.Exists(IsEnabledToken);
+                List<TextMarker> markers = Context.GetTextMarkers().GetMarkersForOffset(offset);
+                return markers.Exists(IsEnabledToken);
             }
             return false;
         }
 
 
-        internal bool HasMarkerInRange(int a, int b)
+        internal bool IsRangeReadOnly(int offset, int length)
         {
             if (Context.IsReadOnly())
             {
@@ -310,8 +310,8 @@ namespace ExpertEditor
             }
             if (GetTextRenderer().IsDesignMode())
             {
-                List<TextMarker> assignedExpertModels = Context.GetTextMarkers().GetMarkersInRange(a, b);
-                return assignedExpertModels.Exists(IsActiveToken);
+                List<TextMarker> markers = Context.GetTextMarkers().GetMarkersInRange(offset, length);
+                return markers.Exists(IsActiveToken);
             }
             return false;
         }
@@ -329,7 +329,7 @@ namespace ExpertEditor
                     return;
                 }
             }
-            else if (HasMarkerOnLine(GetCaret().GetPosition()))
+            else if (IsOffsetReadOnly(GetCaret().GetPosition()))
             {
                 return;
             }

@@ -174,7 +174,7 @@ namespace ExpertEditor {
 			else if (GetSelectionManager().HasSelection())
 				return !GetSelectionManager().IsSelectionReadOnly();
 			else
-				return !HasMarkerOnLine(GetCaret().GetPosition());
+				return !IsOffsetReadOnly(GetCaret().GetPosition());
 		}
 		public bool GetIsScrollLocked() {
 			return isScrollLocked;

@@ -60,7 +60,7 @@ namespace ExpertEditor
             if (Document.IsReadOnly())
                 return true;
             foreach (ISelection s in selections)
-                if (editor.HasMarkerInRange(s.Offset, s.Length))
+                if (editor.IsRangeReadOnly(s.Offset, s.Length))
                     return true;
             return false;
         }

@@ -29,7 +29,7 @@ namespace Editor.Actions.Backspace
                 return;
             }
             int position = controller.GetCaret().GetPosition();
-            if (position <= 0 || controller.HasMarkerOnLine(position - 1))
+            if (position <= 0 || controller.IsOffsetReadOnly(position - 1))
                 return;
             controller.BeginBatchUpdate();
             int line = controller.GetCaret().GetLine();

@@ -55,7 +55,7 @@ namespace Editor.Actions.Delete
             }
 
             // A marker on the caret's line blocks the delete.
-            if (controller.HasMarkerOnLine(controller.GetCaret().GetPosition()))
+            if (controller.IsOffsetReadOnly(controller.GetCaret().GetPosition()))
             {
                 return;
             }

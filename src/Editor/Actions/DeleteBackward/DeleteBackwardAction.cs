@@ -40,7 +40,7 @@ namespace Editor.Actions.DeleteBackward
                 if (StartPosition < controller.GetCaret().GetPosition())
                 {
                     // A range holding a marker is never deleted.
-                    if (!controller.HasMarkerInRange(StartPosition, controller.GetCaret().GetPosition() - StartPosition))
+                    if (!controller.IsRangeReadOnly(StartPosition, controller.GetCaret().GetPosition() - StartPosition))
                     {
                         controller.Context.Delete(StartPosition, controller.GetCaret().GetPosition() - StartPosition);
                         controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(StartPosition));
@@ -61,7 +61,7 @@ namespace Editor.Actions.DeleteBackward
                     // 20 and position 22 removes 2.
                     var startWord = newline.GetOffset() + newline.GetLength();
                     var count = controller.GetCaret().GetPosition() - startWord;
-                    if (!controller.HasMarkerInRange(startWord, count))
+                    if (!controller.IsRangeReadOnly(startWord, count))
                     {
                         controller.Context.Delete(startWord, count);
                         controller.GetCaret().SetPosition(controller.Context.OffsetToLocation(startWord));

@@ -38,7 +38,7 @@ namespace Editor.Actions.DeleteForward
                 // Otherwise the run of same-category characters from the caret is removed, unless
                 // a marker lies in it.
                 var endPosition = ExpertTextParser.SkipSameCategoryRun(controller.Context, controller.GetCaret().GetPosition());
-                if (endPosition > controller.GetCaret().GetPosition() && !controller.HasMarkerInRange(controller.GetCaret().GetPosition(), endPosition - controller.GetCaret().GetPosition()))
+                if (endPosition > controller.GetCaret().GetPosition() && !controller.IsRangeReadOnly(controller.GetCaret().GetPosition(), endPosition - controller.GetCaret().GetPosition()))
                 {
                     controller.Context.Delete(controller.GetCaret().GetPosition(), endPosition - controller.GetCaret().GetPosition());
                 }

@@ -21,7 +21,7 @@ namespace Editor.Actions.DeleteLine
             var lineIndex = controller.GetCaret().GetLine();
             var curLine = controller.Context.GetLine(lineIndex);
             // A marker anywhere in the line cancels the delete.
-            if (controller.HasMarkerInRange(curLine.GetOffset(), curLine.GetLength()))
+            if (controller.IsRangeReadOnly(curLine.GetOffset(), curLine.GetLength()))
             {
                 return;
             }

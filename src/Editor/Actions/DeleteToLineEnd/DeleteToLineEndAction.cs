@@ -23,7 +23,7 @@ namespace Editor.Actions.DeleteToLineEnd
             // Characters between the caret and the line end. For example, offset 40, length 15 and
             // caret 48 give 7. Zero or less means nothing is deleted.
             var delCount = curLine.GetOffset() + curLine.GetLength() - controller.GetCaret().GetPosition();
-            if ((delCount > 0) && !controller.HasMarkerInRange(controller.GetCaret().GetPosition(), delCount))
+            if ((delCount > 0) && !controller.IsRangeReadOnly(controller.GetCaret().GetPosition(), delCount))
             {
                 controller.Context.Delete(controller.GetCaret().GetPosition(), delCount);
                 // Only this line is refreshed because no line break is removed.
