@@ -50,7 +50,7 @@ namespace ClipboardOperations
 
         public bool IsEnabled
 		{
-            get { return editorX.IsScrollBlocked(); }
+            get { return editorX.CanEdit(); }
         }
 
         public bool AlwaysEnabled
@@ -62,9 +62,9 @@ namespace ClipboardOperations
 		{
             get
             {
-                // Paste is offered only while IsScrollBlocked is true. The check looks only for
+                // Paste is offered only while CanEdit is true. The check looks only for
                 // clipboard text, not at the command buffer.
-                if (!editorX.IsScrollBlocked())
+                if (!editorX.CanEdit())
                     return false;
 
                 // The static override, shared by all instances, replaces the clipboard query
@@ -365,7 +365,7 @@ namespace ClipboardOperations
 
         public void OnPasteCommand(object sender, EventArgs e)
         {
-            if (!editorX.IsScrollBlocked())
+            if (!editorX.CanEdit())
                 return;
             if (editorX.GetExpertView().IsReadOnly)
                 return;

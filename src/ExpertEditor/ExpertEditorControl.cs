@@ -166,7 +166,7 @@ namespace ExpertEditor {
 			// This cursor call runs on every call, including when the position did not change.
 			cursor.Repaint();
 		}
-		public bool IsScrollBlocked() {
+		public bool CanEdit() {
 			// Returns false before the input state is touched when the scroll panel does not
 			// exist.
 			if (scrollPanel == null)
