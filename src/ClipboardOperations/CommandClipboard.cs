@@ -129,7 +129,7 @@ namespace ClipboardOperations
             else
             {
                 ExpertTextParser.ExpertContext s = new ExpertTextParser.ExpertContext();
-                s.ParseCommandText(editorX.TEXTRTB(), editorX.GetCaret().GetLine());
+                s.ParseCommandText(editorX.GetLineTextBeforeCaret(), editorX.GetCaret().GetLine());
                 // Only a Memo parameter that matches the last parameter name at the caret changes
                 // the text. A non-Memo match keeps the loop searching.
                 for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters.Count; j++)
@@ -533,7 +533,7 @@ namespace ClipboardOperations
                     if (!string.IsNullOrEmpty(clipboardValue))
                     {
                         ExpertTextParser.ExpertContext DefaultTypePosition = new ExpertTextParser.ExpertContext();
-                        DefaultTypePosition.ParseCommandText(editorX.TEXTRTB(), editorX.GetCaret().GetLine());
+                        DefaultTypePosition.ParseCommandText(editorX.GetLineTextBeforeCaret(), editorX.GetCaret().GetLine());
                         if (editorX.GetExpertView().Task.Commands.Count > editorX.GetCaret().GetLine() && editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters != null && editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters.Count > 0)
                         {
                             for (int j = 0; j < editorX.GetExpertView().Task.Commands[editorX.GetCaret().GetLine()].Parameters.Count; j++)

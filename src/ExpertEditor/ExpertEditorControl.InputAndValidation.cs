@@ -389,7 +389,7 @@ namespace ExpertEditor
         /// Retrieves expert view line of text
         /// </summary>
         /// <returns>text in a string</returns>
-        public string TEXTRTB()
+        public string GetLineTextBeforeCaret()
         {
             string line = string.Empty;
             int startLoc = 0;

@@ -70,7 +70,7 @@ namespace ExpertEditor
             // empty line.
             if (GetScrollPanel().Document.GetText().Length > 0)
             {
-                txtValue = TEXTRTB();       //Gives Current Line
+                txtValue = GetLineTextBeforeCaret();       //Gives Current Line
             }
 
             // A line that starts with one of these names raises the function tooltip at the cursor
@@ -130,7 +130,7 @@ namespace ExpertEditor
                 {
                     string TempValue = ExpertTextParser.GetTrailingWord(txtValue);
                     PickAndInsertValue(TempValue, false);
-                    txtValue = TEXTRTB();
+                    txtValue = GetLineTextBeforeCaret();
                     EditorContext.ParseCommandText(txtValue, GetCaret().GetLine());
                 }
                 suggestionList.DisposeEntries();
@@ -327,7 +327,7 @@ namespace ExpertEditor
         public void UpdateExpertWord()
         {
             /****For AutoComplete Methods****/
-            EditorContext.ParseCommandText(TEXTRTB().Trim(), GetCaret().GetLine());
+            EditorContext.ParseCommandText(GetLineTextBeforeCaret().Trim(), GetCaret().GetLine());
             BaseObjectsTypes var1 = BaseObjectsTypes.None;
 
             if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_Constant || EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String)
@@ -345,7 +345,7 @@ namespace ExpertEditor
                 var1 = BaseObjectsTypes.TaskMethod;
             }
 
-            ShowSuggestions(TEXTRTB().Replace(Global.statementstartchar, string.Empty).Trim(new char[] { '.' }), var1);
+            ShowSuggestions(GetLineTextBeforeCaret().Replace(Global.statementstartchar, string.Empty).Trim(new char[] { '.' }), var1);
         }
         #endregion
 
@@ -516,7 +516,7 @@ namespace ExpertEditor
             string txtValue = "";
             if (GetScrollPanel().Document.GetText().Length > 0)
             {
-                txtValue = TEXTRTB();       //Gives Current Line
+                txtValue = GetLineTextBeforeCaret();       //Gives Current Line
             }
 
             txtValue = txtValue.Trim();

@@ -347,7 +347,7 @@ namespace ExpertEditor
             {
                 // Parses again so that CursorPosition matches the current line before the check
                 // below.
-                EditorContext.ParseCommandText(TEXTRTB(), GetCaret().GetLine());
+                EditorContext.ParseCommandText(GetLineTextBeforeCaret(), GetCaret().GetLine());
                 string sLine = ExpertTextParser.GetSpanText(Context, GetCaret().GetLine());
                 if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Value_String)
                 {
@@ -393,8 +393,8 @@ namespace ExpertEditor
         {
             // After inserting, the line is parsed again so the next prompt follows the new cursor
             // position.
-            PickAndInsertValue(ExpertTextParser.GetTrailingWord(TEXTRTB()), false);
-            EditorContext.ParseCommandText(TEXTRTB(), GetCaret().GetLine());
+            PickAndInsertValue(ExpertTextParser.GetTrailingWord(GetLineTextBeforeCaret()), false);
+            EditorContext.ParseCommandText(GetLineTextBeforeCaret(), GetCaret().GetLine());
             if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Member)
             {
                 // At a member position a '.' is simulated to open member suggestions. Backspace is
@@ -409,7 +409,7 @@ namespace ExpertEditor
             {
                 if (EditorContext.CursorPosition == ExpertTextParser.CursorPositions.Function)
                 {
-                    ShowSuggestions(TEXTRTB(), BaseObjectsTypes.handlerId);
+                    ShowSuggestions(GetLineTextBeforeCaret(), BaseObjectsTypes.handlerId);
                     // Handler suggestions decide the next character: '.' when any exist, otherwise
                     // '('.
                     if (suggestionList.Items.Count > 0)

@@ -9,7 +9,7 @@ namespace TELLAVEL.EditorX.Controller
 
         /// <summary>
         /// The character that opens a statement: the line break before it, which the caret line's
-        /// text (ExpertEditorControl.TEXTRTB) starts with on every line but the first.
+        /// text (ExpertEditorControl.GetLineTextBeforeCaret) starts with on every line but the first.
         /// </summary>
         public static string statementstartchar = "\n";
 
