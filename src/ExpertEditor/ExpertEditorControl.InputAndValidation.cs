@@ -26,8 +26,8 @@ namespace ExpertEditor
         /// <summary>
         /// Rebuilds the breakpoint, snap point and disabled line markers from the task commands.
         /// </summary>
-        /// <param name="a">Whether the markers are added again after clearing them.</param>
-        public void RefreshDebugMarkers(bool a)
+        /// <param name="addMarkers">Whether the markers are added again after clearing them.</param>
+        public void RefreshDebugMarkers(bool addMarkers)
         {
             int variableToCheck = 0;
             try
@@ -64,7 +64,7 @@ namespace ExpertEditor
                 MarkerCollection markers = Context.GetTextMarkers();
                 // This runs before the early return, so passing false leaves the markers cleared.
                 markers.RemoveAll(IsBracketHighlight);
-                if ((a == false))
+                if ((addMarkers == false))
                 {
                     return;
                 }
@@ -517,20 +517,20 @@ namespace ExpertEditor
         }
 
         /// <summary>
-        /// Returs a string containing <c>a</c> tabs
+        /// Returs a string containing <c>count</c> tabs
         /// </summary>
-        /// <param name="a">Number of tabs</param>
-        /// <returns>Returns a string containing <c>a</c> tabs</returns>
-        private string BuildIndent(int a)
+        /// <param name="count">Number of tabs</param>
+        /// <returns>Returns a string containing <c>count</c> tabs</returns>
+        private string BuildIndent(int count)
         {
-            string b = string.Empty;
+            string indent = string.Empty;
             // A count of zero or less returns an empty string.
-            for (int x = 0; x < a; x++)
+            for (int x = 0; x < count; x++)
             {
-                b = b + '\t';
+                indent = indent + '\t';
             }
 
-            return b;
+            return indent;
         }
 
 

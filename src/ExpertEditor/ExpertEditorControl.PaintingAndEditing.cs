@@ -17,7 +17,7 @@ namespace ExpertEditor
 	internal partial class ExpertEditorControl : Control
 	{
 		#region Events
-		protected override void OnPaint(PaintEventArgs a)
+		protected override void OnPaint(PaintEventArgs e)
 		{	
 			// Draw all of the views in turn.
 			
@@ -25,8 +25,8 @@ namespace ExpertEditor
 			int v = 0;				
 			bool layoutChange = false;			
 			
-			System.Drawing.Graphics g = a.Graphics;
-			System.Drawing.Rectangle clip = a.ClipRectangle;
+			System.Drawing.Graphics g = e.Graphics;
+			System.Drawing.Rectangle clip = e.ClipRectangle;
 			// True only when the clip covers the whole control, so no further invalidation is
 			// needed.
 			bool fullInvalidate = (clip.X == 0) && (clip.Y == 0) && (clip.Width == base.Width) && (clip.Height == base.Height);
@@ -94,7 +94,7 @@ namespace ExpertEditor
 			// Scroll bars are updated only when some bounds changed.
 			if (layoutChange) scrollPanel.UpdateScrollBars();					
 			
-			base.OnPaint(a);
+			base.OnPaint(e);
 		}
 		#endregion
 

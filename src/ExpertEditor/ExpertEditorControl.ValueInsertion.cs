@@ -293,12 +293,12 @@ namespace ExpertEditor
             }
         }
 
-        private string MapTypeName(string a)
+        private string MapTypeName(string key)
         {
             try
             {
                 String sAvoidBlankSpace = string.Empty;
-                string sKey = a.ToLower();
+                string sKey = key.ToLower();
                 // Keys are compared in lower case. Unknown keys fall back to tooltipText, and so
                 // does a null argument, through the catch.
                 if (sKey == ModuleLoader.DecryptPayloadString(10402))
@@ -434,7 +434,7 @@ namespace ExpertEditor
         #endregion
 
         #region Overriden Functions
-        protected override void OnKeyDown(KeyEventArgs a)
+        protected override void OnKeyDown(KeyEventArgs e)
         {
             // With no suggestion list, no key is handled here, including the Enter indentation
             // below.
@@ -443,13 +443,13 @@ namespace ExpertEditor
                 if (suggestionList.Visible)
                 {
                     // Each key applies only without Ctrl, Alt or Shift, except Escape.
-                    if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyCode == Keys.Up || a.KeyCode == Keys.PageUp))
+                    if (e.Control == false && e.Alt == false && e.Shift == false && (e.KeyCode == Keys.Up || e.KeyCode == Keys.PageUp))
                     {
                         if (suggestionList.Items.Count > 0)
                         {
                             if (suggestionList.HasSelection())
                             {
-                                if (a.KeyCode == Keys.Up)
+                                if (e.KeyCode == Keys.Up)
                                 {
                                     suggestionList.SelectPrevious();
                                 }
@@ -474,14 +474,14 @@ namespace ExpertEditor
                         }
                         // Marked handled so the editor caret does not move while the list has
                         // focus of the keys.
-                        a.Handled = true;
+                        e.Handled = true;
                         return;
                     }
-                    else if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyCode == Keys.Down || a.KeyCode == Keys.PageDown))
+                    else if (e.Control == false && e.Alt == false && e.Shift == false && (e.KeyCode == Keys.Down || e.KeyCode == Keys.PageDown))
                     {
                         if (suggestionList.Items.Count > 0)
                         {
-                            if (a.KeyCode == Keys.Down)
+                            if (e.KeyCode == Keys.Down)
                             {
                                 suggestionList.SelectNext();
                             }
@@ -494,10 +494,10 @@ namespace ExpertEditor
                                 ExpertListBox.EnableRedraw(suggestionList);
                             }
                         }
-                        a.Handled = true;
+                        e.Handled = true;
                         return;
                     }
-                    else if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyCode == Keys.Left || a.KeyCode == Keys.Right))
+                    else if (e.Control == false && e.Alt == false && e.Shift == false && (e.KeyCode == Keys.Left || e.KeyCode == Keys.Right))
                     {
                         // Left and Right close the list and tooltip but stay unhandled, so the
                         // caret still moves.
@@ -511,15 +511,15 @@ namespace ExpertEditor
                         }
                         return;
                     }
-                    else if (a.Control == false && a.Alt == false && a.Shift == false && (a.KeyCode == Keys.Enter || a.KeyCode == Keys.Tab))
+                    else if (e.Control == false && e.Alt == false && e.Shift == false && (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Tab))
                     {
                         if (suggestionList.HasSelection() == true)
                         {
                             CommitSelection();
                             // Suppressing the key press keeps Enter or Tab from also typing a
                             // newline or tab after the commit.
-                            a.SuppressKeyPress = true;
-                            a.Handled = true;
+                            e.SuppressKeyPress = true;
+                            e.Handled = true;
                             return;
                         }
                         else
@@ -531,18 +531,18 @@ namespace ExpertEditor
                             return;
                         }
                     }
-                    else if (a.KeyCode == Keys.Escape)
+                    else if (e.KeyCode == Keys.Escape)
                     {
                         suggestionList.DisposeEntries();
                         toolTip.Hide(this);
                         // never remove this
-                        a.Handled = true;
+                        e.Handled = true;
                         return;
                     }
                 }
                 else
                 {
-                    if (a.Control == false && a.Alt == false && a.Shift == false && a.KeyCode == Keys.Enter && GetCaret().GetLine() >= 0)   //  enter key is pressed
+                    if (e.Control == false && e.Alt == false && e.Shift == false && e.KeyCode == Keys.Enter && GetCaret().GetLine() >= 0)   //  enter key is pressed
                     {
                         String sResult = "";
                         GetIndentedText(out sResult);
@@ -551,8 +551,8 @@ namespace ExpertEditor
                         if (sResult.Length > 0)
                         {
 
-                            a.Handled = true; //prevent "ding" from NT
-                            a.SuppressKeyPress = true;
+                            e.Handled = true; //prevent "ding" from NT
+                            e.SuppressKeyPress = true;
                             InsertText(Resources.tgtTerminator);
                             InsertText(sResult);
                         }
