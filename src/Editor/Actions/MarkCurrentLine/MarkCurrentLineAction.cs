@@ -12,7 +12,7 @@ namespace Editor.Actions.MarkCurrentLine
         /// <summary>
         /// Fixed object-type value passed to ShowSuggestions for every word this handler marks.
         /// </summary>
-        private const BaseObjectsTypes SuggestionObjectType = (BaseObjectsTypes)20;
+        private const BaseObjectsTypes SuggestionObjectType = BaseObjectsTypes.CNCTypeDefinition;
 
         static MarkCurrentLineAction()
         {
