@@ -54,7 +54,7 @@ namespace Editor.Actions.Delete
                 return;
             }
 
-            // A marker on the caret's line blocks the delete.
+            // Read-only text at the caret blocks the delete.
             if (controller.IsOffsetReadOnly(controller.GetCaret().GetPosition()))
             {
                 return;
