@@ -13,7 +13,7 @@ namespace CompletionRestore
     {
       WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
       base.HandleKeyPress(editor);
-      editor.SetIsScrollLocked(false);
+      editor.SetClearSelectionAfterKey(false);
       editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
     }
   }

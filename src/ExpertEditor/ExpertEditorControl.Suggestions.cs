@@ -437,9 +437,9 @@ namespace ExpertEditor
                 return true;
 
             // A null handler means this is not an editor key, and false lets ProcessDialogKey fall
-            // back to the base. The scroll lock is set either way.
+            // back to the base. The clear-selection flag is set either way.
             IKeyHandler handler = expertView.GetKeyHandler(key);
-            SetIsScrollLocked(true);
+            SetClearSelectionAfterKey(true);
             if (handler != null)
             {
                 this.BeginBatchUpdate();
@@ -450,9 +450,9 @@ namespace ExpertEditor
                     lock (Context)
                     {
                         handler.HandleKeyPress(this);
-                        // Declaration mode ends only when expert mode is on, the scroll lock
-                        // survived the handler and the mode is ModeNameEditMode.
-                        if (GetSelectionManager().HasSelection() && GetIsScrollLocked() && Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode)
+                        // The selection is cleared only when the clear-selection flag survived the
+                        // handler and the mode is ModeNameEditMode.
+                        if (GetSelectionManager().HasSelection() && GetClearSelectionAfterKey() && Context.GetOptions().GetMode() == ExpertModes.ModeNameEditMode)
                         {
                             GetSelectionManager().ClearSelection();
                         }

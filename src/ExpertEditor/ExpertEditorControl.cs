@@ -18,7 +18,7 @@ namespace ExpertEditor {
 		private TELLAVEL.EditorX.Controller.ExpertView.Graphic.ExpertViewControl expertView;
 		private System.Collections.Generic.List<CharPairMatching.CharPairMatcher> segments;
 		private ClipboardOperations.CommandClipboard clipboard;
-		private bool isScrollLocked;
+		private bool clearSelectionAfterKey;
 		private System.Collections.Generic.List<EditorLine> items;
 		private EditorView editorView;
 		private DocumentView documentView;
@@ -176,14 +176,14 @@ namespace ExpertEditor {
 			else
 				return !IsOffsetReadOnly(GetCaret().GetPosition());
 		}
-		public bool GetIsScrollLocked() {
-			return isScrollLocked;
+		public bool GetClearSelectionAfterKey() {
+			return clearSelectionAfterKey;
 		}
 		/// <summary>
 		/// Only stores the flag; nothing is redrawn here.
 		/// </summary>
-		public void SetIsScrollLocked(bool value) {
-			isScrollLocked = value;
+		public void SetClearSelectionAfterKey(bool value) {
+			clearSelectionAfterKey = value;
 		}
 		[System.ComponentModel.Browsable(false)]
 		public TextBuffer Context {

@@ -6,7 +6,7 @@ namespace App.Editor.Actions
     {
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
-            editor.SetIsScrollLocked(false);
+            editor.SetClearSelectionAfterKey(false);
             // Clamped because ScrollBar.Value throws when set above Maximum.
             editor.GetScrollPanel().GetVerticalScroll().Value = Math.Min(editor.GetScrollPanel().GetVerticalScroll().Maximum, editor.GetScrollPosition().Y + editor.GetEditorView().GetLineHeight());
         }

@@ -6,7 +6,7 @@ namespace App.Editor.Actions
     {
         public override void HandleKeyPress(ExpertEditor.ExpertEditorControl editor)
         {
-            editor.SetIsScrollLocked(false);
+            editor.SetClearSelectionAfterKey(false);
             // Clamped because ScrollBar.Value throws when set below Minimum.
             editor.GetScrollPanel().GetVerticalScroll().Value = Math.Max(editor.GetScrollPanel().GetVerticalScroll().Minimum, editor.GetScrollPosition().Y - editor.GetEditorView().GetLineHeight());
         }

@@ -7,8 +7,8 @@ namespace Editor.Actions.Copy
 	{
 		public override void HandleKeyPress(ExpertEditorControl editor)
 		{
-			// Scroll lock is released before the selection is acted on.
-			editor.SetIsScrollLocked(false);
+			// The selection is kept; the flag is cleared before the selection is acted on.
+			editor.SetClearSelectionAfterKey(false);
 			editor.GetClipboard().EditCopy(null, null);
 		}
 	}

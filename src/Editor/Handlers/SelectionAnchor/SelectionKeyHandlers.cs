@@ -26,8 +26,8 @@ namespace Editor.Handlers.SelectionAnchor
             // moved position and the selection would be empty.
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
-            // Scroll lock is cleared on every key press, whatever the base command did.
-            editor.SetIsScrollLocked(false);
+            // The selection is kept on every key press, whatever the base command did.
+            editor.SetClearSelectionAfterKey(false);
             // If the base command did not move the caret, both ends are the same location.
             editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
@@ -43,7 +43,7 @@ namespace Editor.Handlers.SelectionRange
         {
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
-            editor.SetIsScrollLocked(false);
+            editor.SetClearSelectionAfterKey(false);
             editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
@@ -58,7 +58,7 @@ namespace Editor.Handlers.WordAnchor
         {
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
-            editor.SetIsScrollLocked(false);
+            editor.SetClearSelectionAfterKey(false);
             editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
@@ -73,7 +73,7 @@ namespace Editor.Handlers.WordRange
         {
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
-            editor.SetIsScrollLocked(false);
+            editor.SetClearSelectionAfterKey(false);
             editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
@@ -88,7 +88,7 @@ namespace Editor.Handlers.WordTracker
         {
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
-            editor.SetIsScrollLocked(false);
+            editor.SetClearSelectionAfterKey(false);
             editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
@@ -103,7 +103,7 @@ namespace Editor.Handlers.WordGuard
         {
             WordLocation wordLocation = editor.GetCaret().GetCurrentLocation();
             base.HandleKeyPress(editor);
-            editor.SetIsScrollLocked(false);
+            editor.SetClearSelectionAfterKey(false);
             editor.GetSelectionManager().ChangeSelection(wordLocation, editor.GetCaret().GetCurrentLocation());
         }
     }
@@ -119,9 +119,9 @@ namespace Editor.Handlers.LineExtender
     {
         public override void HandleKeyPress(ExpertEditorControl editor)
         {
-            // Done before the early return, so scroll lock is cleared even when the selection is
+            // Done before the early return, so the flag is cleared even when the selection is
             // left as it is.
-            editor.SetIsScrollLocked(false);
+            editor.SetClearSelectionAfterKey(false);
 
             WordLocation documentStart = new WordLocation(0, 0);
             WordLocation documentEnd = editor.Context.OffsetToLocation(editor.Context.GetTextLength());
