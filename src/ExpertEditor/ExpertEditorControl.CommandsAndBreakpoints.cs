@@ -507,7 +507,7 @@ namespace ExpertEditor
             }
             RaiseCaretMoved();
         }
-        public void BringMyCommandButton()
+        public void RaiseCommandActivated()
         {
             // Fires only when a handler is attached and the caret line is non-negative.
             if (commandActivated != null && GetCaret().GetLine() >= 0)

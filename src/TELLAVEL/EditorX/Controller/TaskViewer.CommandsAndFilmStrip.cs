@@ -437,7 +437,7 @@ namespace TELLAVEL.EditorX.Controller
             {
                 if (IsExpert)
                 {
-                    ExpertView.ActiveExpertAreaControl.GetEditor().BringMyCommandButton();
+                    ExpertView.ActiveExpertAreaControl.GetEditor().RaiseCommandActivated();
                 }
                 else
                 {
