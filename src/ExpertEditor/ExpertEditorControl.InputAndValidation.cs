@@ -150,7 +150,7 @@ namespace ExpertEditor
         {
             // The caret moves before the base call, so MouseDown subscribers already see the new
             // location.
-            CaretLocation = new Point(e.X, e.Y);
+            MouseLocation = new Point(e.X, e.Y);
             base.OnMouseDown(e);
             if (((suggestionList != null) && (suggestionList.Visible == true)))
             {

@@ -30,7 +30,7 @@ namespace ExpertEditor {
 		internal EditorLibrary.ExpertTextParser.ExpertContext EditorContext;
 		private EditorControls.ExpertListBox suggestionList;
 		private string currentValue;
-		internal System.Drawing.Point CaretLocation;
+		internal System.Drawing.Point MouseLocation;
 		private bool disposed;
 		private string[] resourceNames;
 		private string argumentIndent;

@@ -197,7 +197,7 @@ namespace MouseSelection
 		{
 			// Save away mouse point
 			//
-			editor.CaretLocation = e.Location;
+			editor.MouseLocation = e.Location;
 
 			// Now check to see if we're drag selecting.
 			//
@@ -224,7 +224,7 @@ namespace MouseSelection
 
 			// Save away mouse point
 			//
-			editor.CaretLocation = new Point(e.X, e.Y);
+			editor.MouseLocation = new Point(e.X, e.Y);
 
 			if(fMouseDownOnSelection)
 			{
@@ -280,7 +280,7 @@ namespace MouseSelection
 		/// </summary>
 		private void OnMouseClick(object sender, System.EventArgs e)
 		{
-			Point mousePoint = editor.CaretLocation;
+			Point mousePoint = editor.MouseLocation;
 
 
 			if(fIsMouseDragDown)
@@ -318,7 +318,7 @@ namespace MouseSelection
 		/// </summary>
 		private void OnMouseDown(object sender, MouseEventArgs e)
 		{
-			editor.CaretLocation = e.Location;
+			editor.MouseLocation = e.Location;
 
 			Point mousePoint = e.Location;
 
@@ -597,7 +597,7 @@ namespace MouseSelection
         /// </summary>
         private void DragSelectLines()
         {
-            Point p = editor.CaretLocation;
+            Point p = editor.MouseLocation;
 
             WordLocation location = editor.GetEditorView().GetWordLocationAt(Math.Max(0, p.X - editor.GetEditorView().GetTextRegion().X), p.Y - editor.GetEditorView().GetTextRegion().Y);
 
@@ -684,7 +684,7 @@ namespace MouseSelection
         /// </summary>
         private void DragSelectWords()
         {
-            Point p = editor.CaretLocation;
+            Point p = editor.MouseLocation;
 
             // Runs even when the point is outside the text region, so such a double click leaves
             // nothing selected.
