@@ -281,12 +281,12 @@ namespace ExpertEditor
         }
         public void RedrawLine(EditorLine line)
         {
-            // headerSegment is set only around the synchronous Update, so the paint triggered here
+            // redrawnMargin is set only around the synchronous Update, so the paint triggered here
             // sees it. It is reset to null straight after.
-            headerSegment = line;
-            Invalidate(headerSegment.GetBounds());
+            redrawnMargin = line;
+            Invalidate(redrawnMargin.GetBounds());
             Update();
-            headerSegment = null;
+            redrawnMargin = null;
         }
         private void OnDebugMarkerRemoved(object sender, MarkerEventArgs args)
         {

@@ -34,11 +34,11 @@ namespace ExpertEditor
 			g.TextRenderingHint = GetTextRenderer().GetRenderingHint();
 
 			// Redraw the header segment.
-			if (headerSegment != null) 
+			if (redrawnMargin != null) 
 			{
 				// The header is painted before the empty-clip check, so it is drawn on every
 				// paint.
-				this.headerSegment.Paint(g, headerSegment.GetBounds());
+				this.redrawnMargin.Paint(g, redrawnMargin.GetBounds());
 			}
 
 			// Don't bother redraw if no region in view.

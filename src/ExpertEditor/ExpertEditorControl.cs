@@ -52,7 +52,7 @@ namespace ExpertEditor {
 		private BreakPointAddedHandler breakPointAddedHandlers;
 		private FocusChangedHandler focusChangedHandlers;
 		private bool isAutoScrolling;
-		private EditorLine headerSegment;
+		private EditorLine redrawnMargin;
 		private static System.Predicate<TextMarker> removeMarkerPredicate;
 		private static System.Predicate<TextMarker> hasMarkerOnLinePredicate;
 		private static System.Predicate<TextMarker> hasMarkerInRangePredicate;
