@@ -181,7 +181,7 @@ namespace ExpertEditor
 				{
 					this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7492)].Enabled = true;
 					// This uses a literal index, not a key, so it depends on the order in
-					// BuildContextMenu. Item 17 is the one wired to ShowMenuAtPointer.
+					// BuildContextMenu. Item 17 is the one wired to SnapPointClicked.
 					this.contextMenu.MenuItems[17].Enabled = true;
 				}
 				else if ((this.GetSelectionManager().GetSelections().Count != 0) && (this.GetSelectionManager().GetSelections()[0].StartPosition.Line == this.GetSelectionManager().GetSelections()[0].EndPosition.Line))
@@ -303,10 +303,10 @@ namespace ExpertEditor
 									new EventHandler(this.OnToggleCommandEnabledClick)));
 				this.contextMenu.MenuItems[15].Name = AppResources.ModuleLoader.DecryptPayloadString(8166);
 				this.contextMenu.MenuItems.Add(new MenuItem(AppResources.ModuleLoader.DecryptPayloadString(8184),
-									new EventHandler(this.ShowMenuAtCaret)));
+									new EventHandler(this.BreakPointClicked)));
 				this.contextMenu.MenuItems[16].Name = AppResources.ModuleLoader.DecryptPayloadString(8222);
 				this.contextMenu.MenuItems.Add(new MenuItem(AppResources.ModuleLoader.DecryptPayloadString(8258),
-									new EventHandler(this.ShowMenuAtPointer)));
+									new EventHandler(this.SnapPointClicked)));
 				this.contextMenu.MenuItems[17].Name = AppResources.ModuleLoader.DecryptPayloadString(8294);
 				this.contextMenu.MenuItems.Add(new MenuItem(AppResources.ModuleLoader.DecryptPayloadString(8328)));
 				this.contextMenu.MenuItems[18].Name = AppResources.ModuleLoader.DecryptPayloadString(8334);
@@ -417,19 +417,19 @@ namespace ExpertEditor
 			}
 		}
 
-		public void ShowMenuAtCaret(Object sender, EventArgs e)
+		public void BreakPointClicked(Object sender, EventArgs e)
 		{
-			// The x coordinate is fixed at 7 and only y follows the caret, so the menu opens at
-			// the left edge of the caret's line.
-			this.ShowMenuInRegion(this.GetBreakPointMargin(),
+			// The x coordinate is fixed at 7 and only y follows the caret, so the margin is
+			// clicked on the caret's line.
+			this.ClickMargin(this.GetBreakPointMargin(),
 						   new System.Drawing.Point(7, this.GetCaret().GetCaretPoint().Y),
 						   MouseButtons.Left);
 			
 		}
 
-		public void ShowMenuAtPointer(Object sender, EventArgs e)
+		public void SnapPointClicked(Object sender, EventArgs e)
 		{
-			this.ShowMenuInRegion(this.GetSnapPointMargin(),
+			this.ClickMargin(this.GetSnapPointMargin(),
 						   new System.Drawing.Point(7, this.GetCaret().GetCaretPoint().Y),
 						   MouseButtons.Left);
 		}

@@ -128,7 +128,7 @@ namespace ExpertEditor
         }
 
         /// <summary>Clicks a margin at a point, as the context menu's margin items do.</summary>
-        internal void ShowMenuInRegion(EditorControl margin, Point location, MouseButtons button)
+        internal void ClickMargin(EditorControl margin, Point location, MouseButtons button)
         {
             margin.HandleMouseDown(location, button);
         }
