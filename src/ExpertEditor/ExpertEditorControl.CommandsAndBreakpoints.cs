@@ -279,11 +279,11 @@ namespace ExpertEditor
             {
             }
         }
-        public void RedrawLine(EditorLine line)
+        public void RedrawMargin(EditorLine margin)
         {
             // redrawnMargin is set only around the synchronous Update, so the paint triggered here
             // sees it. It is reset to null straight after.
-            redrawnMargin = line;
+            redrawnMargin = margin;
             Invalidate(redrawnMargin.GetBounds());
             Update();
             redrawnMargin = null;
