@@ -98,7 +98,7 @@ namespace MouseSelection
 		/// Scans forward from offset to the first stopChar on the same line and returns its offset.
 		/// If the line holds none, it returns the line end offset.
 		/// </summary>
-		private int MoveToStartOfWord(TextBuffer text, int offset, char stopChar)
+		private int FindCharOnLine(TextBuffer text, int offset, char stopChar)
 		{
 			TextSection line = text.GetChunkForOffset(offset);
 
@@ -706,7 +706,7 @@ namespace MouseSelection
                             // For a quote, the selection runs through the next quote on the same
                             // line, inclusive. In x = "ab"; the quote at 4 finds the closing one
                             // at 7, giving 4 to 8.
-                            int i = MoveToStartOfWord(editor.Context, editor.GetCaret().GetPosition() + 1, '"');
+                            int i = FindCharOnLine(editor.Context, editor.GetCaret().GetPosition() + 1, '"');
 
                             if(i > editor.GetCaret().GetPosition() && i < editor.Context.GetTextLength())
                             {
