@@ -33,15 +33,15 @@ namespace ExpertViewPanels
         private VScrollBar vScrollBar;
         private HScrollBar hScrollBar;
         private ExpertEditorControl editor;
-        private bool showColumnHeader, disposed, _isDragging;
+        private bool showColumnHeader, disposed, suppressEvents;
         private Command _previousDeletedCommand;
-        private bool internalChangeVar = false;
-        private Point _invalidateLinesOnEndEdit;
+        private bool changedDuringUpdate = false;
+        private Point pendingScrollPosition;
         private int[] _maxLinesWidthCache;
         private MouseWheelAccumulator _MouseWheel;
         private int viewTolerance;
-        private MouseEventHandler mouseWheelEvent;
-        private int n = 0; //Count the words
+        private MouseEventHandler rightClickHandlers;
+        private int wordCount = 0; //Count the words
         internal ICommand currentCommand;
         #endregion
         #region Constructor
@@ -74,14 +74,14 @@ namespace ExpertViewPanels
         #region Properties
         public bool GetSuppressEvents()
         {
-            return _isDragging;
+            return suppressEvents;
         }
         /// <summary>
         /// While true, the location and line-change handlers return at once.
         /// </summary>
         public void SetSuppressEvents(bool value)
         {
-            _isDragging = value;
+            suppressEvents = value;
         }
         public ExpertEditorControl GetEditor()
         {
@@ -132,7 +132,7 @@ namespace ExpertViewPanels
         private void OnLineLengthChanged(object sender, LineLengthChangedEventArgs e)
         {
             // While suppress events is set, edits do not touch the command list.
-            if (_isDragging)
+            if (suppressEvents)
                 return;
             if (expertView.IsLastKeyDel)
             {
@@ -147,7 +147,7 @@ namespace ExpertViewPanels
         }
         private void OnLineCountChanged(object sender, LineCountChangedEventArgs e)
         {
-            if (_isDragging)
+            if (suppressEvents)
             {
                 return;
             }
@@ -416,8 +416,8 @@ namespace ExpertViewPanels
             return string.Empty;
         }
         /// <summary>
-        /// Scans str from left to right. Each step consumes one token and adds 1 to the field n,
-        /// and the running value of n is returned. A bracket group counts as one token when
+        /// Scans str from left to right. Each step consumes one token and adds 1 to the field wordCount,
+        /// and the running value of wordCount is returned. A bracket group counts as one token when
         /// KeyStrokeEvent recognises it. For example, if "[x]" is recognised then "[x]ab" adds 3,
         /// otherwise the '[' and each later character count singly and it adds 5.
         /// </summary>
@@ -473,14 +473,14 @@ namespace ExpertViewPanels
                             {
                                 mVarCMD = string.Empty;
                             }
-                            n++;
+                            wordCount++;
                         }
 
                         catch (Exception ex)
                         {
                             Log.Write(Log.Modules.Editor, Log.LogTypes.Error, "Word counter incorrect", string.Empty, ex);
                             // On any error the count reached so far is returned.
-                            return n;
+                            return wordCount;
                         }
                     }
                     else
@@ -495,7 +495,7 @@ namespace ExpertViewPanels
                         {
                             mVarCMD = "";
                         }
-                        n++;
+                        wordCount++;
                     }
 
                 }
@@ -519,7 +519,7 @@ namespace ExpertViewPanels
                             // remains.
                             mVarCMD = mVarCMD.Substring(mVar.Length + 1);
                         }
-                        n++;
+                        wordCount++;
                     }
                     else if (mVarCMD.Length > 1)
                     {
@@ -575,14 +575,14 @@ namespace ExpertViewPanels
                                         {
                                             mVarCMD = "";
                                         }
-                                        n++;
+                                        wordCount++;
                                     }
 
                                     if (found)
                                     {
                                         mVar = mVar.Substring(mVar.IndexOf('$') + 1);
                                         mVarCMD = mVar;
-                                        n++;
+                                        wordCount++;
                                     }
 
                                     // Reset so that the next '$' token starts its lookup from
@@ -594,7 +594,7 @@ namespace ExpertViewPanels
                             {
                                 Log.Write(Log.Modules.WCKEYPEDITOR, Log.LogTypes.Error, "Unable to Get Word Count in Word Counter", string.Empty, ex);
                                 // Nothing was consumed, so the count reached so far is returned.
-                                return n;
+                                return wordCount;
                             }
                         }
                         else
@@ -609,7 +609,7 @@ namespace ExpertViewPanels
                             {
                                 mVarCMD = "";
                             }
-                            n++;
+                            wordCount++;
                         }
 
                     }
@@ -625,7 +625,7 @@ namespace ExpertViewPanels
                         {
                             mVarCMD = "";
                         }
-                        n++;
+                        wordCount++;
                     }
                 }
 
@@ -641,10 +641,10 @@ namespace ExpertViewPanels
                     {
                         mVarCMD = "";
                     }
-                    n++;
+                    wordCount++;
                 }
             }
-            return n;
+            return wordCount;
         }
 
         /// <summary>
@@ -788,17 +788,17 @@ namespace ExpertViewPanels
                 UpdateScrollBars();
             }
             else
-                internalChangeVar = true;
+                changedDuringUpdate = true;
         }
         private void OnUpdateCommitted(object sender, EventArgs e)
         {
             if (!expertView.IsInUpdate)
             {
                 GetCaret().Repaint();
-                if (_invalidateLinesOnEndEdit != Point.Empty)
-                    ScrollToPosition(_invalidateLinesOnEndEdit.Y, _invalidateLinesOnEndEdit.X);
+                if (pendingScrollPosition != Point.Empty)
+                    ScrollToPosition(pendingScrollPosition.Y, pendingScrollPosition.X);
 
-                if (internalChangeVar)
+                if (changedDuringUpdate)
                 {
                     ClearLinesWidthCache();
                     UpdateScrollBars();
@@ -853,12 +853,12 @@ namespace ExpertViewPanels
             UpdateScrollBars();
         }
         /// <summary>
-        /// Clearing internalChangeVar first means a recompute deferred during an update is treated
+        /// Clearing changedDuringUpdate first means a recompute deferred during an update is treated
         /// as done.
         /// </summary>
         public void UpdateScrollBars()
         {
-            internalChangeVar = false;
+            changedDuringUpdate = false;
 
             vScrollBar.Minimum = 0;
             vScrollBar.Maximum = editor.GetMaxScrollY();
@@ -973,10 +973,10 @@ namespace ExpertViewPanels
         {
             if (expertView.IsInUpdate)
             {
-                _invalidateLinesOnEndEdit = new Point(witdh, line);
+                pendingScrollPosition = new Point(witdh, line);
                 return;
             }
-            _invalidateLinesOnEndEdit = Point.Empty;
+            pendingScrollPosition = Point.Empty;
 
             ScrollRowIntoView(line);
 
@@ -1079,7 +1079,7 @@ namespace ExpertViewPanels
             ScrollToCaret();
         }
         /// <summary>
-        /// The delegate field mouseWheelEvent backs RightClick. Add and remove retry with
+        /// The delegate field rightClickHandlers backs RightClick. Add and remove retry with
         /// CompareExchange until no other thread has changed the field in between, so no lock is
         /// taken.
         /// </summary>
@@ -1087,24 +1087,24 @@ namespace ExpertViewPanels
         {
             add
             {
-                MouseEventHandler handler = mouseWheelEvent;
+                MouseEventHandler handler = rightClickHandlers;
                 MouseEventHandler initialHandler;
                 do
                 {
                     initialHandler = handler;
                     MouseEventHandler handler1 = (MouseEventHandler)Delegate.Combine(initialHandler, value);
-                    handler = Interlocked.CompareExchange(ref mouseWheelEvent, handler1, initialHandler);
+                    handler = Interlocked.CompareExchange(ref rightClickHandlers, handler1, initialHandler);
                 } while (handler != initialHandler);
             }
             remove
             {
-                MouseEventHandler handler = mouseWheelEvent;
+                MouseEventHandler handler = rightClickHandlers;
                 MouseEventHandler initialHandler;
                 do
                 {
                     initialHandler = handler;
                     MouseEventHandler handler1 = (MouseEventHandler)Delegate.Remove(initialHandler, value);
-                    handler = Interlocked.CompareExchange(ref mouseWheelEvent, handler1, initialHandler);
+                    handler = Interlocked.CompareExchange(ref rightClickHandlers, handler1, initialHandler);
                 } while (handler != initialHandler);
             }
         }
@@ -1115,7 +1115,7 @@ namespace ExpertViewPanels
         /// </summary>
         protected override void WndProc(ref Message msg)
         {
-            if (msg.Msg == 123 && mouseWheelEvent != null)
+            if (msg.Msg == 123 && rightClickHandlers != null)
             {
                 long lp = msg.LParam.ToInt64();
                 int x = (short)(lp & 0xFFFFL);
@@ -1126,12 +1126,12 @@ namespace ExpertViewPanels
                 if (x == -1 && y == -1)
                 {
                     Point pt = GetCaret().GetCaretPoint();
-                    mouseWheelEvent(this, new MouseEventArgs(MouseButtons.None, 0, pt.X, pt.Y + editor.GetEditorView().GetLineHeight(), 0));
+                    rightClickHandlers(this, new MouseEventArgs(MouseButtons.None, 0, pt.X, pt.Y + editor.GetEditorView().GetLineHeight(), 0));
                 }
                 else
                 {
                     Point pt = this.PointToClient(new Point(x, y));
-                    mouseWheelEvent(this, new MouseEventArgs(MouseButtons.Right, 1, pt.X, pt.Y, 0));
+                    rightClickHandlers(this, new MouseEventArgs(MouseButtons.Right, 1, pt.X, pt.Y, 0));
                 }
             }
             base.WndProc(ref msg);
