@@ -29,7 +29,7 @@ namespace ExpertEditor
         /// <param name="addMarkers">Whether the markers are added again after clearing them.</param>
         public void RefreshDebugMarkers(bool addMarkers)
         {
-            int variableToCheck = 0;
+            int line = 0;
             try
             {
                 // If any dependency is missing, the method returns before anything is cleared.
@@ -69,8 +69,8 @@ namespace ExpertEditor
                     return;
                 }
 
-                BreakpointMarker breakpointService = null;
-                BreakpointMarker snipserService = null;
+                BreakpointMarker breakpoint = null;
+                BreakpointMarker snapPoint = null;
                 foreach (ICommand command in GetExpertView().Task.Commands)
                 {
                     if ((command.HasBreakPoint == true))
@@ -80,11 +80,11 @@ namespace ExpertEditor
                         // ends the loop through the outer catch.
                         try
                         {
-                            TextSection info = Context.GetLine(variableToCheck);
-                            breakpointService = new BreakpointMarker(Context, new WordLocation(info.GetOffset(), variableToCheck));
-                            breakpointService.Kind = ModuleLoader.DecryptPayloadString(9010);
-                            Context.GetBreakpointManager().AddBreakpoint(breakpointService);
-                            InvalidateLine(variableToCheck);
+                            TextSection info = Context.GetLine(line);
+                            breakpoint = new BreakpointMarker(Context, new WordLocation(info.GetOffset(), line));
+                            breakpoint.Kind = ModuleLoader.DecryptPayloadString(9010);
+                            Context.GetBreakpointManager().AddBreakpoint(breakpoint);
+                            InvalidateLine(line);
                             // Repaints the margin at once instead of waiting for the next paint
                             // message.
                             using (Graphics g = breakPointMargin.GetOwner().CreateGraphics())
@@ -95,25 +95,25 @@ namespace ExpertEditor
 
                     if ((command.HasSnapPoint == true))
                     {
-                        TextSection info1 = Context.GetLine(variableToCheck);
-                        snipserService = new BreakpointMarker(Context, new WordLocation(info1.GetOffset(), variableToCheck));
-                        snipserService.Kind = ModuleLoader.DecryptPayloadString(9078);
-                        Context.GetBreakpointManager().AddBreakpoint(snipserService);
-                        InvalidateLine(variableToCheck);
+                        TextSection info1 = Context.GetLine(line);
+                        snapPoint = new BreakpointMarker(Context, new WordLocation(info1.GetOffset(), line));
+                        snapPoint.Kind = ModuleLoader.DecryptPayloadString(9078);
+                        Context.GetBreakpointManager().AddBreakpoint(snapPoint);
+                        InvalidateLine(line);
                         using (Graphics g = snapPointMargin.GetOwner().CreateGraphics())
                             snapPointMargin.Paint(g, snapPointMargin.GetOwner().DisplayRectangle);
                     }
 
                     if ((command.IsDisabled == true))
                     {
-                        TextSection info2 = Context.GetLine(variableToCheck);
+                        TextSection info2 = Context.GetLine(line);
                         Context.GetTextMarkers().AddMarker(new TextMarker(info2.GetOffset(), info2.GetLength(), TextMarkerType.SolidBlock, EditorColours.DisabledBackColor, EditorColours.DisabledForeColor));
                     }
 
                     // Incremented for every command, including commands without markers, so the
                     // nth command always maps to the nth line section. Markers land on the wrong
                     // lines if Commands and the line sections ever differ in order or count.
-                    variableToCheck++;
+                    line++;
                 }
 
                 // Error underlines are rebuilt after the markers they share the collection with
