@@ -63,7 +63,7 @@ namespace ExpertEditor
 
                 MarkerCollection markers = Context.GetTextMarkers();
                 // This runs before the early return, so passing false leaves the markers cleared.
-                markers.RemoveAll(IsBracketHighlight);
+                markers.RemoveAll(IsDisabledMarker);
                 if ((addMarkers == false))
                 {
                     return;
@@ -296,7 +296,7 @@ namespace ExpertEditor
             if (GetTextRenderer().IsDesignMode())
             {
                 List<TextMarker> markers = Context.GetTextMarkers().GetMarkersForOffset(offset);
-                return markers.Exists(IsEnabledToken);
+                return markers.Exists(IsReadOnlyMarkerAtOffset);
             }
             return false;
         }
@@ -311,7 +311,7 @@ namespace ExpertEditor
             if (GetTextRenderer().IsDesignMode())
             {
                 List<TextMarker> markers = Context.GetTextMarkers().GetMarkersInRange(offset, length);
-                return markers.Exists(IsActiveToken);
+                return markers.Exists(IsReadOnlyMarkerInRange);
             }
             return false;
         }

@@ -213,19 +213,19 @@ namespace ExpertEditor
 		}
 		
 		/// <summary>
-		/// A marker counts only when both of its colours match one of the two bracket colour pairs.
+		/// A marker counts only when both of its colours match one of the two disabled colour pairs.
 		/// </summary>
-		private static bool IsBracketHighlight(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
+		private static bool IsDisabledMarker(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
 		{
 			return (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.DisabledBlockBackColor && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.DisabledBlockForeColor) || (marker.GetBackColor() == global::TELLAVEL.EditorX.Controller.EditorColours.DisabledCommandBackColor && marker.GetForeColor() == global::TELLAVEL.EditorX.Controller.EditorColours.DisabledCommandForeColor);
 		}
 		
-		private static bool IsEnabledToken(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
+		private static bool IsReadOnlyMarkerAtOffset(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
 		{
 			return marker.IsReadOnly();
 		}
 		
-		private static bool IsActiveToken(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
+		private static bool IsReadOnlyMarkerInRange(global::TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarker marker)
 		{
 			return marker.IsReadOnly();
 		}
