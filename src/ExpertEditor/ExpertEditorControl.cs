@@ -54,8 +54,8 @@ namespace ExpertEditor {
 		private bool isAutoScrolling;
 		private EditorLine redrawnMargin;
 		private static System.Predicate<TextMarker> removeMarkerPredicate;
-		private static System.Predicate<TextMarker> hasMarkerOnLinePredicate;
-		private static System.Predicate<TextMarker> hasMarkerInRangePredicate;
+		private static System.Predicate<TextMarker> isOffsetReadOnlyPredicate;
+		private static System.Predicate<TextMarker> isRangeReadOnlyPredicate;
 		public event ClickHandler Clicked {
 			add { clickHandlers += value; }
 			remove { clickHandlers -= value; }
