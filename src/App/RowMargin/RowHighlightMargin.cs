@@ -53,7 +53,7 @@ namespace App.RowMargin
         {
             get
             {
-                return myParent.GetTextRenderer().IsActive();
+                return myParent.GetTextRenderer().IsRowMarginVisible();
             }
         }
 
@@ -111,7 +111,7 @@ namespace App.RowMargin
         {
             if (ModuleLoader.ValidatePayload(1344))
             {
-                bool flag = myParent.Context.GetOptions().IsActive();
+                bool flag = myParent.Context.GetOptions().IsRowMarginVisible();
                 // Adds the scroll offset so the pointer maps to a document row. Integer division
                 // picks the row. Example: Y 40, scroll 60, height 16 gives row 6.
                 int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetEditorView().GetLineHeight();
@@ -150,7 +150,7 @@ namespace App.RowMargin
         /// <param name="buttons">The pressed mouse buttons</param>
         public override void HandleMouseDown(Point location, MouseButtons buttons)
         {
-            bool hightlight = myParent.Context.GetOptions().IsActive();
+            bool hightlight = myParent.Context.GetOptions().IsRowMarginVisible();
             int lineFromYPosition = (location.Y + myParent.GetScrollPosition().Y) / myParent.GetEditorView().GetLineHeight();
             int selectableSmartLineFromLogicalLine = myParent.Context.GetLineAt(lineFromYPosition);
             // Focus is taken even when the click lands on no row.

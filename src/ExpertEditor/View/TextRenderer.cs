@@ -18,7 +18,7 @@ internal class TextRenderer
     private bool rulerVisible;
     private bool wheelReversed;
     private bool zoomEnabled = true;
-    private bool active;
+    private bool rowMarginVisible;
     private bool highlightLines;
     private bool wholeLineDelete = true;
     private ExpertModes mode = ExpertModes.ModeNameEditMode;
@@ -46,7 +46,7 @@ internal class TextRenderer
     public bool IsWheelReversed() { return wheelReversed; }
     public bool IsZoomEnabled() { return zoomEnabled; }
     /// <summary>Shows the row margin (RowHighlightMargin).</summary>
-    public bool IsActive() { return active; }
+    public bool IsRowMarginVisible() { return rowMarginVisible; }
     public bool GetHighlightLines() { return highlightLines; }
     /// <summary>Cut and copy without a selection take the whole caret line.</summary>
     public bool IsWholeLineDelete() { return wholeLineDelete; }
