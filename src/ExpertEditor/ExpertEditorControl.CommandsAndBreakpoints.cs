@@ -478,14 +478,14 @@ namespace ExpertEditor
                         Context.GetUndoStack().Push(new SetBreakPointAction(Context, p.Line, true));
                         Context.GetUndoStack().EndGroup();
                         InvalidateLine(p.Line);
-                        // With caret sync off, only an update is requested. With it on, listeners
-                        // are told the caret moved instead.
+                        // Outside debug mode, only an update is requested. In debug mode,
+                        // listeners are told the breakpoint changed instead.
                         if (!Context.IsInDebugMode())
                         {
                             RequestUpdate();
                             return;
                         }
-                        RaiseCaretMoved();
+                        RaiseDebugBreakPointChanged();
                         return;
                     }
                 }
@@ -505,7 +505,7 @@ namespace ExpertEditor
                 RequestUpdate();
                 return;
             }
-            RaiseCaretMoved();
+            RaiseDebugBreakPointChanged();
         }
         public void RaiseCommandActivated()
         {
@@ -515,11 +515,11 @@ namespace ExpertEditor
                 commandActivated(GetCaret().GetLine());
             }
         }
-        private void RaiseCaretMoved()
+        private void RaiseDebugBreakPointChanged()
         {
-            if (caretMovedHandlers != null)
+            if (debugBreakPointChangedHandlers != null)
             {
-                caretMovedHandlers(true);
+                debugBreakPointChangedHandlers(true);
             }
         }
         private void RaiseBreakPointAdded()

@@ -46,7 +46,7 @@ namespace ExpertEditor
         public delegate void ContentChangedHandler();
         public delegate void ActionRequestedHandler(TaskActions action);
         public delegate void CommandIndexHandler(int line);
-        public delegate void CaretMovedHandler(bool moved);
+        public delegate void DebugBreakPointChangedHandler(bool moved);
         public delegate void BreakPointAddedHandler();
         public delegate void FocusChangedHandler(bool focused);
 

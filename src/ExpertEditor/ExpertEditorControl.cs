@@ -48,7 +48,7 @@ namespace ExpertEditor {
 		private ContentChangedHandler contentChangedHandlers;
 		private ActionRequestedHandler actionRequestedHandlers;
 		private CommandIndexHandler commandActivated;
-		private CaretMovedHandler caretMovedHandlers;
+		private DebugBreakPointChangedHandler debugBreakPointChangedHandlers;
 		private BreakPointAddedHandler breakPointAddedHandlers;
 		private FocusChangedHandler focusChangedHandlers;
 		private bool isAutoScrolling;
@@ -80,9 +80,9 @@ namespace ExpertEditor {
 			add { commandActivated += value; }
 			remove { commandActivated -= value; }
 		}
-		public event CaretMovedHandler CaretMoved {
-			add { caretMovedHandlers += value; }
-			remove { caretMovedHandlers -= value; }
+		public event DebugBreakPointChangedHandler DebugBreakPointChanged {
+			add { debugBreakPointChangedHandlers += value; }
+			remove { debugBreakPointChangedHandlers -= value; }
 		}
 		public event BreakPointAddedHandler BreakPointAdded {
 			add { breakPointAddedHandlers += value; }

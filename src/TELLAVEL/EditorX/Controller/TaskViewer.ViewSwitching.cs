@@ -106,8 +106,8 @@ namespace TELLAVEL.EditorX.Controller
                     ExpertView.ActiveExpertAreaControl.GetEditor().CommandActivated += new ExpertEditorControl.CommandIndexHandler(HandleRunFromStep);
                     ExpertView.ActiveExpertAreaControl.GetEditor().BreakPointAdded += new ExpertEditorControl.BreakPointAddedHandler(HandleEnableDebugging);
                     ExpertView.ActiveExpertAreaControl.GetEditor().FocusChanged += new ExpertEditorControl.FocusChangedHandler(HandleSnapImageToggle);
-                    ExpertView.ActiveExpertAreaControl.GetEditor().CaretMoved -= new ExpertEditorControl.CaretMovedHandler(MarkBreakAddedUnsaved);
-                    ExpertView.ActiveExpertAreaControl.GetEditor().CaretMoved += new ExpertEditorControl.CaretMovedHandler(MarkBreakAddedUnsaved);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().DebugBreakPointChanged -= new ExpertEditorControl.DebugBreakPointChangedHandler(MarkBreakAddedUnsaved);
+                    ExpertView.ActiveExpertAreaControl.GetEditor().DebugBreakPointChanged += new ExpertEditorControl.DebugBreakPointChangedHandler(MarkBreakAddedUnsaved);
                 }
                 catch { }
             }
