@@ -67,7 +67,7 @@ namespace ExpertEditor
             SetStyle(ControlStyles.DoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint
                 | ControlStyles.Opaque | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
             ResizeRedraw = true;
-            marginWidth = -1;
+            lastCaretLine = -1;
             resourceNames = new string[0];
             segments = new List<CharPairMatcher>();
             items = new List<EditorLine>();

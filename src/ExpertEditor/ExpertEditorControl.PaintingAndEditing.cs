@@ -498,60 +498,60 @@ namespace ExpertEditor
 			if(this.GetScrollPanel().GetSuppressEvents())
 				return;
 
-			// marginWidth holds the line the caret was last on (set at the end of this method).
+			// lastCaretLine is set at the end of this method.
 			// Checks run only when the caret has left that line, and a negative value means there
 			// is no previous line.
-			if(marginWidth >= 0 && marginWidth != GetCaret().GetLine() )
+			if(lastCaretLine >= 0 && lastCaretLine != GetCaret().GetLine() )
 			{
 				// A previous line beyond the command list has no command to check, so only its
 				// markers are cleared.
-				if(marginWidth<GetExpertView().Task.Commands.Count)
+				if(lastCaretLine<GetExpertView().Task.Commands.Count)
 				{
-					if(GetExpertView().Task.Commands[marginWidth].Group.ToLower()=="asc")
+					if(GetExpertView().Task.Commands[lastCaretLine].Group.ToLower()=="asc")
 					{
-						TextSection line = this.Context.GetLine(marginWidth);
+						TextSection line = this.Context.GetLine(lastCaretLine);
 						
 						this.Context.GetTextMarkers().AddMarker(new TextMarker(line.GetOffset(),line.GetLength(),TELLAVEL.EditorX.Controller.ExpertView.DOM.TextMarkerType.SolidBlock,TELLAVEL.EditorX.Controller.EditorColours.MarkerColor,TELLAVEL.EditorX.Controller.EditorColours.MarkerTextColor));
-						InvalidateLine(marginWidth);
+						InvalidateLine(lastCaretLine);
 					}
 
 					// Only sections not yet marked Modified are checked, and the flag is set
 					// afterwards, so a line is checked once until the flag is cleared elsewhere.
-					if(this.Context.GetLineSections()[marginWidth] != null && !this.Context.GetLineSections()[marginWidth].Modified)
+					if(this.Context.GetLineSections()[lastCaretLine] != null && !this.Context.GetLineSections()[lastCaretLine].Modified)
 					{
 						ExpertTextParser.ExpertContext r = default(ExpertTextParser.ExpertContext);
 						// Checks run in order: parse errors, then a string-context message, then
 						// the command's own Validate, then ValidateCommand. Each later check runs
 						// only while no message is set.
-						r.ParseCommandText(ExpertTextParser.GetSpanText(this.Context, marginWidth), System.Convert.ToInt32(marginWidth));
+						r.ParseCommandText(ExpertTextParser.GetSpanText(this.Context, lastCaretLine), System.Convert.ToInt32(lastCaretLine));
 						if(r.IsInsideString)
 							r.ErrorMessage = "F2 Support";
 						if(String.IsNullOrEmpty(r.ErrorMessage))
-							r.ErrorMessage = GetExpertView().Task.Commands[marginWidth].Validate();
+							r.ErrorMessage = GetExpertView().Task.Commands[lastCaretLine].Validate();
 
 						if(String.IsNullOrEmpty(r.ErrorMessage))
-							r.ValidateCommand(GetExpertView().Task.Commands[marginWidth]);
+							r.ValidateCommand(GetExpertView().Task.Commands[lastCaretLine]);
 						
 						// Old wave markers are cleared before the new error is set, so a line
 						// never keeps stale marks.
-						ClearWaveMarkers(marginWidth);
-						SetLineError(r.ErrorMessage,marginWidth,true);
+						ClearWaveMarkers(lastCaretLine);
+						SetLineError(r.ErrorMessage,lastCaretLine,true);
 						
 						// Paint foreground errors
 						GetExpertView().outputWindow.RefreshErrors();
 
-						this.Context.GetLineSections()[marginWidth].Modified = true;
+						this.Context.GetLineSections()[lastCaretLine].Modified = true;
 					}
 				}
 				else
 				{
-					ClearWaveMarkers(marginWidth);
+					ClearWaveMarkers(lastCaretLine);
 
 					// Paint foreground errors
 					GetExpertView().outputWindow.RefreshErrors();
 				}
 
-				this.marginWidth = this.GetCaret().GetLine();
+				this.lastCaretLine = this.GetCaret().GetLine();
 			}
 		}
 

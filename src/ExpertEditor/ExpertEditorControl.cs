@@ -4,7 +4,7 @@ namespace ExpertEditor {
 	[System.ComponentModel.LicenseProviderAttribute(typeof(LicenseProviders.ActivationKeyProvider))]
 	internal partial class ExpertEditorControl : System.Windows.Forms.Control {
 		public bool IsEditingCommand;
-		private int marginWidth;
+		private int lastCaretLine;
 		private EditorLine activeItem;
 		private ClickHandler clickHandlers;
 		private TELLAVEL.EditorX.Controller.ExpertView.Graphic.KeyEventHandler keyHandlers;
