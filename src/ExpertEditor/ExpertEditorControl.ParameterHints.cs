@@ -73,10 +73,10 @@ namespace ExpertEditor
 					// Places the hint at the list's right edge, level with the selected item.
 					int x = Convert.ToInt32(rectangleF.X) + this.suggestionList.Location.X + this.suggestionList.Width;
 					int y = Convert.ToInt32(this.suggestionList.SelectedItemBounds().Y) + this.suggestionList.Location.Y;
-					string contentWithinDocStylIndic = ExpertTextParser.LookupInputText(this.EditorContext.GetGroupName() + '.' + this.suggestionList.Text, true) + AppResources.ModuleLoader.DecryptPayloadString(12990) + ExpertTextParser.TranslateText(this.EditorContext.GetGroupName(), this.suggestionList.Text);
+					string hintText = ExpertTextParser.LookupInputText(this.EditorContext.GetGroupName() + '.' + this.suggestionList.Text, true) + AppResources.ModuleLoader.DecryptPayloadString(12990) + ExpertTextParser.TranslateText(this.EditorContext.GetGroupName(), this.suggestionList.Text);
 					this.toolTip.OwnerDraw = false;
 					this.toolTip.ToolTipTitle = this.EditorContext.GetGroupName() + AppResources.ModuleLoader.DecryptPayloadString(12996) + this.suggestionList.Text + AppResources.ModuleLoader.DecryptPayloadString(13002);
-					this.toolTip.Show(contentWithinDocStylIndic, this, x, y);
+					this.toolTip.Show(hintText, this, x, y);
 					return;
 				}
 				this.toolTip.Hide(this);
