@@ -282,40 +282,40 @@ namespace ExpertViewPanels
                 {
                     // Builds a fresh command from the line text. The branches below decide whether
                     // the existing object stays, is replaced, or is restored from the last Del.
-                    Command commadDescriptor = (Command)Command.Create(expertView.Task, editor.EditorContext.FunctionName);
+                    Command command = (Command)Command.Create(expertView.Task, editor.EditorContext.FunctionName);
                     // Same group and name keeps the existing command object, so parameters already
                     // set on it survive the edit.
-                    if (expertView.Task.Commands[index].Group.Equals(commadDescriptor.Group) && expertView.Task.Commands[index].Name.Equals(commadDescriptor.Name))
+                    if (expertView.Task.Commands[index].Group.Equals(command.Group) && expertView.Task.Commands[index].Name.Equals(command.Name))
                     {
-                        commadDescriptor = (Command)expertView.Task.Commands[index];
-                        if (commadDescriptor.Group == "Blocks" && commadDescriptor.Name == "Go To")
+                        command = (Command)expertView.Task.Commands[index];
+                        if (command.Group == "Blocks" && command.Name == "Go To")
                         {
                             GetEditor().RequestAction(TaskActions.ErrorHandling);
                         }
                     }
                     else if (editor.IsEditingCommand)
                     {
-                        commadDescriptor = (Command)expertView.Task.Commands[index];
-                        if (commadDescriptor.Group == "Blocks" && commadDescriptor.Name == "Label")
+                        command = (Command)expertView.Task.Commands[index];
+                        if (command.Group == "Blocks" && command.Name == "Label")
                         {
                             GetEditor().RequestAction(TaskActions.ErrorHandling);
                         }
                         editor.IsEditingCommand = false;
                     }
-                    else if (expertView.Task.Commands[index].Group.Equals(commadDescriptor.Group) && !expertView.Task.Commands[index].Name.Equals(commadDescriptor.Name))
+                    else if (expertView.Task.Commands[index].Group.Equals(command.Group) && !expertView.Task.Commands[index].Name.Equals(command.Name))
                     {
                         // Same group but a different name is swapped in at once. It is written
                         // again with parameters at the end of this method.
-                        expertView.Task.Commands[index] = commadDescriptor;
+                        expertView.Task.Commands[index] = command;
                     }
                     else if (expertView.IsLastKeyDel)
                     {
                         // _previousDeletedCommand may still be null here. In that case the block
                         // below is skipped and the list is left as it was.
-                        commadDescriptor = _previousDeletedCommand;
+                        command = _previousDeletedCommand;
                         expertView.IsLastKeyDel = false;
                     }
-                    if (commadDescriptor != null)
+                    if (command != null)
                     {
                         // Setting attribute values
                         if (editor.EditorContext.Parameters != null)
@@ -326,7 +326,7 @@ namespace ExpertViewPanels
                             // were set.
                             foreach (String _key in editor.EditorContext.Parameters.Keys)
                             {
-                                string _current = commadDescriptor.SetParameterByExpertWord(_key, editor.EditorContext.Parameters[_key]);
+                                string _current = command.SetParameterByExpertWord(_key, editor.EditorContext.Parameters[_key]);
                                 if (!string.IsNullOrEmpty(_current))
                                 {
                                     _failedVariable = _current;
@@ -343,8 +343,8 @@ namespace ExpertViewPanels
                         {
                             _temp = true;
                         }
-                        SetDefaultValueIfRequired(ref commadDescriptor);
-                        expertView.Task.Commands[index] = commadDescriptor;
+                        SetDefaultValueIfRequired(ref command);
+                        expertView.Task.Commands[index] = command;
                         if (_temp)
                         {
                             GetEditor().RequestAction(TaskActions.ErrorHandling);
