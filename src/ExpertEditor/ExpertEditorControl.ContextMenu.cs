@@ -25,9 +25,9 @@ namespace ExpertEditor
 			// re-enable some items, such as undo, redo or paste.
 			if (this.GetExpertView().Task.Commands.Count == 0)
 			{
-				for (int _ = 0; _ < this.contextMenu.MenuItems.Count; _++)
+				for (int i = 0; i < this.contextMenu.MenuItems.Count; i++)
 				{
-					this.contextMenu.MenuItems[_].Enabled = false;
+					this.contextMenu.MenuItems[i].Enabled = false;
 				}
 			}
 
@@ -112,8 +112,8 @@ namespace ExpertEditor
 							// a disabled command outside the matched group, the second by an
 							// enabled command. Each flag enables one of the two items disabled
 							// just below.
-							bool no_disabled_point = false;
-							bool no_enabled_point = false;
+							bool hasDisabledCommand = false;
+							bool hasEnabledCommand = false;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7320)].Enabled = false;
 							this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7336)].Enabled = false;
 							foreach (TELLAVEL.EditorX.Controller.ExpertView.DOM.ISelection _selection in this.GetSelectionManager().GetSelections())
@@ -124,30 +124,30 @@ namespace ExpertEditor
 
 								for (int _ = _selection.StartPosition.Line; _ <= _selection.EndPosition.Line; _++, _start_line++)
 								{
-									if ((!this.GetExpertView().Task.Commands[_start_line].IsDisabled) && (!no_enabled_point))
+									if ((!this.GetExpertView().Task.Commands[_start_line].IsDisabled) && (!hasEnabledCommand))
 									{
-										no_enabled_point = true;
+										hasEnabledCommand = true;
 									}
-									else if (this.GetExpertView().Task.Commands[_start_line].IsDisabled && !no_disabled_point && !this.IsCommandGroupMatch(_start_line))
+									else if (this.GetExpertView().Task.Commands[_start_line].IsDisabled && !hasDisabledCommand && !this.IsCommandGroupMatch(_start_line))
 									{
-										no_disabled_point = true;
+										hasDisabledCommand = true;
 									}
 
 									// This leaves only the current selection's loop. Later
 									// selections are still visited, but they can no longer change
 									// either flag.
-									if (no_enabled_point && no_disabled_point)
+									if (hasEnabledCommand && hasDisabledCommand)
 									{
 										break;
 									}
 								}
 							}
 
-							if (no_disabled_point)
+							if (hasDisabledCommand)
 							{
 								this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7354)].Enabled = true;
 							}
-							if (no_enabled_point)
+							if (hasEnabledCommand)
 							{
 								this.contextMenu.MenuItems[AppResources.ModuleLoader.DecryptPayloadString(7370)].Enabled = true;
 							}
