@@ -362,7 +362,7 @@ namespace ExpertEditor
 
                 if (HandleKeyPress(c) == false)
                 {
-                    switch (GetCaret().GetEditorMode())
+                    switch (GetCaret().GetCaretMode())
                     {
                         case CaretMode.InsertMode:
                             InsertChar(c);

@@ -57,8 +57,8 @@ namespace ExpertEditor
         public void SetColumn(int value) { SetPosition(new WordLocation(value, line)); }
         public void SetLine(int value) { SetPosition(new WordLocation(column, value)); }
 
-        public CaretMode GetEditorMode() { return mode; }
-        public void SetEditorMode(CaretMode value)
+        public CaretMode GetCaretMode() { return mode; }
+        public void SetCaretMode(CaretMode value)
         {
             mode = value;
             Repaint();

@@ -25,13 +25,13 @@ namespace Editor.Actions.ToggleCaretMode
                 return;
             }
 
-            switch (controller.GetCaret().GetEditorMode())
+            switch (controller.GetCaret().GetCaretMode())
             {
                 case CaretMode.InsertMode:
-                    controller.GetCaret().SetEditorMode(CaretMode.OverwriteMode);
+                    controller.GetCaret().SetCaretMode(CaretMode.OverwriteMode);
                     break;
                 case CaretMode.OverwriteMode:
-                    controller.GetCaret().SetEditorMode(CaretMode.InsertMode);
+                    controller.GetCaret().SetCaretMode(CaretMode.InsertMode);
                     break;
             }
         }
