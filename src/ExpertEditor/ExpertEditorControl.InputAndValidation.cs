@@ -239,7 +239,7 @@ namespace ExpertEditor
             if (textArea.Contains(e.X, e.Y) == true)
             {
                 // Converts control coordinates to text-area coordinates by subtracting the origin
-                // of the font metrics bounds.
+                // of the text region.
                 WordLocation clickResult = GetEditorView().GetWordLocationAt(e.X - GetEditorView().GetTextRegion().X, e.Y - GetEditorView().GetTextRegion().Y);
                 // The default cursor is shown only when no button is held, so a drag keeps the
                 // text cursor.

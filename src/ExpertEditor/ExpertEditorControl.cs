@@ -167,7 +167,7 @@ namespace ExpertEditor {
 			cursor.Repaint();
 		}
 		public bool CanEdit() {
-			// Returns false before the input state is touched when the scroll panel does not
+			// Returns false before the selection is touched when the scroll panel does not
 			// exist.
 			if (scrollPanel == null)
 				return false;

@@ -1067,7 +1067,7 @@ namespace ExpertViewPanels
             MoveCaretTo(line, indent);
         }
         /// <summary>
-        /// Focus comes first. The input state is cleared before positioning, and the view scrolls
+        /// Focus comes first. The selection is cleared before positioning, and the view scrolls
         /// to the final caret position.
         /// </summary>
         public void MoveCaretTo(int line, int col)

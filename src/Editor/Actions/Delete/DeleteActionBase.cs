@@ -22,8 +22,8 @@ namespace Editor.Actions.Delete
         }
 
         /// <summary>
-        /// Removes the selection by moving the buffer position to the first selected word and
-        /// clearing the input state. It does nothing when the input state is empty.
+        /// Removes the selection by moving the caret to the first selected word and clearing the
+        /// selection. It does nothing when the selection is empty.
         /// </summary>
         internal static void DeleteSelection(ExpertEditorControl controller)
         {
