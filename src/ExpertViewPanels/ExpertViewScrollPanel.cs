@@ -87,7 +87,7 @@ namespace ExpertViewPanels
         {
             return editor;
         }
-        public ExpertTooltip GetSelection()
+        public ExpertTooltip GetSelectionManager()
         {
             return editor.GetSelectionManager();
         }

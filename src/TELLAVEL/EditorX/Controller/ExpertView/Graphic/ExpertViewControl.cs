@@ -943,14 +943,14 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
         public void Delete()
         {
             // Delete acts only when the first pane has a non-empty selection.
-            if (this.expertAreaControl1.GetSelection().GetSelectedText().Length > 0)
-                this.expertAreaControl1.GetSelection().RemoveSelectedRange();
+            if (this.expertAreaControl1.GetSelectionManager().GetSelectedText().Length > 0)
+                this.expertAreaControl1.GetSelectionManager().RemoveSelectedRange();
         }
 
         public void Copy()
         {
             // Copy acts only when the first pane has a non-empty selection.
-            if (this.expertAreaControl1.GetSelection().GetSelectedText().Length > 0)
+            if (this.expertAreaControl1.GetSelectionManager().GetSelectedText().Length > 0)
             {
                 // Copy Allowed
                 this.expertAreaControl1.GetEditor().GetClipboard().EditCopy(null, null);
