@@ -329,7 +329,7 @@ namespace ExpertEditor
             GetExpertView().InvokeNamedEvent(ModuleLoader.DecryptPayloadString(8848), args.GetMarker().GetLine());
         }
         internal void DrawSelectionColour(
-            Color aCFLeft, Color CFRight,
+            Color backColor, Color foreColor,
             MarkerEventArgs e)
         {
             // The marker's line is used directly as an index into the line sections, so it must be
@@ -340,7 +340,7 @@ namespace ExpertEditor
             // repainted either way.
             if (GetExpertView().IsDebugMarkerVisible)
             {
-                Context.GetTextMarkers().AddMarker(new TextMarker(offset, length, TextMarkerType.SolidBlock, aCFLeft, CFRight));
+                Context.GetTextMarkers().AddMarker(new TextMarker(offset, length, TextMarkerType.SolidBlock, backColor, foreColor));
             }
             InvalidateLine(e.GetMarker().GetLine());
         }
@@ -356,7 +356,7 @@ namespace ExpertEditor
             }
         }
         internal void DrawBreakPointColour(
-            Color aCFLeft,
+            Color backColor,
             MarkerEventArgs e)
         {
         }
