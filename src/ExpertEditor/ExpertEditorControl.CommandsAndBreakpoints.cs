@@ -314,7 +314,7 @@ namespace ExpertEditor
             // any debug items are shown.
             if (args.GetMarker().Kind == ModuleLoader.DecryptPayloadString(8800))
             {
-                DrawSelectionColour(Color.Yellow, Color.Black, args);
+                HighlightMarkerLine(Color.Yellow, Color.Black, args);
                 MoveToLine(args.GetMarker().GetLine());
                 return;
             }
@@ -325,10 +325,10 @@ namespace ExpertEditor
                 return;
             }
             // Every other kind gets the CF colours and refreshes the debug items for its line.
-            DrawSelectionColour(EditorColours.CFLeft, EditorColours.CFRight, args);
+            HighlightMarkerLine(EditorColours.CFLeft, EditorColours.CFRight, args);
             GetExpertView().InvokeNamedEvent(ModuleLoader.DecryptPayloadString(8848), args.GetMarker().GetLine());
         }
-        internal void DrawSelectionColour(
+        internal void HighlightMarkerLine(
             Color backColor, Color foreColor,
             MarkerEventArgs e)
         {
@@ -344,7 +344,7 @@ namespace ExpertEditor
             }
             InvalidateLine(e.GetMarker().GetLine());
         }
-        internal void RepaintSnapPoints()
+        internal void RepaintMarkerLines()
         {
             int line = -1;
             // Repaints the line of every marker, not just snap points. A line holding several
