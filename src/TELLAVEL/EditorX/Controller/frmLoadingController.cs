@@ -17,14 +17,14 @@ namespace TELLAVEL.EditorX.Controller
     public class frmLoadingController : System.Windows.Forms.Form
 	{
 		private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.Timer customTimer1;
+        private System.Windows.Forms.Timer timer1;
 
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.Label label1;
 
 		/// <summary>
-		/// components owns customTimer1, so disposing the form also releases the timer.
+		/// components owns timer1, so disposing the form also releases the timer.
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
@@ -46,7 +46,7 @@ namespace TELLAVEL.EditorX.Controller
 		private void InitializeComponent()
 		{
             this.components = new System.ComponentModel.Container();
-            this.customTimer1 = new System.Windows.Forms.Timer(this.components);
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.panel1 = new System.Windows.Forms.Panel();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.label1 = new System.Windows.Forms.Label();
@@ -54,11 +54,11 @@ namespace TELLAVEL.EditorX.Controller
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             this.SuspendLayout();
             // 
-            // customTimer1
+            // timer1
             // 
-            this.customTimer1.Enabled = true;
-            this.customTimer1.Interval = 500;
-            this.customTimer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.timer1.Enabled = true;
+            this.timer1.Interval = 500;
+            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
             // 
             // panel1
             // 
@@ -127,7 +127,7 @@ namespace TELLAVEL.EditorX.Controller
             if (Global.isLoadingCompleted)
             {
                 // Disabled before Close so no further tick reaches a closing form.
-                customTimer1.Enabled = false;
+                timer1.Enabled = false;
                 Close();
             }
         }
