@@ -109,8 +109,7 @@ namespace TELLAVEL.EditorX.Controller
                         {
                             visualizePctBoxControl = (VisualizePctBoxControl)this.thumbnailPanel.Controls[num];
                             Boolean flag = visualizePctBoxControl.LineNo.ToString().Substring(visualizePctBoxControl.LineNo.IndexOf(ModuleLoader.DecryptPayloadString(64652)) + 1).Trim() == this.pendingImageIndex.ToString().Trim();
-                            Boolean flag2 = flag;
-                            if (flag2)
+                            if (flag)
                             {
                                 break;
                             }
@@ -353,8 +352,7 @@ namespace TELLAVEL.EditorX.Controller
                     VisualizePctBoxControl visualizePctBoxControl = item as VisualizePctBoxControl;
                     String[] array = new String[0];
                     Boolean flag = visualizePctBoxControl.Tag != null;
-                    Boolean flag2 = flag;
-                    if (flag2)
+                    if (flag)
                     {
                         array = visualizePctBoxControl.Tag.ToString().Split(new Char[]
 						{
@@ -362,18 +360,15 @@ namespace TELLAVEL.EditorX.Controller
 						});
                     }
                     Boolean flag3 = array.Length == 2;
-                    Boolean flag4 = flag3;
-                    if (flag4)
+                    if (flag3)
                     {
                         // Only thumbnails of matching commands change visibility. All others keep
                         // their current state, and thumbnails without a two-part Tag are skipped.
                         Boolean flag5 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() == ModuleLoader.DecryptPayloadString(64696);
-                        Boolean flag6 = flag5;
-                        if (flag6)
+                        if (flag5)
                         {
                             Boolean checkState = ((CheckBox)this.setFilterCheckBox).Checked;
-                            Boolean flag7 = checkState;
-                            if (flag7)
+                            if (checkState)
                             {
                                 item.Visible = true;
                             }
@@ -385,12 +380,10 @@ namespace TELLAVEL.EditorX.Controller
                         else
                         {
                             Boolean flag8 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() == ModuleLoader.DecryptPayloadString(64720) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Name.ToLower().Equals(ModuleLoader.DecryptPayloadString(64746)) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(64776)] != null && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(64792)].Value.ToString() == ModuleLoader.DecryptPayloadString(64808);
-                            Boolean flag9 = flag8;
-                            if (flag9)
+                            if (flag8)
                             {
                                 Boolean checkState2 = ((CheckBox)this.setFilterCheckBox).Checked;
-                                Boolean flag10 = checkState2;
-                                if (flag10)
+                                if (checkState2)
                                 {
                                     item.Visible = true;
                                 }
@@ -422,8 +415,7 @@ namespace TELLAVEL.EditorX.Controller
                     VisualizePctBoxControl visualizePctBoxControl = item as VisualizePctBoxControl;
                     String[] array = new String[0];
                     Boolean flag = visualizePctBoxControl.Tag != null;
-                    Boolean flag2 = flag;
-                    if (flag2)
+                    if (flag)
                     {
                         array = visualizePctBoxControl.Tag.ToString().Split(new Char[]
 						{
@@ -431,16 +423,13 @@ namespace TELLAVEL.EditorX.Controller
 						});
                     }
                     Boolean flag3 = array.Length == 2;
-                    Boolean flag4 = flag3;
-                    if (flag4)
+                    if (flag3)
                     {
                         Boolean flag5 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() == ModuleLoader.DecryptPayloadString(64814);
-                        Boolean flag6 = flag5;
-                        if (flag6)
+                        if (flag5)
                         {
                             Boolean checkState = ((CheckBox)this.loopFilterCheckBox).Checked;
-                            Boolean flag7 = checkState;
-                            if (flag7)
+                            if (checkState)
                             {
                                 item.Visible = true;
                             }
@@ -452,12 +441,10 @@ namespace TELLAVEL.EditorX.Controller
                         else
                         {
                             Boolean flag8 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() == ModuleLoader.DecryptPayloadString(64834) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Name.ToLower().Equals(ModuleLoader.DecryptPayloadString(64860)) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(64890)] != null && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(64906)].Value.ToString() == ModuleLoader.DecryptPayloadString(64922);
-                            Boolean flag9 = flag8;
-                            if (flag9)
+                            if (flag8)
                             {
                                 Boolean checkState2 = ((CheckBox)this.loopFilterCheckBox).Checked;
-                                Boolean flag10 = checkState2;
-                                if (flag10)
+                                if (checkState2)
                                 {
                                     item.Visible = true;
                                 }
@@ -489,8 +476,7 @@ namespace TELLAVEL.EditorX.Controller
                     VisualizePctBoxControl visualizePctBoxControl = item as VisualizePctBoxControl;
                     String[] array = new String[0];
                     Boolean flag = visualizePctBoxControl.Tag != null;
-                    Boolean flag2 = flag;
-                    if (flag2)
+                    if (flag)
                     {
                         array = visualizePctBoxControl.Tag.ToString().Split(new Char[]
 						{
@@ -498,27 +484,22 @@ namespace TELLAVEL.EditorX.Controller
 						});
                     }
                     Boolean flag3 = array.Length == 2;
-                    Boolean flag4 = flag3;
-                    if (flag4)
+                    if (flag3)
                     {
                         // Covers commands outside both excluded groups. The one group and name
                         // pair shown is further limited to parameter values other than the two
                         // listed, and the rest of this set follows the checkbox directly.
                         Boolean flag5 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() != ModuleLoader.DecryptPayloadString(64928) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() != ModuleLoader.DecryptPayloadString(64948);
-                        Boolean flag6 = flag5;
-                        if (flag6)
+                        if (flag5)
                         {
                             Boolean flag7 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() == ModuleLoader.DecryptPayloadString(64972) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Name.ToLower().Equals(ModuleLoader.DecryptPayloadString(64998));
-                            Boolean flag8 = flag7;
-                            if (flag8)
+                            if (flag7)
                             {
                                 Boolean flag9 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(65028)] != null && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(65044)].Value.ToString() != ModuleLoader.DecryptPayloadString(65060) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(65066)].Value.ToString() != ModuleLoader.DecryptPayloadString(65082);
-                                Boolean flag10 = flag9;
-                                if (flag10)
+                                if (flag9)
                                 {
                                     Boolean checkState = ((CheckBox)this.generalFilterCheckBox).Checked;
-                                    Boolean flag11 = checkState;
-                                    if (flag11)
+                                    if (checkState)
                                     {
                                         item.Visible = true;
                                     }
@@ -531,8 +512,7 @@ namespace TELLAVEL.EditorX.Controller
                             else
                             {
                                 Boolean checkState2 = ((CheckBox)this.generalFilterCheckBox).Checked;
-                                Boolean flag12 = checkState2;
-                                if (flag12)
+                                if (checkState2)
                                 {
                                     item.Visible = true;
                                 }
@@ -598,16 +578,14 @@ namespace TELLAVEL.EditorX.Controller
                 // Finds open tasks by control and property names through reflection rather than by
                 // type. Renaming either member elsewhere silently turns this check into a no-op.
                 Boolean flag = this.Parent.Controls[ModuleLoader.DecryptPayloadString(65172)] != null;
-                Boolean flag2 = flag;
-                if (flag2)
+                if (flag)
                 {
                     PropertyInfo[] properties;
                     Automation.Core.TaskModel.Task task;
                     foreach (Control control in this.Parent.Controls[ModuleLoader.DecryptPayloadString(65218)].Controls)
                     {
                         Boolean flag3 = control.GetType().Name.Equals(ModuleLoader.DecryptPayloadString(65264));
-                        Boolean flag4 = flag3;
-                        if (flag4)
+                        if (flag3)
                         {
                             properties = control.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
                             PropertyInfo[] array = properties;
@@ -615,16 +593,14 @@ namespace TELLAVEL.EditorX.Controller
                             {
                                 PropertyInfo propertyInfo = array[i];
                                 Boolean flag5 = propertyInfo.Name.Equals(ModuleLoader.DecryptPayloadString(65282));
-                                Boolean flag6 = flag5;
-                                if (flag6)
+                                if (flag5)
                                 {
                                     task = (propertyInfo.GetValue(control, null) as Automation.Core.TaskModel.Task);
                                     // If the property holds no Task, this throws. The exception
                                     // message is then returned, and SaveTask treats any non-empty
                                     // result as "already open" and prompts again.
                                     Boolean flag7 = filePath.ToLower().Equals(task.FilePath.ToLower());
-                                    Boolean flag8 = flag7;
-                                    if (flag8)
+                                    if (flag7)
                                     {
                                         MessageBox.Show(ModuleLoader.DecryptPayloadString(65294) + System.IO.Path.GetFileNameWithoutExtension(filePath) + ModuleLoader.DecryptPayloadString(65318), ControllerConstants.ElveRoTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                         result = ModuleLoader.DecryptPayloadString(65448);
@@ -656,8 +632,7 @@ namespace TELLAVEL.EditorX.Controller
                     String group = task.Commands[i].Group;
                     String name = task.Commands[i].Name;
                     Boolean flag = group.ToLower().Equals(ModuleLoader.DecryptPayloadString(65526)) || name.ToLower().Equals(ModuleLoader.DecryptPayloadString(65556));
-                    Boolean flag2 = flag;
-                    if (flag2)
+                    if (flag)
                     {
                         bool flag3 = sMARTRecorderCommand == null;
                         if (flag3)
