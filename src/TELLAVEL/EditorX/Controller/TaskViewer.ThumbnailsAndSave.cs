@@ -367,7 +367,7 @@ namespace TELLAVEL.EditorX.Controller
                         Boolean flag5 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() == ModuleLoader.DecryptPayloadString(64696);
                         if (flag5)
                         {
-                            Boolean checkState = ((CheckBox)this.setFilterCheckBox).Checked;
+                            Boolean checkState = this.setFilterCheckBox.Checked;
                             if (checkState)
                             {
                                 item.Visible = true;
@@ -382,7 +382,7 @@ namespace TELLAVEL.EditorX.Controller
                             Boolean flag8 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() == ModuleLoader.DecryptPayloadString(64720) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Name.ToLower().Equals(ModuleLoader.DecryptPayloadString(64746)) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(64776)] != null && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(64792)].Value.ToString() == ModuleLoader.DecryptPayloadString(64808);
                             if (flag8)
                             {
-                                Boolean checkState2 = ((CheckBox)this.setFilterCheckBox).Checked;
+                                Boolean checkState2 = this.setFilterCheckBox.Checked;
                                 if (checkState2)
                                 {
                                     item.Visible = true;
@@ -428,7 +428,7 @@ namespace TELLAVEL.EditorX.Controller
                         Boolean flag5 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() == ModuleLoader.DecryptPayloadString(64814);
                         if (flag5)
                         {
-                            Boolean checkState = ((CheckBox)this.loopFilterCheckBox).Checked;
+                            Boolean checkState = this.loopFilterCheckBox.Checked;
                             if (checkState)
                             {
                                 item.Visible = true;
@@ -443,7 +443,7 @@ namespace TELLAVEL.EditorX.Controller
                             Boolean flag8 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Group.ToLower() == ModuleLoader.DecryptPayloadString(64834) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Name.ToLower().Equals(ModuleLoader.DecryptPayloadString(64860)) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(64890)] != null && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(64906)].Value.ToString() == ModuleLoader.DecryptPayloadString(64922);
                             if (flag8)
                             {
-                                Boolean checkState2 = ((CheckBox)this.loopFilterCheckBox).Checked;
+                                Boolean checkState2 = this.loopFilterCheckBox.Checked;
                                 if (checkState2)
                                 {
                                     item.Visible = true;
@@ -498,7 +498,7 @@ namespace TELLAVEL.EditorX.Controller
                                 Boolean flag9 = this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(65028)] != null && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(65044)].Value.ToString() != ModuleLoader.DecryptPayloadString(65060) && this.Task.Commands[Convert.ToInt32(array[1]) - 1].Parameters[ModuleLoader.DecryptPayloadString(65066)].Value.ToString() != ModuleLoader.DecryptPayloadString(65082);
                                 if (flag9)
                                 {
-                                    Boolean checkState = ((CheckBox)this.generalFilterCheckBox).Checked;
+                                    Boolean checkState = this.generalFilterCheckBox.Checked;
                                     if (checkState)
                                     {
                                         item.Visible = true;
@@ -511,7 +511,7 @@ namespace TELLAVEL.EditorX.Controller
                             }
                             else
                             {
-                                Boolean checkState2 = ((CheckBox)this.generalFilterCheckBox).Checked;
+                                Boolean checkState2 = this.generalFilterCheckBox.Checked;
                                 if (checkState2)
                                 {
                                     item.Visible = true;
