@@ -851,7 +851,7 @@ namespace TELLAVEL.EditorX.Controller
         }
 
         /// <summary>
-        /// Sets the logo and the toolbar state for the selected tab. Any failure is logged and
+        /// Sets the view tabs picture and the toolbar state for the selected tab. Any failure is logged and
         /// leaves the controls partly updated.
         /// </summary>
         private void ApplyTabPage(TabPageName pgName)
@@ -866,7 +866,7 @@ namespace TELLAVEL.EditorX.Controller
                     case TabPageName.tpNormal:
                         {
                             img = Automation.Common.Routines.GetImage(Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x2f3, 0x335, 0x339, 0x357, 0x33f, 0x337, 0x329, 0x2fb, 0x34d, 0x339, 0x32b, 0x33b })));
-                            LogoPictureBox.Image = img;
+                            ViewTabsPictureBox.Image = img;
 
                             EnableDisableTaskButtons(true);
 
@@ -888,7 +888,7 @@ namespace TELLAVEL.EditorX.Controller
                     case TabPageName.tpExpert:
                         {
                             img = Automation.Common.Routines.GetImage(Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x307, 0x327, 0x33b, 0x357, 0x375, 0x380, 0x30f, 0x33f, 0x337, 0x34f, 0x332, 0x327, 0x325, 0x375, 0x304, 0x33b, 0x330, 0x324, 0x315, 0x334, 0x325 })));
-                            LogoPictureBox.Image = img;
+                            ViewTabsPictureBox.Image = img;
 
                             EnableDisableTaskButtons(true);
 
@@ -910,7 +910,7 @@ namespace TELLAVEL.EditorX.Controller
                     case TabPageName.tpVisualize:
                         {
                             img = Automation.Common.Routines.GetImage(Convert.ToString(EncryptionRoutine.GetStringFromEncArray(new uint[] { 0x34b, 0x33d, 0x33f, 0x32f, 0x33f, 0x314, 0x341, 0x35f, 0x33f, 0x33d, 0x355, 0x32b, 0x325, 0x36b })));
-                            LogoPictureBox.Image = img;
+                            ViewTabsPictureBox.Image = img;
 
                             EnableDisableTaskButtons(false);
 

@@ -51,8 +51,8 @@ namespace TELLAVEL.EditorX.Controller
                 this.components = new Container();
                 this.LoadWorker = new BackgroundWorker();
                 this.ToolBarPanel = new Panel();
-                this.LogoPanel = new Panel();
-                this.LogoPictureBox = new PictureBox();
+                this.ViewTabsPanel = new Panel();
+                this.ViewTabsPictureBox = new PictureBox();
                 this.MainPanel = new Panel();
                 this.PopupPanel = new Panel();
                 this.OverlayPanel = new Panel();
@@ -67,20 +67,20 @@ namespace TELLAVEL.EditorX.Controller
                 this.SuspendLayout();
 
                 // The strip's picture shows the three view tabs; a click picks a view by its X.
-                this.LogoPictureBox.Dock = DockStyle.Fill;
-                this.LogoPictureBox.Cursor = Cursors.Hand;
-                this.LogoPictureBox.Name = "pbViewTabs";
-                this.LogoPictureBox.MouseDown += new MouseEventHandler(this.HandleViewMouseDown);
-                this.LogoPanel.Controls.Add(this.LogoPictureBox);
-                this.LogoPanel.Location = new Point(0, 0);
-                this.LogoPanel.Name = "pnlViewTabs";
-                this.LogoPanel.Size = new Size(200, 42);
+                this.ViewTabsPictureBox.Dock = DockStyle.Fill;
+                this.ViewTabsPictureBox.Cursor = Cursors.Hand;
+                this.ViewTabsPictureBox.Name = "pbViewTabs";
+                this.ViewTabsPictureBox.MouseDown += new MouseEventHandler(this.HandleViewMouseDown);
+                this.ViewTabsPanel.Controls.Add(this.ViewTabsPictureBox);
+                this.ViewTabsPanel.Location = new Point(0, 0);
+                this.ViewTabsPanel.Name = "pnlViewTabs";
+                this.ViewTabsPanel.Size = new Size(200, 42);
 
                 this.ToolBarPanel.BackColor = Color.FromArgb(238, 238, 230);
                 this.ToolBarPanel.Dock = DockStyle.Top;
                 this.ToolBarPanel.Name = "pnlToolBar";
                 this.ToolBarPanel.Size = new Size(900, 42);
-                this.ToolBarPanel.Controls.Add(this.LogoPanel);
+                this.ToolBarPanel.Controls.Add(this.ViewTabsPanel);
                 this.ToolButton1 = this.CreateToolButton("Undo", 0, new EventHandler(this.OnUndoClicked));
                 this.ToolButton2 = this.CreateToolButton("Redo", 1, new EventHandler(this.OnRedoClicked));
                 this.ToolButton3 = this.CreateToolButton("Edit", 2, new EventHandler(this.OnEditButtonClick));

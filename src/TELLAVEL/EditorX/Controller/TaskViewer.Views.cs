@@ -171,7 +171,7 @@ namespace TELLAVEL.EditorX.Controller
                 NormalView.SetImageViewLocation();
 
                 OverlayPanel.Visible = false;
-                LogoPictureBox.Image = img;
+                ViewTabsPictureBox.Image = img;
             }
             catch (Exception ex)
             {
@@ -236,7 +236,7 @@ namespace TELLAVEL.EditorX.Controller
                 this.ExpertView.PaintDisableCommands();
                 RegisterEVEvents();
                 RestorePanelPosition();
-                this.LogoPictureBox.Image = img;
+                this.ViewTabsPictureBox.Image = img;
 
             }
             catch (Exception ex)
@@ -252,7 +252,7 @@ namespace TELLAVEL.EditorX.Controller
             try
             {
                 Image img = Routines.GetImage(Properties.Resources.NormalView);
-                this.LogoPictureBox.Image = img;
+                this.ViewTabsPictureBox.Image = img;
                 if (this.expertViewHandlers != null)
                 {
                     this.expertViewHandlers(false);
@@ -505,7 +505,7 @@ namespace TELLAVEL.EditorX.Controller
                 // The banner image replaces the mode logo once the viewer is reset.
                 Image img = Routines.GetImage(Properties.Resources.TABlueBanner);
                 thumbnailPanel.Controls.Clear();
-                this.LogoPictureBox.Image = img;
+                this.ViewTabsPictureBox.Image = img;
                 img = null;
                 GC.Collect(); 
             }

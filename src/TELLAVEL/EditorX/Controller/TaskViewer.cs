@@ -51,10 +51,10 @@ namespace TELLAVEL.EditorX.Controller
         private Panel emptyStatePanel;
         private bool refreshNormalView;
         private bool hasExpertLicense;
+        private Image runImage;
+        private Image runFromHereImage;
         private Image debugImage;
-        private Image pauseImage;
-        private Image stopImage;
-        private Image stepImage;
+        private Image watchImage;
         private Routines.ProductTypes productType;
         private bool expertMode;
         private Thread workerThread;
@@ -112,8 +112,8 @@ namespace TELLAVEL.EditorX.Controller
         private AACheckBox setFilterCheckBox;
         private AALabel headerLabel;
         private AACheckBox loopFilterCheckBox;
-        private PictureBox LogoPictureBox;
-        private Panel LogoPanel;
+        private PictureBox ViewTabsPictureBox;
+        private Panel ViewTabsPanel;
         private Panel MainPanel;
         private Panel OverlayPanel;
         private BackgroundWorker LoadWorker;
@@ -602,12 +602,12 @@ namespace TELLAVEL.EditorX.Controller
             set { selectedCommands = value; }
         }
 
-        private void SetLoadingOverlayVisible(bool Visible)
+        private void SetViewTabsVisible(bool Visible)
         {
-            // Failures while toggling the logo panel are ignored.
+            // Failures while toggling the view tabs panel are ignored.
             try
             {
-                LogoPanel.Visible = Visible;
+                ViewTabsPanel.Visible = Visible;
             }
             catch { }
         }
@@ -644,10 +644,10 @@ namespace TELLAVEL.EditorX.Controller
 
             NormalView.OnTViewerVariableManagerWatchUpdated += new NormalViewControl.TViewerVariableManagerWatchUpdated(OnWatchVariablesUpdated);
 
-            this.debugImage = Routines.GetImage("TA.EditorX.Controller.Run.png");
-            this.pauseImage = Routines.GetImage("TA.EditorX.Controller.Run_From_Here.png");
-            this.stopImage = Routines.GetImage("TA.EditorX.Controller.Debug.png");
-            this.stepImage = Routines.GetImage("TA.EditorX.Controller.Watch.png");
+            this.runImage = Routines.GetImage("TA.EditorX.Controller.Run.png");
+            this.runFromHereImage = Routines.GetImage("TA.EditorX.Controller.Run_From_Here.png");
+            this.debugImage = Routines.GetImage("TA.EditorX.Controller.Debug.png");
+            this.watchImage = Routines.GetImage("TA.EditorX.Controller.Watch.png");
             ApplyTabPage(TabPageName.tpNormal);
             }
             catch { }
