@@ -777,8 +777,8 @@ namespace TELLAVEL.EditorX.Controller
 
         private void LoadVisualizeThumbnails()
         {
-            MethodInvoker mishowNoImages = null;
-            MethodInvoker miEnableDisableTask = null;
+            MethodInvoker miHighlightSelected = null;
+            MethodInvoker miShowLinkPanel = null;
             ApplyTabPage(TabPageName.tpVisualize);
             // Any index stored by an earlier remove or delete request is dropped before the
             // thumbnails are rebuilt.
@@ -793,7 +793,7 @@ namespace TELLAVEL.EditorX.Controller
 
             try
             {
-                MethodInvoker milookUpComleted = null;
+                MethodInvoker miThumbnailAdded = null;
                 bool checkImg = false;
                 int counter = 0;
                 Image bmp = null;
@@ -830,9 +830,9 @@ namespace TELLAVEL.EditorX.Controller
 
                         if (thumbnailPanel.Controls.Count > 0 && !checkImg)
                         {
-                            if (milookUpComleted == null)
+                            if (miThumbnailAdded == null)
                             {
-                                milookUpComleted = new MethodInvoker(delegate()
+                                miThumbnailAdded = new MethodInvoker(delegate()
                                 {
                                     EnableDisableTaskButtons(true);
                                     this.Refresh();
@@ -841,15 +841,15 @@ namespace TELLAVEL.EditorX.Controller
 
                             // This runs after each thumbnail that is added, re-enabling the task
                             // buttons and repainting.
-                            this.Invoke(milookUpComleted);
+                            this.Invoke(miThumbnailAdded);
                         }
                     }
                 }
-                if (mishowNoImages == null)
+                if (miHighlightSelected == null)
                 {
-                    mishowNoImages = new MethodInvoker(HighlightSelectedLines);
+                    miHighlightSelected = new MethodInvoker(HighlightSelectedLines);
                 }
-                this.Invoke(mishowNoImages);
+                this.Invoke(miHighlightSelected);
 
                 bmp_1 = null;
                 bmp = null;
@@ -867,10 +867,10 @@ namespace TELLAVEL.EditorX.Controller
                 // command had a snap image or loading failed early, the link panel is shown.
                 if (thumbnailPanel.Controls.Count == 0)
                 {
-                    if (miEnableDisableTask == null)
-                        miEnableDisableTask = new MethodInvoker(ShowLinkPanel);
+                    if (miShowLinkPanel == null)
+                        miShowLinkPanel = new MethodInvoker(ShowLinkPanel);
 
-                    this.Invoke(miEnableDisableTask);
+                    this.Invoke(miShowLinkPanel);
                 }
             }
         }
