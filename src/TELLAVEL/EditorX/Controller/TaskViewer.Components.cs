@@ -89,7 +89,7 @@ namespace TELLAVEL.EditorX.Controller
                 this.ToolButton6 = this.CreateToolButton("Paste", 5, new EventHandler(this.OnPasteButtonClick));
                 this.ToolButton7 = this.CreateToolButton("Menu", 6, new EventHandler(this.OnMenuButtonClick));
 
-                // The film strip's buttons stay hidden until SetToolbarmenubar shows them.
+                // The film strip's buttons stay hidden until SetFilmStripVisible shows them.
                 this.previousItemButton = this.CreateStripButton("<", 7, new EventHandler(this.SelectPreviousFilmStripItem));
                 this.nextItemButton = this.CreateStripButton(">", 8, new EventHandler(this.SelectNextFilmStripItem));
                 this.enlargePreviewButton = this.CreateStripButton("+", 9, new EventHandler(this.pbxBigger_Click));

@@ -55,10 +55,10 @@ namespace TELLAVEL.EditorX.Controller
         }
 
         /// <summary>
-        /// Function to setting the debug buttons of the toolbar depending on the Input Parameters
+        /// Shows or hides the film strip and its buttons on the toolbar.
         /// </summary>
-        /// <param name="visible">true to show the debug buttons, false to hide them</param>
-        private void SetToolbarmenubar(bool visible)
+        /// <param name="visible">true to show the film strip, false to hide it</param>
+        private void SetFilmStripVisible(bool visible)
         {
             //Toolbar buttons
             this.filmStripPanel.Visible = visible;
@@ -595,12 +595,12 @@ namespace TELLAVEL.EditorX.Controller
             {
                 this.contentPanel2 = new Panel();
                 this.contentPanel = new Panel();
-                this.footerPanel = new Panel();
+                this.leftPanel = new Panel();
                 this.buttonLayout = new TableLayoutPanel();
                 this.spacerLabel = new Label();
                 this.splitLineLabel = new Label();
                 this.contentPanel2.SuspendLayout();
-                this.footerPanel.SuspendLayout();
+                this.leftPanel.SuspendLayout();
 
                 /*Split line*/
                 splitLineLabel.BackColor = Color.FromArgb(190, 190, 160);
@@ -622,7 +622,7 @@ namespace TELLAVEL.EditorX.Controller
                 contentPanel2.AutoSize = true;
                 contentPanel2.BackColor = Color.White;
                 contentPanel2.Controls.Add(this.contentPanel);
-                contentPanel2.Controls.Add(this.footerPanel);
+                contentPanel2.Controls.Add(this.leftPanel);
                 contentPanel2.Dock = DockStyle.Right;
                 contentPanel2.Location = new System.Drawing.Point(477, 0);
                 contentPanel2.Margin = new System.Windows.Forms.Padding(0);
@@ -639,15 +639,15 @@ namespace TELLAVEL.EditorX.Controller
                 this.contentPanel.Size = new System.Drawing.Size(0, 357);
                 this.contentPanel.TabIndex = 48;
 
-                this.footerPanel.AutoSize = true;
-                this.footerPanel.BackColor = System.Drawing.Color.White;
-                this.footerPanel.Controls.Add(this.buttonLayout);
-                this.footerPanel.Dock = System.Windows.Forms.DockStyle.Left;
-                this.footerPanel.Location = new System.Drawing.Point(0, 0);
-                this.footerPanel.Margin = new System.Windows.Forms.Padding(0);
-                this.footerPanel.Name = "pnlLeft";
-                this.footerPanel.Size = new System.Drawing.Size(21, 357);
-                this.footerPanel.TabIndex = 47;
+                this.leftPanel.AutoSize = true;
+                this.leftPanel.BackColor = System.Drawing.Color.White;
+                this.leftPanel.Controls.Add(this.buttonLayout);
+                this.leftPanel.Dock = System.Windows.Forms.DockStyle.Left;
+                this.leftPanel.Location = new System.Drawing.Point(0, 0);
+                this.leftPanel.Margin = new System.Windows.Forms.Padding(0);
+                this.leftPanel.Name = "pnlLeft";
+                this.leftPanel.Size = new System.Drawing.Size(21, 357);
+                this.leftPanel.TabIndex = 47;
 
                 this.buttonLayout.Anchor = AnchorStyles.Left;
                 this.buttonLayout.BackgroundImage = Routines.GetImage(Properties.Resources.HideSecondSheetPanel);
@@ -672,7 +672,7 @@ namespace TELLAVEL.EditorX.Controller
                 this.PopupPanel.Controls.Add(this.spacerLabel);
                 contentPanel2.ResumeLayout(false);
                 contentPanel2.PerformLayout();
-                this.footerPanel.ResumeLayout(false);
+                this.leftPanel.ResumeLayout(false);
 
                 this.variableManager = new VariableManagerControl();
                 this.errorManager = new ErrorManagerControl();

@@ -67,7 +67,7 @@ namespace TELLAVEL.EditorX.Controller
         private VariableAdded variableAddedNotifier;
         private Panel contentPanel2;
         private Panel contentPanel;
-        private Panel footerPanel;
+        private Panel leftPanel;
         private TableLayoutPanel buttonLayout;
         private Label spacerLabel;
         private Label splitLineLabel;
