@@ -859,9 +859,7 @@ namespace TELLAVEL.EditorX.Controller
             Image img = null;
             try
             {
-                TabPageName pName = pgName;
-
-                switch (pName)
+                switch (pgName)
                 {
                     case TabPageName.tpNormal:
                         {
