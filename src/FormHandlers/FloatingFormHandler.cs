@@ -14,25 +14,25 @@ namespace FormHandlers
         public override void HandleKeyPress(ExpertEditorControl a)
         {
             //Dispose the previous dialog
-            if (Global.FileSystem != null)
+            if (Global.FindWindow != null)
             {
                 // Only one find dialog exists at a time; the earlier one is disposed before a new
                 // one takes its place.
-                Global.FileSystem.Dispose();
+                Global.FindWindow.Dispose();
             }
 
-            Global.FileSystem = new FindDialog(a);
-            Global.FileSystem.FormClosed += delegate(object sender, FormClosedEventArgs e)
+            Global.FindWindow = new FindDialog(a);
+            Global.FindWindow.FormClosed += delegate(object sender, FormClosedEventArgs e)
                 {
-                Global.FileSystem.Dispose();
+                Global.FindWindow.Dispose();
                 };
 
             //Show the dialog
-            Global.FileSystem.StartPosition = FormStartPosition.CenterScreen;
+            Global.FindWindow.StartPosition = FormStartPosition.CenterScreen;
             // Show is modeless, so TopMost keeps the dialog above the editor while typing goes on.
-            Global.FileSystem.TopMost = true;
-            Global.FileSystem.TopLevel = true;
-            Global.FileSystem.Show();
+            Global.FindWindow.TopMost = true;
+            Global.FindWindow.TopLevel = true;
+            Global.FindWindow.Show();
         }
     }
 }

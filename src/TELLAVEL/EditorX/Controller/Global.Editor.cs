@@ -5,7 +5,7 @@ namespace TELLAVEL.EditorX.Controller
     public static partial class Global
     {
         /// <summary>The find and replace window of the expert editor, one at a time.</summary>
-        internal static Form FileSystem;
+        internal static Form FindWindow;
 
         /// <summary>
         /// The character that opens a statement: the line break before it, which the caret line's
