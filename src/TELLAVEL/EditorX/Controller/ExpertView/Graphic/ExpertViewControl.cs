@@ -59,10 +59,10 @@ namespace TELLAVEL.EditorX.Controller.ExpertView.Graphic
             LicenseManager.Validate(typeof(ExpertViewControl));
         }
 
-        private void FireCCEvent(string eventName, string b, string c)
+        private void FireCCEvent(string eventName, string parameterName, string requestedDataType)
         {
             if (this.CCEvent != null)
-                this.CCEvent(eventName, b, c);
+                this.CCEvent(eventName, parameterName, requestedDataType);
         }
         #region [Properties]
 
